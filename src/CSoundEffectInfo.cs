@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Cache entry for one loaded effect clip.
+/// </summary>
+public class CSoundEffectInfo
+{
+    public AudioClip audioClip;
+}

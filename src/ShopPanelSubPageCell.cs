@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// One page of item cells; the number of cells found in the prefab decides whether it serves guns
+/// or props.
+/// </summary>
+public class ShopPanelSubPageCell : MonoBehaviour
+{
+	private List<CXMLRechargeUnitCorfig> m_lstItem = new List<CXMLRechargeUnitCorfig>();
+
+	private List<ShopPanelSubItemCell> m_lstGunItemCell = new List<ShopPanelSubItemCell>();
+
+	private List<ShopPanelSubItemCell> m_lstPropItemCell = new List<ShopPanelSubItemCell>();
+
+	private void Awake()
+	{
+		List<ShopPanelSubItemCell> list = new List<ShopPanelSubItemCell>();
+		// Looks for up to six children named ItemCell1 to ItemCell6, hiding each until data
+		// arrives.
+		for (int i = 1; i <= 6; i++)
+		{
+			Transform transform = base.transform.FindChild("ItemCell" + i);
+			if (transform != null)
+			{
+				ShopPanelSubItemCell component = base.transform.FindChild("ItemCell" + i).GetComponent<ShopPanelSubItemCell>();
+				if (component != null)
+				{
+					Utils.SetActiveSafety(component.gameObject, false);
+					list.Add(component);
+				}
+			}
+		}
+		// Exactly four cells means a gun page; any other count is treated as a prop page.
+		if (list.Count == 4)
+		{
+			this.m_lstGunItemCell = list;
+		}
+		else
+		{
+			this.m_lstPropItemCell = list;
+		}
+	}
+
+	/// <summary>
+	/// Fills this page with slice nPageIndex of the full list: 4 per gun page, 6 per prop page, so
+	/// prop page 2 covers items 12 to 17.
+	/// </summary>
+	public void SetData(int nShopID, int nPageIndex, List<CXMLRechargeUnitCorfig> lstItem)
+	{
+		this.m_lstItem = lstItem;
+		int num;
+		if (nShopID == CXMLRechargerConfig.SHOP_TYPE_GUN)
+		{
+			num = 4;
+		}
+		else
+		{
+			num = 6;
+		}
+		int num2 = 0;
+		for (int i = num * nPageIndex; i < num * nPageIndex + num; i++)
+		{
+			// Slots past the end of the list stay hidden, which leaves the last page partly empty.
+			if (i < this.m_lstItem.Count)
+			{
+				if (nShopID == CXMLRechargerConfig.SHOP_TYPE_GUN)
+				{
+					Utils.SetActiveSafety(this.m_lstGunItemCell[num2].gameObject, true);
+					this.m_lstGunItemCell[num2].SetData(nShopID, this.m_lstItem[i]);
+				}
+				else
+				{
+					Utils.SetActiveSafety(this.m_lstPropItemCell[num2].gameObject, true);
+					this.m_lstPropItemCell[num2].SetData(nShopID, this.m_lstItem[i]);
+				}
+				num2++;
+			}
+		}
+	}
+}
