@@ -1,5 +1,3 @@
-using Thrift.Collections;
-using DRATEBEX.Utils;
 using System.Collections;
 using System.Diagnostics;
 using Hashtable = System.Collections.Hashtable;

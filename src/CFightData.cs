@@ -1,11 +1,8 @@
-using ArabicSupport;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 
 /// <summary>
 /// This singleton holds client fight state per room: seats, display money, frame counters, match

@@ -1,6 +1,4 @@
 using UnityEngine;
-using CG;
-using CinemaDirector;
 
 
 /// <summary>

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Security;
 using System;
-using Constants;
 using Mono.Xml;
-using ICSharpCode.SharpZipLib.Zip;
 
 /// <summary>技能配置信息</summary>
 public class CXMLSkillConfig : SingletonConfig<CXMLSkillConfig>,IConfigLoaderInTime

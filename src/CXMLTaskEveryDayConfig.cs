@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Security;
 using System;
-using Constants;
 using Mono.Xml;
-using ICSharpCode.SharpZipLib.Zip;
 
 /// <summary>
 /// cardID stays -1 and texture stays empty when the element lacks them.

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Security;
 using System;
-using Constants;
 using Mono.Xml;
-using ICSharpCode.SharpZipLib.Zip;
 
 /// <summary>新手任务配置信息</summary>
 public class CXMLTaskNoviceConfig : SingletonConfig<CXMLTaskNoviceConfig>, IConfigLoaderInTime

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Security;
 using System;
-using Constants;
 using Mono.Xml;
-using ICSharpCode.SharpZipLib.Zip;
 public class CXMLVIPLuckDrawConfig : SingletonConfig<CXMLVIPLuckDrawConfig>, IConfigLoaderInTime
 {
     public int DrawCost { get { return m_DrawCost; } }

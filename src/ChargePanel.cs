@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using MyExtensionMethod;
-using Proto3;
 
 public class ChargePanel : MonoBehaviour
 {

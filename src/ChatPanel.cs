@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Proto3;
 
 public class ChatPanel : MonoBehaviour {
 

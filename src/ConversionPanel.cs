@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Network;
 using Protocol;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Phone top-up card exchange panel, UI id 1027; stock, remaining times and results come in through

@@ -4,7 +4,6 @@ using banca;
 using GCloud;
 using GCloud.Dolphin;
 using System.IO;
-using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
 
 public class DolphinMgr : MonoBehaviour, DolphinCallBackInterface

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Network;
-using MyLitJson;
 
 /// <summary>
 /// Lists ticket exchange entries in a horizontally scrolling grid, with arrows that show when more

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Network;
-using MyLitJson;
 
 /// <summary>
 /// Popup for choosing how many of one item to exchange tickets for.

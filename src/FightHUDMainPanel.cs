@@ -2,15 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ResData;
 using Network;
 using MyExtensionMethod;
-using GameCenter;
-using Logic;
-using Package;
-using Client;
-using Effect;
-using HotelSDK;
 
 public class FightHUDMainPanel : MonoBehaviour
 {

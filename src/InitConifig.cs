@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Security;
-using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Core;
 /// <summary>
 /// Holds one novice task group read from XML: its type id, icon and the tasks keyed by task id.
 /// </summary>

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using DIG.GameEngine;
 
 /**
  * 锻造面板

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CMNativeDefine;
 
 /// <summary>
 /// Wheel-prize popups, one per seat slot "Tip1".."Tip4"; each slot hides itself after its own timer

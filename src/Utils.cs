@@ -8,7 +8,6 @@ using ComponentAce.Compression.Libs.zlib;
 using Network;
 using CConfig;
 using System.Globalization;
-using ICSharpCode.SharpZipLib;
 
 
 public static class Utils

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Mail;
-using DataModel;
 
 namespace Network
 {
