@@ -79,7 +79,7 @@ namespace Network
             // assigns m_client.
             if (m_thdMsgThreadConn != null)
                 {
-                m_thdMsgThreadConn.Abort(); m_thdMsgThreadConn = null;
+                m_thdMsgThreadConn = null;
             }
 
             // Status is set before the thread starts so a second Connect in between returns early.
@@ -202,6 +202,10 @@ namespace Network
         {
             try
             {
+                // The loops of an earlier connection end on m_thdStop before this one starts its own.
+                if (m_thdMsgThreadRecv != null) { m_thdMsgThreadRecv.Join(); m_thdMsgThreadRecv = null; }
+                if (m_thdMsgThreadSend != null) { m_thdMsgThreadSend.Join(); m_thdMsgThreadSend = null; }
+
                 m_client = new TcpClient();
 
                 m_client.Connect(m_strIp, m_nPort);
@@ -317,7 +321,8 @@ namespace Network
         }
 
         /// <summary>
-        /// Aborts all three threads; the socket is left to Close.
+        /// Lets go of all three threads, which end on m_thdStop (Thread.Abort is not supported on
+        /// .NET); the socket is left to Close.
         /// </summary>
         public void Release ()
         {
@@ -325,15 +330,15 @@ namespace Network
 
             if (m_thdMsgThreadRecv != null)
             {
-                m_thdMsgThreadRecv.Abort(); m_thdMsgThreadRecv = null;
+                m_thdMsgThreadRecv = null;
             }
             if (m_thdMsgThreadSend != null) 
             {
-                m_thdMsgThreadSend.Abort(); m_thdMsgThreadSend = null;
+                m_thdMsgThreadSend = null;
             }
             if (m_thdMsgThreadConn != null) 
             {
-                m_thdMsgThreadConn.Abort(); m_thdMsgThreadConn = null;
+                m_thdMsgThreadConn = null;
             }
         }
     }

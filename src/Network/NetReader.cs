@@ -85,7 +85,8 @@ namespace Network
 
                 if (nRecvLen <= 0)
                 {
-                    return ;
+                    // A zero-byte read is the peer closing the connection.
+                    throw new IOException();
                 }
 
                 Singleton<TEncryptServer>.singleton.Decrypt(m_recvDataTmp, nRecvLen);

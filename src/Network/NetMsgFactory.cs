@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+
+namespace Network
+{
+    /// <summary>
+    /// Turns a received packet into the message that decodes its body. A reply carries the id of
+    /// its request, a push one of the MSGFILTER *_NOTICE ids; each incoming id has one row below.
+    /// </summary>
+    public class NetMsgFactory
+    {
+        static Dictionary<ushort, Func<NetPacket, NetMsgBase>> s_mapNetMsg = new Dictionary<ushort, Func<NetPacket, NetMsgBase>>()
+        {
+            { (ushort)MSGFILTER.KEEP_LIVE,                  p => new CRecvKeepLive(p) },
+            { (ushort)MSGFILTER.LOBBY_LOGIN_REQ,            p => new CRecvLogin(p) },
+            { (ushort)MSGFILTER.LOBBY_RECONNECT_REQ,        p => new CRecvLogin(p) },
+            { (ushort)MSGFILTER.BASE_RECONNECT_REQ,         p => new CRecvLogin(p) },
+            { (ushort)MSGFILTER.LOBBY_USER_AUTHEN_NOTICE,   p => new CRecvUserAuthen(p) },
+            { (ushort)MSGFILTER.LOBBY_CREATE_CHARACTER_REQ, p => new CRecvCreateRole(p) },
+        };
+
+        /// <summary>
+        /// Null for an id nobody handles and for a message too large for NetMsgBase's buffer;
+        /// NetReader drops both.
+        /// </summary>
+        public static NetMsgBase CreateNewNetMsg(NetPacket packet)
+        {
+            Func<NetPacket, NetMsgBase> create;
+            if (packet == null || !s_mapNetMsg.TryGetValue((ushort)packet.msgId, out create))
+            {
+                return null;
+            }
+
+            if (packet.data != null && packet.data.Length > NetDefine.MAX_MSG_SIZE)
+            {
+                return null;
+            }
+
+            NetMsgBase msg = create(packet);
+            msg.Read();
+            return msg;
+        }
+    }
+}
