@@ -1,0 +1,124 @@
+// Stand-in for the game server: the accounts and their players, kept in memory for the life of
+// the process.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public class Player
+    {
+        // What a new account starts with.
+        public const uint START_MONEY = 1000;
+        public const uint START_RED_GEM = 10;
+        public const uint START_LEVEL = 1;
+        public const uint START_GUN_BET = 1;
+        public const uint START_RELIEF_TIMES = 3;
+
+        public string strAccount = string.Empty;
+        public int nUserID;
+        public string strToken = string.Empty;
+        public bool bRoleCreated;
+        public string strName = string.Empty;
+        public uint unSex;
+        public uint unMoney = START_MONEY;
+        public uint unRedGem = START_RED_GEM;
+        public uint unLevel = START_LEVEL;
+        public uint unExperience;
+        public uint unGunBetValue = START_GUN_BET;
+        public uint unTotalInfullNum;
+        public uint unRemainReceiveTimes = START_RELIEF_TIMES;
+        public uint unEquipGunSeatId;
+        public uint unContinousLoginDays;
+        public bool bTodayFirstLogin;
+        public DateTime dateLastLogin = DateTime.MinValue;
+        public uint unLastEnterRoomType;
+        public string strNewbieInfo = string.Empty;
+
+        /// <summary>
+        /// Counts the login into the run of consecutive days: a login on the day after the last
+        /// one extends the run, a later one starts it again.
+        /// </summary>
+        public void OnLogin(DateTime now)
+        {
+            DateTime today = now.Date;
+            bTodayFirstLogin = dateLastLogin.Date != today;
+            if (dateLastLogin.Date == today.AddDays(-1))
+            {
+                unContinousLoginDays++;
+            }
+            else if (bTodayFirstLogin)
+            {
+                unContinousLoginDays = 1;
+            }
+            dateLastLogin = now;
+        }
+    }
+
+    public class Accounts
+    {
+        private readonly Dictionary<string, Player> m_mapPlayer = new Dictionary<string, Player>();
+        private int m_nNextUserID = 10001;
+
+        /// <summary>
+        /// The player of the account, made on its first login.
+        /// </summary>
+        public Player GetOrCreate(string strAccount)
+        {
+            lock (m_mapPlayer)
+            {
+                Player player;
+                if (!m_mapPlayer.TryGetValue(strAccount, out player))
+                {
+                    player = new Player();
+                    player.strAccount = strAccount;
+                    player.nUserID = m_nNextUserID++;
+                    m_mapPlayer.Add(strAccount, player);
+                }
+                return player;
+            }
+        }
+
+        public Player Find(string strAccount)
+        {
+            lock (m_mapPlayer)
+            {
+                Player player;
+                m_mapPlayer.TryGetValue(strAccount, out player);
+                return player;
+            }
+        }
+
+        public Player FindByUserID(int nUserID)
+        {
+            lock (m_mapPlayer)
+            {
+                foreach (Player player in m_mapPlayer.Values)
+                {
+                    if (player.nUserID == nUserID)
+                    {
+                        return player;
+                    }
+                }
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// True when another account's role already has this name.
+        /// </summary>
+        public bool IsNameTaken(string strName, Player self)
+        {
+            lock (m_mapPlayer)
+            {
+                foreach (Player player in m_mapPlayer.Values)
+                {
+                    if (player != self && player.bRoleCreated && player.strName == strName)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,165 @@
+// Stand-in for the game server: one client connection. Speaks the client's wire format: a 6-byte
+// header (0x03, 0x00, big-endian total size, little-endian id), little-endian bodies, and each
+// direction XORed with its own running position of the TEncryptServer key table.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using System.Threading;
+using Network;
+
+namespace GameServer
+{
+    public partial class Session
+    {
+        const int HEAD_SIZE = 6;
+
+        /// <summary>
+        /// Request id → handler. Each feature adds its rows here; an id without a row is logged
+        /// and left unanswered.
+        /// </summary>
+        static readonly Dictionary<ushort, Action<Session, NetMsgBase>> s_mapHandler = new Dictionary<ushort, Action<Session, NetMsgBase>>()
+        {
+            { (ushort)MSGFILTER.KEEP_LIVE,                  (s, m) => s.Send(NewMsg(MSGFILTER.KEEP_LIVE)) },
+            { (ushort)MSGFILTER.LOBBY_LOGIN_REQ,            Lobby.OnLogin },
+            { (ushort)MSGFILTER.LOBBY_RECONNECT_REQ,        Lobby.OnLobbyReconnect },
+            { (ushort)MSGFILTER.BASE_RECONNECT_REQ,         Lobby.OnRoomReconnect },
+            { (ushort)MSGFILTER.LOBBY_CREATE_CHARACTER_REQ, Lobby.OnCreateRole },
+        };
+
+        private readonly GameServer m_server;
+        private readonly TcpClient m_client;
+        private readonly NetworkStream m_stream;
+        // Decrypt follows the client's sending position, Encrypt its receiving one; both start at
+        // 0 on a new connection, as the client's StartService does.
+        private readonly TEncryptServer m_cipher = new TEncryptServer();
+        private readonly object m_sendLock = new object();
+
+        public GameServer server { get { return m_server; } }
+        public Player player;
+
+        public Session(GameServer server, TcpClient client)
+        {
+            m_server = server;
+            m_client = client;
+            m_client.NoDelay = true;
+            m_stream = client.GetStream();
+            m_cipher.StartService();
+        }
+
+        public void Start()
+        {
+            new Thread(ReadLoop) { IsBackground = true, Name = "GameServer.session" }.Start();
+        }
+
+        public void Close()
+        {
+            try { m_client.Close(); } catch (Exception) { }
+        }
+
+        public static NetMsgBase NewMsg(MSGFILTER eId)
+        {
+            return NewMsg((ushort)eId);
+        }
+
+        public static NetMsgBase NewMsg(ushort usId)
+        {
+            NetMsgBase msg = new NetMsgBase();
+            msg.Init(usId);
+            return msg;
+        }
+
+        public void Send(NetMsgBase msg)
+        {
+            int nSize = (ushort)msg.GetSize();
+            byte[] data = new byte[nSize];
+            data[0] = NetDefine.DEFAULT_MSGFLAG_HEAD;
+            data[1] = NetDefine.DEFAULT_MSGFLAG_ENCRYPT;
+            data[2] = (byte)(nSize >> 8);
+            data[3] = (byte)nSize;
+            data[4] = (byte)msg.GetMsgType();
+            data[5] = (byte)((ushort)msg.GetMsgType() >> 8);
+            Array.Copy(msg.m_szBuf, 0, data, HEAD_SIZE, nSize - HEAD_SIZE);
+            lock (m_sendLock)
+            {
+                m_cipher.Encrypt(data, data.Length);
+                try
+                {
+                    m_stream.Write(data, 0, data.Length);
+                }
+                catch (Exception)
+                {
+                    Close();
+                }
+            }
+        }
+
+        void ReadLoop()
+        {
+            byte[] buf = new byte[64 * 1024];
+            byte[] tmp = new byte[NetDefine.MAX_MSG_SIZE];
+            int nLen = 0;
+            try
+            {
+                while (true)
+                {
+                    int nRead = m_stream.Read(tmp, 0, Math.Min(tmp.Length, buf.Length - nLen));
+                    if (nRead <= 0)
+                    {
+                        break;
+                    }
+                    m_cipher.Decrypt(tmp, nRead);
+                    Array.Copy(tmp, 0, buf, nLen, nRead);
+                    nLen += nRead;
+
+                    int nPos = 0;
+                    while (nLen - nPos >= HEAD_SIZE)
+                    {
+                        int nSize = (buf[nPos + 2] << 8) | buf[nPos + 3];
+                        ushort usId = (ushort)(buf[nPos + 4] | (buf[nPos + 5] << 8));
+                        if (nSize < HEAD_SIZE)
+                        {
+                            nSize = HEAD_SIZE;
+                        }
+                        if (nLen - nPos < nSize)
+                        {
+                            break;
+                        }
+                        byte[] body = new byte[nSize - HEAD_SIZE];
+                        Array.Copy(buf, nPos + HEAD_SIZE, body, 0, body.Length);
+                        nPos += nSize;
+                        Dispatch(usId, nSize, body);
+                    }
+                    Array.Copy(buf, nPos, buf, 0, nLen - nPos);
+                    nLen -= nPos;
+                }
+            }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is SocketException)
+            {
+            }
+            Close();
+            m_server.OnSessionEnd(this);
+            m_server.Log("session closed" + (player != null ? " (" + player.strAccount + ")" : string.Empty));
+        }
+
+        void Dispatch(ushort usId, int nSize, byte[] body)
+        {
+            Action<Session, NetMsgBase> handler;
+            if (!s_mapHandler.TryGetValue(usId, out handler) || body.Length > NetDefine.MAX_MSG_SIZE)
+            {
+                m_server.Log(string.Format("unhandled request {0} ({1} bytes)", MsgName(usId), nSize));
+                return;
+            }
+            if (usId != (ushort)MSGFILTER.KEEP_LIVE)
+            {
+                m_server.Log(string.Format("request {0}", MsgName(usId)));
+            }
+            handler(this, new NetMsgBase((short)nSize, (short)usId, body));
+        }
+
+        static string MsgName(ushort usId)
+        {
+            return Enum.IsDefined(typeof(MSGFILTER), usId) ? ((MSGFILTER)usId).ToString() : usId.ToString();
+        }
+    }
+}
