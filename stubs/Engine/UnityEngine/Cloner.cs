@@ -1,6 +1,6 @@
 // Part of the UnityEngine stand-in: what Object.Instantiate does. A GameObject is copied with its whole
 // hierarchy and each component's fields; references into the copied hierarchy point at the copies. Scripts of
-// the game get their public fields copied (what the engine serializes); stand-in components all their fields.
+// the game get their public and [SerializeField] fields copied (what the engine serializes); stand-in components all their fields.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -81,7 +81,7 @@ namespace UnityEngine
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType))
 						continue;
-					if (!f.IsPublic && !(bStandIn && bOwn))
+					if (!f.IsPublic && !(bStandIn && bOwn) && !f.IsDefined(typeof(SerializeField), false))
 						continue;
 					f.SetValue(dst, CopyValue(f.GetValue(src), dictMap, 0));
 				}

@@ -49,6 +49,11 @@ namespace UnityEngine
 			set { m_strTag = value; }
 		}
 
+		public bool CompareTag(string tag)
+		{
+			return m_strTag == tag;
+		}
+
 		public bool activeSelf { get { return m_bActiveSelf; } }
 
 		public bool activeInHierarchy

@@ -49,6 +49,11 @@ namespace UnityEngine
 			EngineRuntime.DestroyLater(obj, t);
 		}
 
+		public static void DestroyImmediate(Object obj)
+		{
+			EngineRuntime.DestroyNow(obj);
+		}
+
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;

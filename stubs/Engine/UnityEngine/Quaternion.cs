@@ -65,6 +65,11 @@ namespace UnityEngine
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
 
+		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
+		{
+			return Mul(lhs, rhs);
+		}
+
 		internal static Quaternion Mul(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(

@@ -150,6 +150,11 @@ namespace UnityEngine
 			return FindPath(name, m_gameObject.IsUnderPlaceholder);
 		}
 
+		public Transform Find(string name)
+		{
+			return FindPath(name, m_gameObject.IsUnderPlaceholder);
+		}
+
 		// Follows "a/b/c" from this transform; with bCreate a missing step is made as a blank child.
 		internal Transform FindPath(string path, bool bCreate)
 		{

@@ -19,6 +19,13 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
+		public Vector3(float x, float y)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = 0f;
+		}
+
 		internal static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
 		internal static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 
@@ -71,6 +78,8 @@ namespace UnityEngine
 
 		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitudeInternal < 1e-10f; }
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+
+		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
 
 		internal float sqrMagnitudeInternal { get { return x * x + y * y + z * z; } }
 
