@@ -79,7 +79,7 @@ namespace UnityEngine
 				bool bOwn = t.Assembly == typeof(Cloner).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType))
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType))
 						continue;
 					if (!f.IsPublic && !(bStandIn && bOwn) && !f.IsDefined(typeof(SerializeField), false))
 						continue;
@@ -118,7 +118,7 @@ namespace UnityEngine
 				return copy;
 			}
 			// Plain serializable classes are copied as the engine's serializer would, references remapped.
-			if (type.IsClass && type.IsSerializable && type != typeof(string) && !typeof(Delegate).IsAssignableFrom(type) && nDepth < 4
+			if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type != typeof(string) && !typeof(Delegate).IsAssignableFrom(type) && nDepth < 4
 				&& !typeof(IEnumerable).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
 			{
 				object copy = Activator.CreateInstance(type);

@@ -72,6 +72,7 @@ namespace UnityEngine
 			Input.Reset();
 			PlayerPrefs.Load();
 			Resources.Reset();
+			AndroidBridge.Reset();
 		}
 
 		public static void LoadScene(string name)
@@ -400,7 +401,9 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		private static MethodInfo FindMethod(Type type, string strName)
+		// The message method of that name (any visibility, the most derived class first); with bWithArg a
+		// one-parameter method is preferred to a parameterless one, otherwise the other way round.
+		private static MethodInfo FindMethod(Type type, string strName, bool bWithArg)
 		{
 			Dictionary<string, MethodInfo> dict;
 			if (!s_dictMethods.TryGetValue(type, out dict))
@@ -408,33 +411,38 @@ namespace UnityEngine
 				dict = new Dictionary<string, MethodInfo>();
 				s_dictMethods[type] = dict;
 			}
+			string strKey = bWithArg ? strName + "/1" : strName;
 			MethodInfo method;
-			if (dict.TryGetValue(strName, out method))
+			if (dict.TryGetValue(strKey, out method))
 				return method;
+			int nWant = bWithArg ? 1 : 0;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (m.Name == strName && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition)
-					{
-						if (method == null || m.GetParameters().Length < method.GetParameters().Length)
-							method = m;
-					}
+					int nParams = m.GetParameters().Length;
+					if (m.Name != strName || nParams > 1 || m.IsGenericMethodDefinition)
+						continue;
+					if (method == null || (nParams == nWant && method.GetParameters().Length != nWant))
+						method = m;
 				}
 				if (method != null)
 					break;
 			}
-			dict[strName] = method;
+			dict[strKey] = method;
 			return method;
 		}
 
 		// Calls the named message on the script if it has it; false when it has none.
 		internal static bool CallMessage(MonoBehaviour mb, string strName, object arg)
 		{
-			MethodInfo method = FindMethod(mb.GetType(), strName);
+			MethodInfo method = FindMethod(mb.GetType(), strName, arg != null);
 			if (method == null)
 				return false;
-			Invoke(mb, method, arg);
+			// A message written as an IEnumerator (IEnumerator Start()) runs as a coroutine.
+			IEnumerator routine = Invoke(mb, method, arg) as IEnumerator;
+			if (routine != null)
+				StartCoroutine(mb, routine, null);
 			return true;
 		}
 
@@ -510,7 +518,7 @@ namespace UnityEngine
 
 		internal static IEnumerator CallCoroutineMethod(MonoBehaviour mb, string strMethod)
 		{
-			MethodInfo method = FindMethod(mb.GetType(), strMethod);
+			MethodInfo method = FindMethod(mb.GetType(), strMethod, false);
 			if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
 			{
 				Debug.LogError("Coroutine '" + strMethod + "' couldn't be started!");
@@ -525,7 +533,7 @@ namespace UnityEngine
 				return null;
 			if (mb.m_gameObject.m_bIsAsset || !mb.m_gameObject.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
+				Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
 				return null;
 			}
 			Coroutine co = new Coroutine { m_owner = mb, m_routine = routine, m_strMethod = strMethod };

@@ -228,9 +228,14 @@ namespace UnityEngine
 			SendMessage(methodName, null);
 		}
 
-		// The message reaches every script on this object that has the method; an object that is not active
-		// gets nothing.
 		internal void SendMessage(string methodName, object value)
+		{
+			SendMessage(methodName, value, true);
+		}
+
+		// The message reaches every script on this object that has the method; an object that is not active
+		// gets nothing. With bRequireReceiver a message nobody takes is logged as an error.
+		internal void SendMessage(string methodName, object value, bool bRequireReceiver)
 		{
 			if (!activeInHierarchy || m_bDestroyed)
 				return;
@@ -241,7 +246,7 @@ namespace UnityEngine
 				if (mb != null && !mb.m_bDestroyed && EngineRuntime.CallMessage(mb, methodName, value))
 					bReceived = true;
 			}
-			if (!bReceived)
+			if (!bReceived && bRequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 	}
