@@ -1,4 +1,5 @@
-// Stand-in for the engine's asset classes (Unity engine): UnityEngine.Texture, TextAsset, AudioClip, Material.
+// Stand-in for the engine's asset classes (Unity engine): UnityEngine.Texture, TextAsset, AudioClip, Material,
+// Shader, Font.
 // There is no art here; these are blank objects that keep what the game sets on them.
 using System.Collections.Generic;
 
@@ -51,6 +52,18 @@ namespace UnityEngine
 
 	public class Shader : Object
 	{
+	}
+
+	public class Font : Object
+	{
+		// The characters asked for so far: what a dynamic font would have rendered into its texture.
+		internal readonly HashSet<char> m_setCharacters = new HashSet<char>();
+
+		public void RequestCharactersInTexture(string characters)
+		{
+			if (characters != null)
+				m_setCharacters.UnionWith(characters);
+		}
 	}
 
 	public enum FilterMode

@@ -18,6 +18,11 @@ namespace UnityEngine
 
 		public Color backgroundColor { get; set; }
 
+		// The camera draws to the whole screen.
+		public int pixelWidth { get { return Screen.width; } }
+
+		public int pixelHeight { get { return Screen.height; } }
+
 		// The first enabled camera tagged "MainCamera" on an active object.
 		public static Camera main
 		{
