@@ -1,6 +1,6 @@
 // Part of the UnityEngine stand-in: what Object.Instantiate does. A GameObject is copied with its whole
 // hierarchy and each component's fields; references into the copied hierarchy point at the copies. Scripts of
-// the game get their public fields copied (what the engine serializes); stand-in components all their fields.
+// the game get their public and [SerializeField] fields copied (what the engine serializes); stand-in components all their fields.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -79,9 +79,9 @@ namespace UnityEngine
 				bool bOwn = t.Assembly == typeof(Cloner).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType))
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType))
 						continue;
-					if (!f.IsPublic && !(bStandIn && bOwn))
+					if (!f.IsPublic && !(bStandIn && bOwn) && !f.IsDefined(typeof(SerializeField), false))
 						continue;
 					f.SetValue(dst, CopyValue(f.GetValue(src), dictMap, 0));
 				}
@@ -118,7 +118,7 @@ namespace UnityEngine
 				return copy;
 			}
 			// Plain serializable classes are copied as the engine's serializer would, references remapped.
-			if (type.IsClass && type.IsSerializable && type != typeof(string) && !typeof(Delegate).IsAssignableFrom(type) && nDepth < 4
+			if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type != typeof(string) && !typeof(Delegate).IsAssignableFrom(type) && nDepth < 4
 				&& !typeof(IEnumerable).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
 			{
 				object copy = Activator.CreateInstance(type);
