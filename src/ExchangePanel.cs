@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Network;
+using MyExtensionMethod;
 
 /// <summary>
 /// Lists ticket exchange entries in a horizontally scrolling grid, with arrows that show when more

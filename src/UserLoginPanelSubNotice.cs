@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using Mono.Xml;
 using System.Security;
+using MyExtensionMethod;
 
 /// <summary>
 /// Login notice panel: each time it is enabled it clears its state, downloads the notice XML and
