@@ -1,7 +1,9 @@
-// Stand-in for the game server: the accounts and their players, kept in memory for the life of
-// the process.
+// Stand-in for the game server: the accounts and their players, kept in memory and, when a file
+// is given, saved to it so a restarted server still knows them (and their reconnect tokens).
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 namespace GameServer
 {
@@ -56,8 +58,38 @@ namespace GameServer
 
     public class Accounts
     {
+        const int FIRST_USER_ID = 10001;
+
+        private static readonly JsonSerializerOptions s_jsonOptions = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
         private readonly Dictionary<string, Player> m_mapPlayer = new Dictionary<string, Player>();
-        private int m_nNextUserID = 10001;
+        private readonly string m_strFile;
+        private int m_nNextUserID = FIRST_USER_ID;
+
+        public Accounts(string strFile = null)
+        {
+            m_strFile = strFile;
+            if (string.IsNullOrEmpty(m_strFile) || !File.Exists(m_strFile))
+            {
+                return;
+            }
+            foreach (Player player in JsonSerializer.Deserialize<List<Player>>(File.ReadAllText(m_strFile), s_jsonOptions))
+            {
+                m_mapPlayer[player.strAccount] = player;
+                m_nNextUserID = Math.Max(m_nNextUserID, player.nUserID + 1);
+            }
+        }
+
+        public void Save()
+        {
+            if (string.IsNullOrEmpty(m_strFile))
+            {
+                return;
+            }
+            lock (m_mapPlayer)
+            {
+                File.WriteAllText(m_strFile, JsonSerializer.Serialize(new List<Player>(m_mapPlayer.Values), s_jsonOptions));
+            }
+        }
 
         /// <summary>
         /// The player of the account, made on its first login.

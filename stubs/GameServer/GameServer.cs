@@ -14,15 +14,17 @@ namespace GameServer
         private Thread m_thdAccept;
         private volatile bool m_bStop;
 
-        public Accounts accounts { get; } = new Accounts();
+        public Accounts accounts { get; }
         public Action<string> Log = s => Console.WriteLine(s);
 
         /// <summary>
-        /// Port 0 takes a free port; Port then tells which.
+        /// Port 0 takes a free port; Port then tells which. Without an accounts file the accounts
+        /// live only as long as the server.
         /// </summary>
-        public GameServer(int nPort)
+        public GameServer(int nPort, string strAccountsFile = null)
         {
             m_listener = new TcpListener(IPAddress.Loopback, nPort);
+            accounts = new Accounts(strAccountsFile);
         }
 
         public int Port { get { return ((IPEndPoint)m_listener.LocalEndpoint).Port; } }

@@ -39,6 +39,7 @@ namespace GameServer
             player.strToken = Guid.NewGuid().ToString("N");
             player.OnLogin(DateTime.Now);
             session.player = player;
+            session.server.accounts.Save();
             SendLogin(session, MSGFILTER.LOBBY_LOGIN_REQ, player.bRoleCreated ? TYPE_LOGIN : TYPE_LOGIN_CREATE_USER, player);
             SendUserAuthen(session, player);
         }
@@ -106,6 +107,7 @@ namespace GameServer
             player.strName = strName;
             player.unSex = unSex;
             player.bRoleCreated = true;
+            session.server.accounts.Save();
             msg.WriteInt(CREATE_ROLE_SUCCESS);
             msg.WriteInt((int)unSex);
             msg.WriteInt(player.nUserID);
