@@ -1,6 +1,7 @@
 // Part of the UnityEngine stand-in: what Object.Instantiate does. A GameObject is copied with its whole
 // hierarchy and each component's fields; references into the copied hierarchy point at the copies. Scripts of
-// the game get their public and [SerializeField] fields copied (what the engine serializes); stand-in components all their fields.
+// the game and of the plug-in stand-ins get their public and [SerializeField] fields copied (what the engine
+// serializes); the engine's own components (namespace UnityEngine) all their fields.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -73,15 +74,14 @@ namespace UnityEngine
 
 		private static void CopyFields(Component src, Component dst, Dictionary<Object, Object> dictMap)
 		{
-			bool bStandIn = src.GetType().Assembly == typeof(Cloner).Assembly;
 			for (Type t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 			{
-				bool bOwn = t.Assembly == typeof(Cloner).Assembly;
+				bool bEngine = t.Assembly == typeof(Cloner).Assembly && t.Namespace == "UnityEngine";
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType))
 						continue;
-					if (!f.IsPublic && !(bStandIn && bOwn) && !f.IsDefined(typeof(SerializeField), false))
+					if (!f.IsPublic && !bEngine && !f.IsDefined(typeof(SerializeField), false))
 						continue;
 					f.SetValue(dst, CopyValue(f.GetValue(src), dictMap, 0));
 				}

@@ -9,7 +9,13 @@
 //   EngineRuntime.SetMousePosition / MouseDown / MouseUp / Touch   pointer (screen pixels, origin bottom-left)
 //   EngineRuntime.Pause(bool)                      OnApplicationPause to every script
 //   EngineRuntime.Quit()                           OnApplicationQuit to every script, PlayerPrefs saved; IsQuitting set
-//   EngineRuntime.IsQuitting, LogHandler, Exceptions, ScreenWidth/ScreenHeight
+//   EngineRuntime.IsQuitting                       set once Quit (or the game's Application.Quit) ran
+//   EngineRuntime.LogHandler, Exceptions           where Debug output goes; exceptions thrown by scripts
+//   EngineRuntime.ScreenWidth / ScreenHeight       Screen.width / height (default 1280 x 720)
+//   AndroidBridge (stubs/Engine/Android)           the Java side: its calls log, callback object name, platform
+//
+// Missing art: see Placeholders.cs (what Resources.Load / WWW.assetBundle hand out, and how Find / GetComponent
+// fill in a placeholder's children).
 //
 // Single-threaded: everything here runs on the thread that calls Step; WWW downloads finish on other threads but
 // are taken in by Step.
@@ -631,8 +637,6 @@ namespace UnityEngine
 				s_lstTimedDestroy.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
 				return;
 			}
-			if (obj is GameObject)
-				((GameObject)obj).m_bDestroyPending = true;
 			if (!s_lstDestroy.Contains(obj))
 				s_lstDestroy.Add(obj);
 		}

@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool m_bIsAsset;
 		// Blank stand-in for missing art: Find/GetComponent under it make what the prefab would hold.
 		internal bool m_bPlaceholder;
-		internal bool m_bDestroyPending;
 		private Transform m_transform;
 		private string m_strTag = "Untagged";
 

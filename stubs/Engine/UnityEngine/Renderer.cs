@@ -5,6 +5,7 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		private Material m_sharedMaterial = new Material();
+		[System.NonSerialized]
 		private Material m_material;
 
 		// The renderer's own copy of its shared material, made on first use as the engine does.
