@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -61,53 +60,6 @@ namespace MyExtensionMethod
 				}
 			}
 			list.Add(item);
-		}
-
-		/// <summary>
-		/// Prepares an iTween ScaleFrom on go (it grows or shrinks from vScale to its own scale); set
-		/// EaseType, Time and Delay on the result, then Play. Settings left out take iTween's defaults.
-		/// </summary>
-		public static ScaleFromTween ScaleFrom(this GameObject go, Vector3 vScale)
-		{
-			return new ScaleFromTween(go, vScale);
-		}
-	}
-
-	public class ScaleFromTween
-	{
-		private GameObject m_go;
-		private Hashtable m_hashArgs = new Hashtable();
-
-		public ScaleFromTween(GameObject go, Vector3 vScale)
-		{
-			m_go = go;
-			m_hashArgs["scale"] = vScale;
-		}
-
-		public ScaleFromTween EaseType(iTween.EaseType eEaseType)
-		{
-			m_hashArgs["easetype"] = eEaseType;
-			return this;
-		}
-
-		public ScaleFromTween Time(float fTime)
-		{
-			m_hashArgs["time"] = fTime;
-			return this;
-		}
-
-		public ScaleFromTween Delay(float fDelay)
-		{
-			m_hashArgs["delay"] = fDelay;
-			return this;
-		}
-
-		public void Play()
-		{
-			if (m_go != null)
-			{
-				iTween.ScaleFrom(m_go, m_hashArgs);
-			}
 		}
 	}
 }
