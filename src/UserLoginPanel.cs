@@ -1,0 +1,439 @@
+using UnityEngine;
+using System.Collections;
+using System.Security;
+using Mono.Xml;
+
+/// <summary>
+/// Root script of the login prefab UI/UserLoginPanel. It holds the user agreement until it is
+/// accepted, shows the notice, signs in (typed account name or SDK), fills the server list and
+/// enters the chosen server; after the login it moves on to the main hall.
+/// </summary>
+public class UserLoginPanel : MonoBehaviour
+{
+    private GameObject m_goLoginPage;
+    private GameObject m_goServerPage;
+    private GameObject m_goLoading;
+    private UILabel m_labelServerName;
+    private UserLoginPanelSubAccount m_subAccount;
+    private UserLoginPanelSubSelectServerPanel m_subSelectServer;
+    private UserLoginPanelSubNotice m_subNotice;
+    private UserLoginPanelSubUserAgreementPanel m_subUserAgreement;
+    private bool m_bEnterGame = false;
+
+    void Awake()
+    {
+        CreateUI();
+
+        EventDispatcher.GameWorld.Regist("LoginPanelShowLoading", OnShowLoading);
+        EventDispatcher.GameWorld.Regist("LoginPanelHideLoading", OnHideLoading);
+        EventDispatcher.GameWorld.Regist("userAgreementChanged", OnUserAgreementChanged);
+        EventDispatcher.GameWorld.Regist("SDKLoginSuccess", OnSDKLoginSuccess);
+        EventDispatcher.GameWorld.Regist("SDKLoginFail", OnSDKLoginFail);
+        EventDispatcher.GameWorld.Regist("SDKLoginCancel", OnSDKLoginCancel);
+        EventDispatcher.GameWorld.Regist("SDKLoginAutoFail", OnSDKLoginCancel);
+        EventDispatcher.GameWorld.Regist("SDKLoginLogining", OnShowLoading);
+        EventDispatcher.GameWorld.Regist("SDKLoginVerifySuccess", OnSDKLoginVerifySuccess);
+        EventDispatcher.GameWorld.Regist("SDKLoginVerifyFail", OnSDKLoginVerifyFail);
+        EventDispatcher.GameWorld.Regist("SDKLoginVerifyAppVersionError", OnSDKLoginVerifyVersionError);
+        EventDispatcher.GameWorld.Regist("SDKLoginVerifyResVersionError", OnSDKLoginVerifyVersionError);
+        EventDispatcher.GameWorld.Regist("strServerSelect", OnServerSelect);
+    }
+
+    void OnDestroy()
+    {
+        EventDispatcher.GameWorld.UnRegist("LoginPanelShowLoading", OnShowLoading);
+        EventDispatcher.GameWorld.UnRegist("LoginPanelHideLoading", OnHideLoading);
+        EventDispatcher.GameWorld.UnRegist("userAgreementChanged", OnUserAgreementChanged);
+        EventDispatcher.GameWorld.UnRegist("SDKLoginSuccess", OnSDKLoginSuccess);
+        EventDispatcher.GameWorld.UnRegist("SDKLoginFail", OnSDKLoginFail);
+        EventDispatcher.GameWorld.UnRegist("SDKLoginCancel", OnSDKLoginCancel);
+        EventDispatcher.GameWorld.UnRegist("SDKLoginAutoFail", OnSDKLoginCancel);
+        EventDispatcher.GameWorld.UnRegist("SDKLoginLogining", OnShowLoading);
+        EventDispatcher.GameWorld.UnRegist("SDKLoginVerifySuccess", OnSDKLoginVerifySuccess);
+        EventDispatcher.GameWorld.UnRegist("SDKLoginVerifyFail", OnSDKLoginVerifyFail);
+        EventDispatcher.GameWorld.UnRegist("SDKLoginVerifyAppVersionError", OnSDKLoginVerifyVersionError);
+        EventDispatcher.GameWorld.UnRegist("SDKLoginVerifyResVersionError", OnSDKLoginVerifyVersionError);
+        EventDispatcher.GameWorld.UnRegist("strServerSelect", OnServerSelect);
+    }
+
+    void CreateUI()
+    {
+        Utils.AttachGameObjectByPath(ref m_goLoginPage, transform, "LoginPage");
+        Utils.AttachGameObjectByPath(ref m_goServerPage, transform, "ServerPage");
+        Utils.AttachGameObjectByPath(ref m_goLoading, transform, "Loading");
+        Utils.AttachComponentByPath<UILabel>(ref m_labelServerName, transform, "ServerPage/LabelServerName");
+
+        m_subAccount = AttachSubPanel<UserLoginPanelSubAccount>("AccountPanel");
+        m_subSelectServer = AttachSubPanel<UserLoginPanelSubSelectServerPanel>("SelectServerPanel");
+        m_subNotice = AttachSubPanel<UserLoginPanelSubNotice>("NoticePanel");
+        m_subUserAgreement = AttachSubPanel<UserLoginPanelSubUserAgreementPanel>("UserAgreementPanel");
+
+        Utils.UIOnClick(gameObject, "LoginPage/BtnAccountLogin", OnBtnAccountLoginClick);
+        Utils.UIOnClick(gameObject, "LoginPage/BtnSDKLogin", OnBtnSDKLoginClick);
+        Utils.UIOnClick(gameObject, "LoginPage/BtnQQLogin", OnBtnQQLoginClick);
+        Utils.UIOnClick(gameObject, "LoginPage/BtnWXLogin", OnBtnWXLoginClick);
+        Utils.UIOnClick(gameObject, "ServerPage/BtnChangeServer", OnBtnChangeServerClick);
+        Utils.UIOnClick(gameObject, "ServerPage/BtnEnter", OnBtnEnterClick);
+        Utils.UIOnClick(gameObject, "BtnNotice", OnBtnNoticeClick);
+        Utils.UIOnClick(gameObject, "BtnUserAgreement", OnBtnUserAgreementClick);
+
+        Utils.SetActiveSafety(m_goLoading, false);
+        Utils.SetActiveSafety(m_goLoginPage, true);
+        Utils.SetActiveSafety(m_goServerPage, false);
+    }
+
+    /// <summary>
+    /// Sub-panels are hidden before their component is taken, so their Awake and OnEnable (the
+    /// notice starts loading there) wait until the panel is first shown.
+    /// </summary>
+    T AttachSubPanel<T>(string strPath) where T : Component
+    {
+        GameObject goPanel = null;
+        Utils.AttachGameObjectByPath(ref goPanel, transform, strPath);
+        Utils.SetActiveSafety(goPanel, false);
+
+        T t = null;
+        Utils.AttachComponentByPath<T>(ref t, goPanel.transform);
+        return t;
+    }
+
+    void Start()
+    {
+        CSDKInterface.singleton.InitSDK();
+
+        if (UserAgreement.IsUserAgreementAccepted())
+        {
+            Utils.SetActiveSafety(m_subNotice, true);
+        }
+        else
+        {
+            Utils.SetActiveSafety(m_subUserAgreement, true);
+        }
+
+        StartCoroutine(LoadServerList());
+    }
+
+    /// <summary>
+    /// Declining the agreement keeps the player out: every way in shows the agreement again
+    /// instead.
+    /// </summary>
+    bool CheckUserAgreement()
+    {
+        if (UserAgreement.IsUserAgreementAccepted())
+        {
+            return true;
+        }
+
+        Utils.SetActiveSafety(m_subUserAgreement, true);
+        return false;
+    }
+
+    object OnUserAgreementChanged(params object[] objs)
+    {
+        if (UserAgreement.IsUserAgreementAccepted())
+        {
+            Utils.SetActiveSafety(m_subNotice, true);
+        }
+        return null;
+    }
+
+    object OnShowLoading(params object[] objs)
+    {
+        Utils.SetActiveSafety(m_goLoading, true);
+        return null;
+    }
+
+    object OnHideLoading(params object[] objs)
+    {
+        Utils.SetActiveSafety(m_goLoading, false);
+        return null;
+    }
+
+    void OnBtnNoticeClick(GameObject go)
+    {
+        Utils.SetActiveSafety(m_subNotice, true);
+    }
+
+    void OnBtnUserAgreementClick(GameObject go)
+    {
+        Utils.SetActiveSafety(m_subUserAgreement, true);
+    }
+
+    void OnBtnAccountLoginClick(GameObject go)
+    {
+        if (!CheckUserAgreement())
+        {
+            return;
+        }
+
+        Utils.SetActiveSafety(m_subAccount, true);
+        m_subAccount.UpdateUI();
+    }
+
+    void OnBtnSDKLoginClick(GameObject go)
+    {
+        if (!CheckUserAgreement())
+        {
+            return;
+        }
+
+        EventDispatcher.GameWorld.DispatchEvent("LoginPanelShowLoading");
+        CSDKInterface.singleton.Login();
+    }
+
+    void OnBtnQQLoginClick(GameObject go)
+    {
+        LoginByType(CSDKInterface.LOGIN_TYPE_QQ);
+    }
+
+    void OnBtnWXLoginClick(GameObject go)
+    {
+        LoginByType(CSDKInterface.LOGIN_TYPE_WX);
+    }
+
+    void LoginByType(int nType)
+    {
+        if (!CheckUserAgreement())
+        {
+            return;
+        }
+
+        EventDispatcher.GameWorld.DispatchEvent("LoginPanelShowLoading");
+        CSDKInterface.singleton.LoginByType(nType);
+    }
+
+    object OnSDKLoginSuccess(params object[] objs)
+    {
+        EventDispatcher.GameWorld.DispatchEvent("LoginPanelHideLoading");
+        Utils.SetActiveSafety(m_subAccount, false);
+        Utils.SetActiveSafety(m_goLoginPage, false);
+        Utils.SetActiveSafety(m_goServerPage, true);
+        UpdateServerName();
+        return null;
+    }
+
+    object OnSDKLoginFail(params object[] objs)
+    {
+        string strReason = EventDispatcher.GetParamValue<string>(0, objs);
+        EventDispatcher.GameWorld.DispatchEvent("LoginPanelHideLoading");
+        CUIPanelContral.ShowTipByKey("strLoginSDKLoginFail", strReason);
+        return null;
+    }
+
+    object OnSDKLoginCancel(params object[] objs)
+    {
+        EventDispatcher.GameWorld.DispatchEvent("LoginPanelHideLoading");
+        Utils.SetActiveSafety(m_goLoginPage, true);
+        Utils.SetActiveSafety(m_goServerPage, false);
+        return null;
+    }
+
+    object OnSDKLoginVerifySuccess(params object[] objs)
+    {
+        ConnectServer();
+        return null;
+    }
+
+    /// <summary>
+    /// A failed verification has already cleared the login state, so the player signs in again.
+    /// </summary>
+    object OnSDKLoginVerifyFail(params object[] objs)
+    {
+        EventDispatcher.GameWorld.DispatchEvent("LoginPanelHideLoading");
+        CUIPanelContral.ShowTipByKey("strLoginSDKLoginVerifyFail");
+        Utils.SetActiveSafety(m_goLoginPage, true);
+        Utils.SetActiveSafety(m_goServerPage, false);
+        return null;
+    }
+
+    object OnSDKLoginVerifyVersionError(params object[] objs)
+    {
+        EventDispatcher.GameWorld.DispatchEvent("LoginPanelHideLoading");
+        CUIPanelContral.ShowTipByKey("strLoginSDKLoginVerifyVersionError");
+        return null;
+    }
+
+    void OnBtnChangeServerClick(GameObject go)
+    {
+        Utils.SetActiveSafety(m_subSelectServer, true);
+        m_subSelectServer.UpdateUI(CSDKInterface.singleton.GetServerID());
+    }
+
+    object OnServerSelect(params object[] objs)
+    {
+        int nServerID = EventDispatcher.GetParamValue<int>(0, objs);
+        CSDKInterface.singleton.SetServerID(nServerID);
+        Utils.SetActiveSafety(m_subSelectServer, false);
+        UpdateServerName();
+        return null;
+    }
+
+    void UpdateServerName()
+    {
+        m_labelServerName.text = CSDKInterface.singleton.GetCurServerName();
+    }
+
+    void OnBtnEnterClick(GameObject go)
+    {
+        if (!CheckUserAgreement())
+        {
+            return;
+        }
+
+        if (!CSDKInterface.singleton.CheckUserLogin())
+        {
+            Utils.SetActiveSafety(m_goLoginPage, true);
+            Utils.SetActiveSafety(m_goServerPage, false);
+            return;
+        }
+
+        ServerList server = CSDKInterface.singleton.GetCurServer();
+        if (null == server)
+        {
+            CUIPanelContral.ShowTipByKey("strLoginNoServer");
+            return;
+        }
+
+        EventDispatcher.GameWorld.DispatchEvent("LoginPanelShowLoading");
+        // An SDK account is verified by the SDK for the chosen server first; a typed account name
+        // (session "NormalLogin") goes straight to the server.
+        if (CSDKInterface.singleton.GetUserSession() == "NormalLogin")
+        {
+            ConnectServer();
+        }
+        else
+        {
+            CSDKInterface.singleton.LoginVerify(server.nID.ToString());
+        }
+    }
+
+    void ConnectServer()
+    {
+        // TODO(net): connect to CSDKInterface.singleton.GetCurServer() and log in.
+    }
+
+    /// <summary>
+    /// The server has taken the login: the chosen server becomes the remembered last server and one
+    /// of "my servers", and the game moves on to the main hall, which opens the create-role panel
+    /// first for a new account (CSceneManager.OnSceneLoaded).
+    /// </summary>
+    object OnLoginSuccess(params object[] objs)
+    {
+        if (m_bEnterGame || !Singleton<CSceneManager>.singleton.IsInLoginScene())
+        {
+            return null;
+        }
+        m_bEnterGame = true;
+
+        int nServerID = CSDKInterface.singleton.GetServerID();
+        CLocalDataManager.singleton.SaveServerIDChange(nServerID);
+        CLocalDataManager.singleton.ChangeLoginServerID(nServerID);
+        CLocalDataManager.singleton.SaveSettingRightNow();
+
+        EventDispatcher.GameWorld.DispatchEvent("LoginPanelHideLoading");
+        Singleton<CSceneManager>.singleton.LoadSocialScene(0);
+        return null;
+    }
+
+    object OnConnectFail(params object[] objs)
+    {
+        EventDispatcher.GameWorld.DispatchEvent("LoginPanelHideLoading");
+        CUIPanelContral.ShowTipByKey("strLoginConnectFail");
+        return null;
+    }
+
+    /*
+     * Server list: fetched once when the panel starts.
+     *
+     * Request:  HTTP GET  CString("serverURLHostNormal") + CString("serverURLPath")
+     *           (with the shipped string table: http://127.0.0.1:7601/serverlist.xml)
+     * Response: 200, UTF-8 XML, one root element (any tag) whose "Server" children are the servers:
+     *
+     *   <ServerList time="2025-01-01 12:00:00" white="DEVICECODE1,DEVICECODE2">
+     *     <Server id="1" name="Server 1" ip="127.0.0.1" port="7600"
+     *             open="2020-01-01 00:00:00" pub="2020-01-01 00:00:00" new="1" recommend="1" state="1"/>
+     *   </ServerList>
+     *
+     *   root@time        the server's current time (yyyy-MM-dd HH:mm:ss); servers whose open time is
+     *                    later stay hidden except on white-listed devices. Empty: the local clock.
+     *   root@white       comma-separated device codes of the white list (may be empty).
+     *   Server@id        1-9999 a normal server, 10000-19999 a review server (required).
+     *   Server@ip/port   game server address (required).
+     *   Server@open      opening time (yyyy-MM-dd HH:mm:ss, required: an empty one reads as "now").
+     *   Server@pub       publishing time (optional).
+     *   Server@new, @recommend   "1" for yes (optional).
+     *   Server@state     ServerItemState value, drawn as sprite "state{n}" (optional, 0).
+     * Any other child element is skipped; an unreadable body counts as a failed load.
+     */
+    IEnumerator LoadServerList()
+    {
+        EventDispatcher.GameWorld.DispatchEvent("LoginPanelShowLoading");
+        string strURL = CConfig.CString.GetStr(CStringDefine.SERVER_URL_HOST_NORMAL) + CConfig.CString.GetStr(CStringDefine.SERVER_URL_PATH);
+        WWW www = new WWW(strURL);
+        yield return www;
+
+        if (null != www.error)
+        {
+            OnLoadServerListFail();
+            yield break;
+        }
+
+        try
+        {
+            string strServerList = System.Text.Encoding.UTF8.GetString(www.bytes).Trim();
+            SecurityParser securityParser = new SecurityParser();
+            securityParser.LoadXml(strServerList);
+            SecurityElement xeRoot = securityParser.ToXml();
+
+            CSDKInterface.singleton.ClearServerList();
+            CSDKInterface.singleton.SetServerListTime(xeRoot.Attribute("time") ?? string.Empty);
+            CSDKInterface.singleton.SetWhiteDevice(xeRoot.Attribute("white") ?? string.Empty);
+            if (null != xeRoot.Children)
+            {
+                foreach (SecurityElement xe in xeRoot.Children)
+                {
+                    if (xe.Tag != "Server")
+                    {
+                        continue;
+                    }
+
+                    ServerList server = new ServerList();
+                    server.nID = System.Convert.ToInt32(xe.Attribute("id"));
+                    server.strName = xe.Attribute("name") ?? string.Empty;
+                    server.strIP = xe.Attribute("ip") ?? string.Empty;
+                    server.nPort = System.Convert.ToInt32(xe.Attribute("port"));
+                    server.strOpenTime = xe.Attribute("open") ?? string.Empty;
+                    server.strPubTime = xe.Attribute("pub") ?? string.Empty;
+                    server.bNew = xe.Attribute("new") == "1";
+                    server.bRecommend = xe.Attribute("recommend") == "1";
+                    server.nState = System.Convert.ToInt32(xe.Attribute("state"));
+                    CSDKInterface.singleton.AddServer(server);
+                }
+            }
+            CSDKInterface.singleton.LoadServerListDone();
+        }
+        catch (System.Exception)
+        {
+            OnLoadServerListFail();
+            yield break;
+        }
+
+        // The last server this device entered stays chosen while the list still has it; otherwise
+        // the newest recommended one.
+        int nServerID = CLocalDataManager.singleton.GetServerID();
+        if (null == CSDKInterface.singleton.GetServerByID(nServerID))
+        {
+            nServerID = CSDKInterface.singleton.GetNewServerID();
+        }
+        CSDKInterface.singleton.SetServerID(nServerID);
+        UpdateServerName();
+
+        EventDispatcher.GameWorld.DispatchEvent("LoginPanelHideLoading");
+    }
+
+    void OnLoadServerListFail()
+    {
+        EventDispatcher.GameWorld.DispatchEvent("LoginPanelHideLoading");
+        CUIPanelContral.ShowTipByKey("strLoginServerListFail");
+    }
+}
