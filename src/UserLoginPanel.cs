@@ -18,7 +18,6 @@ public class UserLoginPanel : MonoBehaviour
     private UserLoginPanelSubSelectServerPanel m_subSelectServer;
     private UserLoginPanelSubNotice m_subNotice;
     private UserLoginPanelSubUserAgreementPanel m_subUserAgreement;
-    private bool m_bEnterGame = false;
 
     void Awake()
     {
@@ -37,6 +36,10 @@ public class UserLoginPanel : MonoBehaviour
         EventDispatcher.GameWorld.Regist("SDKLoginVerifyAppVersionError", OnSDKLoginVerifyVersionError);
         EventDispatcher.GameWorld.Regist("SDKLoginVerifyResVersionError", OnSDKLoginVerifyVersionError);
         EventDispatcher.GameWorld.Regist("strServerSelect", OnServerSelect);
+        EventDispatcher.GameWorld.Regist("loginSuccess", OnLoginSuccess);
+        EventDispatcher.GameWorld.Regist("loginFailByCommon", OnLoginFail);
+        EventDispatcher.GameWorld.Regist("loginFailByRoleNotExist", OnLoginFail);
+        EventDispatcher.GameWorld.Regist("clientConnetFail", OnConnectFail);
     }
 
     void OnDestroy()
@@ -54,6 +57,10 @@ public class UserLoginPanel : MonoBehaviour
         EventDispatcher.GameWorld.UnRegist("SDKLoginVerifyAppVersionError", OnSDKLoginVerifyVersionError);
         EventDispatcher.GameWorld.UnRegist("SDKLoginVerifyResVersionError", OnSDKLoginVerifyVersionError);
         EventDispatcher.GameWorld.UnRegist("strServerSelect", OnServerSelect);
+        EventDispatcher.GameWorld.UnRegist("loginSuccess", OnLoginSuccess);
+        EventDispatcher.GameWorld.UnRegist("loginFailByCommon", OnLoginFail);
+        EventDispatcher.GameWorld.UnRegist("loginFailByRoleNotExist", OnLoginFail);
+        EventDispatcher.GameWorld.UnRegist("clientConnetFail", OnConnectFail);
     }
 
     void CreateUI()
@@ -307,31 +314,35 @@ public class UserLoginPanel : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Connects to the chosen server and logs the signed-in account in; on the server's answer
+    /// CPlayerInfoData.SyncLogin starts the move to the main hall, which opens the create-role panel
+    /// first for a new account (CSceneManager.OnSceneLoaded).
+    /// </summary>
     void ConnectServer()
     {
-        // TODO(net): connect to CSDKInterface.singleton.GetCurServer() and log in.
+        CData.playerInfo.LoginLobbyServer();
     }
 
     /// <summary>
     /// The server has taken the login: the chosen server becomes the remembered last server and one
-    /// of "my servers", and the game moves on to the main hall, which opens the create-role panel
-    /// first for a new account (CSceneManager.OnSceneLoaded).
+    /// of "my servers".
     /// </summary>
     object OnLoginSuccess(params object[] objs)
     {
-        if (m_bEnterGame || !Singleton<CSceneManager>.singleton.IsInLoginScene())
-        {
-            return null;
-        }
-        m_bEnterGame = true;
-
         int nServerID = CSDKInterface.singleton.GetServerID();
         CLocalDataManager.singleton.SaveServerIDChange(nServerID);
         CLocalDataManager.singleton.ChangeLoginServerID(nServerID);
         CLocalDataManager.singleton.SaveSettingRightNow();
 
         EventDispatcher.GameWorld.DispatchEvent("LoginPanelHideLoading");
-        Singleton<CSceneManager>.singleton.LoadSocialScene(0);
+        return null;
+    }
+
+    object OnLoginFail(params object[] objs)
+    {
+        EventDispatcher.GameWorld.DispatchEvent("LoginPanelHideLoading");
+        CUIPanelContral.ShowTipByKey("strLoginFail");
         return null;
     }
 
