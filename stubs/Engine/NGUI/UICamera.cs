@@ -6,15 +6,14 @@
 //     Delivers a click (press, release, click) to go as NGUI's UICamera does when a touch goes down and up on
 //     it. Returns false, delivering nothing, when go is null, inactive, or carries a UIButton that is not
 //     enabled (NGUI would not hit it). Otherwise, in order:
-//       UICamera.currentTouch is set (current = pressed = go, not dragged), hoveredObject = go,
-//       selectedObject = go (OnSelect(false) to the one before, OnSelect(true) to go),
+//       UICamera.currentTouch is set (current = pressed = go, not dragged; isOverUI is true meanwhile),
 //       OnPress(true) then OnPress(false) to go's scripts,
 //       the UICamera.onClick hook (the game's UI manager may clear currentTouch.pressed here to swallow the
 //       click),
 //       if currentTouch.pressed is still go: OnClick to every script on go, which reaches UIEventListener.onClick,
 //       UIButton.onClick delegates, UIToggle, and the game's own OnClick methods,
 //       the UICamera.onClickPostfix hook,
-//     then currentTouch and hoveredObject are cleared. Returns whether OnClick was delivered.
+//     then currentTouch is cleared. Returns whether OnClick was delivered.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -22,7 +21,6 @@ public class UICamera : MonoBehaviour
 {
 	public class MouseOrTouch
 	{
-		public Vector2 pos;
 		public GameObject current;
 		public GameObject pressed;
 		public GameObject dragged;
@@ -32,7 +30,7 @@ public class UICamera : MonoBehaviour
 	public delegate void VoidDelegate(GameObject go);
 	public delegate void OnScreenResize();
 
-	public static List<UICamera> list = new List<UICamera>();
+	private static readonly List<UICamera> s_lstCameras = new List<UICamera>();
 
 	// Called for every click before the clicked object hears of it.
 	public static VoidDelegate onClick;
@@ -43,9 +41,7 @@ public class UICamera : MonoBehaviour
 
 	// The touch being handled while an event is delivered; null outside event delivery.
 	public static MouseOrTouch currentTouch;
-	public static GameObject hoveredObject;
 
-	private static GameObject s_selectedObject;
 	private static int s_nLastWidth;
 	private static int s_nLastHeight;
 
@@ -54,11 +50,11 @@ public class UICamera : MonoBehaviour
 	{
 		get
 		{
-			foreach (UICamera cam in list)
+			foreach (UICamera cam in s_lstCameras)
 			{
 				if (cam != null && cam.enabled)
 				{
-					Camera camera = cam.GetComponent<Camera>();
+					Camera camera = NGUITools.FindOwn<Camera>(cam.gameObject);
 					if (camera != null)
 					{
 						return camera;
@@ -72,23 +68,7 @@ public class UICamera : MonoBehaviour
 	// Whether the pointer is over a UI object.
 	public static bool isOverUI
 	{
-		get { return hoveredObject != null || (currentTouch != null && currentTouch.current != null); }
-	}
-
-	public static GameObject selectedObject
-	{
-		get { return s_selectedObject; }
-		set
-		{
-			if (s_selectedObject == value)
-			{
-				return;
-			}
-			GameObject before = s_selectedObject;
-			s_selectedObject = value;
-			Notify(before, "OnSelect", false);
-			Notify(value, "OnSelect", true);
-		}
+		get { return currentTouch != null && currentTouch.current != null; }
 	}
 
 	public static bool Click(GameObject go)
@@ -109,11 +89,9 @@ public class UICamera : MonoBehaviour
 		touch.current = go;
 		touch.pressed = go;
 		currentTouch = touch;
-		hoveredObject = go;
 		bool bClicked = false;
 		try
 		{
-			selectedObject = go;
 			Notify(go, "OnPress", true);
 			Notify(go, "OnPress", false);
 			if (onClick != null)
@@ -133,7 +111,6 @@ public class UICamera : MonoBehaviour
 		finally
 		{
 			currentTouch = null;
-			hoveredObject = null;
 		}
 		return bClicked;
 	}
@@ -156,18 +133,18 @@ public class UICamera : MonoBehaviour
 
 	private void OnEnable()
 	{
-		list.Add(this);
+		s_lstCameras.Add(this);
 	}
 
 	private void OnDisable()
 	{
-		list.Remove(this);
+		s_lstCameras.Remove(this);
 	}
 
 	// The first UICamera watches the screen size and tells onScreenResize when it changes.
 	private void Update()
 	{
-		if (list.Count == 0 || list[0] != this)
+		if (s_lstCameras.Count == 0 || s_lstCameras[0] != this)
 		{
 			return;
 		}

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class UIToggle : MonoBehaviour
 {
-	public static List<UIToggle> list = new List<UIToggle>();
+	private static readonly List<UIToggle> s_lstToggles = new List<UIToggle>();
 	public static UIToggle current;
 
 	// Toggles of one non-zero group are exclusive: switching one on switches the others off.
@@ -38,12 +38,12 @@ public class UIToggle : MonoBehaviour
 
 	private void OnEnable()
 	{
-		list.Add(this);
+		s_lstToggles.Add(this);
 	}
 
 	private void OnDisable()
 	{
-		list.Remove(this);
+		s_lstToggles.Remove(this);
 	}
 
 	private void Start()
@@ -73,7 +73,7 @@ public class UIToggle : MonoBehaviour
 		}
 		if (state && group != 0)
 		{
-			foreach (UIToggle other in list.ToArray())
+			foreach (UIToggle other in s_lstToggles.ToArray())
 			{
 				if (other != this && other.group == group && other.mStarted)
 				{

@@ -1,8 +1,7 @@
 // Stand-in for NGUI's UILabel, UIFont and NGUIText. A label keeps its text, font, size and effect colour.
 // With no font to read glyphs from, NGUIText measures text with fixed advances: a wide (CJK, full-width)
-// character is fontSize wide, any other character half that, plus spacingX between characters; each line is
-// fontSize high plus spacingY between lines. NGUI's colour and style codes ([ff0000], [-], [b] ...) take no
-// room, as in NGUI.
+// character is fontSize wide, any other character half that; each line is fontSize high. NGUI's colour and
+// style codes ([ff0000], [-], [b] ...) take no room, as in NGUI.
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -16,8 +15,6 @@ public class UILabel : UIWidget
 	[SerializeField] private string mText = string.Empty;
 	[SerializeField] private UIFont mFont;
 	[SerializeField] private int mFontSize = 16;
-	[SerializeField] private int mSpacingX;
-	[SerializeField] private int mSpacingY;
 	[SerializeField] private Color mEffectColor = Color.black;
 	public string sResource = string.Empty;
 
@@ -49,8 +46,6 @@ public class UILabel : UIWidget
 	public void UpdateNGUIText()
 	{
 		NGUIText.fontSize = mFontSize;
-		NGUIText.spacingX = mSpacingX;
-		NGUIText.spacingY = mSpacingY;
 	}
 
 	// The size the given text takes when printed with this label's settings.
@@ -64,8 +59,6 @@ public class UILabel : UIWidget
 public static class NGUIText
 {
 	public static int fontSize = 16;
-	public static float spacingX;
-	public static float spacingY;
 
 	private static readonly Regex s_symbols = new Regex(@"\[(?:[0-9a-fA-F]{6}|[0-9a-fA-F]{8}|-|/?[bisuc]|/?sub|/?sup|url=[^\]]*|/url)\]");
 
@@ -83,14 +76,10 @@ public static class NGUIText
 			for (int i = 0; i < line.Length; ++i)
 			{
 				fWidth += IsWide(line[i]) ? fontSize : fontSize * 0.5f;
-				if (i > 0)
-				{
-					fWidth += spacingX;
-				}
 			}
 			fWidest = Mathf.Max(fWidest, fWidth);
 		}
-		return new Vector2(fWidest, lines.Length * fontSize + (lines.Length - 1) * spacingY);
+		return new Vector2(fWidest, lines.Length * fontSize);
 	}
 
 	private static bool IsWide(char ch)

@@ -53,7 +53,7 @@ public class UIScrollView : MonoBehaviour
 	}
 
 	// Moves the content by the given amount in the panel's space; the clipping region stays where it was.
-	public void MoveRelative(Vector3 relative)
+	internal void MoveRelative(Vector3 relative)
 	{
 		Transform t = transform;
 		t.localPosition = t.localPosition + relative;

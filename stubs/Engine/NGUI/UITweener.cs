@@ -1,31 +1,14 @@
 // Stand-in for NGUI's UITweener and the tweens the game uses (TweenPosition, TweenScale, TweenRotation,
-// TweenAlpha). A tween moves its value from "from" to "to" over "duration" seconds after "delay", frame by
-// frame in Update (in real time when ignoreTimeScale is set), then, when it plays once, stops (disables
-// itself) and runs onFinished with UITweener.current set to it. Loop restarts; PingPong turns around.
+// TweenAlpha). A tween moves its value from "from" to "to" over "duration" seconds after "delay", in a
+// straight line, frame by frame in Update (in real time when ignoreTimeScale is set); at the end it stops
+// (disables itself) and runs onFinished with UITweener.current set to it.
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method
-	{
-		Linear,
-		EaseIn,
-		EaseOut,
-		EaseInOut,
-	}
-
-	public enum Style
-	{
-		Once,
-		Loop,
-		PingPong,
-	}
-
 	public static UITweener current;
 
-	public Method method = Method.Linear;
-	public Style style = Style.Once;
 	public bool ignoreTimeScale = true;
 	public float delay;
 	public float duration = 1f;
@@ -36,11 +19,6 @@ public abstract class UITweener : MonoBehaviour
 	private float mFactor;
 	// +1 plays towards "to", -1 back towards "from".
 	private float mDirection = 1f;
-
-	public float tweenFactor
-	{
-		get { return mFactor; }
-	}
 
 	protected virtual void Update()
 	{
@@ -57,32 +35,10 @@ public abstract class UITweener : MonoBehaviour
 		}
 		mFactor += duration > 0f ? mDirection * fDelta / duration : mDirection;
 
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f)
-			{
-				mFactor -= (float)System.Math.Floor(mFactor);
-			}
-		}
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f)
-			{
-				mFactor = 1f - (mFactor - (float)System.Math.Floor(mFactor));
-				mDirection = -mDirection;
-			}
-			else if (mFactor < 0f)
-			{
-				mFactor = -mFactor;
-				mFactor -= (float)System.Math.Floor(mFactor);
-				mDirection = -mDirection;
-			}
-		}
-
-		if (style == Style.Once && (mFactor >= 1f || mFactor <= 0f))
+		if ((mDirection > 0f && mFactor >= 1f) || (mDirection < 0f && mFactor <= 0f))
 		{
 			mFactor = Mathf.Clamp01(mFactor);
-			Sample(mFactor, true);
+			OnUpdate(mFactor, true);
 			enabled = false;
 			if (current == null)
 			{
@@ -99,26 +55,8 @@ public abstract class UITweener : MonoBehaviour
 		}
 		else
 		{
-			Sample(mFactor, false);
+			OnUpdate(mFactor, false);
 		}
-	}
-
-	public void Sample(float factor, bool isFinished)
-	{
-		float t = Mathf.Clamp01(factor);
-		if (method == Method.EaseIn)
-		{
-			t = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - t));
-		}
-		else if (method == Method.EaseOut)
-		{
-			t = Mathf.Sin(0.5f * Mathf.PI * t);
-		}
-		else if (method == Method.EaseInOut)
-		{
-			t = t - Mathf.Sin(t * 2f * Mathf.PI) / (2f * Mathf.PI);
-		}
-		OnUpdate(t, isFinished);
 	}
 
 	public void Play(bool forward)
@@ -142,7 +80,7 @@ public abstract class UITweener : MonoBehaviour
 	{
 		mStarted = false;
 		mFactor = mDirection < 0f ? 1f : 0f;
-		Sample(mFactor, false);
+		OnUpdate(mFactor, false);
 	}
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
@@ -159,7 +97,6 @@ public abstract class UITweener : MonoBehaviour
 		comp.mFactor = 0f;
 		comp.mDirection = 1f;
 		comp.duration = duration;
-		comp.style = Style.Once;
 		comp.enabled = true;
 		return comp;
 	}
@@ -169,7 +106,7 @@ public abstract class UITweener : MonoBehaviour
 	{
 		if (duration <= 0f)
 		{
-			Sample(1f, true);
+			OnUpdate(1f, true);
 			enabled = false;
 		}
 	}
@@ -190,7 +127,7 @@ public class TweenPosition : UITweener
 	public Vector3 from;
 	public Vector3 to;
 
-	public Vector3 value
+	private Vector3 value
 	{
 		get { return transform.localPosition; }
 		set { transform.localPosition = value; }
@@ -216,7 +153,7 @@ public class TweenScale : UITweener
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
 
-	public Vector3 value
+	private Vector3 value
 	{
 		get { return transform.localScale; }
 		set { transform.localScale = value; }
@@ -234,7 +171,7 @@ public class TweenRotation : UITweener
 	public Vector3 from;
 	public Vector3 to;
 
-	public Quaternion value
+	private Quaternion value
 	{
 		get { return transform.localRotation; }
 		set { transform.localRotation = value; }

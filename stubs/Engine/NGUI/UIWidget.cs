@@ -150,7 +150,7 @@ public class UIWidget : UIRect
 		get { return new Vector2(mWidth, mHeight); }
 	}
 
-	public Vector2 pivotOffset
+	private Vector2 pivotOffset
 	{
 		get { return GetPivotOffset(mPivot); }
 	}
@@ -181,7 +181,7 @@ public class UIWidget : UIRect
 		t.localPosition = new Vector3(Mathf.RoundToInt(pos.x), Mathf.RoundToInt(pos.y), Mathf.RoundToInt(pos.z));
 	}
 
-	public static Vector2 GetPivotOffset(Pivot pv)
+	internal static Vector2 GetPivotOffset(Pivot pv)
 	{
 		float x = (pv == Pivot.TopLeft || pv == Pivot.Left || pv == Pivot.BottomLeft) ? 0f
 			: (pv == Pivot.TopRight || pv == Pivot.Right || pv == Pivot.BottomRight) ? 1f : 0.5f;
