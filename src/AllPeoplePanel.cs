@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Network;
-using CommonDefine;
+using static CommonDefine;
 
 /// <summary>
 /// Tournament panel: sign-up, paid re-challenge, the player's score and rank, and reward tiers with

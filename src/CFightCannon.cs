@@ -41,7 +41,7 @@ public class CFightCannon : CStageAnimator
     /// Slots are filled by index, so a null entry means no clone at that slot. Every clone accessor
     /// checks both the range and null.
     /// </summary>
-    private CFightCannonFenShen[] m_arrFenShen = new CFightCannonFenShen[CStageDefine.GUN_FENSHEN_TOTAL_COUNT];
+    private CFightCannonFenShen[] m_arrFenShen = new CFightCannonFenShen[CFightData.MAX_FENSHEN_AMOUNT];
 
     /// <summary>
     /// The muzzle flash is never deactivated after its time runs out. It is moved to DISAPPEAR_POS
@@ -296,7 +296,7 @@ public class CFightCannon : CStageAnimator
 
     public void RotateCannonWithFenShen(int nIndex, float fAngles)
     {
-        if (nIndex < 0 || nIndex >= CStageDefine.GUN_FENSHEN_TOTAL_COUNT)
+        if (nIndex < 0 || nIndex >= CFightData.MAX_FENSHEN_AMOUNT)
         {
             return;
         }
@@ -310,7 +310,7 @@ public class CFightCannon : CStageAnimator
 
     public void ShootWithFenShen(int nIndex, float fAngles)
     {
-        if (nIndex < 0 || nIndex >= CStageDefine.GUN_FENSHEN_TOTAL_COUNT)
+        if (nIndex < 0 || nIndex >= CFightData.MAX_FENSHEN_AMOUNT)
         {
             return;
         }
@@ -351,7 +351,7 @@ public class CFightCannon : CStageAnimator
     /// </summary>
     public Vector3 GetShootPositionWithFenShen(int nIndex)
     {
-        if (nIndex < 0 || nIndex >= CStageDefine.GUN_FENSHEN_TOTAL_COUNT)
+        if (nIndex < 0 || nIndex >= CFightData.MAX_FENSHEN_AMOUNT)
         {
             return Vector3.zero;
         }
@@ -396,25 +396,25 @@ public class CFightCannon : CStageAnimator
     public void SyncGunStatusAdd(byte ucStatus)
     {
         //锁定炮台
-        if (ucStatus == (byte)E_CANNON_SKILL_TYPE.ECST_FEMALE_LOCK_GUN)
+        if (ucStatus == CFightData.GUNBASE_LOCKFISH_STATUS)
         {
             //在炮塔位置创建特效
             CreateEffect(CConfig.Config.GetSuodingCannonEffectID(), CConfig.Config.GetSuodingCannonEffectPos(), 1.0f, CConfig.Config.GetSuodingCannonEffectScale(), 2.1f);
         }
         //狂暴1
-        else if (ucStatus == (byte)E_CANNON_SKILL_TYPE.ECST_MALE_KB_GUN)
+        else if (ucStatus == CFightData.GUNBASE_KUANGBAO1_STATUS)
         {
             m_isInKuangBao = true;
             CreateEffect(CConfig.Config.GetKuangBaoCannonEffectID1(), CConfig.Config.GetKuangBaoCannonEffectPos1(), 1.0f, CConfig.Config.GetKuangBaoCannonEffectScale1(), 2.1f);
         }
         //狂暴2
-        else if (ucStatus == (byte)E_CANNON_SKILL_TYPE.ECST_FEMALE_KB_GUN)
+        else if (ucStatus == CFightData.GUNBASE_KUANGBAO2_STATUS)
         {
             m_isInKuangBao = true;
             CreateEffect(CConfig.Config.GetKuangBaoCannonEffectID2(), CConfig.Config.GetKuangBaoCannonEffectPos2(), 1.0f, CConfig.Config.GetKuangBaoCannonEffectScale2(), 2.1f);
         }
         //分身1
-        else if (ucStatus == (byte)E_CANNON_SKILL_TYPE.ECST_FEMALE_FS_GUN)
+        else if (ucStatus == CFightData.GUNBASE_DOUBLESHOT_STATUS)
         {
             m_isInFenShen1 = true;
             // This must come after the flag is set, because CreateFenShenCannon picks the clone
@@ -424,7 +424,7 @@ public class CFightCannon : CStageAnimator
             Utils.SetActiveSafety(m_goCannonMain, false);
         }
         //分身2
-        else if (ucStatus == (byte)E_CANNON_SKILL_TYPE.ECST_MALE_FS_GUN)
+        else if (ucStatus == CFightData.GUNBASE_TRIBLESHOT_STATUS)
         {
             m_isInFenShen2= true;
             CreateFenShenCannon();
@@ -439,21 +439,21 @@ public class CFightCannon : CStageAnimator
     public void SyncGunStatusDel(byte ucStatus)
     {
         //锁定炮台
-        if (ucStatus == (byte)E_CANNON_SKILL_TYPE.ECST_FEMALE_LOCK_GUN)
+        if (ucStatus == CFightData.GUNBASE_LOCKFISH_STATUS)
         {
         }
         //狂暴1
-        else if (ucStatus == (byte)E_CANNON_SKILL_TYPE.ECST_MALE_KB_GUN)
+        else if (ucStatus == CFightData.GUNBASE_KUANGBAO1_STATUS)
         {
             m_isInKuangBao = false;
         }
         //狂暴2
-        else if (ucStatus == (byte)E_CANNON_SKILL_TYPE.ECST_FEMALE_KB_GUN)
+        else if (ucStatus == CFightData.GUNBASE_KUANGBAO2_STATUS)
         {
             m_isInKuangBao = false;
         }
         //分身1
-        else if (ucStatus == (byte)E_CANNON_SKILL_TYPE.ECST_FEMALE_FS_GUN)
+        else if (ucStatus == CFightData.GUNBASE_DOUBLESHOT_STATUS)
         {
             m_isInFenShen1 = false;
             DestroyFenShenCannon();
@@ -461,7 +461,7 @@ public class CFightCannon : CStageAnimator
             Utils.SetActiveSafety(m_goCannonMain, true);
         }
         //分身2
-        else if (ucStatus == (byte)E_CANNON_SKILL_TYPE.ECST_MALE_FS_GUN)
+        else if (ucStatus == CFightData.GUNBASE_TRIBLESHOT_STATUS)
         {
             m_isInFenShen2 = false;
             DestroyFenShenCannon();
@@ -479,14 +479,14 @@ public class CFightCannon : CStageAnimator
         DestroyFenShenCannon();
         if (m_isInFenShen2)
         {
-            for (int i = 0; i < CStageDefine.GUN_FENSHEN_TOTAL_COUNT && i < CStageDefine.GUN_FENSHEN_TOTAL_COUNT2; i++)
+            for (int i = 0; i < CFightData.MAX_FENSHEN_AMOUNT && i < CFightData.MAX_FENSHEN_AMOUNT2; i++)
             {
                 CreateFenShenCannon(i, CConfig.Config.GetFenShenCannonID2(), GetBulletID());
             }
         }
         else if (m_isInFenShen1)
         {
-            for (int i = 0; i < CStageDefine.GUN_FENSHEN_TOTAL_COUNT && i < CStageDefine.GUN_FENSHEN_TOTAL_COUNT1; i++)
+            for (int i = 0; i < CFightData.MAX_FENSHEN_AMOUNT && i < CFightData.MAX_FENSHEN_AMOUNT1; i++)
             {
                 CreateFenShenCannon(i, CConfig.Config.GetFenShenCannonID1(), GetBulletID());
             }
@@ -495,7 +495,7 @@ public class CFightCannon : CStageAnimator
 
     private void CreateFenShenCannon(int nIndex, int nType, int nBulletID)
     {
-        if (nIndex < 0 || nIndex >= CStageDefine.GUN_FENSHEN_TOTAL_COUNT)
+        if (nIndex < 0 || nIndex >= CFightData.MAX_FENSHEN_AMOUNT)
         {
             return;
         }

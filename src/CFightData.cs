@@ -1152,7 +1152,7 @@ public class CFightData : Singleton<CFightData>
 			roleData.usPropID = (UInt16)st.unWillUseEquipmentID;
 		}
 	}
-	public bool IsConsumeItemEnough(int nConsumeitemID, int nConsumeitemNum, bool bTip)
+	public bool IsConsumeItemEnough(int nConsumeitemID, int nConsumeitemNum, bool bTip = true)
 	{
 		CFightRoleData role=CData.fight.GetSelfFightRole();
 		if(role == null)
@@ -1167,8 +1167,8 @@ public class CFightData : Singleton<CFightData>
 				if (bTip)
 				{
 					string strTip = CConfig.CString.GetStr("diamondInsufficient");
-					CUIPanelContral.ShowCommonConfirmPanel(CUICommonConfirmPanel.STYLE.NEW1, strTip, ()=>{
-						CUIPanelContral.ShowUIRechargePanel((int)CUIShopPanel.SHOP_PAGE_INDEX.RED_DIAMOND_PAGE);
+					CUIPanelContral.ShowCommonConfirmPanel((int)CONFORM_DIALOG_TYPE.CDT_OK, strTip, ()=>{
+						CUIPanelContral.ShowUIRechargePanel(RECHARGE_TYPE.GEM);
 					},null,null,true,true);
 				}
 				return false;
@@ -1181,8 +1181,8 @@ public class CFightData : Singleton<CFightData>
 				if (bTip)
 				{
 					string strTip = CConfig.CString.GetStr("strgoldInsufficient");
-					CUIPanelContral.ShowCommonConfirmPanel(CUICommonConfirmPanel.STYLE.NEW1, strTip, ()=>{
-						CUIPanelContral.ShowUIRechargePanel((int)CUIShopPanel.SHOP_PAGE_INDEX.GOLD_PAGE);
+					CUIPanelContral.ShowCommonConfirmPanel((int)CONFORM_DIALOG_TYPE.CDT_OK, strTip, ()=>{
+						CUIPanelContral.ShowUIRechargePanel(RECHARGE_TYPE.MONEY);
 					},null,null,true,true);
 				}
 				return false;
@@ -1349,12 +1349,12 @@ public class CFightData : Singleton<CFightData>
 		if(st.usPropID == 309 ||
 			st.usPropID == 409)
 		{
-			CSoundManager.singleton.PlayEffect("ice_ready", false);
+			CSoundManager.singleton.PlayEffect("ice_ready");
 		}
 		else if(st.usPropID == 310 ||
 			st.usPropID == 410)
 		{
-			CSoundManager.singleton.PlayEffect("by_research", false);
+			CSoundManager.singleton.PlayEffect("by_research");
 		}
 		EventDispatcher.GameWorld.DispatchEvent("strFightDataSyncUseItem", st);
 	}
@@ -1375,12 +1375,12 @@ public class CFightData : Singleton<CFightData>
 		if (st.usPropID == 309 ||
 			st.usPropID == 409)
 		{
-			CSoundManager.singleton.PlayEffect("ice_ready", false);
+			CSoundManager.singleton.PlayEffect("ice_ready");
 		}
 		else if (st.usPropID == 310 ||
 			st.usPropID == 410)
 		{
-			CSoundManager.singleton.PlayEffect("by_research", false);
+			CSoundManager.singleton.PlayEffect("by_research");
 		}
 		EventDispatcher.GameWorld.DispatchEvent("strFightDataSyncUseItem", st);
 	}
@@ -1406,7 +1406,7 @@ public class CFightData : Singleton<CFightData>
 			{
 				ConsumeItem(st.ucPos, st.usUseID, 1);
 			}
-			CSoundManager.singleton.PlayEffect("by_research", false);
+			CSoundManager.singleton.PlayEffect("by_research");
 			EventDispatcher.GameWorld.DispatchEvent("strFightDataSyncUseItemHuLu", st);
 		}
 	}
@@ -1777,7 +1777,7 @@ public class CFightData : Singleton<CFightData>
 			{
 				EventDispatcher.GameWorld.DispatchEvent("fightDataQueryElectricNet", info.unFishMainID, info.ucFishSubID);
 
-				CSoundManager.singleton.PlayEffect("hit_lightning", false);
+				CSoundManager.singleton.PlayEffect("hit_lightning");
 			}
 			if (!bBomb && info.usFishType == CStageDefine.BOMB_FISH_TYPE)
 			{
@@ -1922,7 +1922,7 @@ public class CFightData : Singleton<CFightData>
 	/// <param name="ucPos"></param>
 	/// <param name="ucSkillId"></param>
 	/// <param name="ucIfExtraShotInfo"></param>
-	public	void QueryUseSkillReq(byte ucPos, byte ucSkillId, byte ucIfExtraShotInfo)
+	public	void QueryUseSkillReq(byte ucPos, byte ucSkillId, byte ucIfExtraShotInfo = 0)
 	{
 		Network.CMsgUseSkillReq msg = new Network.CMsgUseSkillReq();
 		msg.Create(ucPos, ucSkillId, ucIfExtraShotInfo);
@@ -2074,7 +2074,7 @@ public class CFightData : Singleton<CFightData>
 				}
 				break;
 		}
-		CUIPanelContral.ShowCommonConfirmPanel(CUICommonConfirmPanel.STYLE.NEW1, str, OnConfirmKickOut, null, null, false, false);
+		CUIPanelContral.ShowCommonConfirmPanel((int)CONFORM_DIALOG_TYPE.CDT_OK, str, OnConfirmKickOut, null, null, false, false);
 	}
 	void OnConfirmKickOut()
 	{
@@ -2771,7 +2771,7 @@ public class CFightData : Singleton<CFightData>
                     if (unMoney <= 0)
                     {
                         if (showRechargePanel)
-                            CUIPanelContral.ShowUIRechargePanel((int)CUIShopPanel.SHOP_PAGE_INDEX.GOLD_PAGE);
+                            CUIPanelContral.ShowUIRechargePanel(RECHARGE_TYPE.MONEY);
                         return;
                     }
                     if (unMoney < CData.fight.GetBetValue())//当前钱数小于倍率的时候
@@ -2931,7 +2931,7 @@ public class CFightData : Singleton<CFightData>
 		case CommonDefine.ROOM_TYPE.ROOM_40_FAST_MATCH_JINGYING:
 			break;
 		}
-		CSoundManager.singleton.PlayEffect("gunShot", false);
+		CSoundManager.singleton.PlayEffect("gunShot");
 	}
 	/// <summary>
 	/// 是否已经报名

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Network;
-using CommonDefine;
+using static CommonDefine;
 
 /// <summary>
 /// A fish instance in a fight: holds its type, visual effects, collider and state flags for

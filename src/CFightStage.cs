@@ -235,7 +235,7 @@ public class CFightStage: MonoBehaviour
         if (CData.fight.IsInGunStatueLock() && m_fishTarget == null)
         {
             // 引导时锁定对应的鱼
-            if (m_nFishIDNewbieGuide != 0 && CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition((int)UnlockType.Exchange))
+            if (m_nFishIDNewbieGuide != 0 && CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition(CNewbieGuideManager.NEWBIE_GUIDE_OPEN_CONDITION_TYPE_BET_OPEN))
             {
                 m_fishTarget = m_sea.GetFish(m_nFishIDNewbieGuide);
                 bChanged = true;

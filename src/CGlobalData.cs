@@ -3,6 +3,15 @@ using UnityEngine;
 
 public class CGlobalData
 {
+	// The lobby's game-mode cards, by the slot each one starts in (MainHUDMainPanelSubCenterButton.Init).
+	public enum HUDGameType
+	{
+		JINGJI,
+		JUBAO,
+		NETPARTY,
+		HAIDI,
+	}
+
 	public static bool m_bCheckAndShowAutoShowPanelContinosLoginReward = false;
 	public static bool m_bCheckAndShowAutoShowPanelDailyLotteryDraw = false;
 	public static bool m_bCheckAndShowAutoShowPanelMonthCardGetReward = false;

@@ -293,7 +293,7 @@ public class CItemData : Singleton<CItemData>
 		return 0;
 	}
 
-	public bool IsCanUseItem(int nItemTypeID, bool bTip)
+	public bool IsCanUseItem(int nItemTypeID, bool bTip = true)
 	{
 		// An item without config can never be used, and no tip is shown.
 		CXMLItemUnitConfig cfg = CConfig.XMLItem.GetSingleItem(nItemTypeID);

@@ -43,7 +43,7 @@ public class CModelManager : MonoBehaviour
     List<CModelCannonLoad> lstLoadCannonWait = new List<CModelCannonLoad>();
     List<CModelCannonLoad> lstLoadCannonDoing = new List<CModelCannonLoad>();
     Dictionary<int, GameObject> dictCannonCache = new Dictionary<int, GameObject>();
-    public int LoadCannon(int nType, GameObject goParent, CStageAnimator goNotify, int nLayer)
+    public int LoadCannon(int nType, GameObject goParent, CStageAnimator goNotify, int nLayer = -1)
     {
         // The post-increment returns the old count, so the first request gets 0. The int counter
         // itself still overflows after int.MaxValue calls; only the returned value is wrapped.
@@ -227,7 +227,7 @@ public class CModelManager : MonoBehaviour
     List<CModelCannonBarbetteLoad> lstLoadCannonBarbetteWait = new List<CModelCannonBarbetteLoad>();
     List<CModelCannonBarbetteLoad> lstLoadCannonBarbetteDoing = new List<CModelCannonBarbetteLoad>();
     Dictionary<int, GameObject> dictCannonBarbetteCache = new Dictionary<int, GameObject>();
-    public int LoadCannonBarbette(int nType, GameObject goParent, CStageAnimator goNotify, int nLayer)
+    public int LoadCannonBarbette(int nType, GameObject goParent, CStageAnimator goNotify, int nLayer = -1)
     {
         int nLoadNumber = nCannonBarbetteLoadNumber++ % LOAD_NUMBER_LIMIT;
         CModelCannonBarbetteLoad load = new CModelCannonBarbetteLoad();

@@ -72,8 +72,8 @@ public class CResManager : MonoBehaviour
     // 初始化缓存数据
     public void InitAssetsLoadLimit()
     {
-        SDEVICE_TYPE eType = CGameApp.singleton.GetSystemDefinitionType();
-        if (eType == SDEVICE_TYPE.SDT_HIGH)
+        CommonDefine.DEFINITION_TYPE eType = CGameApp.singleton.GetSystemDefinitionType();
+        if (eType == CommonDefine.DEFINITION_TYPE.DEFINITION_TYPE_HIGH)
         {
             this.nResLoadLimit = CResManager.UNLOAD_UNUSED_ASSETS_HIGH;
             this.nResCacheLimit = CResManager.MAX_UIRESIFNO_CACHE_AMOUNT_HIGH;

@@ -15,6 +15,12 @@ public class CSceneManager : Singleton<CSceneManager>
         SCENE_TYPE_LOADING,
     }
 
+    // Scene data passed to LoadSocialScene; the main scene takes no other kind.
+    public class PortType
+    {
+        public const int NetPort = 0;
+    }
+
     // 场景名
     public const string STR_SCENE_LOADING = "LoadingScene";
     public const string STR_SCENE_LOGIN = "LoginScene";

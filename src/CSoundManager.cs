@@ -61,7 +61,7 @@ public class CSoundManager : MonoBehaviour
     /// </summary>
     public void InitAssetsLoadLimit()
     {
-        if (CGameApp.singleton.GetSystemDefinitionType() == CommonDefine.SYSTEM_DEFINITION_TYPE.SYSTEM_DEFINITION_HIGHT)
+        if (CGameApp.singleton.GetSystemDefinitionType() == CommonDefine.DEFINITION_TYPE.DEFINITION_TYPE_HIGH)
         {
             nSoundLoadLimit = UNLOAD_UNUSED_ASSETS_HIGH;
             nResCacheLimit = MAX_UIRESIFNO_CACHE_AMOUNT_HIGH;

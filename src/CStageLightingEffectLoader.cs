@@ -90,7 +90,7 @@ public class CStageLightingEffectLoader : MonoBehaviour
             {
                 // The High child is only switched on at the high definition setting; otherwise its
                 // prefab state is left as it is.
-                if (LocalDefinition.High == Singleton<CLocalDataManager>.singleton.GetDefiniton())
+                if (CommonDefine.DEFINITION_TYPE.DEFINITION_TYPE_HIGH == Singleton<CLocalDataManager>.singleton.GetDefiniton())
                 {
                     Transform highTran = defTran.FindChild("High");
                     if (null != highTran)

@@ -250,7 +250,7 @@ public class CUIManager : MonoBehaviour {
 
     public void InitAssetsLoadLimit()
     {
-        if (CGameApp.singleton.GetSystemDefinitionType() == SYSTEM_LEVEL_DEFINITION_TYPE.SYSTEM_LEVEL_DEFINITION_TYPE_HIGH)
+        if (CGameApp.singleton.GetSystemDefinitionType() == CommonDefine.DEFINITION_TYPE.DEFINITION_TYPE_HIGH)
         {
             nUIPanelDestroyLimit = CUIManager.UNLOAD_UNUSED_ASSETS_HIGH;
             nMaxUIeffectCacheAmount = CUIManager.MAX_UIEFFECT_CACHE_AMOUNT_HIGH;
@@ -3044,7 +3044,7 @@ public class CUIManager : MonoBehaviour {
             if (null != objLoadEffect)
             {
                 #region 替换Shader
-                if ((int)SYSTEM_LEVEL_DEFINITION_TYPE.SYSTEM_LEVEL_DEFINITION_TYPE_HIGH == (int)Singleton<CLocalDataManager>.singleton.GetDefiniton())
+                if ((int)CommonDefine.DEFINITION_TYPE.DEFINITION_TYPE_HIGH == (int)Singleton<CLocalDataManager>.singleton.GetDefiniton())
                 {
                     Transform tranHigh = objLoadEffect.transform.FindChild("Effect/High");
                     if (null != tranHigh)
@@ -3276,7 +3276,7 @@ public class CUIManager : MonoBehaviour {
         if (null != objEffectNew)
         {
             #region 替换Shader
-            if ((int)SYSTEM_LEVEL_DEFINITION_TYPE.SYSTEM_LEVEL_DEFINITION_TYPE_HIGH == (int)Singleton<CLocalDataManager>.singleton.GetDefiniton())
+            if ((int)CommonDefine.DEFINITION_TYPE.DEFINITION_TYPE_HIGH == (int)Singleton<CLocalDataManager>.singleton.GetDefiniton())
             {
                 Transform tranHigh = objEffectNew.transform.FindChild("Effect/High");
                 if (null != tranHigh)

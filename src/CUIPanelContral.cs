@@ -245,7 +245,7 @@ public class CUIPanelContral {
         }
 
         //检查是否开启了购买功能
-        if (!CConfig.Config.IsFunOpen((int)CConfig.FUNCTION_OPEN.BUY_CURRENCY))
+        if (!CConfig.Config.IsFunOpen(CConfigConfig.FUN_TYPE_RECHARGE))
         {
             string tipStr = CConfig.CString.FormatStr("str_Function_No_Open");
             ShowCommonConfirmPanelWithOk(tipStr);
@@ -260,7 +260,7 @@ public class CUIPanelContral {
         {
              CUIManager.singleton.LoadUIPanelToScene(CUIIDDefine.UI_RECHARGE_PANEL_ID);
         }
-        else if (CData.playerInfo.IsFirstTimeRecharge && CConfig.Config.IsFunOpen((int)CConfig.FUNCTION_OPEN.FIRST_TIME_RECHARGE))
+        else if (CData.playerInfo.IsFirstTimeRecharge && CConfig.Config.IsFunOpen(CConfigConfig.FUN_TYPE_FIRST_CHARGE))
         {
             ShowFirstTimeRechargePanel();
         }

@@ -89,7 +89,7 @@ public class ChangeGunPanel : MonoBehaviour {
 	{
 		int nUIID = EventDispatcher.GetParamValue<int> (0,objs);
 
-		if(nUIID != (int)CVointUIID.eUI_BTN_CHANGEGUN)
+		if(nUIID != CUIIDDefine.UI_CHANGE_GUN_PANEL_ID)
 			return null;
 
 		SetData ();

@@ -57,9 +57,9 @@ public class ChargePanel : MonoBehaviour
 	{
 		int nUIID = EventDispatcher.GetParamValue<int> (0,objs);
 		
-		if (nUIID == (int)CVointUIID.eUI_CARD_CHARGE) {
+		if (nUIID == CUIIDDefine.UI_CHARGE_ID) {
 			
-			EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", (int)CVointUIID.eUI_CARD_CHARGE);
+			EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", CUIIDDefine.UI_CHARGE_ID);
 		}
 
 		return null;
@@ -67,7 +67,7 @@ public class ChargePanel : MonoBehaviour
 
     void OnBtnCloseClick()
 	{
-		EventDispatcher.GameWorld.DispatchEvent ("str_close_ui_animation",(int)CVointUIID.eUI_CARD_CHARGE);
+		EventDispatcher.GameWorld.DispatchEvent ("str_close_ui_animation",CUIIDDefine.UI_CHARGE_ID);
 	}
 
 

@@ -117,7 +117,7 @@ public class ChatPanel : MonoBehaviour {
 	{
 		int nUIID = EventDispatcher.GetParamValue<int> (0,objs);
 
-		if(nUIID != (int)CVointUIID.eUI_CHATPANEL) {
+		if(nUIID != CUIIDDefine.UI_CHAT_PANEL_ID) {
 			return null;
 		}
 
@@ -130,9 +130,9 @@ public class ChatPanel : MonoBehaviour {
 	{
 		int nUIID = EventDispatcher.GetParamValue<int> (0,objs);
 		
-		if (nUIID == (int)CVointUIID.eUI_CHATPANEL) {
+		if (nUIID == CUIIDDefine.UI_CHAT_PANEL_ID) {
 			
-			EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", (int)CVointUIID.eUI_CHATPANEL);
+			EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", CUIIDDefine.UI_CHAT_PANEL_ID);
 		}
 		
 		return null;
@@ -177,7 +177,7 @@ public class ChatPanel : MonoBehaviour {
 
 	void OnBtnCloseClick()
 	{
-		EventDispatcher.GameWorld.DispatchEvent ("str_close_ui_animation", (int)CVointUIID.eUI_CHATPANEL);
+		EventDispatcher.GameWorld.DispatchEvent ("str_close_ui_animation", CUIIDDefine.UI_CHAT_PANEL_ID);
 	}
 	
 	void OnBtnEmoticonClick()

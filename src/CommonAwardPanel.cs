@@ -47,7 +47,7 @@ public class CommonAwardPanel : MonoBehaviour
     private object OnLoadUIComplete(params object[] objs)
     {
         int nWindowID = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nWindowID != (int)UI_WINDOW_TYPE.UIWT_COMMONAWARD)
+        if (nWindowID != CUIIDDefine.UI_COMMON_AWARD_PANEL_ID)
         {
             return null;
         }
@@ -63,7 +63,7 @@ public class CommonAwardPanel : MonoBehaviour
     private object OnEventShowUIToScreen(params object[] objs)
     {
         int nWindowID = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nWindowID == (int)UI_WINDOW_TYPE.UIWT_COMMONAWARD)
+        if (nWindowID == CUIIDDefine.UI_COMMON_AWARD_PANEL_ID)
         {
             EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", nWindowID);
         }
@@ -72,7 +72,7 @@ public class CommonAwardPanel : MonoBehaviour
 
     private object CloseUI(params object[] objs)
     {
-        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", (int)UI_WINDOW_TYPE.UIWT_COMMONAWARD);
+        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", CUIIDDefine.UI_COMMON_AWARD_PANEL_ID);
         return null;
     }
 

@@ -52,7 +52,7 @@ public class CommonBuyPanel : MonoBehaviour
 	private object OnLoadUIComplete(params object[] objs)
 	{
 		int nWindowID = EventDispatcher.GetParamValue<int>(0, objs);
-		if (nWindowID != (int)UI_WINDOW_TYPE.UIWT_COMMONBUY)
+		if (nWindowID != CUIIDDefine.UI_COMMON_BUY_PANEL_ID)
 		{
 			return null;
 		}
@@ -65,7 +65,7 @@ public class CommonBuyPanel : MonoBehaviour
 	private object OnEventShowUIToScreen(params object[] objs)
 	{
 		int nWindowID = EventDispatcher.GetParamValue<int>(0, objs);
-		if (nWindowID == (int)UI_WINDOW_TYPE.UIWT_COMMONBUY)
+		if (nWindowID == CUIIDDefine.UI_COMMON_BUY_PANEL_ID)
 		{
 			EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", nWindowID);
 		}
@@ -74,7 +74,7 @@ public class CommonBuyPanel : MonoBehaviour
 
 	private void OnClickMask(GameObject go)
 	{
-		EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", (int)UI_WINDOW_TYPE.UIWT_COMMONBUY);
+		EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", CUIIDDefine.UI_COMMON_BUY_PANEL_ID);
 	}
 
 	private void OnBtnCanCelClick()

@@ -62,7 +62,7 @@ public class CommonConfirmPanel : MonoBehaviour
 	private object OnLoadUIComplete(object[] objs) 
 	{
 		int nWindowID = EventDispatcher.GetParamValue<int>( 0 , objs );
-		if (nWindowID != (int)UI_WINDOW_TYPE.UIWT_CONFIRM)
+		if (nWindowID != CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID)
 		{
 			return null;
 		}
@@ -73,7 +73,7 @@ public class CommonConfirmPanel : MonoBehaviour
 	private object OnShowUIToScreen( params object[] objs )
 	{
 		int nWindowID = EventDispatcher.GetParamValue<int>( 0 , objs );
-		if (nWindowID == (int)UI_WINDOW_TYPE.UIWT_CONFIRM)
+		if (nWindowID == CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID)
 		{
 			EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", nWindowID);
 		}
@@ -176,6 +176,6 @@ public class CommonConfirmPanel : MonoBehaviour
 
 	private void CloseUI()
 	{
-		EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", (int)UI_WINDOW_TYPE.UIWT_CONFIRM);
+		EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID);
 	}
 }

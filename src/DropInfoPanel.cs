@@ -79,9 +79,9 @@ public class DropInfoPanel : MonoBehaviour
     private object OnEventShowUIToScreen(params object[] objs)
     {
         int index = EventDispatcher.GetParamValue<int>(0, objs);
-        if (index == (int)EUI.DropInfoPanel)
+        if (index == CUIIDDefine.UI_DROPINFO_PANEL)
         {
-            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", (int)EUI.DropInfoPanel);
+            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", CUIIDDefine.UI_DROPINFO_PANEL);
         }
         return null;
     }
@@ -166,7 +166,7 @@ public class DropInfoPanel : MonoBehaviour
 
     private void OnBtnCloseClick()
     {
-        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", (int)EUI.DropInfoPanel);
+        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", CUIIDDefine.UI_DROPINFO_PANEL);
     }
 
     /// <summary>

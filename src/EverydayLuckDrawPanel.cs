@@ -70,7 +70,7 @@ public class EverydayLuckDrawPanel : MonoBehaviour
     private object Init(object[] objs)
     {
         int index = EventDispatcher.GetParamValue<int>(0, objs);
-        if (index != (int)EUI.EverydayLuckDrawPanel)
+        if (index != CUIIDDefine.UI_EVERYDAYLUCKDRAW_PANEL_ID)
         {
             return null;
         }
@@ -96,9 +96,9 @@ public class EverydayLuckDrawPanel : MonoBehaviour
     {
         int index = EventDispatcher.GetParamValue<int>(0, objs);
 
-        if (index == (int)EUI.EverydayLuckDrawPanel)
+        if (index == CUIIDDefine.UI_EVERYDAYLUCKDRAW_PANEL_ID)
         {
-            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", (int)EUI.EverydayLuckDrawPanel);
+            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", CUIIDDefine.UI_EVERYDAYLUCKDRAW_PANEL_ID);
         }
 
         return null;
@@ -221,6 +221,6 @@ public class EverydayLuckDrawPanel : MonoBehaviour
 
     private void BtnClose(GameObject go)
     {
-        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", (int)EUI.EverydayLuckDrawPanel);
+        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", CUIIDDefine.UI_EVERYDAYLUCKDRAW_PANEL_ID);
     }
 }

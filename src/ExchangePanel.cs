@@ -99,7 +99,7 @@ public class ExchangePanel : MonoBehaviour
     {
         int index = EventDispatcher.GetParamValue<int>(0, objs);
 
-        if (index != (int)EUI.ExchangePanel)
+        if (index != CUIIDDefine.UI_EXCHANGE_PANEL_ID)
         {
             return null;
         }
@@ -114,12 +114,12 @@ public class ExchangePanel : MonoBehaviour
     {
         int index = EventDispatcher.GetParamValue<int>(0, objs);
 
-        if (index != (int)EUI.ExchangePanel)
+        if (index != CUIIDDefine.UI_EXCHANGE_PANEL_ID)
         {
             return null;
         }
 
-        EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", (int)EUI.ExchangePanel);
+        EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", CUIIDDefine.UI_EXCHANGE_PANEL_ID);
 
         return null;
     }
@@ -195,7 +195,7 @@ public class ExchangePanel : MonoBehaviour
 
     private void OnBtnCloseClick()
     {
-        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", (int)EUI.ExchangePanel);
+        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", CUIIDDefine.UI_EXCHANGE_PANEL_ID);
     }
 
     void OnStoppedMoving()

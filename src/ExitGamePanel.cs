@@ -57,7 +57,7 @@ public class ExitGamePanel : MonoBehaviour
     object OnLoadUIComplete(object[] objs)
     {
         int id = EventDispatcher.GetParamValue<int>(0, objs);
-        if (id != CUIDefine.id_1006_ExitGamePanel)
+        if (id != CUIIDDefine.UI_EXIT_GAME_PANEL_ID)
         {
             return null;
         }
@@ -70,7 +70,7 @@ public class ExitGamePanel : MonoBehaviour
     object OnShowUIEvent(params object[] objs)
     {
         int id = EventDispatcher.GetParamValue<int>(0, objs);
-        if (id != CUIDefine.id_1006_ExitGamePanel)
+        if (id != CUIIDDefine.UI_EXIT_GAME_PANEL_ID)
         {
             return null;
         }

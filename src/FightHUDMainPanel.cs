@@ -458,7 +458,7 @@ public class FightHUDMainPanel : MonoBehaviour
     {
         // During the first-game guide step, the lock is simulated locally and the bet and shot
         // checks are skipped. No bag item is consumed here.
-        if (CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition((int)newbieGuideOpenCondition.FirstGetJinBiGold))
+        if (CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition(CNewbieGuideManager.NEWBIE_GUIDE_OPEN_CONDITION_TYPE_BET_OPEN))
         {
             // 新手第一场锁定
             CData.fight.SyncUseItemByNewbieGuide();
@@ -735,11 +735,11 @@ public class FightHUDMainPanel : MonoBehaviour
                     // reaches GO. At GO the panel is destroyed.
                     if (roomstatus != CommonDefine.QUICK_GAME_STATUS.QUICK_GAME_GO)
                     {
-                        CUIPanelContral.ShowPanelByID((int)CommonDefine.UI_FORM_ID.UI_FORM_ID_GRANDPRIX_WAITING);
+                        CUIPanelContral.ShowPanelByID(CUIIDDefine.UI_FIGHT_HUD_QUICK_GAME_PANEL_ID);
                     }
                     else
                     {
-                        CUIManager.singleton.DestroyUIByID((int)CommonDefine.UI_FORM_ID.UI_FORM_ID_GRANDPRIX_WAITING);
+                        CUIManager.singleton.DestroyUIByID(CUIIDDefine.UI_FIGHT_HUD_QUICK_GAME_PANEL_ID);
                     }
 
                 }

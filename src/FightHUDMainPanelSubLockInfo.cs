@@ -98,7 +98,7 @@ public class FightHUDMainPanelSubLockInfo : MonoBehaviour
     /// bAnim true plays the show or hide tween; false only refreshes content, as ShowLockInfo does
     /// before it animates itself.
     /// </summary>
-    public void UpdateUI(bool bAnim)
+    public void UpdateUI(bool bAnim = false)
     {
         this.m_time.Clear();
 
@@ -287,7 +287,7 @@ public class FightHUDMainPanelSubLockInfo : MonoBehaviour
 
         // Asks the server to upgrade only when a config exists, the max multiple is not reached
         // and the consume item is enough; otherwise opens the unlock panel.
-        if(cfg != null && CData.playerInfo.unGunBetValue != CConfig.XMLBatteryUp.nMaxBet && CData.fight.IsConsumeItemEnough(cfg.nUpgradeItemID, cfg.nUpgradeItemNum))
+        if(cfg != null && CData.playerInfo.unGunBetValue != CConfig.XMLBatteryUp.nMaxBet && CData.fight.IsConsumeItemEnough(cfg.nUpgradeItemID, cfg.nUpgradeItemNum, false))
         {
             CData.fight.QueryUpgradeNextGunBet();
         }

@@ -55,7 +55,7 @@ public class FightHUDMainPanelSubLockInfo2 : MonoBehaviour
         }
     }
 
-    public void UpdateUI(bool bFirstEnter)
+    public void UpdateUI(bool bFirstEnter = false)
     {
         // Clears only an expired or unstarted timer, so a timer already running keeps counting.
         if (!this.m_time.IsActive())
@@ -98,7 +98,7 @@ public class FightHUDMainPanelSubLockInfo2 : MonoBehaviour
         // The draw is ready when the catch steps and the pool amount are both met, or when the
         // newbie guide for the lucky draw is active.
         if ((self.ucPhoneAwardStepCatched >= self.ucPhoneAwardStepNeedCatch && CConfig.XMLFreeDraw.IsAchieveNeedNum((int)self.unPhoneAwardPool))
-            || CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition(CommonDefine.NewbieOpenCondition.NB_LUCK_DRAW))
+            || CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition(CNewbieGuideManager.NEWBIE_GUIDE_OPEN_CONDITION_TYPE_STEP))
         {
             this.m_bCanReward = true;
 

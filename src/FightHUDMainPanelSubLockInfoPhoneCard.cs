@@ -68,7 +68,7 @@ public class FightHUDMainPanelSubLockInfoPhoneCard : MonoBehaviour
         }
         return false;
     }
-    public void UpdateUI(bool bFirstEnter)
+    public void UpdateUI(bool bFirstEnter = false)
     {
         if (!this.m_time.IsActive())
         {

@@ -6,11 +6,11 @@ using UnityEngine;
 /// </summary>
 public class FightHUDMainPanelSubRole : MonoBehaviour 
 {
-    private FightHUDMainPanelSubRoleItem[] uiSubItem = new FightHUDMainPanelSubRoleItem[CConfig.MAX_ROOM_POS];
+    private FightHUDMainPanelSubRoleItem[] uiSubItem = new FightHUDMainPanelSubRoleItem[CFightData.MAX_ROLE_AMOUNT];
 
     void Awake()
 	{
-        for (int i = 0; i < CConfig.MAX_ROOM_POS; i++)
+        for (int i = 0; i < CFightData.MAX_ROLE_AMOUNT; i++)
         {
             // Children must be named Role1..RoleN, 1-based, matching array indices 0..N-1.
             Utils.AttachComponentByPath(ref uiSubItem[i], this.transform, string.Format("Role{0:d}", i + 1));
@@ -124,7 +124,7 @@ public class FightHUDMainPanelSubRole : MonoBehaviour
     public void UpdateUI()
     {
         InitPos();
-        for (int i = 0; i < CConfig.MAX_ROOM_POS; i++)
+        for (int i = 0; i < CFightData.MAX_ROLE_AMOUNT; i++)
         {
             if (null != uiSubItem[i])
             {
@@ -141,15 +141,15 @@ public class FightHUDMainPanelSubRole : MonoBehaviour
         {
             return;
         }
-        // It fills exactly four entries, so this assumes MAX_ROOM_POS is 4; a larger value leaves
+        // It fills exactly four entries, so this assumes MAX_ROLE_AMOUNT is 4; a larger value leaves
         // zero vectors, and a smaller one would throw.
-        Vector3[] vCannonPos = new Vector3[CConfig.MAX_ROOM_POS];
+        Vector3[] vCannonPos = new Vector3[CFightData.MAX_ROLE_AMOUNT];
         vCannonPos[0] = CConfig.Config.GetCannonPos1();
         vCannonPos[1] = CConfig.Config.GetCannonPos2();
         vCannonPos[2] = CConfig.Config.GetCannonPos3();
         vCannonPos[3] = CConfig.Config.GetCannonPos4();
 
-        for(int i = 0 ; i < CConfig.MAX_ROOM_POS ; i++)
+        for(int i = 0 ; i < CFightData.MAX_ROLE_AMOUNT ; i++)
         {
             // Config positions are viewport coordinates; zeroing z puts the panel on the UI
             // camera's near plane.
@@ -185,6 +185,6 @@ public class FightHUDMainPanelSubRole : MonoBehaviour
 
         // A flipped view turns seats by half the table, so with 4 seats 0↔2 and 1↔3, and seat 3
         // maps to (3+2)%4 = 1.
-        return (byte)((nPos + 2) % CConfig.MAX_ROOM_POS);
+        return (byte)((nPos + 2) % CFightData.MAX_ROLE_AMOUNT);
     }
 }

@@ -145,9 +145,9 @@ public class FreeLuckDrawPanelSubBeginDrawItem : MonoBehaviour
 
         // During the lucky-draw newbie guide, the pick goes to the guide instead of the server,
         // and no select event is raised.
-        if (CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition((int)CommonDefine.NEWBIE_GUIDE_TYPE.NEWBIE_GUIDE_TYPE_LUCKY))
+        if (CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition(CNewbieGuideManager.NEWBIE_GUIDE_OPEN_CONDITION_TYPE_STEP))
         {
-            EventDispatcher.GameWorld.DispatchEvent(CNewbieGuideManager.EVENT_SYNC_NEWBIE_GUIDE_LUCKY_DONE, (byte)m_usDrawPos);
+            EventDispatcher.GameWorld.DispatchEvent(EventDefine.STR_NEWBIE_GUIDE_FUN4_LUCKY_DONE, (byte)m_usDrawPos);
         }
         else
         {

@@ -81,7 +81,7 @@ public class GameRulePanel : MonoBehaviour
     {
         int panelNameNum = EventDispatcher.GetParamValue<int>(0, objs);
 
-        if (panelNameNum != (int)CUIManager.UIPanelName.GAME_RULE_PANEL) return null;
+        if (panelNameNum != CUIIDDefine.UI_GAMERULE_PANEL_ID) return null;
         // For any other rule type the four strings keep their earlier values, or stay null on
         // first open.
         if (CGlobalData.ruleType == CommonDefine.RULE_TYPE.GRAND_PRIX)

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DataTable;
 using Network;
 
 public class FreeLuckDarwPanel : MonoBehaviour
@@ -112,7 +111,7 @@ public class FreeLuckDarwPanel : MonoBehaviour
     {
         int uiIndex = EventDispatcher.GetParamValue<int>(0, objs);
 
-        if (uiIndex != (int)DataTable.UI_LOAD_BASE_INDEX.UI_LOAD_BASE_INDEX_LUCKDRAW)
+        if (uiIndex != CUIIDDefine.UI_FREELUCKDRAW_PANEL_ID)
             return null;
 
         CData.fight.CheckCurPoolAwardInfo();
@@ -191,7 +190,7 @@ public class FreeLuckDarwPanel : MonoBehaviour
         txtCurPool.text = myData.unPhoneAwardPool.ToString();
         // The guide counts as active only for the gold fish condition and only before its luck
         // step, so a finished luck step falls back to the normal catch and pool checks.
-        bool isInNewbieGuide = CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition(NewbieGuideOpenCondition.CatchGoldFish) && !CNewbieGuideManager.singleton.IsNewbieGuideStepLuck();
+        bool isInNewbieGuide = CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition(CNewbieGuideManager.NEWBIE_GUIDE_OPEN_CONDITION_TYPE_STEP) && !CNewbieGuideManager.singleton.IsNewbieGuideStepLuck();
         if (myData.ucPhoneAwardStepCatched >= myData.ucPhoneAwardStepNeedCatch ||  isInNewbieGuide)
         {
             Utils.SetActiveSafety(wdgNotYeah, false);
@@ -245,7 +244,7 @@ public class FreeLuckDarwPanel : MonoBehaviour
                     else
                     {
                         fAwardPoolProgress = 1.0f;
-                        if (CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition(NewbieGuideOpenCondition.CatchGoldFish))
+                        if (CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition(CNewbieGuideManager.NEWBIE_GUIDE_OPEN_CONDITION_TYPE_STEP))
                         {
                             // In the guide the label shows need/need, so it reads as complete even
                             // when fewer fish were caught.
@@ -340,7 +339,7 @@ public class FreeLuckDarwPanel : MonoBehaviour
     /// </summary>
     void OnBtnLotteryClick(GameObject go)
     {
-        if (CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition(NewbieGuideOpenCondition.CatchGoldFish))
+        if (CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition(CNewbieGuideManager.NEWBIE_GUIDE_OPEN_CONDITION_TYPE_STEP))
         {
             CNewbieGuideUnitConfig config = CNewbieGuideManager.singleton.GetCurNewbieGuideStep();
             if (config != null && config.nCompleteAwardID != 0)
@@ -639,7 +638,7 @@ public class FreeLuckDrawPanelSubBeginDraw : MonoBehaviour
         {
             m_lstCell[i].FlipCard((int)FreeLuckDrawPanelC2S_FlipCard.Card_1, false);
         }
-        bool isInNewbieGuide = CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition(NewbieGuideOpenCondition.CatchGoldFish);
+        bool isInNewbieGuide = CNewbieGuideManager.singleton.IsInNewbieGuideByOpenCondition(CNewbieGuideManager.NEWBIE_GUIDE_OPEN_CONDITION_TYPE_STEP);
         // During the guide no auto-close countdown is started, so the player closes the view by
         // the button.
         if (!isInNewbieGuide)

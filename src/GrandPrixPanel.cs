@@ -83,14 +83,14 @@ public class GrandPrixPanel : MonoBehaviour
         Utils.SetActiveSafety(m_btnLeft, false);
         Utils.SetActiveSafety(m_btnRight, false);
 
-        EventDispatcher.GameWorld.Regist(CEventBaseDefine.SHOW_UI_TO_SCREEN, this.OnShowUIToScreen);
-        EventDispatcher.GameWorld.Regist(CEventBaseDefine.EVENT_SIGN_UP_BIG_REWARD_MATCH_SUCCESS, this.OnEventSignUpSuccess);
+        EventDispatcher.GameWorld.Regist(EventDefine.STR_SHOW_UI_TO_SCREEN, this.OnShowUIToScreen);
+        EventDispatcher.GameWorld.Regist(EventDefine.EVENT_SIGN_UP_BIG_REWARD_MATCH_SUCCESS, this.OnEventSignUpSuccess);
     }
 
     void OnDestroy()
     {
-        EventDispatcher.GameWorld.UnRegist(CEventBaseDefine.SHOW_UI_TO_SCREEN, this.OnShowUIToScreen);
-        EventDispatcher.GameWorld.UnRegist(CEventBaseDefine.EVENT_SIGN_UP_BIG_REWARD_MATCH_SUCCESS, this.OnEventSignUpSuccess);
+        EventDispatcher.GameWorld.UnRegist(EventDefine.STR_SHOW_UI_TO_SCREEN, this.OnShowUIToScreen);
+        EventDispatcher.GameWorld.UnRegist(EventDefine.EVENT_SIGN_UP_BIG_REWARD_MATCH_SUCCESS, this.OnEventSignUpSuccess);
     }
 
     /// <summary>
@@ -192,7 +192,7 @@ public class GrandPrixPanel : MonoBehaviour
         
         m_labelScoreAward.text = CConfig.CString.FormatStr("str_grand_prix_first_score_award", CConfig.XMLGrandPrix.nFirstRewardIntergral);
         m_labelScoreAwardNum.text = CConfig.XMLGrandPrix.nFirstRewardNum.ToString();
-        m_awardIcon.SetData(CConfig.XMLGrandPrix.nFirstRewardItemID);
+        m_awardIcon.SetData(CConfig.XMLGrandPrix.nFirstRewardItemID, 0);
 
         System.DateTime dateTime = Utils.GetServerTimeWithDateTime();
         m_labelTitle.text = CConfig.CString.FormatStr("str_grand_prix_title", dateTime.Month, dateTime.Day);
@@ -316,7 +316,7 @@ public class GrandPrixPanel : MonoBehaviour
     object OnShowUIToScreen(params object[] objs)
     {
         int name = EventDispatcher.GetParamValue<int>(0, objs);
-        if (name == (int)CUIManager.UIPanelName.GRAND_PRIX_PANEL)
+        if (name == CUIIDDefine.UI_GRANK_PRIX_PANEL_ID)
         {
             UpdateUI();
         }

@@ -194,7 +194,7 @@ public class GunUnlockPanel : MonoBehaviour
     private object OnShowUIToScreen(params object[] objs)
     {
         int nPanelID = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nPanelID == (int)ePanelID.gunUnlock)
+        if (nPanelID == CUIIDDefine.UI_GUN_UNLOCK_PANEL_ID)
         {
             InitScreen();
         }

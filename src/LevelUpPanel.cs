@@ -41,7 +41,7 @@ public class LevelUpPanel : MonoBehaviour
     private object OnLoadUIComplete(params object[] objs)
     {
         int nPanelID = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nPanelID != (int)ePanelID.LevelUp)
+        if (nPanelID != CUIIDDefine.UI_LEVEL_UP_PANEL_ID)
         {
             return null;
         }

@@ -301,7 +301,7 @@ public class MainHUDMainPanel : MonoBehaviour {
     object OnLoadUIComplete(params object[] objs)
     {
         int nPanelID = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nPanelID != (int)PanelId.MainHUDMainPanel) { return null;}
+        if (nPanelID != CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID) { return null;}
 
         return null;
     }
@@ -309,7 +309,7 @@ public class MainHUDMainPanel : MonoBehaviour {
     object OnShowUIEvent(params object[] objs)
     {
         int nPanelID = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nPanelID != (int)PanelId.MainHUDMainPanel) { return null; }
+        if (nPanelID != CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID) { return null; }
         SetData();
         CheckAndShowAutoShowPanel();
         SetButtonEffect();
@@ -324,9 +324,9 @@ public class MainHUDMainPanel : MonoBehaviour {
         int id = EventDispatcher.GetParamValue<int>(0, objs);
         switch (id)
         {
-            case (int)PanelId.DailyRewardPanel:
-            case (int)PanelId.UIDailyPaymentDetail:
-            case (int)PanelId.CommonAward:
+            case CUIIDDefine.UI_CONTINOSLOGINREWARD_PANEL_ID:
+            case CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID:
+            case CUIIDDefine.UI_COMMON_AWARD_PANEL_ID:
                 CheckAndShowAutoShowPanel();
                 break;
         }
@@ -443,7 +443,7 @@ public class MainHUDMainPanel : MonoBehaviour {
             //每日签到礼包
             bShowOther = true;
             CGlobalData.m_bCheckAndShowAutoShowPanelContinosLoginReward = true;
-            CUIPanelContral.ShowPanelByID(PanelId.DailyRewardPanel);
+            CUIPanelContral.ShowPanelByID(CUIIDDefine.UI_CONTINOSLOGINREWARD_PANEL_ID);
         }   
 
         if (!bShowOther && !CGlobalData.m_bCheckAndShowAutoShowPanelDailyLotteryDraw && CData.playerInfo.IsDailyLotteryDraw() && CConfig.Config.IsFunOpen(CXMLFunctionOpenUnitConfig.finalOpenID.openLuckDrow))
@@ -451,7 +451,7 @@ public class MainHUDMainPanel : MonoBehaviour {
             //转盘
             bShowOther = true;
             CGlobalData.m_bCheckAndShowAutoShowPanelDailyLotteryDraw = true;
-            CUIPanelContral.ShowPanelByID(PanelId.RouletteTable);
+            CUIPanelContral.ShowPanelByID(CUIIDDefine.UI_EVERYDAYLUCKDRAW_PANEL_ID);
         }
 
         if (!bShowOther && !CGlobalData.m_bCheckAndShowAutoShowPanelFirstTimeRechargeReward && CData.playerInfo.IsGetFirstTimeRechargeReward)
@@ -515,12 +515,12 @@ public class MainHUDMainPanel : MonoBehaviour {
 
     void OnBtnMoneyAddClick()
     {
-        CUIPanelContral.ShowUIRechargePanel(CUIPanelContral.RECHARGETYPE.MONEY);
+        CUIPanelContral.ShowUIRechargePanel(RECHARGE_TYPE.MONEY);
     }
 
     void OnBtnEMoneyAddClick()
     {
-        CUIPanelContral.ShowUIRechargePanel(CUIPanelContral.RECHARGETYPE.EMONEY);
+        CUIPanelContral.ShowUIRechargePanel(RECHARGE_TYPE.GEM);
     }
 
     void OnBtnFaceClick()

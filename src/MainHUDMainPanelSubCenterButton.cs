@@ -294,7 +294,7 @@ public class MainHUDMainPanelSubCenterButton : MonoBehaviour {
             // player's power is below it.
             if (nRoomType == (int)CommonDefine.ROOM_TYPE.ROOM_TIANTI)
             {
-                CConfigUnitConfig configUnitConfig = CConfig.Config.GetConfigUnit((int)ECONFIG_UNIT.eJingjiBattery);
+                CConfigUnitConfig configUnitConfig = CConfig.Config.GetConfigUnit(CConfigConfig.JINGJI_LOCK_ID);
                 if (configUnitConfig != null)
                 {
                     if (CData.playerInfo.unGunBetValue < configUnitConfig.nData1)

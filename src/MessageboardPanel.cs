@@ -88,15 +88,15 @@ public class MessageboardPanel : MonoBehaviour
     object OnEventShowUIToScreen(params object[] objs)
     {
         int nPanelId = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nPanelId == (int)CCUIPanelId.MessageboardPanel)
+        if (nPanelId == CUIIDDefine.UI_MESSAGEBOARD_ID)
         {
-            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", (int)CCUIPanelId.MessageboardPanel);
+            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", CUIIDDefine.UI_MESSAGEBOARD_ID);
         }
         return null;
     }
     void OnBtnCloseClick()
     {
-        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", (int)CCUIPanelId.MessageboardPanel);
+        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", CUIIDDefine.UI_MESSAGEBOARD_ID);
     }
 
     object MessageBoardData(params object[] objs)

@@ -47,7 +47,7 @@ public class MonthCardPanel : MonoBehaviour {
     object OnLoadUIComplete(params object[] objs)
     {
         int nPanelID = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nPanelID == (int)CCUIPanelId.MonthCardPanel)
+        if (nPanelID == CUIIDDefine.UI_MONTHCARD_PANEL_ID)
         {
             InitShowData();
         }
@@ -58,14 +58,14 @@ public class MonthCardPanel : MonoBehaviour {
     {
         int nPanelID = EventDispatcher.GetParamValue<int>(0, objs);
         // When the main HUD or the activity award panel comes up, this popup hides itself.
-        if (nPanelID == (int)CCUIPanelId.MainHUDPanel || 
-            nPanelID == (int)CCUIPanelId.ActivityAwardPanel)
+        if (nPanelID == CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID || 
+            nPanelID == CUIIDDefine.UI_COMMON_AWARD_PANEL_ID)
         {
             CUIManager.singleton.HideUI(gameObject);
         }
-        if (nPanelID == (int)CCUIPanelId.MonthCardPanel)
+        if (nPanelID == CUIIDDefine.UI_MONTHCARD_PANEL_ID)
         {
-            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", (int)CCUIPanelId.MonthCardPanel);
+            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", CUIIDDefine.UI_MONTHCARD_PANEL_ID);
         }
         return null;
     }
@@ -94,13 +94,13 @@ public class MonthCardPanel : MonoBehaviour {
     void BtnGetReward(GameObject go)
     {
         // The claim button really opens the recharge panel and pops this one off the stack.
-        CUIPanelContral.ShowUIRechargePanel();
+        CUIPanelContral.ShowUIRechargePanel(RECHARGE_TYPE.MONEY);
         CUIManager.singleton.PopUIPanel(gameObject);
     }
 
     void BtnClose(GameObject go)
     {
-        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", (int)CCUIPanelId.MonthCardPanel);
+        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", CUIIDDefine.UI_MONTHCARD_PANEL_ID);
     }
 
 

@@ -108,7 +108,7 @@ public class NewbieGuidePanelSubFun1 : MonoBehaviour
                 Destroy(listAni[i].gameObject);
             }
 
-            CUIManager.singleton.LoadUIEffectToScene(goStepEffect1, "UI_LiBao");
+            CUIManager.singleton.LoadUIEffectToScene(goStepEffect1, "UI_LiBao", true);
         }
 
         Utils.SetActiveSafety(goStep1, true);

@@ -189,7 +189,7 @@ public class NewbieGuidePanelSubFun5 : MonoBehaviour
 		UIPanel panel = GetComponent<UIPanel>();
 		if (panel != null)
 		{
-			int depth = CUIManager.singleton.GetUIPanelDepthByID((int)UIWidgetID.HELP);
+			int depth = CUIManager.singleton.GetUIPanelDepthByID(CUIIDDefine.UI_NEWBIE_GUIDE_PANEL_ID);
 			// One above the help panel, so this panel draws over it.
 			panel.depth = depth + 1;
 		}

@@ -132,7 +132,7 @@ public class RankPanel : MonoBehaviour
     object InitShowData(params object[] objs)
     {
         int showType = EventDispatcher.GetParamValue<int>(0, objs);
-        if (showType == (int)eUIID.UI_RANKING)
+        if (showType == CUIIDDefine.UI_RANK_PANEL_ID)
         {
             //显示等级排序
             btnType = 0;
@@ -158,9 +158,9 @@ public class RankPanel : MonoBehaviour
     {
         int uiid = EventDispatcher.GetParamValue<int>(0, objs);
         //t_UIs--WndID 跟 UIID 是一个意思. 
-        if (uiid == (int)eUIID.UI_RANKING)
+        if (uiid == CUIIDDefine.UI_RANK_PANEL_ID)
         {
-            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", (int)eUIID.UI_RANKING);
+            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", CUIIDDefine.UI_RANK_PANEL_ID);
         }
         return null;
     }
@@ -328,7 +328,7 @@ public class RankPanel : MonoBehaviour
     //返回
     private void BtnClose(GameObject go)
     {
-        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", (int)eUIID.UI_RANKING);
+        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", CUIIDDefine.UI_RANK_PANEL_ID);
     }
     /// <summary>
     /// Called by the wrap content whenever a row is reused; realIndex is the list position and can

@@ -46,7 +46,7 @@ public class ReConnectServerPanel : MonoBehaviour
     {
         int msg = EventDispatcher.GetParamValue<int>(0, objs);
 
-        if (msg == (int)eUIID.UI_RecconectServer)
+        if (msg == CUIIDDefine.UI_RECONNECTSERVER_PANEL_ID)
         {
             //连接登录服务器不连接此界面
             if (Singleton<CSceneManager>.singleton.IsInLoginScene())

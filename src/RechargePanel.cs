@@ -125,7 +125,7 @@ public class RechargePanel : MonoBehaviour {
     {
         InitPaymentMethod();
         int nType = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nType != (int)CUIPanelContral.PanelId.PanelIdRecharge)
+        if (nType != CUIIDDefine.UI_RECHARGE_PANEL_ID)
         {
             return null;
         }
@@ -177,7 +177,7 @@ public class RechargePanel : MonoBehaviour {
 
     object OnShowUIToScreen(params object[] objs) {
         int nType = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nType == (int)CUIPanelContral.PanelId.PanelIdFirstTimeRecharge) {
+        if (nType == CUIIDDefine.UI_FIRSTTIMERESHARGR_PANEL_ID) {
             CUIManager.singleton.HideUI(gameObject);
         }
         return null;
@@ -443,12 +443,12 @@ public class RechargePanel : MonoBehaviour {
     }
 
     void BtnClose(GameObject go) {
-        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", ((int)CUIPanelContral.PanelId.PanelIdRecharge));
+        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", (CUIIDDefine.UI_RECHARGE_PANEL_ID));
     }
     object OnEventShowUIToScreen(object[] objs) {
         int nType = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nType == (int)CUIPanelContral.PanelId.PanelIdRecharge) {
-            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", ((int)CUIPanelContral.PanelId.PanelIdRecharge));
+        if (nType == CUIIDDefine.UI_RECHARGE_PANEL_ID) {
+            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", (CUIIDDefine.UI_RECHARGE_PANEL_ID));
         }
         return null;
     }
@@ -468,7 +468,7 @@ public class RechargePanel : MonoBehaviour {
         var text = CConfig.CString.FormatStr("rechargeSuccess");
         if (!extened)
         {
-            CUIPanelContral.ShowCommonConfirmPanel(CUIPanelContral.CommonConfirmPanelType.COMFIRM_OK, text, null, null, null, true, true);
+            CUIPanelContral.ShowCommonConfirmPanel((int)CONFORM_DIALOG_TYPE.CDT_OK, text, null, null, null, true, true);
         }
         return null;
     }

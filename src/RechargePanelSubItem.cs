@@ -33,7 +33,7 @@ public class RechargePanelSubItem : MonoBehaviour
         labelNum = transform.FindChild("Sprite_Diamond/Label").GetComponent<UILabel>();
         // These children are optional, so they do not throw if missing. Later code that writes to
         // them assumes the prefab has them.
-        Utils.AttachComponentByPath<UILabel>(ref labelContent, transform, "Sprite_Diamond/Label2", throwOnFail: false);
+        Utils.AttachComponentByPath<UILabel>(ref labelContent, transform, "Sprite_Diamond/Label2", bLog: false);
         sprTepy = transform.FindChild("Sprite_Diamond").GetComponent<UISprite>();
         labelNeedMoney = transform.FindChild("Btn/Label").GetComponent<UILabel>();
         btn_Recharge = transform.FindChild("Btn").GetComponent<ExButton>();
@@ -41,8 +41,8 @@ public class RechargePanelSubItem : MonoBehaviour
         labelExtraAdd = transform.FindChild("SpriteRechargeCount/Label").GetComponent<UILabel>();
         sprBg = transform.FindChild("Sprite_Bg").GetComponent<UISprite>();
         Utils.SetActiveSafety(sprRechargeCount, false);
-        Utils.AttachComponentByPath<UISprite>(ref sprFirstChargeFlag, transform, "SprFirstChargeFlag", throwOnFail: false);
-        Utils.AttachComponentByPath<UILabel>(ref txtFirstChargeZS, transform, "SprFirstChargeFlag/Label", throwOnFail: false);
+        Utils.AttachComponentByPath<UISprite>(ref sprFirstChargeFlag, transform, "SprFirstChargeFlag", bLog: false);
+        Utils.AttachComponentByPath<UILabel>(ref txtFirstChargeZS, transform, "SprFirstChargeFlag/Label", bLog: false);
         UIEventListener.Get(btn_Recharge.gameObject).onClick = On_Click;
 
         inited = true;

@@ -80,7 +80,7 @@ public class ShopPanelSubGun : MonoBehaviour
     {
         string strBuySuccess = CConfig.CString.FormatStr("buySuccess");
 
-        CUIPanelContral.ShowCommonConfirmPanel(CCommonConfirmPanel.PanelType.OK,
+        CUIPanelContral.ShowCommonConfirmPanel((int)CONFORM_DIALOG_TYPE.CDT_OK,
             strBuySuccess);
         return null;
     }

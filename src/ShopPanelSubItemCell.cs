@@ -52,7 +52,7 @@ public class ShopPanelSubItemCell : MonoBehaviour
 		// request; equal balance and price is allowed.
 		if (CData.playerInfo.unRedGem < this.m_itemConfig.Price)
 		{
-			CUIPanelContral.ShowCommonConfirmPanel(CConfig.E_COMMON_CONFIRM_PANEL_TYPE.E_CONFIRM, CConfig.CString.FormatStr("redGemInsufficient", new object[]
+			CUIPanelContral.ShowCommonConfirmPanel((int)CONFORM_DIALOG_TYPE.CDT_OK, CConfig.CString.FormatStr("redGemInsufficient", new object[]
 			{
 				this.m_itemConfig.Price
 			}), null, null, null, true, true);

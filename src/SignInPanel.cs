@@ -207,7 +207,7 @@ public class SignInPanel : MonoBehaviour
 		// A make-up check-in is only offered after today's normal check-in.
 		if (!CData.signin.IsTodaySign)
 		{
-			CUIPanelContral.ShowCommonConfirmPanel(CConfig.E_COMMON_CONFIRM_PANEL_TYPE.E_CONFIRM, CConfig.CString.GetStr("str_isnoCat_Signin"), null, null, null, true, true);
+			CUIPanelContral.ShowCommonConfirmPanel((int)CONFORM_DIALOG_TYPE.CDT_OK, CConfig.CString.GetStr("str_isnoCat_Signin"), null, null, null, true, true);
 		}
 		else
 		{
@@ -215,12 +215,12 @@ public class SignInPanel : MonoBehaviour
 			// If today's day number is not above SignNum, there is no missed day left to make up.
 			if (serverTimeWithDateTime.Day <= CData.signin.SignNum)
 			{
-				CUIPanelContral.ShowCommonConfirmPanel(CConfig.E_COMMON_CONFIRM_PANEL_TYPE.E_CONFIRM, CConfig.CString.GetStr("str_NoCat_Signin"), null, null, null, true, true);
+				CUIPanelContral.ShowCommonConfirmPanel((int)CONFORM_DIALOG_TYPE.CDT_OK, CConfig.CString.GetStr("str_NoCat_Signin"), null, null, null, true, true);
 			}
 			else if (CData.playerInfo.unRedGem < CConfig.XMLSignin.signNeedNum)
 			{
 				// Not enough gems: the confirm button opens the recharge panel.
-				CUIPanelContral.ShowCommonConfirmPanel(CConfig.E_COMMON_CONFIRM_PANEL_TYPE.E_CONFIRM, CConfig.CString.GetStr("diamondInsufficient"), delegate
+				CUIPanelContral.ShowCommonConfirmPanel((int)CONFORM_DIALOG_TYPE.CDT_OK, CConfig.CString.GetStr("diamondInsufficient"), delegate
 				{
 					CUIPanelContral.ShowUIRechargePanel(1, false, false);
 				}, null, null, true, true);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using static CTaskData;
 
 /// <summary>
 /// Task screen with two tabs, novice and daily; m_nType selects which list feeds the recycled
@@ -236,7 +237,7 @@ public class TaskPanel : MonoBehaviour
 		if (CData.task.bTaskNoviceAllFinished)
 		{
 			string content = CConfig.CString.GetStr ("strTaskNoviceAllFinish");
-			CUIPanelContral.ShowCommonConfirmPanel (CUIPanelContral.CONFIRM_PANEL_INDEX_1, content, null, null, null, true, true);
+			CUIPanelContral.ShowCommonConfirmPanel ((int)CONFORM_DIALOG_TYPE.CDT_OK, content, null, null, null, true, true);
 			return;
 		}
 		m_nType = (int)TASK_TYPE.NOVICE;

@@ -46,7 +46,7 @@ public class TaskPanelSubTaskCell : MonoBehaviour {
 		CResManager.singleton.LoadItemUIRes (m_itemIcon, taskInfo.nRewardID, string.Empty, false, false);
 		m_itemNum.text = taskInfo.nRewardNum.ToString ();
 
-		if (nTaskType == (int)stTask.TaskType.eTT_Novice)
+		if (nTaskType == (int)CTaskData.TASK_TYPE.NOVICE)
 		{
 			// Novice icons are fixed per list position; positions past 2 keep whatever sprite the
 			// cell already had.

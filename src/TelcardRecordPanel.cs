@@ -38,9 +38,9 @@ public class TelcardRecordPanel : MonoBehaviour {
 	object OnEventShowUIToScreen(params object[] objs)
 	{
 		int nCommandID = EventDispatcher.GetParamValue<int>(0, objs);
-		if(nCommandID == (int)eUIID.UIRECORD)
+		if(nCommandID == CUIIDDefine.UI_CONVERSIONRECORD_PANEL_ID)
 		{
-			EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation",(int)eUIID.UIRECORD);
+			EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation",CUIIDDefine.UI_CONVERSIONRECORD_PANEL_ID);
 		}
 		
 		return null;
@@ -92,6 +92,6 @@ public class TelcardRecordPanel : MonoBehaviour {
 
 	void OnBtnCloseClick() {
 		
-		EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation",(int)eUIID.UIRECORD);
+		EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation",CUIIDDefine.UI_CONVERSIONRECORD_PANEL_ID);
 	}
 }

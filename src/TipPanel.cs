@@ -54,7 +54,7 @@ public class TipPanel : MonoBehaviour
 	private object OnLoadUIComplete(params object[] objs)
 	{
 		int nCommandID = EventDispatcher.GetParamValue<int> (0, objs);
-		if (nCommandID == (int)eUIID.TippanelUi) {
+		if (nCommandID == CUIIDDefine.UI_COMMON_TIP_PANEL_ID) {
 			transform.localPosition = Vector3.zero;
 			UpdateUI ();
 		}

@@ -339,7 +339,7 @@ public class ForgePanel : MonoBehaviour
         if ((long)CData.playerInfo.unGunBetValue < CConfig.XMLForge.nInitMultiple)
         {
             CUIPanelContral.ShowCommonConfirmPanel(
-                CUIPanelContral.PANEL_COMMON_CONFIRM_TYPE.OK,
+                (int)CONFORM_DIALOG_TYPE.CDT_OK,
                 CConfig.CString.FormatStr(
                     "str_Forge_Gun_Panel_Min_Bet_Error",
                     CConfig.XMLForge.nInitMultiple),
@@ -355,7 +355,7 @@ public class ForgePanel : MonoBehaviour
         if ((long)CData.playerInfo.unGunBetValue >= CConfig.XMLForge.nMaxMultiple)
         {
             CUIPanelContral.ShowCommonConfirmPanel(
-                CUIPanelContral.PANEL_COMMON_CONFIRM_TYPE.OK,
+                (int)CONFORM_DIALOG_TYPE.CDT_OK,
                 CConfig.CString.GetStr("str_Forge_Gun_Panel_Max_Bet_Error"),
                 null,
                 null,
@@ -381,7 +381,7 @@ public class ForgePanel : MonoBehaviour
                 if (itemUnitConfig != null)
                 {
                     CUIPanelContral.ShowCommonConfirmPanel(
-                        CUIPanelContral.PANEL_COMMON_CONFIRM_TYPE.OK,
+                        (int)CONFORM_DIALOG_TYPE.CDT_OK,
                         CConfig.CString.FormatStr(
                             "str_Forge_Gun_Panel_Need_Essence_Error",
                             unitConfig.nEssenceNum,
@@ -402,7 +402,7 @@ public class ForgePanel : MonoBehaviour
         if ((long)CData.playerInfo.unGunBetValue < CConfig.XMLForge.nInitMultiple)
         {
             CUIPanelContral.ShowCommonConfirmPanel(
-                CUIPanelContral.PANEL_COMMON_CONFIRM_TYPE.OK,
+                (int)CONFORM_DIALOG_TYPE.CDT_OK,
                 CConfig.CString.FormatStr(
                     "str_Forge_Gun_Panel_Min_Bet_Error",
                     CConfig.XMLForge.nInitMultiple),
@@ -446,7 +446,7 @@ public class ForgePanel : MonoBehaviour
     {
         EventDispatcher.GameWorld.DispatchEvent(
             "str_close_ui_animation",
-            (int)UIConstDefineID.ID_PANEL_FORGE_GUN);
+            CUIIDDefine.UI_FORGE_PANEL_ID);
     }
 
     //显示界面, 处理一些隐性逻辑, 如加载相关资源
@@ -455,12 +455,12 @@ public class ForgePanel : MonoBehaviour
         int nUIID = EventDispatcher.GetParamValue<int>(0, objs);
         // This handler receives the show event for every panel, so it acts only on the forge
         // panel's ID.
-        if(nUIID == (int)UIConstDefineID.ID_PANEL_FORGE_GUN)
+        if(nUIID == CUIIDDefine.UI_FORGE_PANEL_ID)
         {
             InitScreen();
             EventDispatcher.GameWorld.DispatchEvent(
                 "str_open_ui_animation",
-                (int)UIConstDefineID.ID_PANEL_FORGE_GUN);
+                CUIIDDefine.UI_FORGE_PANEL_ID);
         }
 
         return null;

@@ -6,7 +6,7 @@ using System.Text;
 using System.IO;
 using ComponentAce.Compression.Libs.zlib;
 using Network;
-using CConfig;
+using static CConfig;
 using System.Globalization;
 
 
@@ -355,6 +355,14 @@ public static class Utils
         }
         // Strictly less than the limit, whereas the gb18030 check allows equality.
         return targetbyte.Length < nLengthLimit;
+    }
+
+    /// <summary>
+    /// True when nValue lies between nMin and nMax, both ends included.
+    /// </summary>
+    public static bool IntIsBetween(int nValue, int nMin, int nMax)
+    {
+        return nValue >= nMin && nValue <= nMax;
     }
 
     #region string format

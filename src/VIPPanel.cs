@@ -132,7 +132,7 @@ public class VIPPanel : MonoBehaviour
         // The same "ShowUIToScreen" event is sent for many panels; the first parameter picks the
         // target, and any other id is ignored.
         int uiLogicfuncid = EventDispatcher.GetParamValue<int>(0, objs);
-        if (uiLogicfuncid != (int)ED.Evt_VipPanelUILogic) return null;
+        if (uiLogicfuncid != CUIIDDefine.UI_VIP_PANEL_ID) return null;
 
         // Data must be loaded before the wrap bounds are set, because InitScrollViewWrapInfo sizes
         // maxIndex from showDataList.
@@ -170,7 +170,7 @@ public class VIPPanel : MonoBehaviour
         goUIVipPanel.SetActive(false);
         goUIVipInfoPanel.SetActive(true);
 
-        EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", (int)ED.Evt_VipPanelUILogic);
+        EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", CUIIDDefine.UI_VIP_PANEL_ID);
         return null;
     }
 
@@ -418,7 +418,7 @@ public class VIPPanel : MonoBehaviour
         }
         else
         {
-            EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", (int)ED.Evt_VipPanelUILogic);
+            EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", CUIIDDefine.UI_VIP_PANEL_ID);
         }
     }
 

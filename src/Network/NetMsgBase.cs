@@ -425,12 +425,12 @@ namespace Network
         /// </summary>
         /// <param name="usType">消息类型</param>
         /// <returns>初始化是否成功</returns>
-        public virtual bool Init(short usType)
+        public virtual bool Init(ushort usType)
         {
             // Starts the size at the header length so the first write goes to payload offset 0;
             // call this before any Write method.
             m_usSize = (short)NetDefine.DEFAULT_HEAD_SIZE;
-            m_usType = usType;
+            m_usType = (short)usType;
             return true;
         }
 

@@ -1,0 +1,7 @@
+/// <summary>
+/// Severity of a Logger.Out line.
+/// </summary>
+public enum LogLevel
+{
+    WARNING,
+}
