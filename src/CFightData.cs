@@ -786,10 +786,10 @@ public class CFightData : Singleton<CFightData>
 			}
 			// The balance reported by the server is what stays on the role after this message,
 			// whatever the branches above computed.
-			roleData.unGoldNum = st.unMoney;
+			roleData.unGoldNum = (uint)st.unMoney;
 		}
 		// The display money for the seat is set to the same server balance.
-		CData.fight.SetFightRoleMoneyByPos(st.ucPos, st.unMoney);
+		CData.fight.SetFightRoleMoneyByPos(st.ucPos, (uint)st.unMoney);
         
         EventDispatcher.GameWorld.DispatchEvent("fightDataSyncShot", st);
 	}
@@ -808,11 +808,11 @@ public class CFightData : Singleton<CFightData>
 		Debug.Log("Sync shot failed shotID " + st.usShotID + " strName " + strError + " moneyReturn "
 			+ st.unMoney + " gold " + CData.fight.GetFightRoleMoneyByPos(m_ucRoomTablePos) + " real gold "
 			+ CData.fight.GetFightRoleRealMoneyByPos(m_ucRoomTablePos));
-		CData.fight.SetFightRoleMoneyByPos(m_ucRoomTablePos, st.unMoney);
+		CData.fight.SetFightRoleMoneyByPos(m_ucRoomTablePos, (uint)st.unMoney);
 
 		if (decRoleData != null)
 		{
-			decRoleData.unGoldNum = st.unMoney;
+			decRoleData.unGoldNum = (uint)st.unMoney;
 		}
 
 		EventDispatcher.GameWorld.DispatchEvent("fightDataSyncShotFail", st);
@@ -888,7 +888,7 @@ public class CFightData : Singleton<CFightData>
 					break;
 			}
 		}
-		CData.fight.SetFightRoleMoneyByPos(st.ucPos, st.unMoney);
+		CData.fight.SetFightRoleMoneyByPos(st.ucPos, (uint)st.unMoney);
 		EventDispatcher.GameWorld.DispatchEvent("fightDataSyncShotNet", st);
 	}
 	/// <summary>
@@ -1665,7 +1665,7 @@ public class CFightData : Singleton<CFightData>
 		{
 			EventDispatcher.GameWorld.DispatchEvent("fightDataSyncShotDead", st.ucPos, st.usShotID);
 		}
-		CData.fight.SetFightRoleMoneyByPos(st.ucPos, st.unMoney);
+		CData.fight.SetFightRoleMoneyByPos(st.ucPos, (uint)st.unMoney);
         
         EventDispatcher.GameWorld.DispatchEvent("fightDataSyncShotNet", st);
 	}
@@ -1721,7 +1721,7 @@ public class CFightData : Singleton<CFightData>
 		{
 			return;
 		}
-		CData.fight.SetFightRoleMoneyByPos(st.ucPos, st.unMoney);
+		CData.fight.SetFightRoleMoneyByPos(st.ucPos, (uint)st.unMoney);
         
         EventDispatcher.GameWorld.DispatchEvent("fightDataSyncShotNet", st);
 	}
@@ -1896,7 +1896,7 @@ public class CFightData : Singleton<CFightData>
 		}
 		// The role's gold ends at the server balance st.unMoney.
 		role.unGoldNum += nTotalAward;
-		role.unGoldNum = st.unMoney;
+		role.unGoldNum = (uint)st.unMoney;
 		//大钱奖励
 		if(nTotalAward >= CStageDefine.TAI_BANG_LE_GOLD && nTotalBet >= CStageDefine.TAI_BANG_LE_BET)
 		{

@@ -146,9 +146,9 @@ public class FightHUDMainPanel : MonoBehaviour
         Utils.AttachComponentByPath<UILabel>(ref lblSuoDingCost, uiItemJnSuoDing.transform, "Cost");
         Utils.AttachComponentByPath<UILabel>(ref lblHuLuCost, uiItemJnHuLu.transform, "Cost");
         Utils.AttachComponentByPath<FightHUDMainPanelSubMatchInfo>(ref uiSubMatchInfo, goBottomContainer.transform, "MatchInfo");
-        Utils.UIOnClick(uiItemJnBingDong.gameObject, OnClickBtnBingDong, ExButton.BtnType.Custom, "by_btn_1");
-        Utils.UIOnClick(uiItemJnSuoDing.gameObject, OnClickBtnSuoDing, ExButton.BtnType.Custom, "by_btn_1");
-        Utils.UIOnClick(uiItemJnHuLu.gameObject, OnClickBtnHuLu, ExButton.BtnType.Custom, "by_btn_1");
+        Utils.UIOnClick(uiItemJnBingDong.gameObject, OnClickBtnBingDong, true, ExButton.BtnType.Custom, "by_btn_1");
+        Utils.UIOnClick(uiItemJnSuoDing.gameObject, OnClickBtnSuoDing, true, ExButton.BtnType.Custom, "by_btn_1");
+        Utils.UIOnClick(uiItemJnHuLu.gameObject, OnClickBtnHuLu, true, ExButton.BtnType.Custom, "by_btn_1");
         Utils.SetActiveSafety(sprBingDongCD, false);
         Utils.SetActiveSafety(sprSuoDingCD, false);
         Utils.SetActiveSafety(sprHuLuCD, false);

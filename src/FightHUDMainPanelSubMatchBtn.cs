@@ -36,7 +36,7 @@ public class FightHUDMainPanelSubMatchBtn : MonoBehaviour
     void CreateUI()
     {
         Utils.AttachComponentByPath<UISprite>(ref m_sprite, this.transform, null);
-        Utils.UIOnClick(gameObject, OnClickMatchBtn, ExButton.BtnType.NormalButton);
+        Utils.UIOnClick(gameObject, OnClickMatchBtn, true, ExButton.BtnType.NormalButton);
     }
 
     public void UpdateUI()
