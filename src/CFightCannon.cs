@@ -7,7 +7,7 @@ using UnityEngine;
 
 /// <summary>
 /// Turret for one player seat. Builds the gun model and base from config, aims relative to the
-/// camera, plays the muzzle flash, and keeps skill-state flags and up to GUN_FENSHEN_TOTAL_COUNT
+/// camera, plays the muzzle flash, and keeps skill-state flags and up to MAX_FENSHEN_AMOUNT
 /// clone turrets.
 /// </summary>
 public class CFightCannon : CStageAnimator
