@@ -93,13 +93,13 @@ public class CommonAwardPanel : MonoBehaviour
         }
         for (int i = 0; i < m_lstItem.Count; ++i)
         {
-            // Money types are matched by nItemID against the item-type enum. Every other ID counts
+            // Money types are matched by nItemID against the item config's currency IDs. Every other ID counts
             // as an inventory item.
-            if (m_lstItem[i].nItemID == (int)ENUM_ITEM_TYPE.ENUM_ITEM_TYPE_MONEY)
+            if (m_lstItem[i].nItemID == CXMLItemConfig.DEFAULT_ITEM_ID_MONEY)
             {
                 CData.playerInfo.ChangeMoney(m_lstItem[i].nAmount);
             }
-            else if (m_lstItem[i].nItemID == (int)ENUM_ITEM_TYPE.ENUM_ITEM_TYPE_EMONEY)
+            else if (m_lstItem[i].nItemID == CXMLItemConfig.DEFAULT_ITEM_ID_ZS)
             {
                 CData.playerInfo.ChangeEMoney(m_lstItem[i].nAmount);
             }

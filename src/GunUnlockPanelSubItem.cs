@@ -119,7 +119,7 @@ public class GunUnlockPanelSubItem : MonoBehaviour
         {
             // The server upgrades only to the next bet, so the price checked must be the one shown
             // on the selected next item.
-            if (CData.fight.IsConsumeItemEnough((int)ENUM_ITEM_TYPE.ENUM_ITEM_TYPE_EMONEY, m_nNeedEMoney, true))
+            if (CData.fight.IsConsumeItemEnough(CXMLItemConfig.DEFAULT_ITEM_ID_ZS, m_nNeedEMoney, true))
             {
                 CData.fight.QueryUpgradeNextGunBet();
             }
