@@ -47,7 +47,7 @@ public class CommonAwardPanel : MonoBehaviour
     private object OnLoadUIComplete(params object[] objs)
     {
         int nWindowID = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nWindowID != (int)UI_WINDOW_TYPE.UIWT_COMMONAWARD)
+        if (nWindowID != CUIIDDefine.UI_COMMON_AWARD_PANEL_ID)
         {
             return null;
         }
@@ -63,7 +63,7 @@ public class CommonAwardPanel : MonoBehaviour
     private object OnEventShowUIToScreen(params object[] objs)
     {
         int nWindowID = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nWindowID == (int)UI_WINDOW_TYPE.UIWT_COMMONAWARD)
+        if (nWindowID == CUIIDDefine.UI_COMMON_AWARD_PANEL_ID)
         {
             EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", nWindowID);
         }
@@ -72,7 +72,7 @@ public class CommonAwardPanel : MonoBehaviour
 
     private object CloseUI(params object[] objs)
     {
-        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", (int)UI_WINDOW_TYPE.UIWT_COMMONAWARD);
+        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", CUIIDDefine.UI_COMMON_AWARD_PANEL_ID);
         return null;
     }
 
@@ -93,13 +93,13 @@ public class CommonAwardPanel : MonoBehaviour
         }
         for (int i = 0; i < m_lstItem.Count; ++i)
         {
-            // Money types are matched by nItemID against the item-type enum. Every other ID counts
+            // Money types are matched by nItemID against the item config's currency IDs. Every other ID counts
             // as an inventory item.
-            if (m_lstItem[i].nItemID == (int)ENUM_ITEM_TYPE.ENUM_ITEM_TYPE_MONEY)
+            if (m_lstItem[i].nItemID == CXMLItemConfig.DEFAULT_ITEM_ID_MONEY)
             {
                 CData.playerInfo.ChangeMoney(m_lstItem[i].nAmount);
             }
-            else if (m_lstItem[i].nItemID == (int)ENUM_ITEM_TYPE.ENUM_ITEM_TYPE_EMONEY)
+            else if (m_lstItem[i].nItemID == CXMLItemConfig.DEFAULT_ITEM_ID_ZS)
             {
                 CData.playerInfo.ChangeEMoney(m_lstItem[i].nAmount);
             }
