@@ -24,12 +24,14 @@ namespace GameServer
 
             GameServer server = new GameServer(nPort, strAccountsFile);
             server.Start();
-            Console.WriteLine("game server stand-in: TCP 127.0.0.1:{0}, accounts in {1}", server.Port, strAccountsFile);
-            // HTTP stand-in (server list, version check, notice, payment) goes here, on server.Port + 1.
+            Http http = new Http(server.Port + 1, server.Port, server.Log);
+            http.Start();
+            Console.WriteLine("game server stand-in: TCP 127.0.0.1:{0}, HTTP 127.0.0.1:{1}, accounts in {2}", server.Port, server.Port + 1, strAccountsFile);
 
             ManualResetEvent quit = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; quit.Set(); };
             quit.WaitOne();
+            http.Stop();
             server.Stop();
             return 0;
         }
