@@ -61,6 +61,7 @@ public class CGameApp : MonoBehaviour
 
     public void InitEnv()
     {
+        System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);    // GB18030 config tables
         bInitEnv = true;
     }
 
