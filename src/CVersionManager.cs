@@ -47,4 +47,12 @@ public class CVersionManager : Singleton<CVersionManager>
     {
         return CurrentBundleVersion.version;
     }
+
+    /// <summary>
+    /// The login notice (XML) lies on the update host, beside the other update addresses.
+    /// </summary>
+    public string GetNoticeURL()
+    {
+        return CConfig.CString.GetStr(CStringDefine.UPDATE_URL_HOST_NORMAL) + CConfig.CString.GetStr(CStringDefine.NOTICE_URL_PATH);
+    }
 }
