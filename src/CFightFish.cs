@@ -26,7 +26,6 @@ public class CFightFish : CStageActivityUnit
 	private float m_currentFrameFrozenTimeOut = 0f;
 	private float m_currentFrameWaitElectricTimeOut = 0f;
 
-	private VectorTrackInfo m_lstTrackInfo;
 
 	private GameObject m_fishCollider;
 

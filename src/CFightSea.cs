@@ -1122,7 +1122,7 @@ public class CFightSea
                 byte nSubID = 1;
                 foreach (ScriptFrame scriptFrame in lstScriptFrame)
                 {
-                    uint nStartFrame = scriptFrame.m_usActFrameIndex + fishSpe.usCreateFrame;
+                    uint nStartFrame = (uint)(scriptFrame.m_usActFrameIndex + fishSpe.usCreateFrame);
                     // Each special entry keeps its own last processed frame in nCreateFishFrame,
                     // so it follows the same create-once window as the swatch and lineup fish.
                     if (nStartFrame <= CData.fight.GetGameFrame() && nStartFrame > fishSpe.nCreateFishFrame)
