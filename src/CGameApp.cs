@@ -57,6 +57,7 @@ public class CGameApp : MonoBehaviour
         InitPath();
         LoadVersion();
         Singleton<CLoadingModelLoadManager>.singleton.Init();
+        InitEnv();
     }
 
     public void InitEnv()
@@ -154,6 +155,9 @@ public class CGameApp : MonoBehaviour
     void Start()
     {
         Network.NetworkMgr.singleton.Init();
+        // After every manager's Awake: the limits are copied into CResManager, CSoundManager and CUIManager.
+        InitOptimize();
+        Singleton<CLocalDataManager>.singleton.LoadSetting();
         // Saved so OnApplicationQuit can restore the device's own sleep timeout.
         nScreenSleepTimeoutInit = UnityEngine.Screen.sleepTimeout;
     }

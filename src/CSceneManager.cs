@@ -197,6 +197,7 @@ public class CSceneManager : Singleton<CSceneManager>
                             CLoadingModelLoadManager.singleton.RegisterLoadNewbieGuidePanelComplete();
 
                             CLoadingManager.singleton.AddSyncLoadEvent(new CLoadEventHandler(CConfigLoader.Init), 1, string.Empty);
+                            CLoadingManager.singleton.AddSyncLoadEvent(new CLoadEventHandler(CLoadingModelLoadManager.singleton.LoadNewbieGuidePanel), 1, string.Empty);
                             CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), 1000, 1,
                                                                                 CUIManager.singleton.GetPreLoadUILoadEventString(1000), string.Empty);
                         }
@@ -235,6 +236,7 @@ public class CSceneManager : Singleton<CSceneManager>
                     CLoadingManager.singleton.AddOccupiedLoadEvent("loginRoomServerSuccess");
 
                     CLoadingManager.singleton.AddSyncLoadEvent(new CLoadEventHandler(CLoadingModelLoadManager.singleton.LoadMainTexture), 1, string.Empty);
+                    CLoadingManager.singleton.AddSyncLoadEvent(new CLoadEventHandler(CLoadingModelLoadManager.singleton.LoadNewbieGuidePanel), 1, string.Empty);
                     CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), 1003, 1,
                                                                         CUIManager.singleton.GetPreLoadUILoadEventString(1003), string.Empty);
 

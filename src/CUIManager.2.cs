@@ -36,6 +36,12 @@ public class CUIManager : MonoBehaviour {
     private const int HUD_MAIN_BACKGROUND_PAENL_DEPTH = -10;
 
     /// <summary>
+    /// Open and close animation of the panels that ask for one
+    /// </summary>
+    private const float UI_ANIMATION_TIME = 0.2f;
+    private static readonly Vector3 UI_ANIMATION_SCALE_FROM = new Vector3(0.5f, 0.5f, 1.0f);
+
+    /// <summary>
     /// 默认字体资源名
     /// </summary>
     public const string FONT_DEFAULT_NAME = "MSYH-Font";
@@ -236,6 +242,8 @@ public class CUIManager : MonoBehaviour {
 
         CUIRegister.RegisterUIName();
 
+        SetRoot(GameObject.Find("UI Root"));
+
         AddFontDefaultRes();
 
         EventDispatcher.GameWorld.Regist("PreLoadUIComplete", OnPreLoadUIComplete);
@@ -246,6 +254,9 @@ public class CUIManager : MonoBehaviour {
         EventDispatcher.GameWorld.Regist("DestroyUIPanel", OnDestroyUI);
         EventDispatcher.GameWorld.Regist("definitionSettingChange", OnGraphicQualitySetting);
         EventDispatcher.GameWorld.Regist("LoadManagerLoadingBG", OnLoadBGComplete);
+        EventDispatcher.GameWorld.Regist("str_open_ui_animation", OnOpenUIAnimation);
+        EventDispatcher.GameWorld.Regist("str_close_ui_animation", OnCloseUIAnimation);
+        EventDispatcher.GameWorld.Regist("showPanelLoadingPanel", OnShowPanelLoadingPanel);
     }
 
     public void InitAssetsLoadLimit()
@@ -281,6 +292,9 @@ public class CUIManager : MonoBehaviour {
         EventDispatcher.GameWorld.UnRegist("DestroyUIPanel", OnDestroyUI);
         EventDispatcher.GameWorld.UnRegist("definitionSettingChange", OnGraphicQualitySetting);
         EventDispatcher.GameWorld.UnRegist("LoadManagerLoadingBG", OnLoadBGComplete);
+        EventDispatcher.GameWorld.UnRegist("str_open_ui_animation", OnOpenUIAnimation);
+        EventDispatcher.GameWorld.UnRegist("str_close_ui_animation", OnCloseUIAnimation);
+        EventDispatcher.GameWorld.UnRegist("showPanelLoadingPanel", OnShowPanelLoadingPanel);
     }
 
     /// <summary>
@@ -3379,6 +3393,63 @@ public class CUIManager : MonoBehaviour {
     private object OnLoadBGComplete(params object[] objs)
     {
         textureLoadingBG = CResManager.singleton.GetUIRes(CConfig.CString.GetStr("loadingBg"));
+        return null;
+    }
+
+    /// <summary>
+    /// Open animation: the panel grows to full size.
+    /// </summary>
+    private object OnOpenUIAnimation(params object[] objs)
+    {
+        TweenScale tweenScale = GetUIAnimation(EventDispatcher.GetParamValue<int>(0, objs));
+        Utils.StartUITween<TweenScale>(tweenScale);
+        return null;
+    }
+
+    /// <summary>
+    /// Close animation: the opening played back from where it is, then the panel is popped as a close
+    /// button pops it.
+    /// </summary>
+    private object OnCloseUIAnimation(params object[] objs)
+    {
+        TweenScale tweenScale = GetUIAnimation(EventDispatcher.GetParamValue<int>(0, objs));
+        if (null != tweenScale)
+        {
+            GameObject objUIPanel = tweenScale.gameObject;
+            Utils.StartUITween<TweenScale>(tweenScale, new EventDelegate(delegate() { PopUIPanel(objUIPanel); }), true, false, true);
+        }
+        return null;
+    }
+
+    private TweenScale GetUIAnimation(int nUIID)
+    {
+        GameObject objUIPanel = GetUIPanelByID(nUIID);
+        if (null == objUIPanel)
+        {
+            return null;
+        }
+
+        TweenScale tweenScale = objUIPanel.GetComponent<TweenScale>();
+        if (null == tweenScale)
+        {
+            tweenScale = objUIPanel.AddComponent<TweenScale>();
+        }
+        tweenScale.from = UI_ANIMATION_SCALE_FROM;
+        tweenScale.to = Vector3.one;
+        tweenScale.duration = UI_ANIMATION_TIME;
+        return tweenScale;
+    }
+
+    /// <summary>
+    /// The loading indicator (1008) is loaded the first time it is asked for; once loaded, the panel
+    /// answers the show and hide events itself.
+    /// </summary>
+    private object OnShowPanelLoadingPanel(params object[] objs)
+    {
+        if (null == GetUIPanelByID(CUIIDDefine.UI_COMMON_PANEL_LOADING_PANEL_ID))
+        {
+            LoadUIPanelToScene(CUIIDDefine.UI_COMMON_PANEL_LOADING_PANEL_ID);
+        }
         return null;
     }
 
