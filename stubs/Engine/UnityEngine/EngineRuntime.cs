@@ -12,6 +12,7 @@
 //   EngineRuntime.IsQuitting                       set once Quit (or the game's Application.Quit) ran
 //   EngineRuntime.LogHandler, Exceptions           where Debug output goes; exceptions thrown by scripts
 //   EngineRuntime.ScreenWidth / ScreenHeight       Screen.width / height (default 1280 x 720)
+//   EngineRuntime.SceneObjects()                   every object of the scene (the host's `show` lists the roots)
 //   AndroidBridge (stubs/Engine/Android)           the Java side: its calls log, callback object name, platform
 //
 // Missing art: see Placeholders.cs (what Resources.Load / WWW.assetBundle hand out, and how Find / GetComponent
@@ -226,7 +227,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static IEnumerable<GameObject> SceneObjects()
+		public static IEnumerable<GameObject> SceneObjects()
 		{
 			return s_lstObjects;
 		}
