@@ -149,7 +149,8 @@ namespace UnityEngine
 		{
 			List<T> lst = new List<T>();
 			CollectInChildren(lst, false, true);
-			return lst.Count > 0 ? lst[0] : default(T);
+			// Under a placeholder the prefab would have had one: GetComponent makes it on this object.
+			return lst.Count > 0 ? lst[0] : (IsUnderPlaceholder && activeInHierarchy ? GetComponent<T>() : default(T));
 		}
 
 		public T[] GetComponentsInChildren<T>()
