@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+#if false // the copy in CEffectTimeUnitConfig.cs is built: this one reads stTrunkData.nID / mapIDToInfo, which CSVFileHelper does not have
 public class CEffectTimeUnitConfig
 {
 	public int nID = 0; 
@@ -26,6 +27,7 @@ public class CEffectTimeUnitConfig
 
 	}
 };
+#endif
 
 public class CEffectTimeConfig : SingletonConfig<CEffectTimeConfig>, IConfigLoaderInTime
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+#if false // the copy in CFishCombinationUnitConfig.cs is built: this one reads stTrunkData.nID / mapIDToInfo, which CSVFileHelper does not have
 public class CFishCombinationUnitConfig
 {
 	public int nFishID = 0; 
@@ -39,6 +40,7 @@ public class CFishCombinationUnitConfig
 
 	}
 };
+#endif
 
 public class CFishCombinationConfig : SingletonConfig<CFishCombinationConfig>, IConfigLoaderInTime
 {

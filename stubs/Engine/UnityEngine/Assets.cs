@@ -52,6 +52,13 @@ namespace UnityEngine
 
 	public class Shader : Object
 	{
+		// A blank shader of the name; there is nothing to compile or draw.
+		public static Shader Find(string name)
+		{
+			Shader shader = new Shader();
+			shader.name = name;
+			return shader;
+		}
 	}
 
 	public class Font : Object

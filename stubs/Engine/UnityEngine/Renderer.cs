@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Renderer, SpriteRenderer and RenderSettings (Unity engine): nothing is drawn; the
+// Stand-in for UnityEngine.Renderer, SpriteRenderer, LineRenderer and RenderSettings (Unity engine): nothing is drawn; the
 // materials and settings keep what the game sets.
 namespace UnityEngine
 {
@@ -20,6 +20,11 @@ namespace UnityEngine
 				}
 				return m_material;
 			}
+			set
+			{
+				m_material = value;
+				m_sharedMaterial = value;
+			}
 		}
 
 		public Material[] materials { get { return new Material[] { material }; } }
@@ -29,6 +34,30 @@ namespace UnityEngine
 
 	public class SpriteRenderer : Renderer
 	{
+	}
+
+	// Keeps the line's points and widths; nothing is drawn.
+	public class LineRenderer : Renderer
+	{
+		private Vector3[] m_positions = new Vector3[0];
+		private float m_fStartWidth;
+		private float m_fEndWidth;
+
+		public void SetVertexCount(int nCount)
+		{
+			System.Array.Resize(ref m_positions, nCount);
+		}
+
+		public void SetPosition(int nIndex, Vector3 position)
+		{
+			m_positions[nIndex] = position;
+		}
+
+		public void SetWidth(float fStart, float fEnd)
+		{
+			m_fStartWidth = fStart;
+			m_fEndWidth = fEnd;
+		}
 	}
 
 	public static class RenderSettings
