@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The config tables as the game loads them: CGameApp.InitEnv, then SingletonConfig finds each file
+/// through CVersionManager in the shipped data folder (the repository's data/) or, first, in the
+/// persistent Version folder (a fresh temporary folder per test).
+/// </summary>
+[Collection("Engine")]
+public class ConfigTests : IDisposable
+{
+	private readonly string m_strPersistent;
+
+	public ConfigTests()
+	{
+		m_strPersistent = Path.Combine(Path.GetTempPath(), "game-tests-config-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(m_strPersistent);
+		EngineRuntime.Init(Game.Tests.GameHarness.DataPath, m_strPersistent);
+		GameObject go = new GameObject("GameApp");
+		go.AddComponent<CSDKInterface>();
+		go.AddComponent<CGameApp>();
+		CGameApp.singleton.InitEnv();
+	}
+
+	// The tables read from the test's own update files are dropped, so later tests load the shipped ones.
+	public void Dispose()
+	{
+		CNameConfig.ReleaseInstance();
+		CXMLVIPConfig.ReleaseInstance();
+		Directory.Delete(m_strPersistent, true);
+	}
+
+	private void WriteUpdate(string strFileName, byte[] bytes)
+	{
+		string strDir = Path.Combine(m_strPersistent, "Version", "Config");
+		Directory.CreateDirectory(strDir);
+		File.WriteAllBytes(Path.Combine(strDir, strFileName), bytes);
+	}
+
+	[Fact]
+	public void CsvTablesParseTheShippedFiles()
+	{
+		// config.csv goes through the GB18030 conversion, fish_visual.csv is read as UTF-8.
+		CConfigConfig.ReleaseInstance();
+		CFishVisualConfig.ReleaseInstance();
+
+		Assert.Equal(101, CConfigConfig.singleton.GetConfigUnit(CConfigConfig.EXCHANGE_ITEM_ID).nData1);
+		Assert.True(CConfigConfig.singleton.IsFunOpen(CConfigConfig.FUN_TYPE_SHOP));
+		CFishVisualUnitConfig boss = CFishVisualConfig.singleton.GetData(6);
+		Assert.Equal(100, boss.nGoldNum);
+		Assert.Equal("Raise your bet to catch me", boss.strBetNotify);
+	}
+
+	[Fact]
+	public void XmlTablesParseTheShippedFiles()
+	{
+		CXMLItemConfig.ReleaseInstance();
+		CXMLRechargerConfig.ReleaseInstance();
+		CXMLSkillConfig.ReleaseInstance();
+
+		Assert.Equal("Fish ticket", CXMLItemConfig.singleton.GetSingleItem(101).strOne);
+		// The month card is the Play gold pack with id 10.
+		Assert.Equal(10, CXMLRechargerConfig.singleton.GetMonthCardData());
+		Assert.Equal("Rage", CXMLSkillConfig.singleton.GetSkillConfigBySkillID(CConfigConfig.singleton.GetKuangBaoSkillID1()).strName);
+	}
+
+	[Fact]
+	public void FishPathsInflateAndReadBigEndianRecords()
+	{
+		CFishPathConfig.ReleaseInstance();
+
+		TrackPoint first = CFishPathConfig.singleton.GetTrackInfoByID(1).vTrackPoint[0];
+		Assert.Equal(-450, first.sX);
+		Assert.Equal(300, CFishPathConfig.singleton.GetTrackInfoAmountByID(1));
+		Assert.Equal(3, CFishPathConfig.singleton.GetFishScriptFrameByID(1).Count);
+		List<FishInSwatch> swatch = CFishPathConfig.singleton.GetFishInSwatchByID(1);
+		Assert.Equal(100, (int)swatch[2].m_ucFishType);
+		Assert.Equal(4, CFishPathConfig.singleton.GetFishInLineupByID(1).vcFishLineup.Count);
+	}
+
+	[Fact]
+	public void GetStrFindsKeysAndFallsBackAsTheCodeSays()
+	{
+		CStringConfig.ReleaseInstance();
+
+		Assert.Equal("Purchase complete", CStringConfig.singleton.GetStr("buySuccess"));
+		Assert.Equal("Rank 2 to 5", CStringConfig.singleton.FormatStr("rankingReward2", 2, 5));
+		// A key present with an empty value does not fall back to localization.
+		Assert.Equal(string.Empty, CStringConfig.singleton.GetStr("loadingBg"));
+		// Too few arguments for the format give empty text.
+		Assert.Equal(string.Empty, CStringConfig.singleton.FormatStr("rankingReward2", 2));
+		// An unknown key falls back to the "Cof_" localization term, which does not exist here.
+		Assert.True(string.IsNullOrEmpty(CStringConfig.singleton.GetStr("noSuchKey")));
+	}
+
+	[Fact]
+	public void DownloadedTableInThePersistentFolderIsReadFirst()
+	{
+		// name.csv is a GB18030 table: InitEnv registered the code pages that decode it.
+		Encoding gb18030 = CodePagesEncodingProvider.Instance.GetEncoding("gb18030");
+		WriteUpdate("name.csv", gb18030.GetBytes("id,type,word\n1,1,王\n2,2,伟\n"));
+		CNameConfig.ReleaseInstance();
+
+		Assert.Equal("王伟", CNameConfig.singleton.GetRandomName(0));
+	}
+
+	[Fact]
+	public void MissingFileIsNotLoaded()
+	{
+		string strPath = "unchanged";
+		Assert.False(CVersionManager.singleton.IsResFileExist("Config/missing.xml", ref strPath));
+		Assert.Equal("unchanged", strPath);
+
+		Assert.NotNull(CNameConfig.singleton);
+		Assert.False(CNameConfig.LoadConfigData("missing.csv"));
+	}
+
+	[Fact]
+	public void ChildlessElementEndsTheLoadButKeepsEarlierRows()
+	{
+		// Every <vip> must have a child: the second one stops the load.
+		WriteUpdate("vip.xml", Encoding.UTF8.GetBytes(
+			"<root><vip lv=\"1\" dec=\"a\" special_dec=\"b\"><vipGive id=\"1\" itemId=\"0\" num=\"5\" bind=\"1\"/></vip>"
+			+ "<vip lv=\"2\" dec=\"a\" special_dec=\"b\"/><vip lv=\"3\" dec=\"a\" special_dec=\"b\"><vipGive id=\"1\"/></vip></root>"));
+		CXMLVIPConfig.ReleaseInstance();
+
+		List<CXMLVIPUnitConfig> lstVip = CXMLVIPConfig.singleton.GetAllVipData();
+		Assert.Single(lstVip);
+		Assert.Equal(1, lstVip[0].VipLevel);
+	}
+}
