@@ -2,175 +2,172 @@ using Network;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests
+/// <summary>
+/// J8 login round trip, J9 reconnect and keep-alive, J10 create role: the real CPlayerInfoData,
+/// NetworkMgr, NetClient, reader, sender, cipher and factory against the server stand-in.
+/// </summary>
+[Collection("Engine")]
+public class NetworkTests
 {
-    /// <summary>
-    /// J8 login round trip, J9 reconnect and keep-alive, J10 create role: the real CPlayerInfoData,
-    /// NetworkMgr, NetClient, reader, sender, cipher and factory against the server stand-in.
-    /// </summary>
-    [Collection("Network")]
-    public class NetworkTests
-    {
-        [Fact]
-        public void J8_NewAccountLogsInAndGetsItsData()
-        {
-            using (ServerFixture env = new ServerFixture())
-            {
-                env.Record("loginLobbyServerSuccess", "loginLobbyServerSuccessQueryDataSuccess");
-                env.Login("j8-player");
+	[Fact]
+	public void J8_NewAccountLogsInAndGetsItsData()
+	{
+		using (ServerFixture env = new ServerFixture())
+		{
+			env.Record("loginLobbyServerSuccess", "loginLobbyServerSuccessQueryDataSuccess");
+			env.Login("j8-player");
 
-                Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccessQueryDataSuccess") == 1));
-                Assert.Equal(1, env.Count("loginLobbyServerSuccess"));
-                Assert.True(CData.playerInfo.IsNewRole());
-                Assert.True(CData.playerInfo.GetUserID() > 0);
-                Assert.Equal("j8-player", CData.playerInfo.GetAccountName());
-                Assert.Equal(ServerFixture.StartMoney, CData.playerInfo.unMoney);
-            }
-        }
+			Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccessQueryDataSuccess") == 1));
+			Assert.Equal(1, env.Count("loginLobbyServerSuccess"));
+			Assert.True(CData.playerInfo.IsNewRole());
+			Assert.True(CData.playerInfo.GetUserID() > 0);
+			Assert.Equal("j8-player", CData.playerInfo.GetAccountName());
+			Assert.Equal(ServerFixture.StartMoney, CData.playerInfo.unMoney);
+		}
+	}
 
-        [Fact]
-        public void J10_CreateRoleThenTheNextLoginGoesStraightIn()
-        {
-            using (ServerFixture env = new ServerFixture())
-            {
-                env.Record("createRoleSuccess", "loginLobbyServerSuccessQueryDataSuccess");
-                env.Login("j10-player");
-                Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccessQueryDataSuccess") == 1));
+	[Fact]
+	public void J10_CreateRoleThenTheNextLoginGoesStraightIn()
+	{
+		using (ServerFixture env = new ServerFixture())
+		{
+			env.Record("createRoleSuccess", "loginLobbyServerSuccessQueryDataSuccess");
+			env.Login("j10-player");
+			Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccessQueryDataSuccess") == 1));
 
-                CData.playerInfo.QueryCreateRole("Nemo", (uint)Protocol.SEX.SEX_FEMALE);
-                Assert.True(ServerFixture.Pump(() => env.Count("createRoleSuccess") == 1));
-                Assert.False(CData.playerInfo.IsNewRole());
-                Assert.Equal("Nemo", CData.playerInfo.GetUserName());
-                Assert.Equal((uint)Protocol.SEX.SEX_FEMALE, CData.playerInfo.nSex);
+			CData.playerInfo.QueryCreateRole("Nemo", (uint)Protocol.SEX.SEX_FEMALE);
+			Assert.True(ServerFixture.Pump(() => env.Count("createRoleSuccess") == 1));
+			Assert.False(CData.playerInfo.IsNewRole());
+			Assert.Equal("Nemo", CData.playerInfo.GetUserName());
+			Assert.Equal((uint)Protocol.SEX.SEX_FEMALE, CData.playerInfo.nSex);
 
-                CData.playerInfo.ClearDataByLogoutServer();
-                env.Login("j10-player");
-                Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccessQueryDataSuccess") == 2));
-                Assert.False(CData.playerInfo.IsNewRole());
-                Assert.Equal("Nemo", CData.playerInfo.GetUserName());
-            }
-        }
+			CData.playerInfo.ClearDataByLogoutServer();
+			env.Login("j10-player");
+			Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccessQueryDataSuccess") == 2));
+			Assert.False(CData.playerInfo.IsNewRole());
+			Assert.Equal("Nemo", CData.playerInfo.GetUserName());
+		}
+	}
 
-        [Fact]
-        public void CreateRoleWithANameAnotherRoleHasIsRefused()
-        {
-            using (ServerFixture env = new ServerFixture())
-            {
-                env.Record("createRoleSuccess", "loginLobbyServerSuccessQueryDataSuccess");
-                env.Login("first");
-                Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccessQueryDataSuccess") == 1));
-                CData.playerInfo.QueryCreateRole("Dory", (uint)Protocol.SEX.SEX_MALE);
-                Assert.True(ServerFixture.Pump(() => env.Count("createRoleSuccess") == 1));
+	[Fact]
+	public void CreateRoleWithANameAnotherRoleHasIsRefused()
+	{
+		using (ServerFixture env = new ServerFixture())
+		{
+			env.Record("createRoleSuccess", "loginLobbyServerSuccessQueryDataSuccess");
+			env.Login("first");
+			Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccessQueryDataSuccess") == 1));
+			CData.playerInfo.QueryCreateRole("Dory", (uint)Protocol.SEX.SEX_MALE);
+			Assert.True(ServerFixture.Pump(() => env.Count("createRoleSuccess") == 1));
 
-                CData.playerInfo.ClearDataByLogoutServer();
-                env.Login("second");
-                Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccessQueryDataSuccess") == 2));
-                CData.playerInfo.QueryCreateRole("Dory", (uint)Protocol.SEX.SEX_MALE);
+			CData.playerInfo.ClearDataByLogoutServer();
+			env.Login("second");
+			Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccessQueryDataSuccess") == 2));
+			CData.playerInfo.QueryCreateRole("Dory", (uint)Protocol.SEX.SEX_MALE);
 
-                Assert.False(ServerFixture.Pump(() => env.Count("createRoleSuccess") == 2, 1));
-                Assert.True(CData.playerInfo.IsNewRole());
-            }
-        }
+			Assert.False(ServerFixture.Pump(() => env.Count("createRoleSuccess") == 2, 1));
+			Assert.True(CData.playerInfo.IsNewRole());
+		}
+	}
 
-        [Fact]
-        public void J9_LostServerIsNoticedAndTheRestartedServerTakesTheReconnect()
-        {
-            using (ServerFixture env = new ServerFixture())
-            {
-                env.Record("clientDisconnet", "clientConnetFail", "loginLobbyServerSuccess", "createRoleSuccess");
-                env.Login("j9-player");
-                Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccess") == 1));
-                CData.playerInfo.QueryCreateRole("Marlin", (uint)Protocol.SEX.SEX_MALE);
-                Assert.True(ServerFixture.Pump(() => env.Count("createRoleSuccess") == 1));
+	[Fact]
+	public void J9_LostServerIsNoticedAndTheRestartedServerTakesTheReconnect()
+	{
+		using (ServerFixture env = new ServerFixture())
+		{
+			env.Record("clientDisconnet", "clientConnetFail", "loginLobbyServerSuccess", "createRoleSuccess");
+			env.Login("j9-player");
+			Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccess") == 1));
+			CData.playerInfo.QueryCreateRole("Marlin", (uint)Protocol.SEX.SEX_MALE);
+			Assert.True(ServerFixture.Pump(() => env.Count("createRoleSuccess") == 1));
 
-                int nPort = env.Port;
-                env.StopServer();
-                Assert.True(ServerFixture.Pump(() => env.Count("clientDisconnet") == 1));
-                Assert.True(NetworkMgr.singleton.IsDisconnect());
+			int nPort = env.Port;
+			env.StopServer();
+			Assert.True(ServerFixture.Pump(() => env.Count("clientDisconnet") == 1));
+			Assert.True(NetworkMgr.singleton.IsDisconnect());
 
-                CData.playerInfo.OnReLoginLobbyServer();
-                Assert.True(ServerFixture.Pump(() => env.Count("clientConnetFail") == 1));
+			CData.playerInfo.OnReLoginLobbyServer();
+			Assert.True(ServerFixture.Pump(() => env.Count("clientConnetFail") == 1));
 
-                env.StartServer(nPort, true);
-                CData.playerInfo.OnReLoginLobbyServer();
-                Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccess") == 2));
-                Assert.Equal("Marlin", CData.playerInfo.GetUserName());
-                Assert.False(NetworkMgr.singleton.IsDisconnect());
-            }
-        }
+			env.StartServer(nPort, true);
+			CData.playerInfo.OnReLoginLobbyServer();
+			Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccess") == 2));
+			Assert.Equal("Marlin", CData.playerInfo.GetUserName());
+			Assert.False(NetworkMgr.singleton.IsDisconnect());
+		}
+	}
 
-        [Fact]
-        public void ReconnectToAServerThatDoesNotKnowTheTokenFails()
-        {
-            using (ServerFixture env = new ServerFixture())
-            {
-                env.Record("clientDisconnet", "clientReConnetFail", "loginLobbyServerSuccess");
-                env.Login("forgotten");
-                Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccess") == 1));
+	[Fact]
+	public void ReconnectToAServerThatDoesNotKnowTheTokenFails()
+	{
+		using (ServerFixture env = new ServerFixture())
+		{
+			env.Record("clientDisconnet", "clientReConnetFail", "loginLobbyServerSuccess");
+			env.Login("forgotten");
+			Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccess") == 1));
 
-                int nPort = env.Port;
-                env.StopServer();
-                Assert.True(ServerFixture.Pump(() => env.Count("clientDisconnet") == 1));
-                env.StartServer(nPort, false);
-                CData.playerInfo.OnReLoginLobbyServer();
+			int nPort = env.Port;
+			env.StopServer();
+			Assert.True(ServerFixture.Pump(() => env.Count("clientDisconnet") == 1));
+			env.StartServer(nPort, false);
+			CData.playerInfo.OnReLoginLobbyServer();
 
-                Assert.True(ServerFixture.Pump(() => env.Count("clientReConnetFail") == 1));
-                Assert.Equal(1, env.Count("loginLobbyServerSuccess"));
-            }
-        }
+			Assert.True(ServerFixture.Pump(() => env.Count("clientReConnetFail") == 1));
+			Assert.Equal(1, env.Count("loginLobbyServerSuccess"));
+		}
+	}
 
-        [Fact]
-        public void J9_KeepAliveHoldsTheConnectionWhileTheServerAnswers()
-        {
-            using (ServerFixture env = new ServerFixture())
-            {
-                env.Record("clientDisconnet", "loginLobbyServerSuccessQueryDataSuccess");
-                env.Login("alive");
-                Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccessQueryDataSuccess") == 1));
+	[Fact]
+	public void J9_KeepAliveHoldsTheConnectionWhileTheServerAnswers()
+	{
+		using (ServerFixture env = new ServerFixture())
+		{
+			env.Record("clientDisconnet", "loginLobbyServerSuccessQueryDataSuccess");
+			env.Login("alive");
+			Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccessQueryDataSuccess") == 1));
 
-                // Two keep-alive rounds, each answered, span more than the 30 s time-out.
-                for (int i = 0; i < 2; i++)
-                {
-                    EngineRuntime.Step(20f);
-                    CData.OnTimer();
-                    ServerFixture.Pump(() => false, 0.5);
-                }
-                EngineRuntime.Step(15f);
-                CData.OnTimer();
+			// Two keep-alive rounds, each answered, span more than the 30 s time-out.
+			for (int i = 0; i < 2; i++)
+			{
+				EngineRuntime.Step(20f);
+				CData.OnTimer();
+				ServerFixture.Pump(() => false, 0.5);
+			}
+			EngineRuntime.Step(15f);
+			CData.OnTimer();
 
-                Assert.False(ServerFixture.Pump(() => env.Count("clientDisconnet") > 0, 0.5));
-                Assert.True(NetworkMgr.singleton.IsConnect());
-            }
-        }
+			Assert.False(ServerFixture.Pump(() => env.Count("clientDisconnet") > 0, 0.5));
+			Assert.True(NetworkMgr.singleton.IsConnect());
+		}
+	}
 
-        [Fact]
-        public void ServerThatStopsAnsweringKeepAliveIsTreatedAsLost()
-        {
-            using (ServerFixture env = new ServerFixture(false))
-            using (RawPeer peer = new RawPeer())
-            {
-                env.Record("clientDisconnet", "loginLobbyServerSuccess");
-                env.UseServer(peer.Port);
-                env.Login("silent");
-                peer.Accept();
-                Assert.True(ServerFixture.Pump(() => NetworkMgr.singleton.IsConnect()));
-                NetworkMgr.singleton.ProcessClient();
-                byte[] raw, body;
-                Assert.Equal((ushort)MSGFILTER.LOBBY_LOGIN_REQ, peer.ReadPacket(out raw, out body));
+	[Fact]
+	public void ServerThatStopsAnsweringKeepAliveIsTreatedAsLost()
+	{
+		using (ServerFixture env = new ServerFixture(false))
+		using (RawPeer peer = new RawPeer())
+		{
+			env.Record("clientDisconnet", "loginLobbyServerSuccess");
+			env.UseServer(peer.Port);
+			env.Login("silent");
+			peer.Accept();
+			Assert.True(ServerFixture.Pump(() => NetworkMgr.singleton.IsConnect()));
+			NetworkMgr.singleton.ProcessClient();
+			byte[] raw, body;
+			Assert.Equal((ushort)MSGFILTER.LOBBY_LOGIN_REQ, peer.ReadPacket(out raw, out body));
 
-                NetMsgBase reply = new NetMsgBase();
-                reply.Init((ushort)MSGFILTER.LOBBY_LOGIN_REQ);
-                reply.WriteInt((int)stLogin.TYPE.TYPE_LOGIN);
-                reply.WriteInt(7);
-                reply.WriteMultiByte("token", 32, NetDefine.PAGE_CODE);
-                peer.Send(RawPeer.Frame(reply));
-                Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccess") == 1));
+			NetMsgBase reply = new NetMsgBase();
+			reply.Init((ushort)MSGFILTER.LOBBY_LOGIN_REQ);
+			reply.WriteInt((int)stLogin.TYPE.TYPE_LOGIN);
+			reply.WriteInt(7);
+			reply.WriteMultiByte("token", 32, NetDefine.PAGE_CODE);
+			peer.Send(RawPeer.Frame(reply));
+			Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccess") == 1));
 
-                EngineRuntime.Step(31f);
-                CData.OnTimer();
+			EngineRuntime.Step(31f);
+			CData.OnTimer();
 
-                Assert.True(ServerFixture.Pump(() => env.Count("clientDisconnet") == 1));
-            }
-        }
-    }
+			Assert.True(ServerFixture.Pump(() => env.Count("clientDisconnet") == 1));
+		}
+	}
 }
