@@ -24,6 +24,7 @@ namespace GameServer
             m_mapAnswer = new Dictionary<string, Func<HttpListenerRequest, string>>()
             {
                 { "/serverlist.xml", ServerList },
+                { "/notice.xml", Notice },
             };
         }
 
@@ -72,6 +73,18 @@ namespace GameServer
                 "<ServerList time=\"{0:yyyy-MM-dd HH:mm:ss}\" white=\"\">\n" +
                 "  <Server id=\"1\" name=\"Server 1\" ip=\"127.0.0.1\" port=\"{1}\" open=\"2020-01-01 00:00:00\" pub=\"2020-01-01 00:00:00\" new=\"1\" recommend=\"1\" state=\"1\"/>\n" +
                 "</ServerList>\n", DateTime.Now, m_nGamePort);
+        }
+
+        /// <summary>
+        /// The login notice board (UserLoginPanelSubNotice): one page per Notice, its children read
+        /// by position as tab, title, time and text ("\n" in the text breaks the line).
+        /// </summary>
+        string Notice(HttpListenerRequest request)
+        {
+            return string.Format(
+                "<Notices>\n" +
+                "  <Notice><Tab>News</Tab><Title>Local server</Title><Time>{0:yyyy-MM-dd}</Time><Content>The game server runs on this computer.\\nIts accounts are kept in its accounts file.</Content></Notice>\n" +
+                "</Notices>\n", DateTime.Now);
         }
     }
 }
