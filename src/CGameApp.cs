@@ -57,10 +57,12 @@ public class CGameApp : MonoBehaviour
         InitPath();
         LoadVersion();
         Singleton<CLoadingModelLoadManager>.singleton.Init();
+        InitEnv();
     }
 
     public void InitEnv()
     {
+        System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);    // GB18030 config tables
         bInitEnv = true;
     }
 
@@ -154,6 +156,9 @@ public class CGameApp : MonoBehaviour
     void Start()
     {
         Network.NetworkMgr.singleton.Init();
+        // After every manager's Awake: the limits are copied into CResManager, CSoundManager and CUIManager.
+        InitOptimize();
+        Singleton<CLocalDataManager>.singleton.LoadSetting();
         // Saved so OnApplicationQuit can restore the device's own sleep timeout.
         nScreenSleepTimeoutInit = UnityEngine.Screen.sleepTimeout;
     }
