@@ -41,7 +41,7 @@ namespace Host
             {
                 return;
             }
-            CStringConfig strings = CConfig.CString;
+            CStringConfig strings = CStringConfig.singleton;
             string strPath = string.Empty;
             if (!Singleton<CVersionManager>.singleton.IsResFileExist("Config/" + strings.strFileName, ref strPath))
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Host;
 using Network;
 using UnityEngine;
@@ -37,17 +38,23 @@ namespace Game.Tests
 
         public static string DataPath
         {
-            get
+            get { return FindDataPath(); }
+        }
+
+        // data/ beside Game.slnx, above this source file (the build's output may be elsewhere).
+        static string FindDataPath([CallerFilePath] string strSourceFile = "")
+        {
+            foreach (string strStart in new string[] { Path.GetDirectoryName(strSourceFile), AppContext.BaseDirectory })
             {
-                for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+                for (DirectoryInfo dir = new DirectoryInfo(strStart); dir != null; dir = dir.Parent)
                 {
                     if (File.Exists(Path.Combine(dir.FullName, "Game.slnx")))
                     {
                         return Path.Combine(dir.FullName, "data");
                     }
                 }
-                throw new DirectoryNotFoundException("data/ of the repository");
             }
+            throw new DirectoryNotFoundException("data/ of the repository");
         }
 
         public string PersistentPath

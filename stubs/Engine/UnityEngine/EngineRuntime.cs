@@ -151,6 +151,8 @@ namespace UnityEngine
 				DoLoadLevel(op.m_strLevel);
 				op.Finish();
 			}
+			// What OnLevelWasLoaded destroyed is gone before the next frame, as in the engine (before rendering).
+			ProcessDestroys();
 		}
 
 		public static void PressKey(KeyCode key)
