@@ -354,27 +354,42 @@ public class UserLoginPanel : MonoBehaviour
     }
 
     /*
-     * Server list: fetched once when the panel starts.
+     * What the login screen asks of the server stand-in's HTTP side (plain GET, answer 200 with a
+     * UTF-8 body; any other answer or an unreadable body counts as a failed load):
      *
-     * Request:  HTTP GET  CString("serverURLHostNormal") + CString("serverURLPath")
-     *           (with the shipped string table: http://127.0.0.1:7601/serverlist.xml)
-     * Response: 200, UTF-8 XML, one root element (any tag) whose "Server" children are the servers:
+     * 1. Server list, fetched once when the panel starts (LoadServerList below):
+     *    GET CString("serverURLHostNormal") + CString("serverURLPath"), e.g.
+     *        http://127.0.0.1:7601/serverlist.xml
      *
-     *   <ServerList time="2025-01-01 12:00:00" white="DEVICECODE1,DEVICECODE2">
-     *     <Server id="1" name="Server 1" ip="127.0.0.1" port="7600"
-     *             open="2020-01-01 00:00:00" pub="2020-01-01 00:00:00" new="1" recommend="1" state="1"/>
-     *   </ServerList>
+     *    <ServerList time="2025-01-01 12:00:00" white="DEVICECODE1,DEVICECODE2">
+     *      <Server id="1" name="Server 1" ip="127.0.0.1" port="7600"
+     *              open="2020-01-01 00:00:00" pub="2020-01-01 00:00:00" new="1" recommend="1" state="1"/>
+     *    </ServerList>
      *
-     *   root@time        the server's current time (yyyy-MM-dd HH:mm:ss); servers whose open time is
-     *                    later stay hidden except on white-listed devices. Empty: the local clock.
-     *   root@white       comma-separated device codes of the white list (may be empty).
-     *   Server@id        1-9999 a normal server, 10000-19999 a review server (required).
-     *   Server@ip/port   game server address (required).
-     *   Server@open      opening time (yyyy-MM-dd HH:mm:ss, required: an empty one reads as "now").
-     *   Server@pub       publishing time (optional).
-     *   Server@new, @recommend   "1" for yes (optional).
-     *   Server@state     ServerItemState value, drawn as sprite "state{n}" (optional, 0).
-     * Any other child element is skipped; an unreadable body counts as a failed load.
+     *    root (any tag)@time   the server's current time, yyyy-MM-dd HH:mm:ss; a server whose open time
+     *                          is later stays hidden except on a white-listed device. Empty: local clock.
+     *    root@white            comma-separated device codes of the white list (may be empty).
+     *    Server@id             1-9999 a normal server, 10000-19999 a review server (required).
+     *    Server@ip, @port      the game server's TCP address (required).
+     *    Server@open           opening time, yyyy-MM-dd HH:mm:ss (required: an empty one reads as "now",
+     *                          which can hide the server).
+     *    Server@pub            publishing time (optional).
+     *    Server@new, @recommend   "1" for yes (optional); recommended servers are listed apart.
+     *    Server@state          drawn as sprite "state{n}"; 0 (the default) is SERVER_MAINTAINED, so a
+     *                          running server gives 1 or more.
+     *    Other child elements are skipped.
+     *
+     * 2. Notice, fetched each time the notice panel opens (UserLoginPanelSubNotice.LoadNotice):
+     *    GET CVersionManager.GetNoticeURL() = CString("updateURLHostNormal") + CString("noticeURLPath"),
+     *        e.g. http://127.0.0.1:7601/notice.xml
+     *
+     *    <Notices>
+     *      <Notice><Tab>News</Tab><Title>Welcome</Title><Time>2025-01-01</Time><Content>One\nTwo</Content></Notice>
+     *    </Notices>
+     *
+     *    Only Notice elements under the root (a notice's page is picked by its position among all the
+     *    root's children). A Notice's children are read by position, tags free: the tab's label, the
+     *    heading, the time, the text (the two characters \n make a line break). One tab per Notice.
      */
     IEnumerator LoadServerList()
     {
