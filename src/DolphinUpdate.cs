@@ -79,7 +79,7 @@ public class DolphinMgr : MonoBehaviour, DolphinCallBackInterface
 
 	string GetUpdateCheckingURL()
 	{
-		string strCheckURL = "http://version.updates.example/user/verconfig?";
+		string strCheckURL = "http://" + DolphinConstants.UPDATE_URL + "/user/verconfig?";
 		strCheckURL += "terrace=android";
 		strCheckURL += "&releaseVer=" + m_updateData.GetCurrentProgramVersion();
 		strCheckURL += "&sourceVer=" + m_updateData.GetCurrentSourceVersion();
@@ -335,7 +335,7 @@ public class DolphinMgr : MonoBehaviour, DolphinCallBackInterface
 
 	string GetServerGongGaoUrl()
 	{
-		string strCheckURL = "http://version.updates.example/user/verserverstat?";
+		string strCheckURL = "http://" + DolphinConstants.UPDATE_URL + "/user/verserverstat?";
 		strCheckURL += "terrace=android";
 		strCheckURL += "&releaseVer=" + m_updateData.GetCurrentProgramVersion();
 		strCheckURL += "&sourceVer=" + m_updateData.GetCurrentSourceVersion();
