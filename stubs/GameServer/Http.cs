@@ -83,11 +83,18 @@ namespace GameServer
                 string strPath = context.Request.Url.AbsolutePath;
                 m_log("http " + context.Request.HttpMethod + " " + context.Request.Url.PathAndQuery);
                 byte[] body = m_mapAnswer.TryGetValue(strPath, out answer) ? Encoding.UTF8.GetBytes(answer(context.Request)) : Package(strPath);
-                context.Response.StatusCode = body != null ? 200 : 404;
-                body = body ?? Encoding.UTF8.GetBytes("not found");
-                context.Response.ContentType = "text/xml; charset=utf-8";
-                context.Response.OutputStream.Write(body, 0, body.Length);
-                context.Response.Close();
+                // A client gone, or the listener stopped, before the answer is written: nothing to answer.
+                try
+                {
+                    context.Response.StatusCode = body != null ? 200 : 404;
+                    body = body ?? Encoding.UTF8.GetBytes("not found");
+                    context.Response.ContentType = "text/xml; charset=utf-8";
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
