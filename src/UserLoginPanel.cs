@@ -6,7 +6,7 @@ using Mono.Xml;
 /// <summary>
 /// Root script of the login prefab UI/UserLoginPanel. It holds the user agreement until it is
 /// accepted, shows the notice, signs in (typed account name or SDK), fills the server list and
-/// enters the chosen server; after the login it moves on to the main hall.
+/// logs in to the chosen server, whose answer moves the game on to the main hall.
 /// </summary>
 public class UserLoginPanel : MonoBehaviour
 {
