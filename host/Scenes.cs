@@ -8,7 +8,6 @@
 // back after it. The code makes them once and never guards against a second copy, so they are built with the
 // first LoginScene and kept (DontDestroyOnLoad); a later LoginScene (after a logout) finds them there.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 namespace Host
@@ -78,8 +77,7 @@ namespace Host
             // The Java side sends its callbacks to the object of this name.
             Keep(new GameObject(AndroidBridge.CallbackObjectName)).AddComponent<CSDKInterface>();
 
-            // Not public in the game: added by its name, as the engine adds a scene's scripts.
-            AddScript(Keep(new GameObject("CLoadingManager")), "CLoadingManager");
+            Keep(new GameObject("CLoadingManager")).AddComponent<CLoadingManager>();
 
             GameObject goSound = Keep(new GameObject("CSoundManager"));
             goSound.AddComponent<AudioSource>();
@@ -143,13 +141,6 @@ namespace Host
             GameObject go = new GameObject(strName);
             go.transform.parent = goParent.transform;
             return go;
-        }
-
-        static Component AddScript(GameObject go, string strClass)
-        {
-            System.Type type = typeof(CGameApp).Assembly.GetType(strClass, true);
-            MethodInfo method = typeof(GameObject).GetMethod("AddComponent", System.Type.EmptyTypes).MakeGenericMethod(type);
-            return (Component)method.Invoke(go, null);
         }
 
         static GameObject Keep(GameObject go)
