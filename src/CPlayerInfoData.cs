@@ -761,4 +761,14 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     {
         return m_lstChatInfo;
     }
+
+    //------------------------------------------------------------- fight room
+
+    //------------------------------------------------------------- shop, bag, recharge, forge
+
+    //------------------------------------------------------------- tasks, mail, rank, exchange, message board
+
+    //------------------------------------------------------------- sign-in, daily rewards, VIP, settings, guide
+
+    //------------------------------------------------------------- matches
 }

@@ -17,6 +17,11 @@ namespace Network
             { (ushort)MSGFILTER.BASE_RECONNECT_REQ,         p => new CRecvLogin(p) },
             { (ushort)MSGFILTER.LOBBY_USER_AUTHEN_NOTICE,   p => new CRecvUserAuthen(p) },
             { (ushort)MSGFILTER.LOBBY_CREATE_CHARACTER_REQ, p => new CRecvCreateRole(p) },
+            // fight room
+            // shop, bag, recharge, forge
+            // tasks, mail, rank, exchange, message board
+            // sign-in, daily rewards, VIP, settings, guide
+            // matches
         };
 
         /// <summary>

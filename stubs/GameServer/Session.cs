@@ -25,6 +25,11 @@ namespace GameServer
             { (ushort)MSGFILTER.LOBBY_RECONNECT_REQ,        Lobby.OnLobbyReconnect },
             { (ushort)MSGFILTER.BASE_RECONNECT_REQ,         Lobby.OnRoomReconnect },
             { (ushort)MSGFILTER.LOBBY_CREATE_CHARACTER_REQ, Lobby.OnCreateRole },
+            // fight room
+            // shop, bag, recharge, forge
+            // tasks, mail, rank, exchange, message board
+            // sign-in, daily rewards, VIP, settings, guide
+            // matches
         };
 
         private readonly GameServer m_server;
