@@ -122,6 +122,22 @@ public class CItemData : Singleton<CItemData>
         }
     }
 
+    /// <summary>
+    /// A shop purchase the server made: the gems left and the item's new count replace the local
+    /// ones. A refused purchase changes nothing.
+    /// </summary>
+    public void SyncBuyItem(stBuyItem st)
+    {
+        if (st.unResult != 0)
+        {
+            return;
+        }
+
+        CData.playerInfo.ChangeEMoney((int)st.unLeftMoney - (int)CData.playerInfo.unRedGem);
+        UpdateItemNum((int)st.unItemID, (int)st.unItemNum - GetBagItemNum((int)st.unItemID));
+        EventDispatcher.GameWorld.DispatchEvent("bagBuyItem", st);
+    }
+
     public CItemUnitData GetBagItemByID(int nItemID)
     {
         CItemUnitData tmpData = null;

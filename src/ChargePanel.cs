@@ -96,7 +96,7 @@ public class ChargePanel : MonoBehaviour
 
 		string waresType = "11";
 
-		string requestURL = string.Format ("http://203.0.113.10:8080/pay/cardCharging?account={0}&waresType={1}&type={2}&pin={3}&serial={4}&tranRef={5}", EscapeParam (account), EscapeParam (waresType), EscapeParam (spName), EscapeParam (pinNum), EscapeParam (serialNum), EscapeParam (newGUID.ToString ()));
+		string requestURL = string.Format (CConfig.CString.GetStr ("cardChargeURL"), EscapeParam (account), EscapeParam (waresType), EscapeParam (spName), EscapeParam (pinNum), EscapeParam (serialNum), EscapeParam (newGUID.ToString ()));
 		
 		WWW httpRequest = new WWW (requestURL);
 		

@@ -19,6 +19,16 @@ namespace Network
             { (ushort)MSGFILTER.LOBBY_CREATE_CHARACTER_REQ, p => new CRecvCreateRole(p) },
             // fight room
             // shop, bag, recharge, forge
+            { (ushort)MSGFILTER.LOBBY_GET_PROP_AND_EQUIP_REQ, p => new CRecvPropAndEquip(p) },
+            { (ushort)MSGFILTER.LOBBY_BUY_ITEM_REQ,           p => new CRecvBuyItem(p) },
+            { (ushort)MSGFILTER.LOBBY_EQUIP_GUN_REQ,          p => new CRecvEquipGun(p) },
+            { 332,                                            p => new CRecvSendPresent(p) },
+            { 335,                                            p => new CRecvGetNickName(p) },
+            { 353,                                            p => new CRecvForgeGunInfo(p) },
+            { 354,                                            p => new CRecvForgeGunInfo(p) },
+            { 355,                                            p => new CRecvDecomposeMaterial(p) },
+            { (ushort)MSGFILTER.CHARGE_CHECK_IN_FULL_NOTICE,  p => new CRecvCheckInFull(p) },
+            { (ushort)MSGFILTER.CHARGE_SYN_RECORD_NOTICE,     p => new CRecvSynChargeRecord(p) },
             // tasks, mail, rank, exchange, message board
             // sign-in, daily rewards, VIP, settings, guide
             // matches

@@ -36,6 +36,15 @@ namespace GameServer
         public uint unLastEnterRoomType;
         public string strNewbieInfo = string.Empty;
 
+        // shop, bag, recharge, forge
+        public Dictionary<int, uint> dictItem = new Dictionary<int, uint>();   // bag: item id -> count
+        public List<Equip> lstEquip = new List<Equip>();    // cannons
+        public uint unNextEquipUUID = 1;
+        public DateTime dateMonthCardEnd = DateTime.MinValue;
+        public DateTime dateMonthCardReward = DateTime.MinValue;    // the day the month card's reward was last taken
+        public DateTime dateVipDailyGift = DateTime.MinValue;       // the day the VIP gift was last taken
+        public Dictionary<int, uint> dictChargeRecord = new Dictionary<int, uint>();   // recharge pack -> times bought
+
         /// <summary>
         /// Counts the login into the run of consecutive days: a login on the day after the last
         /// one extends the run, a later one starts it again.

@@ -51,6 +51,8 @@ namespace GameServer
                 { "/user/verserverstat", VerServerStat },
                 { "/user/gonggao", GongGao },
                 { "/dolphin/check", DolphinCheck },
+                { "/pay/visaCharging", VisaCharging },
+                { "/pay/cardCharging", CardCharging },
             };
         }
 
@@ -184,6 +186,29 @@ namespace GameServer
                 size = Package(strPath).Length,
                 url = m_strHost + strPath.Substring(1),
                 userDefine = string.Empty,
+            });
+        }
+
+        // The payment addresses (string table VISAChargeURL, cardChargeURL; ChargePanel): no payment
+        // service stands behind the stand-in, so every payment answers unpaid, as {code, content}
+        // with a code other than "0" and the text the client shows.
+        string VisaCharging(HttpListenerRequest request)
+        {
+            bool bAsked = !string.IsNullOrEmpty(request.QueryString["account"]) && !string.IsNullOrEmpty(request.QueryString["waresType"]);
+            return JsonSerializer.Serialize(new
+            {
+                code = bAsked ? "1" : "2",
+                content = bAsked ? "Not paid: this server takes no card payments" : "Not paid: the request names no account or pack",
+            });
+        }
+
+        string CardCharging(HttpListenerRequest request)
+        {
+            bool bCard = !string.IsNullOrEmpty(request.QueryString["pin"]) && !string.IsNullOrEmpty(request.QueryString["serial"]);
+            return JsonSerializer.Serialize(new
+            {
+                code = bCard ? "1" : "2",
+                content = bCard ? "Not charged: this server takes no phone cards" : "Not charged: enter the card's serial and PIN",
             });
         }
 

@@ -42,6 +42,7 @@ namespace GameServer
             session.server.accounts.Save();
             SendLogin(session, MSGFILTER.LOBBY_LOGIN_REQ, player.bRoleCreated ? TYPE_LOGIN : TYPE_LOGIN_CREATE_USER, player);
             SendUserAuthen(session, player);
+            Shop.SendChargeRecord(session, player);
         }
 
         /// <summary>
@@ -146,18 +147,18 @@ namespace GameServer
             msg.WriteUInt(player.unRemainReceiveTimes);
             msg.WriteUInt(player.unEquipGunSeatId);
             msg.WriteUInt(player.unContinousLoginDays);
-            msg.WriteUInt(0);                                   // unMonthCardRemainDays
+            msg.WriteUInt(Shop.MonthCardRemainDays(player));    // unMonthCardRemainDays
             msg.WriteUInt(player.bTodayFirstLogin ? 1u : 0u);   // unTodayFirstLogin
             msg.WriteUInt(0);                                   // unInfullCount
             msg.WriteUInt(0);                                   // unIsDailyLotteryDraw
             msg.WriteUInt(0);                                   // unVipLotteryNum
-            msg.WriteUInt(0);                                   // unVipdailygift
+            msg.WriteUInt(Shop.VipDailyGiftTaken(player));      // unVipdailygift
             msg.WriteUInt(0);                                   // unBeginCDTime
             msg.WriteUInt(0);                                   // unIsContinousLoginReceived
             msg.WriteUInt(0);                                   // unHeadPortrait
             msg.WriteUInt(0);                                   // unHeadPortraitTime
             msg.WriteUInt(player.unRedGem);
-            msg.WriteUInt(0);                                   // unMonthCardCanGetReward
+            msg.WriteUInt(Shop.MonthCardRewardTaken(player));   // unMonthCardCanGetReward
             msg.WriteUInt(player.unLastEnterRoomType);
             msg.WriteUInt(0);                                   // gotFreshRewardLev
             msg.WriteUInt(0);                                   // newbieRewardInfo

@@ -27,6 +27,16 @@ namespace GameServer
             { (ushort)MSGFILTER.LOBBY_CREATE_CHARACTER_REQ, Lobby.OnCreateRole },
             // fight room
             // shop, bag, recharge, forge
+            { (ushort)MSGFILTER.LOBBY_GET_PROP_AND_EQUIP_REQ, Shop.OnBagQuery },
+            { (ushort)MSGFILTER.LOBBY_BUY_ITEM_REQ,           Shop.OnBuyItem },
+            { (ushort)MSGFILTER.LOBBY_EQUIP_GUN_REQ,          Shop.OnEquipGun },
+            { 332,                                            Shop.OnSendPresent },
+            { 335,                                            Shop.OnGetNickName },
+            { 353,                                            Shop.OnForgeGunInfo },
+            { 354,                                            Shop.OnForgeGun },
+            { 355,                                            Shop.OnDecompose },
+            { 380,                                            Shop.OnVipDailyGift },
+            { 383,                                            Shop.OnMonthCardReward },
             // tasks, mail, rank, exchange, message board
             // sign-in, daily rewards, VIP, settings, guide
             // matches
