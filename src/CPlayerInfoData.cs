@@ -90,6 +90,14 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     public int Vipdailygift = 0;
     public DailyPaymentData dailyPaymentData = new DailyPaymentData();
 
+    // 救济金: 今天还能领的次数, 下次可领的服务器时间, 服务器上次拒绝的原因(等级只有服务器知道)
+    int m_nDailyPaymentRemainTimes = 0;
+    int m_nDailyPaymentNextTime = 0;
+    DailyPaymentStatus m_eDailyPaymentRefused = DailyPaymentStatus.Normal;
+
+    // 升级奖励: 最近一次升级时服务器赠送的道具
+    List<CItemUnitData> m_lstLevUpReward = new List<CItemUnitData>();
+
     // 房间
     CommonDefine.ROOM_TYPE m_eRoomType;
     byte m_ucRoomTablePos = 0;
@@ -362,6 +370,9 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         unRedGem = st.unRedGem;
         MonthCardCanGetReward = (int)st.unMonthCardCanGetReward;
         unLastEnterRoomType = st.unLastEnterRoomType;
+        m_nDailyPaymentRemainTimes = (int)st.unRemainReceiveTimes;
+        m_nDailyPaymentNextTime = 0;
+        m_eDailyPaymentRefused = DailyPaymentStatus.Normal;
 
         EventDispatcher.GameWorld.DispatchEvent("LoadManagerOccupiedEvent", "loginLobbyServerSuccessQueryDataSuccess");
         EventDispatcher.GameWorld.DispatchEvent("loginLobbyServerSuccessQueryDataSuccess");
@@ -440,6 +451,10 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         m_nVipLotteryNum = 0;
         Vipdailygift = 0;
         dailyPaymentData = new DailyPaymentData();
+        m_nDailyPaymentRemainTimes = 0;
+        m_nDailyPaymentNextTime = 0;
+        m_eDailyPaymentRefused = DailyPaymentStatus.Normal;
+        m_lstLevUpReward.Clear();
         m_ucRoomTablePos = 0;
         CDTimechatContent.Clear();
         CDTimechatEmoticon.Clear();
@@ -501,6 +516,31 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         NetworkMgr.singleton.SendMsg(msg);
     }
 
+    /// <summary>
+    /// Start button: the highest hall room (roomInfo.xml) whose coins and gun bet the player meets;
+    /// the beginners' card leads to the newbie room while the gun bet is within its limit, as the
+    /// room cards do.
+    /// </summary>
+    public void QuickEnterRoom()
+    {
+        CommonDefine.ROOM_TYPE[] arrRoomType = { CommonDefine.ROOM_TYPE.ROOM_ZHANGYU, CommonDefine.ROOM_TYPE.ROOM_ZHONGJI, CommonDefine.ROOM_TYPE.ROOM_CHUJI };
+        CommonDefine.ROOM_TYPE eRoomType = CommonDefine.ROOM_TYPE.ROOM_XINSHOU;
+        for (int i = 0; i < arrRoomType.Length; ++i)
+        {
+            if (CConfig.XMLRoom.GetRoomByType((int)arrRoomType[i]) != null && CheckCanEnterRoom((int)arrRoomType[i]))
+            {
+                eRoomType = arrRoomType[i];
+                break;
+            }
+        }
+
+        if (eRoomType == CommonDefine.ROOM_TYPE.ROOM_CHUJI && unGunBetValue <= CConfig.XMLRoom.GetNewbieRoomBatteryLimit())
+        {
+            eRoomType = CommonDefine.ROOM_TYPE.ROOM_XINSHOU;
+        }
+        QueryLoginRoomServer(eRoomType);
+    }
+
     public CommonDefine.ROOM_TYPE GetRoomType()
     {
         return m_eRoomType;
@@ -526,6 +566,126 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     {
         unRedGem = nValue < 0 && (uint)(-nValue) > unRedGem ? 0 : (uint)(unRedGem + nValue);
         EventDispatcher.GameWorld.DispatchEvent(nValue >= 0 ? "EVENT_ADD_EMONEY" : "EVENT_SUB_EMONEY");
+    }
+
+    //-------------------------------------------------------------
+    // 救济金
+    //-------------------------------------------------------------
+
+    /// <summary>
+    /// Relief gold is for a player out of coins: those of the hall (bLobby) or of the own seat in
+    /// a room. The server's rule on level is known from its last refusal only.
+    /// </summary>
+    public void CalculateDailyPaymentData(bool bLobby)
+    {
+        uint unGold = unMoney;
+        if (!bLobby)
+        {
+            CFightRoleData roleData = CData.fight.GetSelfFightRole();
+            if (roleData == null)
+            {
+                dailyPaymentData.status = DailyPaymentStatus.Unknown;
+                EventDispatcher.GameWorld.DispatchEvent("dailyPaymentDataUpdate");
+                return;
+            }
+            unGold = roleData.unGoldNum;
+        }
+
+        int nTimeSpan = m_nDailyPaymentNextTime - GetServerTimeStamp();
+        dailyPaymentData.receiveTimeSpan = Mathf.Max(0, nTimeSpan);
+        if (unGold > 0)
+        {
+            dailyPaymentData.status = DailyPaymentStatus.GoldTooMuch;
+        }
+        else if (m_eDailyPaymentRefused == DailyPaymentStatus.InsufficientLevel)
+        {
+            dailyPaymentData.status = DailyPaymentStatus.InsufficientLevel;
+        }
+        else if (m_nDailyPaymentRemainTimes <= 0)
+        {
+            dailyPaymentData.status = DailyPaymentStatus.NotTimes;
+        }
+        else if (nTimeSpan > 0)
+        {
+            dailyPaymentData.status = DailyPaymentStatus.TooEarly;
+        }
+        else
+        {
+            dailyPaymentData.status = DailyPaymentStatus.Normal;
+        }
+        EventDispatcher.GameWorld.DispatchEvent("dailyPaymentDataUpdate");
+    }
+
+    /// <summary>
+    /// Asks for relief gold: in a room the seat's coins get it (PLAYCARD_), else the hall's.
+    /// </summary>
+    public void ReceiveDailyPayment()
+    {
+        CMsgDailyPayment msg = new CMsgDailyPayment();
+        msg.Create(m_bLoginedRoomServer);
+        NetworkMgr.singleton.SendMsg(msg);
+    }
+
+    /// <summary>
+    /// The server's answer (stDailyPayment / stDailyPaymentRoom): unResult is a DailyPaymentStatus,
+    /// Normal when paid; unGoldMoney is the player's coins after it.
+    /// </summary>
+    public void SyncDailyPayment(uint unResult, uint unReceiveGoldMoney, uint unGoldMoney, uint unNextReceiveTimeSpan, bool bRoom)
+    {
+        m_nDailyPaymentNextTime = GetServerTimeStamp() + (int)unNextReceiveTimeSpan;
+        m_eDailyPaymentRefused = (DailyPaymentStatus)unResult;
+        if (m_eDailyPaymentRefused == DailyPaymentStatus.Normal)
+        {
+            m_nDailyPaymentRemainTimes--;
+            if (bRoom)
+            {
+                CData.fight.FightRoleDailyPayment(CData.fight.m_ucRoomTablePos, unReceiveGoldMoney);
+            }
+            else
+            {
+                ChangeMoney((int)unGoldMoney - (int)unMoney);
+            }
+        }
+        else if (m_eDailyPaymentRefused == DailyPaymentStatus.NotTimes)
+        {
+            m_nDailyPaymentRemainTimes = 0;
+        }
+
+        CalculateDailyPaymentData(!bRoom);
+        if (m_eDailyPaymentRefused == DailyPaymentStatus.Normal)
+        {
+            EventDispatcher.GameWorld.DispatchEvent("dailyPaymentReceiveBack", unReceiveGoldMoney);
+        }
+    }
+
+    //-------------------------------------------------------------
+    // 升级
+    //-------------------------------------------------------------
+
+    /// <summary>
+    /// The own level from stCurrentPlayerLevel, with the items the server gave for it (id 0 = none).
+    /// </summary>
+    public void SyncLevelUp(stCurrentPlayerLevel st)
+    {
+        m_unLevel = st.usPlayerLevel;
+        unBuYuExperience = st.unPlayerExp;
+        m_lstLevUpReward.Clear();
+        for (int i = 0; i < st.arrPresentPropID.Length; ++i)
+        {
+            if (st.arrPresentPropID[i] == 0)
+            {
+                continue;
+            }
+            CItemUnitData item = new CItemUnitData();
+            item.nItemID = st.arrPresentPropID[i];
+            item.nAmount = st.arrPresentPropNum[i];
+            m_lstLevUpReward.Add(item);
+        }
+    }
+
+    public List<CItemUnitData> GetLevUpReward()
+    {
+        return m_lstLevUpReward;
     }
 
     //-------------------------------------------------------------

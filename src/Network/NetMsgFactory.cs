@@ -17,6 +17,8 @@ namespace Network
             { (ushort)MSGFILTER.BASE_RECONNECT_REQ,         p => new CRecvLogin(p) },
             { (ushort)MSGFILTER.LOBBY_USER_AUTHEN_NOTICE,   p => new CRecvUserAuthen(p) },
             { (ushort)MSGFILTER.LOBBY_CREATE_CHARACTER_REQ, p => new CRecvCreateRole(p) },
+            { (ushort)MSGFILTER.LOBBY_DAILY_PAYMENT_REQ,    p => new CRecvDailyPayment(p) },
+            { (ushort)MSGFILTER.PLAYCARD_DAILY_PAYMENT_REQ, p => new CRecvDailyPaymentRoom(p) },
         };
 
         /// <summary>
