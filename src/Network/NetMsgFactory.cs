@@ -19,6 +19,11 @@ namespace Network
             { (ushort)MSGFILTER.LOBBY_CREATE_CHARACTER_REQ, p => new CRecvCreateRole(p) },
             { (ushort)MSGFILTER.LOBBY_DAILY_PAYMENT_REQ,    p => new CRecvDailyPayment(p) },
             { (ushort)MSGFILTER.PLAYCARD_DAILY_PAYMENT_REQ, p => new CRecvDailyPaymentRoom(p) },
+            // fight room
+            // shop, bag, recharge, forge
+            // tasks, mail, rank, exchange, message board
+            // sign-in, daily rewards, VIP, settings, guide
+            // matches
         };
 
         /// <summary>
