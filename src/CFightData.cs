@@ -724,6 +724,21 @@ public class CFightData : Singleton<CFightData>
 	/// <param name="st"></param>
 	public	void SyncUserLevelUp(Network.stCurrentPlayerLevel st)
 	{
+		CFightRoleData role = GetFightRoleByPos(st.ucPlayerPos);
+		if(role != null)
+		{
+			role.ucCurExpLevel = (byte)st.usPlayerLevel;
+			role.unCurExpValue = st.unPlayerExp;
+		}
+		if(st.ucPlayerPos == m_ucRoomTablePos)
+		{
+			bool bLevelUp = st.usPlayerLevel > CData.playerInfo.GetLev();
+			CData.playerInfo.SyncLevelUp(st);
+			if(bLevelUp)
+			{
+				CUIPanelContral.ShowLevelUpPanel();
+			}
+		}
 	}
 
 	/// <summary>

@@ -95,9 +95,6 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     int m_nDailyPaymentNextTime = 0;
     DailyPaymentStatus m_eDailyPaymentRefused = DailyPaymentStatus.Normal;
 
-    // 升级奖励: 最近一次升级时服务器赠送的道具
-    List<CItemUnitData> m_lstLevUpReward = new List<CItemUnitData>();
-
     // 房间
     CommonDefine.ROOM_TYPE m_eRoomType;
     byte m_ucRoomTablePos = 0;
@@ -340,6 +337,7 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     void OnLoginLobbyServerSuccess()
     {
         m_bLoginedLobbyServer = true;
+        m_bLoginedRoomServer = false;
         // A connection lost from here on is won back with the lobby reconnect.
         m_eLoginType = LOGIN_TYPE.RELOGIN_LOBBY;
         m_fTimeKeepLiveBack = Time.realtimeSinceStartup;
@@ -454,7 +452,6 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         m_nDailyPaymentRemainTimes = 0;
         m_nDailyPaymentNextTime = 0;
         m_eDailyPaymentRefused = DailyPaymentStatus.Normal;
-        m_lstLevUpReward.Clear();
         m_ucRoomTablePos = 0;
         CDTimechatContent.Clear();
         CDTimechatEmoticon.Clear();
@@ -539,6 +536,25 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
             eRoomType = CommonDefine.ROOM_TYPE.ROOM_XINSHOU;
         }
         QueryLoginRoomServer(eRoomType);
+    }
+
+    /// <summary>
+    /// The seat the server gave (990 answer, stEnterRoom; unResult 0 = seated). The fight scene's
+    /// loading starts before the room's pushes (stEnterRoomSuccess, the seats) come in.
+    /// </summary>
+    public void SyncEnterRoom(stEnterRoom st)
+    {
+        if (st.unResult != 0)
+        {
+            return;
+        }
+
+        m_ucRoomTablePos = st.ucTablePos;
+        m_bLoginedLobbyServer = false;
+        m_bLoginedRoomServer = true;
+        m_eLoginType = LOGIN_TYPE.RELOGIN_ROOM;
+        CData.fight.SyncRoomType();
+        Singleton<CSceneManager>.singleton.LoadFightScene((int)m_eRoomType);
     }
 
     public CommonDefine.ROOM_TYPE GetRoomType()
@@ -663,29 +679,28 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     //-------------------------------------------------------------
 
     /// <summary>
-    /// The own level from stCurrentPlayerLevel, with the items the server gave for it (id 0 = none).
+    /// The own level and experience from stCurrentPlayerLevel.
     /// </summary>
     public void SyncLevelUp(stCurrentPlayerLevel st)
     {
         m_unLevel = st.usPlayerLevel;
         unBuYuExperience = st.unPlayerExp;
-        m_lstLevUpReward.Clear();
-        for (int i = 0; i < st.arrPresentPropID.Length; ++i)
-        {
-            if (st.arrPresentPropID[i] == 0)
-            {
-                continue;
-            }
-            CItemUnitData item = new CItemUnitData();
-            item.nItemID = st.arrPresentPropID[i];
-            item.nAmount = st.arrPresentPropNum[i];
-            m_lstLevUpReward.Add(item);
-        }
     }
 
+    /// <summary>
+    /// The rewards of roleUp.xml for reaching the player's level.
+    /// </summary>
     public List<CItemUnitData> GetLevUpReward()
     {
-        return m_lstLevUpReward;
+        List<CItemUnitData> lstItem = new List<CItemUnitData>();
+        foreach (CXMLRoleUpRewardUnitConfig reward in CConfig.XMLRoleUp.GetLevUpReward((int)m_unLevel))
+        {
+            CItemUnitData item = new CItemUnitData();
+            item.nItemID = reward.nRewardID;
+            item.nAmount = reward.nRewardNum;
+            lstItem.Add(item);
+        }
+        return lstItem;
     }
 
     //-------------------------------------------------------------

@@ -98,6 +98,19 @@ public class CXMLRoleUpConfig : SingletonConfig<CXMLRoleUpConfig>, IConfigLoader
 
     }
 
+    /// <summary>
+    /// The rewards for reaching the level; none for a level not in the table.
+    /// </summary>
+    public List<CXMLRoleUpRewardUnitConfig> GetLevUpReward(int nLev)
+    {
+        CXMLRoleUpLstUnitConfig config;
+        if (mapRoleUp.TryGetValue(nLev, out config))
+        {
+            return config.lstReward;
+        }
+        return new List<CXMLRoleUpRewardUnitConfig>();
+    }
+
     //获得某配置升到当前等级所用总经验数值
     public int GetExpTotalValueByCurLev(int nCurlev)
     {

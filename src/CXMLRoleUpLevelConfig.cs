@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using System.Security;
 
@@ -14,6 +15,9 @@ public class CXMLRoleUpLstUnitConfig
     private int m_nExp = 0;
     private int m_nBatterySpeed = 0;
     private int m_nHP = 0;
+
+    // 升到这一级的奖励: 行的 id 子节点
+    public List<CXMLRoleUpRewardUnitConfig> lstReward = new List<CXMLRoleUpRewardUnitConfig>();
 
     public int nLev
     {
@@ -43,6 +47,19 @@ public class CXMLRoleUpLstUnitConfig
         m_nExp = Convert.ToInt32(element.Attribute("exp"));
         m_nBatterySpeed = Convert.ToInt32(element.Attribute("battery_speed"));
         m_nHP = Convert.ToInt32(element.Attribute("hp"));
+        if (element.Children == null)
+        {
+            return;
+        }
+        foreach (SecurityElement child in element.Children)
+        {
+            if (child.Tag.Equals("id"))
+            {
+                CXMLRoleUpRewardUnitConfig reward = new CXMLRoleUpRewardUnitConfig();
+                reward.Init(child);
+                lstReward.Add(reward);
+            }
+        }
     }
 }
 /// <summary>

@@ -19,6 +19,10 @@ namespace Network
             { (ushort)MSGFILTER.LOBBY_CREATE_CHARACTER_REQ, p => new CRecvCreateRole(p) },
             { (ushort)MSGFILTER.LOBBY_DAILY_PAYMENT_REQ,    p => new CRecvDailyPayment(p) },
             { (ushort)MSGFILTER.PLAYCARD_DAILY_PAYMENT_REQ, p => new CRecvDailyPaymentRoom(p) },
+            { 990,                                          p => new CRecvEnterRoom(p) },
+            { (ushort)MSGFILTER.PLAYCARD_ENTER_ROOM_SUCCESS_NOTICE, p => new CRecvEnterRoomSuccess(p) },
+            { (ushort)MSGFILTER.PLAYCARD_PLAYER_EXTRA_INFO_NOTICE,  p => new CRecvPlayerExtraInfo(p) },
+            { (ushort)MSGFILTER.PLAYCARD_PLAYER_LEVEL_NOTICE,       p => new CRecvPlayerLevel(p) },
             // fight room
             // shop, bag, recharge, forge
             // tasks, mail, rank, exchange, message board

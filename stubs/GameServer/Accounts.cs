@@ -16,6 +16,17 @@ namespace GameServer
         public const uint START_GUN_BET = 1;
         public const uint START_RELIEF_TIMES = 3;
 
+        // Relief gold: for a role of at least this level whose money is at most the limit, this
+        // much, the day's times apart by the wait.
+        public const uint RELIEF_MIN_LEVEL = 1;
+        public const uint RELIEF_MONEY_LIMIT = 0;
+        public const uint RELIEF_MONEY = 1000;
+        public const int RELIEF_WAIT_SECONDS = 60;
+
+        // roleUp.xml's top level; its rows need exp = 100 * lv * lv each.
+        public const uint MAX_LEVEL = 10;
+        const uint LEVEL_EXP_FACTOR = 100;
+
         public string strAccount = string.Empty;
         public int nUserID;
         public string strToken = string.Empty;
@@ -29,12 +40,41 @@ namespace GameServer
         public uint unGunBetValue = START_GUN_BET;
         public uint unTotalInfullNum;
         public uint unRemainReceiveTimes = START_RELIEF_TIMES;
+        public long nReliefNextTime;
         public uint unEquipGunSeatId;
         public uint unContinousLoginDays;
         public bool bTodayFirstLogin;
         public DateTime dateLastLogin = DateTime.MinValue;
         public uint unLastEnterRoomType;
         public string strNewbieInfo = string.Empty;
+
+        /// <summary>
+        /// The experience at which a level goes up: roleUp.xml's rows up to the next level summed,
+        /// as the client's bag bar counts them.
+        /// </summary>
+        public static uint LevelUpExperience(uint unLevel)
+        {
+            uint unExp = 0;
+            for (uint i = 1; i <= unLevel + 1; i++)
+            {
+                unExp += LEVEL_EXP_FACTOR * i * i;
+            }
+            return unExp;
+        }
+
+        /// <summary>
+        /// Adds the experience; true when the level went up.
+        /// </summary>
+        public bool AddExperience(uint unExp)
+        {
+            uint unOldLevel = unLevel;
+            unExperience += unExp;
+            while (unLevel < MAX_LEVEL && unExperience >= LevelUpExperience(unLevel))
+            {
+                unLevel++;
+            }
+            return unLevel != unOldLevel;
+        }
 
         /// <summary>
         /// Counts the login into the run of consecutive days: a login on the day after the last
@@ -44,6 +84,10 @@ namespace GameServer
         {
             DateTime today = now.Date;
             bTodayFirstLogin = dateLastLogin.Date != today;
+            if (bTodayFirstLogin)
+            {
+                unRemainReceiveTimes = START_RELIEF_TIMES;
+            }
             if (dateLastLogin.Date == today.AddDays(-1))
             {
                 unContinousLoginDays++;

@@ -1,4 +1,5 @@
-// Stand-in for the game server: the lobby's login, reconnect and create-role answers.
+// Stand-in for the game server: the lobby's login, reconnect and create-role answers, relief gold
+// and the seat in a fishing room.
 using System;
 using Network;
 
@@ -19,6 +20,25 @@ namespace GameServer
         const int LEN_TOKEN = 32;
         const int LEN_NAME = 128;
         const int LEN_NEWBIE_INFO = 256;
+        const int LEN_IP = 16;
+
+        // 990 CMsgEnterRoom has a number, not an MSGFILTER name.
+        public const ushort ENTER_ROOM_REQ = 990;
+        const uint ENTER_ROOM_SUCCESS = 0;
+        const uint ENTER_ROOM_FAIL = 1;
+        // The hall's rooms (CommonDefine.ROOM_TYPE CHUJI 1 .. YINGLONG 5); matches are not here.
+        const uint ROOM_FIRST = 1;
+        const uint ROOM_LAST = 5;
+
+        // stDailyPayment.unResult: the client's CPlayerInfoData.DailyPaymentStatus.
+        const uint RELIEF_PAID = 0;
+        const uint RELIEF_TOO_EARLY = 1;
+        const uint RELIEF_NO_TIMES = 2;
+        const uint RELIEF_GOLD_TOO_MUCH = 3;
+        const uint RELIEF_LEVEL_TOO_LOW = 4;
+
+        // The fish already in a room on entering: lineup 1, swatch 1, from frame 0.
+        const ushort ROOM_LINEUP_AND_SWATCH = 0x0101;
 
         /// <summary>
         /// LOBBY_LOGIN_REQ {char[64] account, char[256] session}: an account whose role exists
@@ -113,6 +133,149 @@ namespace GameServer
             msg.WriteInt(player.nUserID);
             msg.WriteMultiByte(player.strName, LEN_NAME, NetDefine.PAGE_CODE);
             msg.WriteMultiByte(player.strToken, LEN_TOKEN, NetDefine.PAGE_CODE);
+            session.Send(msg);
+        }
+
+        /// <summary>
+        /// LOBBY_ / PLAYCARD_DAILY_PAYMENT_REQ (no body): relief gold for a role whose money is
+        /// at most the limit, while it has times left today and the wait since the last is over.
+        /// Paid or refused, the answer (stDailyPayment; in a room stDailyPaymentRoom, with the
+        /// seat) tells the money after it and the seconds until the next.
+        /// </summary>
+        public static void OnDailyPayment(Session session, NetMsgBase req)
+        {
+            Player player = session.player;
+            if (player == null)
+            {
+                return;
+            }
+
+            long nNow = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            uint unResult = RELIEF_PAID;
+            uint unPaid = 0;
+            if (player.unMoney > Player.RELIEF_MONEY_LIMIT)
+            {
+                unResult = RELIEF_GOLD_TOO_MUCH;
+            }
+            else if (player.unLevel < Player.RELIEF_MIN_LEVEL)
+            {
+                unResult = RELIEF_LEVEL_TOO_LOW;
+            }
+            else if (player.unRemainReceiveTimes == 0)
+            {
+                unResult = RELIEF_NO_TIMES;
+            }
+            else if (nNow < player.nReliefNextTime)
+            {
+                unResult = RELIEF_TOO_EARLY;
+            }
+            else
+            {
+                unPaid = Player.RELIEF_MONEY;
+                player.unMoney += unPaid;
+                player.unRemainReceiveTimes--;
+                player.nReliefNextTime = nNow + Player.RELIEF_WAIT_SECONDS;
+                session.server.accounts.Save();
+            }
+
+            NetMsgBase msg = Session.NewMsg((ushort)req.GetMsgType());
+            msg.WriteUInt(unResult);
+            msg.WriteUInt(unPaid);
+            msg.WriteUInt(player.unMoney);
+            msg.WriteUInt((uint)Math.Max(0, player.nReliefNextTime - nNow));
+            if (req.GetMsgType() == (short)MSGFILTER.PLAYCARD_DAILY_PAYMENT_REQ)
+            {
+                msg.WriteByte(session.ucTablePos);
+            }
+            session.Send(msg);
+        }
+
+        /// <summary>
+        /// 990 {u32 roomType, i32 roomIdx, i32 tableIdx}: a role is seated at a table of its own
+        /// in one of the hall's rooms. The answer (stEnterRoom {u32 result, char[16] ip, u32 port,
+        /// u32 table, u8 seat}) is followed by the room's state (ENTER_ROOM_SUCCESS) and the seat's
+        /// occupant (PLAYER_EXTRA_INFO).
+        /// </summary>
+        public static void OnEnterRoom(Session session, NetMsgBase req)
+        {
+            uint unRoomType = req.ReadUInt32();
+            Player player = session.player;
+
+            NetMsgBase msg = Session.NewMsg(ENTER_ROOM_REQ);
+            if (player == null || !player.bRoleCreated || unRoomType < ROOM_FIRST || unRoomType > ROOM_LAST)
+            {
+                msg.WriteUInt(ENTER_ROOM_FAIL);
+                msg.WriteMultiByte(string.Empty, LEN_IP, NetDefine.PAGE_CODE);
+                msg.WriteUInt(0);
+                msg.WriteUInt(0);
+                msg.WriteByte(0);
+                session.Send(msg);
+                return;
+            }
+
+            session.ucTablePos = 0;
+            player.unLastEnterRoomType = unRoomType;
+            session.server.accounts.Save();
+            msg.WriteUInt(ENTER_ROOM_SUCCESS);
+            msg.WriteMultiByte("127.0.0.1", LEN_IP, NetDefine.PAGE_CODE);
+            msg.WriteUInt((uint)session.server.Port);
+            msg.WriteUInt((uint)player.nUserID);
+            msg.WriteByte(session.ucTablePos);
+            session.Send(msg);
+
+            NetMsgBase room = Session.NewMsg(MSGFILTER.PLAYCARD_ENTER_ROOM_SUCCESS_NOTICE);
+            room.WriteByte(0);                                  // ucResultAndTGID
+            room.WriteUShort(0);                                // usFishNumDataLen: no fish yet
+            room.WriteUShort(ROOM_LINEUP_AND_SWATCH);
+            room.WriteUShort(0);                                // usTGNowFrameIndex
+            room.WriteUInt(0);                                  // unAutoPickLeftTime
+            session.Send(room);
+
+            NetMsgBase seat = Session.NewMsg(MSGFILTER.PLAYCARD_PLAYER_EXTRA_INFO_NOTICE);
+            seat.WriteByte(session.ucTablePos);
+            seat.WriteUShort(0);                                // usBlood
+            seat.WriteUInt(player.unMoney);
+            seat.WriteUInt((uint)player.nUserID);
+            seat.WriteUInt(player.unExperience);
+            seat.WriteByte((byte)player.unLevel);
+            seat.WriteByte(session.ucTablePos);                 // ucDisplayPos
+            seat.WriteByte(0);                                  // ucOnlineGiftValue
+            seat.WriteByte(0);                                  // ucVipType
+            seat.WriteUShort((ushort)player.unEquipGunSeatId);
+            seat.WriteUShort(0);                                // usBloodUpperLimit
+            seat.WriteUInt(player.unGunBetValue);
+            seat.WriteUInt(0);                                  // unActivityScore
+            seat.WriteByte(0);                                  // ucBlueDiamondLevel
+            seat.WriteUShort(0);                                // usMatchPoint
+            seat.WriteUShort(0);                                // usAllPeoplePoint
+            seat.WriteUShort(0);                                // usAllPeopleGunNum
+            seat.WriteUInt(0);                                  // unSecondMoney
+            seat.WriteMultiByte(player.strName, LEN_NAME, NetDefine.PAGE_CODE);
+            session.Send(seat);
+        }
+
+        /// <summary>
+        /// Experience won in a room (the room's kill answers call this); a level gained is pushed
+        /// to the seat as stCurrentPlayerLevel {u8 seat, u16 level, u32 exp, u16[4] gift ids,
+        /// u16[4] gift counts}, the gifts unused (0).
+        /// </summary>
+        public static void GainExperience(Session session, uint unExp)
+        {
+            Player player = session.player;
+            if (player == null || !player.AddExperience(unExp))
+            {
+                return;
+            }
+            session.server.accounts.Save();
+
+            NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_PLAYER_LEVEL_NOTICE);
+            msg.WriteByte(session.ucTablePos);
+            msg.WriteUShort((ushort)player.unLevel);
+            msg.WriteUInt(player.unExperience);
+            for (int i = 0; i < 8; i++)
+            {
+                msg.WriteUShort(0);
+            }
             session.Send(msg);
         }
 

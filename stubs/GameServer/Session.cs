@@ -25,6 +25,9 @@ namespace GameServer
             { (ushort)MSGFILTER.LOBBY_RECONNECT_REQ,        Lobby.OnLobbyReconnect },
             { (ushort)MSGFILTER.BASE_RECONNECT_REQ,         Lobby.OnRoomReconnect },
             { (ushort)MSGFILTER.LOBBY_CREATE_CHARACTER_REQ, Lobby.OnCreateRole },
+            { (ushort)MSGFILTER.LOBBY_DAILY_PAYMENT_REQ,    Lobby.OnDailyPayment },
+            { (ushort)MSGFILTER.PLAYCARD_DAILY_PAYMENT_REQ, Lobby.OnDailyPayment },
+            { Lobby.ENTER_ROOM_REQ,                         Lobby.OnEnterRoom },
             // fight room
             // shop, bag, recharge, forge
             // tasks, mail, rank, exchange, message board
@@ -42,6 +45,8 @@ namespace GameServer
 
         public GameServer server { get { return m_server; } }
         public Player player;
+        // The seat taken by the last enter-room request.
+        public byte ucTablePos;
 
         public Session(GameServer server, TcpClient client)
         {
