@@ -73,6 +73,17 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// The connection the player is logged in on, or null.
+        /// </summary>
+        public Session FindSession(Player player)
+        {
+            lock (m_lstSession)
+            {
+                return m_lstSession.Find(s => s.player == player);
+            }
+        }
+
         internal void OnSessionEnd(Session session)
         {
             lock (m_lstSession)
