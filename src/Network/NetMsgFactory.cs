@@ -17,6 +17,12 @@ namespace Network
             { (ushort)MSGFILTER.BASE_RECONNECT_REQ,         p => new CRecvLogin(p) },
             { (ushort)MSGFILTER.LOBBY_USER_AUTHEN_NOTICE,   p => new CRecvUserAuthen(p) },
             { (ushort)MSGFILTER.LOBBY_CREATE_CHARACTER_REQ, p => new CRecvCreateRole(p) },
+            { (ushort)MSGFILTER.LOBBY_DAILY_PAYMENT_REQ,    p => new CRecvDailyPayment(p) },
+            { (ushort)MSGFILTER.PLAYCARD_DAILY_PAYMENT_REQ, p => new CRecvDailyPaymentRoom(p) },
+            { 990,                                          p => new CRecvEnterRoom(p) },
+            { (ushort)MSGFILTER.PLAYCARD_ENTER_ROOM_SUCCESS_NOTICE, p => new CRecvEnterRoomSuccess(p) },
+            { (ushort)MSGFILTER.PLAYCARD_PLAYER_EXTRA_INFO_NOTICE,  p => new CRecvPlayerExtraInfo(p) },
+            { (ushort)MSGFILTER.PLAYCARD_PLAYER_LEVEL_NOTICE,       p => new CRecvPlayerLevel(p) },
             // fight room
             // shop, bag, recharge, forge
             { (ushort)MSGFILTER.LOBBY_GET_PROP_AND_EQUIP_REQ, p => new CRecvPropAndEquip(p) },

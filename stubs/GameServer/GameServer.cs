@@ -74,13 +74,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The sessions connected now, for pushes to other players.
+        /// The connection the player is logged in on, or null.
         /// </summary>
-        public List<Session> GetSessions()
+        public Session FindSession(Player player)
         {
             lock (m_lstSession)
             {
-                return new List<Session>(m_lstSession);
+                return m_lstSession.Find(s => s.player == player);
             }
         }
 

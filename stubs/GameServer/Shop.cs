@@ -635,7 +635,8 @@ namespace GameServer
             }
             server.accounts.Save();
 
-            foreach (Session session in server.GetSessions().Where(s => s.player == p))
+            Session session = server.FindSession(p);
+            if (session != null)
             {
                 NetMsgBase msg = Session.NewMsg(MSGFILTER.CHARGE_CHECK_IN_FULL_NOTICE);
                 msg.WriteUInt(RESULT_OK);
