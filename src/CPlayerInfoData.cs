@@ -374,6 +374,8 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
 
         EventDispatcher.GameWorld.DispatchEvent("LoadManagerOccupiedEvent", "loginLobbyServerSuccessQueryDataSuccess");
         EventDispatcher.GameWorld.DispatchEvent("loginLobbyServerSuccessQueryDataSuccess");
+        // The bag (and the cannon it equips) belongs to the player's data too.
+        CData.item.QueryBagItem();
     }
 
     public void QueryCreateRole(string strName, uint nRoleSex)

@@ -32,15 +32,10 @@ public class ShopPanelSubPageCell : MonoBehaviour
 				}
 			}
 		}
-		// Exactly four cells means a gun page; any other count is treated as a prop page.
-		if (list.Count == 4)
-		{
-			this.m_lstGunItemCell = list;
-		}
-		else
-		{
-			this.m_lstPropItemCell = list;
-		}
+		// A page serves one shop, so the cells found (four on a gun page, six on a prop page) are
+		// that shop's, whichever SetData is given; a blank stand-in prefab makes six everywhere.
+		this.m_lstGunItemCell = list;
+		this.m_lstPropItemCell = list;
 	}
 
 	/// <summary>

@@ -1,0 +1,198 @@
+extern alias server;
+
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+using SPlayer = server::GameServer.Player;
+using SShop = server::GameServer.Shop;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// J19 and J25-J31, J48 from the main hall against the server stand-in (TCP and HTTP): a player
+	/// whose role exists logs in, opens the panel from its hall button and clicks through it. The
+	/// payment addresses answer unpaid; a top-up reaches the player only through the test's own
+	/// SetPaid.
+	/// </summary>
+	[Collection("Engine")]
+	public class ShopTests : IDisposable
+	{
+		const string HUD = "UI Root/MainHUDMainPanel(Clone)/";
+
+		private readonly server::GameServer.GameServer m_server;
+		private readonly server::GameServer.Http m_http;
+		private readonly List<string> m_lstHttp = new List<string>();
+		private readonly string m_strAccountsFile;
+		private GameHarness m_game;
+
+		public ShopTests()
+		{
+			int nPort = FreePortPair();
+			m_strAccountsFile = Path.Combine(Path.GetTempPath(), "shop-tests-" + Guid.NewGuid().ToString("N") + ".json");
+			m_server = new server::GameServer.GameServer(nPort, m_strAccountsFile);
+			m_server.Log = s => { };
+			m_server.Start();
+			m_http = new server::GameServer.Http(nPort + 1, nPort, s => { lock (m_lstHttp) { m_lstHttp.Add(s); } });
+			m_http.Start();
+			Assert.True(Host.ServerAddress.Set("127.0.0.1:" + nPort));
+			SShop.ConfigDir = Path.Combine(GameHarness.DataPath, "Config");
+		}
+
+		public void Dispose()
+		{
+			if (null != m_game)
+			{
+				m_game.Dispose();
+			}
+			Host.ServerAddress.Set("127.0.0.1:7600");
+			m_http.Stop();
+			m_server.Stop();
+			File.Delete(m_strAccountsFile);
+		}
+
+		static int FreePortPair()
+		{
+			for (int i = 0; i < 20; i++)
+			{
+				TcpListener first = new TcpListener(IPAddress.Loopback, 0);
+				first.Start();
+				int nPort = ((IPEndPoint)first.LocalEndpoint).Port;
+				TcpListener second = new TcpListener(IPAddress.Loopback, nPort + 1);
+				try
+				{
+					second.Start();
+					second.Stop();
+					first.Stop();
+					return nPort;
+				}
+				catch (SocketException)
+				{
+					first.Stop();
+				}
+			}
+			throw new InvalidOperationException("no free pair of loopback ports");
+		}
+
+		/// <summary>
+		/// The server's player of the account, its role made, as earlier play would have left it.
+		/// </summary>
+		SPlayer Role(string strAccount)
+		{
+			SPlayer player = m_server.accounts.GetOrCreate(strAccount);
+			player.bRoleCreated = true;
+			player.strName = "Cap" + strAccount;
+			return player;
+		}
+
+		/// <summary>
+		/// The host's start, the login page's account login and the server list's first server,
+		/// into the hall.
+		/// </summary>
+		void ToHall(string strAccount)
+		{
+			m_game = new GameHarness();
+			PlayerPrefs.SetInt("UserAgreementAccepted", 1);
+			m_game.ToLoginScene();
+			Assert.True(Wait(() => CSDKInterface.singleton.GetServerAmount() == 1));
+			Transform login = GameObject.Find("UI Root/UserLoginPanel").transform;
+			Click(login.FindChild("LoginPage/BtnAccountLogin").gameObject);
+			login.FindChild("AccountPanel/Input/UserNameInput").GetComponent<UIInput>().value = strAccount;
+			Click(login.FindChild("AccountPanel/BtnLogin").gameObject);
+			Click(login.FindChild("ServerPage/BtnEnter").gameObject);
+			Assert.True(Wait(() => Singleton<CSceneManager>.singleton.IsInMainScene() && CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID)));
+		}
+
+		/// <summary>
+		/// Frames in real time, so the server's answers come in between them.
+		/// </summary>
+		bool Wait(Func<bool> condition, double dSeconds = 15)
+		{
+			DateTime end = DateTime.UtcNow.AddSeconds(dSeconds);
+			while (DateTime.UtcNow < end)
+			{
+				if (m_game.StepUntil(condition, Host.Program.FRAME_TIME))
+				{
+					return true;
+				}
+				Thread.Sleep(5);
+			}
+			return false;
+		}
+
+		bool Shown(int nPanelID)
+		{
+			return Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(nPanelID));
+		}
+
+		static GameObject Find(string strPath)
+		{
+			GameObject go = GameObject.Find(strPath);
+			Assert.True(null != go, strPath);
+			return go;
+		}
+
+		static void Click(GameObject go)
+		{
+			Assert.True(UICamera.Click(go), go.name);
+		}
+
+		static void Click(string strPath)
+		{
+			Click(Find(strPath));
+		}
+
+		static string Label(string strPath)
+		{
+			return Find(strPath).GetComponent<UILabel>().text;
+		}
+
+		static string ConfirmText()
+		{
+			return Label("UI Root/CommonConfirmPanel(Clone)/MainPanel/Texts/Content");
+		}
+
+		/// <summary>
+		/// The shown cells of a list, in their order.
+		/// </summary>
+		static T[] Cells<T>(string strPath) where T : Component
+		{
+			return Find(strPath).GetComponentsInChildren<T>(false);
+		}
+
+		[Fact]
+		public void J28_TheShopSellsAPropForGemsAndRefusesOneThePlayerCannotPay()
+		{
+			SPlayer player = Role("amy");
+			player.unRedGem = 120;
+			ToHall("amy");
+
+			Click(HUD + "BottomContainer/BtnShop");
+			Assert.True(Shown(CUIIDDefine.UI_SHOP_PANEL_ID));
+			Click("UI Root/ShopPanel(Clone)/MainPanel/Buttons/BtnProp");
+			ShopPanelSubItemCell[] arrCell = Cells<ShopPanelSubItemCell>("UI Root/ShopPanel(Clone)/MainPanel/PropContainer");
+			Assert.Equal(new[] { "50", "50", "200" }, Array.ConvertAll(arrCell, c => c.transform.FindChild("Label").GetComponent<UILabel>().text));
+
+			// Lock: five for 50 gems.
+			Click(arrCell[1].transform.FindChild("BtnBuy").gameObject);
+			Assert.True(Wait(() => CData.item.GetBagItemNum(310) == 5));
+			Assert.Equal(70u, CData.playerInfo.unRedGem);
+			Assert.Equal("[b]70[/b]", Label(HUD + "TopLeftContainer/EMoney/Value"));
+			Assert.Equal(70u, player.unRedGem);
+			Assert.Equal(5u, player.dictItem[310]);
+
+			// The nuclear bomb costs 200: the shop says so and asks nothing of the server.
+			Click(arrCell[2].transform.FindChild("BtnBuy").gameObject);
+			Assert.True(Shown(CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID));
+			Assert.Equal("Not enough red gems: 200 needed", ConfirmText());
+			m_game.Step(0.5f);
+			Assert.Equal(70u, player.unRedGem);
+			Assert.False(player.dictItem.ContainsKey(368));
+			Assert.Empty(EngineRuntime.Exceptions);
+		}
+	}
+}
