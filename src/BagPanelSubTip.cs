@@ -283,6 +283,7 @@ public class BagPanelSubTip : MonoBehaviour
         if (item.bEquip)
         {
             tipItem.InitDataFromConfigXML(item.nItemID);
+            tipItem.unEndTimeStamp = item.unEndTimeStamp;
         }
         else
         {

@@ -3,6 +3,7 @@ extern alias server;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -129,11 +130,27 @@ namespace Game.Tests
 			return Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(nPanelID));
 		}
 
+		/// <summary>
+		/// The object at the path, shown or hidden, or null; nothing is made on the way.
+		/// </summary>
 		static GameObject Find(string strPath)
 		{
-			GameObject go = GameObject.Find(strPath);
-			Assert.True(null != go, strPath);
-			return go;
+			string[] arrStep = strPath.Split('/');
+			GameObject root = GameObject.Find(arrStep[0]);
+			Transform t = null != root ? root.transform : null;
+			for (int i = 1; i < arrStep.Length && null != t; i++)
+			{
+				Transform next = null;
+				foreach (Transform child in t)
+				{
+					if (child.name == arrStep[i])
+					{
+						next = child;
+					}
+				}
+				t = next;
+			}
+			return null != t ? t.gameObject : null;
 		}
 
 		static void Click(GameObject go)
@@ -143,17 +160,20 @@ namespace Game.Tests
 
 		static void Click(string strPath)
 		{
-			Click(Find(strPath));
+			GameObject go = Find(strPath);
+			Assert.True(null != go, strPath);
+			Click(go);
 		}
 
 		static string Label(string strPath)
 		{
-			return Find(strPath).GetComponent<UILabel>().text;
+			GameObject go = Find(strPath);
+			return null != go ? go.GetComponent<UILabel>().text : null;
 		}
 
 		static string ConfirmText()
 		{
-			return Label("UI Root/CommonConfirmPanel(Clone)/MainPanel/Texts/Content");
+			return CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID) ? Label("UI Root/CommonConfirmPanel(Clone)/MainPanel/Texts/Content") : null;
 		}
 
 		/// <summary>
@@ -193,6 +213,125 @@ namespace Game.Tests
 			Assert.Equal(70u, player.unRedGem);
 			Assert.False(player.dictItem.ContainsKey(368));
 			Assert.Empty(EngineRuntime.Exceptions);
+		}
+
+		const string BAG = "UI Root/BagPanel(Clone)/";
+
+		/// <summary>
+		/// Opens the bag from the hall and waits for the server's bag in its grid.
+		/// </summary>
+		BagPanelSubItem[] OpenBag()
+		{
+			Click(HUD + "BottomContainer/BtnBag");
+			Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_BAG_PANEL_ID)
+				&& Cells<BagPanelSubItem>(BAG + "MainPanel/Right/Scroll View").Length > 0));
+			return Cells<BagPanelSubItem>(BAG + "MainPanel/Right/Scroll View");
+		}
+
+		static void SelectInBag(int nItemID)
+		{
+			BagPanelSubItem cell = Array.Find(Cells<BagPanelSubItem>(BAG + "MainPanel/Right/Scroll View"), c => c.itemConfig.nItemID == nItemID);
+			Click(cell.transform.FindChild("UICommonItem").gameObject);
+		}
+
+		void ConfirmOk()
+		{
+			Click("UI Root/CommonConfirmPanel(Clone)/MainPanel/Btns/btn_confirm");
+		}
+
+		[Fact]
+		public void J29_TheBagShowsPropsAndCannonsAndEquipsACannon()
+		{
+			SPlayer player = Role("bob");
+			player.dictItem[350] = 20;
+			player.dictItem[309] = 3;
+			player.lstEquip.Add(new server::GameServer.Equip { unUUID = 7, unPropID = 1001, unEndTime = (uint)DateTimeOffset.UtcNow.AddDays(3).ToUnixTimeSeconds() });
+			ToHall("bob");
+
+			BagPanelSubItem[] arrCell = OpenBag();
+			Assert.Equal(new[] { 309, 350, 1001 }, Array.ConvertAll(arrCell, c => c.itemConfig.nItemID).OrderBy(n => n));
+			Assert.Equal(1000u, CData.playerInfo.unEquipGunSeatId);
+
+			SelectInBag(1001);
+			Assert.Equal("Bronze cannon", Label(BAG + "TipPanel/Detail/Name"));
+			Assert.True(Find(BAG + "TipPanel/BtnEquip").activeSelf);
+			Assert.False(Find(BAG + "TipPanel/BtnRenewal").activeSelf);
+			Click(BAG + "TipPanel/BtnEquip");
+			Assert.True(Shown(CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID));
+			Assert.Equal("Cannon equipped", ConfirmText());
+			Assert.Equal(1001u, CData.playerInfo.unEquipGunSeatId);
+			Assert.Equal(1001u, player.unEquipGunSeatId);
+			Assert.True(player.lstEquip.Find(e => e.unPropID == 1001).bEquiped);
+			Assert.Empty(EngineRuntime.Exceptions);
+		}
+
+		[Fact]
+		public void AGiftNeedsARechargeFirstThenGoesToThePlayerOfTheTypedID()
+		{
+			SPlayer friend = Role("cat");
+			SPlayer player = Role("dov");
+			player.dictItem[350] = 20;
+			ToHall("dov");
+			OpenBag();
+
+			SelectInBag(350);
+			Click(BAG + "TipPanel/BtnSend");
+			Assert.True(Shown(CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID));
+			Assert.Equal("Gifts need VIP 1", ConfirmText());
+
+			CData.playerInfo.TotalInfullNum = 10;
+			player.unTotalInfullNum = 10;
+			Click(BAG + "TipPanel/BtnSend");
+			Find(BAG + "SendPanel/SendPanel/GameObject/Input").GetComponent<UIInput>().value = friend.nUserID.ToString();
+			Click(BAG + "SendPanel/BtnSure");
+			Assert.True(Wait(() => ConfirmText() == "Send 10 Bronze chest to Capcat?"));
+			ConfirmOk();
+			Assert.True(Wait(() => ConfirmText() == "Gift sent"));
+			Assert.Equal(10u, friend.dictItem[350]);
+			Assert.Equal(10u, player.dictItem[350]);
+			Assert.True(Wait(() => CData.item.GetBagItemNum(350) == 10));
+		}
+
+		[Fact]
+		public void DecomposingAChestSpendsItAndAddsTheCrystalsOfDecomposeXml()
+		{
+			SPlayer player = Role("eli");
+			player.dictItem[350] = 2;
+			ToHall("eli");
+			OpenBag();
+
+			SelectInBag(350);
+			Click(BAG + "TipPanel/BtnFenjie");
+			Click(BAG + "SendPanel/BtnSure");
+			Assert.True(Wait(() => ConfirmText() == "Break down 1 Bronze chest?"));
+			ConfirmOk();
+			Assert.True(Wait(() => ConfirmText() == "Item broken down"));
+			Assert.Equal(1u, player.dictItem[350]);
+			Assert.Equal(5u, player.dictItem[201]);
+			Assert.Equal(1, CData.item.GetBagItemNum(350));
+		}
+
+		[Fact]
+		public void RenewingARunOutCannonShowsItsPriceButStartsNoPaymentOnThisPlatform()
+		{
+			SPlayer player = Role("fin");
+			player.lstEquip.Add(new server::GameServer.Equip { unUUID = 7, unPropID = 1001, unEndTime = (uint)DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeSeconds() });
+			ToHall("fin");
+			OpenBag();
+
+			SelectInBag(1001);
+			Assert.True(Find(BAG + "TipPanel/BtnRenewal").activeSelf);
+			Assert.False(Find(BAG + "TipPanel/BtnEquip").activeSelf);
+			Click(BAG + "TipPanel/BtnRenewal");
+			Assert.True(Shown(CUIIDDefine.UI_COMMON_BUY_PANEL_ID));
+			Assert.Equal("Renew Bronze cannon for 30 days?", Label("UI Root/CommonBuyPanel(Clone)/MainPanel/Content"));
+			Assert.Equal("250", Label("UI Root/CommonBuyPanel(Clone)/MainPanel/BtnBuy/Value"));
+
+			Click("UI Root/CommonBuyPanel(Clone)/MainPanel/BtnBuy");
+			m_game.Step(0.5f);
+			Assert.DoesNotContain(AndroidBridge.Calls, s => s.Contains("SDKPay"));
+			Assert.False(CGlobalData.bBagBatteryRenewal);
+			Assert.True(player.lstEquip.Find(e => e.unPropID == 1001).unEndTime < DateTimeOffset.UtcNow.ToUnixTimeSeconds());
 		}
 	}
 }
