@@ -125,9 +125,14 @@ namespace Game.Tests
 			return false;
 		}
 
+		/// <summary>
+		/// The panel is up and, a frame later, shown to the screen (ShowUIToScreen).
+		/// </summary>
 		bool Shown(int nPanelID)
 		{
-			return Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(nPanelID));
+			bool bShown = Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(nPanelID));
+			m_game.Step(0.1f);
+			return bShown;
 		}
 
 		/// <summary>
@@ -332,6 +337,35 @@ namespace Game.Tests
 			Assert.DoesNotContain(AndroidBridge.Calls, s => s.Contains("SDKPay"));
 			Assert.False(CGlobalData.bBagBatteryRenewal);
 			Assert.True(player.lstEquip.Find(e => e.unPropID == 1001).unEndTime < DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+		}
+
+		[Fact]
+		public void J31_ForgingWithEssenceRaisesTheCannonBetToTheNextStepAndSpendsTheMaterials()
+		{
+			SPlayer player = Role("gil");
+			player.unGunBetValue = 1000;
+			player.dictItem[606] = 1;
+			player.dictItem[202] = 10;
+			ToHall("gil");
+			Assert.True(Wait(() => CData.item.GetBagItemNum(202) == 10));
+
+			// With the materials in the bag the hall shows its glowing forge button.
+			Click(HUD + "BottomContainer/Duanzao/UI_ZhuJieMianTiShi/Effect/1/GameObject/BtnDuanzao");
+			Assert.True(Shown(CUIIDDefine.UI_FORGE_PANEL_ID));
+			const string FORGE = "UI Root/ForgePanel(Clone)/MainPanel/";
+			Assert.Equal("1000", Label(FORGE + "LabelBet"));
+			Assert.Equal("1500", Label(FORGE + "LabelNextBet"));
+
+			Click(FORGE + "BtnCheck");
+			Click(FORGE + "BtnForge");
+			Assert.True(Wait(() => CData.playerInfo.unGunBetValue == 1500));
+			Assert.Equal("1500", Label(FORGE + "LabelBet"));
+			Assert.Equal("2000", Label(FORGE + "LabelNextBet"));
+			Assert.True(Find(FORGE + "UI_DuanZaoChenGong").activeSelf);
+			Assert.Equal(1500u, player.unGunBetValue);
+			Assert.False(player.dictItem.ContainsKey(606));
+			Assert.False(player.dictItem.ContainsKey(202));
+			Assert.Equal(0, CData.item.GetBagItemNum(606));
 		}
 	}
 }
