@@ -213,7 +213,7 @@ namespace Network
     }
 
     /// <summary>
-    /// A payment the server has credited. The first one also raises eventRecharge_firstTime.
+    /// A payment the server has credited.
     /// </summary>
     public class CRecvCheckInFull : NetMsgBase
     {
@@ -238,12 +238,7 @@ namespace Network
 
         public override bool Process()
         {
-            bool bFirst = CData.playerInfo.IsFirstTimeRecharge;
             CData.rechargeData.SetRechargeData(m_st);
-            if (bFirst && !CData.playerInfo.IsFirstTimeRecharge)
-            {
-                EventDispatcher.GameWorld.DispatchEvent("eventRecharge_firstTime");
-            }
             return true;
         }
     }

@@ -11,6 +11,7 @@ using UnityEngine;
 using Xunit;
 using SPlayer = server::GameServer.Player;
 using SShop = server::GameServer.Shop;
+using Player = server::GameServer.Player;
 
 namespace Game.Tests
 {
@@ -87,6 +88,8 @@ namespace Game.Tests
 			SPlayer player = m_server.accounts.GetOrCreate(strAccount);
 			player.bRoleCreated = true;
 			player.strName = "Cap" + strAccount;
+			// Past the newbie guide's bet limit (config 1602): the hall runs no guide.
+			player.unGunBetValue = 50;
 			return player;
 		}
 
@@ -366,6 +369,229 @@ namespace Game.Tests
 			Assert.False(player.dictItem.ContainsKey(606));
 			Assert.False(player.dictItem.ContainsKey(202));
 			Assert.Equal(0, CData.item.GetBagItemNum(606));
+		}
+
+		const string RECHARGE = "UI Root/RechargePanel(Clone)/MainPanel/";
+		const string AWARD = "UI Root/CommonAwardPanel(Clone)/MainPanel/";
+
+		/// <summary>
+		/// A fresh start of the program: no pop-up of the hall shown yet. The daily sign-in ones
+		/// (continuous login, lucky wheel) count as seen, so the hall's pop-ups of this area come.
+		/// </summary>
+		static void FreshSession()
+		{
+			CGlobalData.Clear(true);
+			CGlobalData.m_bCheckAndShowAutoShowPanelContinosLoginReward = true;
+			CGlobalData.m_bCheckAndShowAutoShowPanelDailyLotteryDraw = true;
+		}
+
+		static RechargePanelSubItem[] Offers()
+		{
+			return Cells<RechargePanelSubItem>(RECHARGE + "Scroll View");
+		}
+
+		static string[] OfferNames()
+		{
+			return Array.ConvertAll(Offers(), o => o.transform.FindChild("Label").GetComponent<UILabel>().text);
+		}
+
+		static int[] AwardItems()
+		{
+			return Array.ConvertAll(Cells<UICommonItem>(AWARD + "Scroll View"), i => i.nItemTypeID);
+		}
+
+		bool HttpAsked(string strPart)
+		{
+			return Wait(() => { lock (m_lstHttp) { return m_lstHttp.Exists(s => s.Contains(strPart)); } });
+		}
+
+		[Fact]
+		public void J25_APlayStorePurchaseStaysUnpaidUntilPaidThenTheGoldAndVipProgressShow()
+		{
+			SPlayer player = Role("hal");
+			player.unMoney = 1000;
+			player.unTotalInfullNum = 1;
+			FreshSession();
+			ToHall("hal");
+
+			Click(HUD + "TopLeftContainer/Money/BtnAdd");
+			Assert.True(Shown(CUIIDDefine.UI_RECHARGE_PANEL_ID));
+			Assert.Equal(new[] { "Month card", "50000 gold", "280000 gold" }, OfferNames());
+			Click(Offers()[1].transform.FindChild("Btn").gameObject);
+			Assert.Contains(AndroidBridge.Calls, s => s.Contains(".PurchaseItem(hal, 11, gold_11, 100)"));
+			Assert.True(Find("UI Root/RechargePanel(Clone)/LoadingPanel").activeSelf);
+			m_game.Step(1f);
+			Assert.Equal(1000u, CData.playerInfo.unMoney);
+			Assert.Equal(1000u, player.unMoney);
+
+			Assert.True(SShop.SetPaid(m_server, "hal", 11));
+			Assert.True(Wait(() => CData.playerInfo.unMoney == 51000));
+			Assert.Equal("[b]51000[/b]", Label(HUD + "TopLeftContainer/Money/Value"));
+			Assert.True(Wait(() => ConfirmText() == "Recharge complete"));
+			Assert.Equal("101/200", Label(RECHARGE + "VIPInfo/VIP/ProgressValue"));
+			Assert.Equal(51000u, player.unMoney);
+			Assert.Equal(101u, player.unTotalInfullNum);
+		}
+
+		/// <summary>
+		/// The confirm dialog loaded once already, as after any earlier message of the session.
+		/// Loaded for the first time, the "request sent" dialog and the stand-in's instant answer
+		/// would both ask for it while it loads, and the second ask finds it emptied.
+		/// </summary>
+		void ConfirmDialogLoaded()
+		{
+			CUIManager.singleton.PreLoadUIPanelToScene(CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID);
+			Assert.True(Wait(() => null != CUIManager.singleton.GetUIPanelByID(CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID)));
+		}
+
+		[Fact]
+		public void AVisaPaymentAnswersUnpaidWithTheServersText()
+		{
+			SPlayer player = Role("ian");
+			player.unTotalInfullNum = 1;
+			ToHall("ian");
+			Click(HUD + "TopLeftContainer/EMoney/BtnAdd");
+			Assert.True(Shown(CUIIDDefine.UI_RECHARGE_PANEL_ID));
+
+			ConfirmDialogLoaded();
+			Click(RECHARGE + "SlideBtn/BtnVISA");
+			Assert.Equal(new[] { "100 diamonds", "550 diamonds" }, OfferNames());
+			Click(Offers()[0].transform.FindChild("Btn").gameObject);
+			Assert.True(HttpAsked("/pay/visaCharging?price=100&"));
+			Assert.True(Wait(() => ConfirmText() == "Not paid: this server takes no card payments"));
+			Assert.Equal(Player.START_RED_GEM, player.unRedGem);
+		}
+
+		[Fact]
+		public void APhoneCardPaymentAnswersUnpaid()
+		{
+			SPlayer player = Role("jan");
+			player.unTotalInfullNum = 1;
+			ToHall("jan");
+			Click(HUD + "TopLeftContainer/Money/BtnAdd");
+			Assert.True(Shown(CUIIDDefine.UI_RECHARGE_PANEL_ID));
+
+			ConfirmDialogLoaded();
+			Click(RECHARGE + "SlideBtn/BtnCard");
+			GameObject goCard = Find(RECHARGE + "PhoneCardCharge");
+			Assert.True(goCard.activeSelf);
+			Assert.False(Find(RECHARGE + "Scroll View").activeSelf);
+			// The prefab carries the card form's script; the blank stand-in prefab needs it put on.
+			goCard.AddComponent<RechargePanelSubCardCharge>();
+			m_game.Step(0.1f);
+			Find(RECHARGE + "PhoneCardCharge/SerialInput/bgInput/Label").GetComponent<UILabel>().text = "5551234";
+			Find(RECHARGE + "PhoneCardCharge/PinInput/bgInput/Label").GetComponent<UILabel>().text = "9876";
+			Click(RECHARGE + "PhoneCardCharge/SpList/mobifone");
+			Click(RECHARGE + "PhoneCardCharge/btnChooseCardCharge");
+			Assert.True(HttpAsked("/pay/cardCharging?account=jan&waresType=51&type=mobifone&pin=9876&serial=5551234&"));
+			Assert.True(Wait(() => ConfirmText() == "Not charged: this server takes no phone cards"));
+			Assert.Equal(Player.START_MONEY, player.unMoney);
+		}
+
+		[Fact]
+		public void J26_TheFirstRechargeOfferLeadsToRechargeAndTheFirstTopUpBringsItsGift()
+		{
+			SPlayer player = Role("kay");
+			player.unMoney = 1000;
+			FreshSession();
+			ToHall("kay");
+			Assert.True(Find(HUD + "CenterLeftContainer/BtnFirstCharge").activeSelf);
+
+			// Before a first top-up the gold button shows the first-recharge offer.
+			Click(HUD + "TopLeftContainer/Money/BtnAdd");
+			Assert.True(Shown(CUIIDDefine.UI_FIRSTTIMERESHARGR_PANEL_ID));
+			Assert.Equal("[b]100000[-]", Label("UI Root/FirstTimeRechargePanel(Clone)/Info/Item1/Label"));
+			Click("UI Root/FirstTimeRechargePanel(Clone)/Btns/btn_get");
+			Assert.True(Shown(CUIIDDefine.UI_RECHARGE_PANEL_ID));
+			Assert.False(CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_FIRSTTIMERESHARGR_PANEL_ID));
+
+			// 280000 gold and, bought the first time, its 20000 more.
+			Assert.True(SShop.SetPaid(m_server, "kay", 12));
+			Assert.True(Wait(() => ConfirmText() == "Recharge complete"));
+			Assert.Equal(301000u, CData.playerInfo.unMoney);
+			ConfirmOk();
+			Assert.True(Shown(CUIIDDefine.UI_COMMON_AWARD_PANEL_ID));
+			Assert.Equal(new[] { 0, 309, 310, 1001 }, AwardItems());
+			Click(AWARD + "BtnGet");
+			Assert.Equal(401000u, CData.playerInfo.unMoney);
+			Assert.Equal(401000u, player.unMoney);
+			Assert.Equal(5u, player.dictItem[309]);
+			Assert.Contains(player.lstEquip, e => e.unPropID == 1001);
+		}
+
+		[Fact]
+		public void J27_TheMonthCardPanelLeadsToItsPackAndAPaidCardRunsThirtyDays()
+		{
+			SPlayer player = Role("lee");
+			player.unTotalInfullNum = 1;
+			ToHall("lee");
+
+			Click(HUD + "CenterLeftContainer/BtnMonthGift");
+			Assert.True(Shown(CUIIDDefine.UI_MONTHCARD_PANEL_ID));
+			Assert.Equal("0 days left", Label("UI Root/MonthCardPanel(Clone)/MainPanel/Label"));
+			Click("UI Root/MonthCardPanel(Clone)/MainPanel/btnGetWard");
+			Assert.True(Shown(CUIIDDefine.UI_RECHARGE_PANEL_ID));
+			Click(Offers()[0].transform.FindChild("Btn").gameObject);
+			Assert.Contains(AndroidBridge.Calls, s => s.Contains(".PurchaseItem(lee, 10, gold_10, 500)"));
+			m_game.Step(0.5f);
+			Assert.Equal(0, CData.playerInfo.MonthCardRemainDays);
+
+			Assert.True(SShop.SetPaid(m_server, "lee", 10));
+			Assert.True(Wait(() => CData.playerInfo.MonthCardRemainDays == 30));
+			Assert.Equal(30u, SShop.MonthCardRemainDays(player));
+		}
+
+		[Fact]
+		public void J19_EnteringTheHallPopsUpTheVipGiftAndNextTimeTheMonthCardReward()
+		{
+			SPlayer player = Role("max");
+			player.unMoney = 1000;
+			player.unTotalInfullNum = 10;
+			player.dateMonthCardEnd = DateTime.Now.AddDays(5);
+			FreshSession();
+			ToHall("max");
+
+			// VIP 1: 5000 gold, raised to its freegoldMax of 10000. One award pop-up a session.
+			Assert.True(Shown(CUIIDDefine.UI_COMMON_AWARD_PANEL_ID));
+			Assert.Equal(new[] { 0 }, AwardItems());
+			Assert.Equal(9000, Cells<UICommonItem>(AWARD + "Scroll View")[0].nItemAmount);
+			Click(AWARD + "BtnGet");
+			Assert.True(Wait(() => SShop.VipDailyGiftTaken(player) == 1));
+			Assert.Equal(10000u, player.unMoney);
+			Assert.Equal(10000u, CData.playerInfo.unMoney);
+
+			// The next entry: the gift is taken, the month card's reward comes.
+			m_game.Dispose();
+			FreshSession();
+			ToHall("max");
+			Assert.True(Shown(CUIIDDefine.UI_COMMON_AWARD_PANEL_ID));
+			Assert.Equal(new[] { 0, 1, 309 }, AwardItems());
+			Click(AWARD + "BtnGet");
+			Assert.True(Wait(() => SShop.MonthCardRewardTaken(player) == 1));
+			Assert.Equal(20000u, player.unMoney);
+			Assert.Equal(20000u, CData.playerInfo.unMoney);
+			Assert.Equal(Player.START_RED_GEM + 20, player.unRedGem);
+			Assert.Equal(2u, player.dictItem[309]);
+		}
+
+		[Fact]
+		public void J48_TheStandAloneCardChargeAsksThisServerAndLogsItsUnpaidAnswer()
+		{
+			Role("ned");
+			ToHall("ned");
+			List<string> lstLog = new List<string>();
+			EngineRuntime.LogHandler = s => { lock (lstLog) { lstLog.Add(s); } };
+
+			// Nothing in the game opens it; its panel call does.
+			CUIPanelContral.ShowChargePanel();
+			Assert.True(Shown(CUIIDDefine.UI_CHARGE_ID));
+			const string CARD = "UI Root/ChargePanel(Clone)/MainPanel/CardChargePanel/";
+			Find(CARD + "SerialInput/SerialInputLabel").GetComponent<UILabel>().text = "111";
+			Find(CARD + "PinInput/PinInputLabel").GetComponent<UILabel>().text = "222";
+			Find(CARD + "SPSelector").GetComponent<UIPopupList>().value = "viettel";
+			Click(CARD + "BtnStartCardCharge");
+			Assert.True(HttpAsked("/pay/cardCharging?account=ned&waresType=11&type=viettel&pin=222&serial=111&"));
+			Assert.True(Wait(() => { lock (lstLog) { return lstLog.Exists(s => s.Contains("Charge result: ") && s.Contains("Not charged: this server takes no phone cards")); } }));
 		}
 	}
 }
