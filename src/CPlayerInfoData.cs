@@ -246,6 +246,7 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         m_eLoginType = LOGIN_TYPE.NONE;
         NetworkMgr.singleton.Close();
         CData.Clear(false);
+        CNewbieGuideManager.singleton.Clear();
     }
 
     /// <summary>
@@ -371,6 +372,7 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         m_nDailyPaymentRemainTimes = (int)st.unRemainReceiveTimes;
         m_nDailyPaymentNextTime = 0;
         m_eDailyPaymentRefused = DailyPaymentStatus.Normal;
+        CNewbieGuideManager.singleton.Init(st.strNewbieInfo, (int)st.newbieRewardInfo);
 
         EventDispatcher.GameWorld.DispatchEvent("LoadManagerOccupiedEvent", "loginLobbyServerSuccessQueryDataSuccess");
         EventDispatcher.GameWorld.DispatchEvent("loginLobbyServerSuccessQueryDataSuccess");
@@ -819,10 +821,10 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         return !m_bDailyLotteryDraw;
     }
 
-    // 连续登录奖励还没领
+    // 连续登录奖励还没领 (ContinousLoginDays counts the run's days already taken, 0 on its first day)
     public bool HasContinuosLogin()
     {
-        return ContinousLoginDays > 0 && !m_bContinousLoginReceived;
+        return !m_bContinousLoginReceived;
     }
 
     //-------------------------------------------------------------
@@ -944,6 +946,103 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     //------------------------------------------------------------- tasks, mail, rank, exchange, message board
 
     //------------------------------------------------------------- sign-in, daily rewards, VIP, settings, guide
+    const int AWARD_ID_MONEY = 0;
+    const int AWARD_ID_RED_GEM = 1;
+
+    // stActivationCode.unResult 1..3; any other refusal reads as activation_code_none.
+    static readonly string[] s_arrActivationCodeError = { "activation_code_not_exist", "activation_code_already_use", "activation_code_expired" };
+
+    /// <summary>
+    /// An award of the daily rewards: id 0 is coins, 1 red gems, any other id a bag item.
+    /// </summary>
+    public void AddAward(int nItemID, int nNum)
+    {
+        if (nItemID == AWARD_ID_MONEY)
+        {
+            ChangeMoney(nNum);
+        }
+        else if (nItemID == AWARD_ID_RED_GEM)
+        {
+            ChangeEMoney(nNum);
+        }
+        else
+        {
+            CData.item.UpdateItemNum(nItemID, nNum);
+        }
+    }
+
+    /// <summary>
+    /// The day's continuous-login reward was granted; ContinuosLoginRewardPanel adds it and moves
+    /// its day on.
+    /// </summary>
+    public void SyncContinueLoginReward(stContinueLoginReward st)
+    {
+        if (st.ucResult != 0)
+        {
+            return;
+        }
+        m_bContinousLoginReceived = true;
+        EventDispatcher.GameWorld.DispatchEvent("continuosLoginReward_get");
+    }
+
+    /// <summary>
+    /// The wheel's slot (daliylanddraw.xml id) and amount the server drew; the panel spins to it.
+    /// </summary>
+    public void SyncDailyLottery(stDailyLottery st)
+    {
+        if (st.unResult != 0)
+        {
+            return;
+        }
+        m_bDailyLotteryDraw = true;
+        AddAward(CConfig.XMLEverydayLuckDraw.GetRewardInfp((int)st.unPropID).RewardId, (int)st.unPropNum);
+        EventDispatcher.GameWorld.DispatchEvent("event_everyday_luckdraw", st);
+    }
+
+    /// <summary>
+    /// A VIP draw: its cost in coins is paid, one of the day's draws used and the slot's
+    /// (vipluckdraw.xml id) prize added.
+    /// </summary>
+    public void SyncVipLottery(stVipLottery st)
+    {
+        if (st.unResult != 0)
+        {
+            return;
+        }
+        ChangeMoney(-(int)st.unSpendMoney);
+        m_nVipLotteryNum++;
+        AddAward(CConfig.XMLVIPLuckDraw.GetReward((int)st.unPropCfgID).RewardId, (int)st.unPropNum);
+        EventDispatcher.GameWorld.DispatchEvent("event_vipluckdraw", st);
+    }
+
+    public void SyncActivationCode(stActivationCode st)
+    {
+        if (st.unResult != 0)
+        {
+            int nError = (int)st.unResult - 1;
+            CUIPanelContral.ShowCommonConfirmPanelWithOkByKey(nError < s_arrActivationCodeError.Length ? s_arrActivationCodeError[nError] : "activation_code_none");
+            return;
+        }
+        foreach (stActivationCode.Item item in st.itemList)
+        {
+            AddAward((int)item.itemID, (int)item.itemNum);
+        }
+        CData.item.UpdateActionCodeItemData(st);
+    }
+
+    /// <summary>
+    /// A refused name leaves the rename panel open.
+    /// </summary>
+    public void SyncChangeName(stChangeName st)
+    {
+        if (st.ucResult != 0)
+        {
+            return;
+        }
+        m_strUserName = st.strPlayerName;
+        nSex = (uint)st.ucSex;
+        EventDispatcher.GameWorld.DispatchEvent("eventChangeName");
+    }
 
     //------------------------------------------------------------- matches
 }

@@ -27,6 +27,15 @@ namespace Network
             // shop, bag, recharge, forge
             // tasks, mail, rank, exchange, message board
             // sign-in, daily rewards, VIP, settings, guide
+            { (ushort)MSGFILTER.LOBBY_MONTH_DAILY_SIGN_REQ,            p => new CRecvMonthDailySign(p) },
+            { (ushort)MSGFILTER.LOBBY_GAIN_MONTH_DAILY_SIGN_AWARD_REQ, p => new CRecvGainMonthDailySignAward(p) },
+            { 79,                                                      p => new CRecvRetroactive(p) },
+            { 410,                                                     p => new CRecvContinueLoginReward(p) },
+            { 81,                                                      p => new CRecvDailyLottery(p) },
+            { 80,                                                      p => new CRecvVipLottery(p) },
+            { (ushort)MSGFILTER.LOBBY_ACTIVATION_CODE_REQ,             p => new CRecvActivationCode(p) },
+            { (ushort)MSGFILTER.LOBBY_CHANGE_NAME_REQ,                 p => new CRecvChangeName(p) },
+            { (ushort)MSGFILTER.LOBBY_NEW_GUIDE_REWARD_OPTION,         p => new CRecvNewbieGuideReward(p) },
             // matches
         };
 
