@@ -20,6 +20,25 @@ namespace Network
             // fight room
             // shop, bag, recharge, forge
             // tasks, mail, rank, exchange, message board
+            { 360,                                                  p => new CRecvTaskNewerWhether(p) },
+            { 361,                                                  p => new CRecvTaskNewer(p) },
+            { 362,                                                  p => new CRecvTaskEveryday(p) },
+            { 363,                                                  p => new CRecvTaskReward(p) },
+            { 364,                                                  p => new CRecvTaskReward(p) },
+            { 370,                                                  p => new CRecvRequestMailsNum(p) },
+            { 371,                                                  p => new CRecvRequestMails(p) },
+            { 372,                                                  p => new CRecvPickUpMail(p) },
+            { (ushort)MSGFILTER.LOBBY_NEW_MAIL_NOTICE,              p => new CRecvNewMail(p) },
+            { 470,                                                  p => new CRecvRankingListNum(p) },
+            { 471,                                                  p => new CRecvRankingListInfo(p) },
+            { (ushort)MSGFILTER.LOBBY_INIT_EXCHANGE_FISH_TICKET_REQ, p => new CRecvInitExchangeFishTicket(p) },
+            { 78,                                                   p => new CRecvExchangeFishTicket(p) },
+            { (ushort)MSGFILTER.CHARGE_CARD_STORAGE_REQ,            p => new CRecvTelcardStorage(p) },
+            { (ushort)MSGFILTER.CHARGE_CARD_EXCHANGE_REQ,           p => new CRecvExchangeTelCard(p) },
+            { (ushort)MSGFILTER.CHARGE_CARD_EXCHANGE_QUERY_REQ,     p => new CRecvExchangeTelCard(p) },
+            { (ushort)MSGFILTER.LOBBY_PLAYER_MESSAGE_LIST_REQ,      p => new CRecvMessageBoard(p) },
+            { (ushort)MSGFILTER.LOBBY_PLAYER_MESSAGE_REQ,           p => new CRecvPlayerMessage(p) },
+            { (ushort)MSGFILTER.LOBBY_SYNC_PLAYER_MESSAGE_NOTICE,   p => new CRecvSyncPlayerMessage(p) },
             // sign-in, daily rewards, VIP, settings, guide
             // matches
         };

@@ -36,6 +36,19 @@ namespace GameServer
         public uint unLastEnterRoomType;
         public string strNewbieInfo = string.Empty;
 
+        // tasks, mail, rank, exchange, message board
+        public Dictionary<int, uint> dictItem = new Dictionary<int, uint>();   // bag: item id -> count
+        public int[] arrNoviceTask;                         // current task of novice types 1-3; 0 once done
+        public int[] arrNoviceNum = new int[3];             // progress of that task
+        public DateTime dateDaily = DateTime.MinValue;      // the day lstDailyTask was dealt
+        public List<DailyTask> lstDailyTask = new List<DailyTask>();
+        public List<Mail> lstMail = new List<Mail>();
+        public uint unNextMailID = 1;
+        public bool bWelcomeMail;
+        public List<Telcard> lstTelcard = new List<Telcard>();
+        public DateTime dateTelcard = DateTime.MinValue;    // the day unTelcardToday counts
+        public uint unTelcardToday;
+
         /// <summary>
         /// Counts the login into the run of consecutive days: a login on the day after the last
         /// one extends the run, a later one starts it again.
@@ -132,6 +145,18 @@ namespace GameServer
                     }
                 }
                 return null;
+            }
+        }
+
+        // tasks, mail, rank, exchange, message board
+        /// <summary>
+        /// Every player, for the rank lists.
+        /// </summary>
+        public List<Player> GetAll()
+        {
+            lock (m_mapPlayer)
+            {
+                return new List<Player>(m_mapPlayer.Values);
             }
         }
 

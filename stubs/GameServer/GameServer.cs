@@ -73,6 +73,17 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// The sessions connected now, for pushes to other players.
+        /// </summary>
+        public List<Session> GetSessions()
+        {
+            lock (m_lstSession)
+            {
+                return new List<Session>(m_lstSession);
+            }
+        }
+
         internal void OnSessionEnd(Session session)
         {
             lock (m_lstSession)

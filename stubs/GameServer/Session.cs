@@ -28,6 +28,23 @@ namespace GameServer
             // fight room
             // shop, bag, recharge, forge
             // tasks, mail, rank, exchange, message board
+            { 360,                                                  Social.OnTaskNewerWhether },
+            { 361,                                                  Social.OnTaskNewer },
+            { 362,                                                  Social.OnTaskEveryday },
+            { 363,                                                  Social.OnTaskNewerReward },
+            { 364,                                                  Social.OnTaskEverydayReward },
+            { 370,                                                  Social.OnRequestMailsNum },
+            { 371,                                                  Social.OnRequestMails },
+            { 372,                                                  Social.OnPickUpMail },
+            { 470,                                                  Social.OnRankingListNum },
+            { 471,                                                  Social.OnRankingListInfo },
+            { (ushort)MSGFILTER.LOBBY_INIT_EXCHANGE_FISH_TICKET_REQ, Social.OnInitExchangeFishTicket },
+            { 78,                                                   Social.OnExchangeFishTicket },
+            { (ushort)MSGFILTER.CHARGE_CARD_STORAGE_REQ,            Social.OnTelcardStorage },
+            { (ushort)MSGFILTER.CHARGE_CARD_EXCHANGE_REQ,           Social.OnExchangeTelCard },
+            { (ushort)MSGFILTER.CHARGE_CARD_EXCHANGE_QUERY_REQ,     Social.OnExchangeTelCardRecord },
+            { (ushort)MSGFILTER.LOBBY_PLAYER_MESSAGE_LIST_REQ,      Social.OnPlayerMessageList },
+            { (ushort)MSGFILTER.LOBBY_PLAYER_MESSAGE_REQ,           Social.OnPlayerMessage },
             // sign-in, daily rewards, VIP, settings, guide
             // matches
         };
