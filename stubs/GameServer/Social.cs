@@ -275,7 +275,7 @@ namespace GameServer
         /// A new day deals each position one group open at the player's level, picked by weight,
         /// starting at its first task.
         /// </summary>
-        static void EnsureDaily(Session session, Player p)
+        static void EnsureDaily(Player p)
         {
             if (p.dateDaily == DateTime.Now.Date)
             {
@@ -286,7 +286,7 @@ namespace GameServer
             foreach (XElement pos in Rows("task_everyday.xml").Where(e => e.Name == "position"))
             {
                 List<XElement> lstGroup = pos.Elements().Where(g => Attr(g, "openlev") <= p.unLevel && Attr(g, "weight") > 0).ToList();
-                int nRoll = WorldOf(session).rnd.Next(Math.Max(1, lstGroup.Sum(g => Attr(g, "weight"))));
+                int nRoll = Random.Shared.Next(Math.Max(1, lstGroup.Sum(g => Attr(g, "weight"))));
                 foreach (XElement group in lstGroup)
                 {
                     nRoll -= Attr(group, "weight");
@@ -351,7 +351,7 @@ namespace GameServer
             {
                 return;
             }
-            EnsureDaily(session, p);
+            EnsureDaily(p);
             NetMsgBase msg = Session.NewMsg(362);
             msg.WriteUInt((uint)p.lstDailyTask.Count);
             foreach (DailyTask task in p.lstDailyTask)
@@ -408,7 +408,7 @@ namespace GameServer
             {
                 return;
             }
-            EnsureDaily(session, p);
+            EnsureDaily(p);
             DailyTask daily = p.lstDailyTask.FirstOrDefault(t => t.nPos == nPos);
             XElement task = daily != null && nTaskID != 0 && daily.nTask == nTaskID ? DailyTaskConfig(daily) : null;
             bool bOk = false;
@@ -446,10 +446,10 @@ namespace GameServer
         /// Counts a caught fish for the novice catch task and the daily catch tasks (a task naming
         /// a monsterid counts only that fish type).
         /// </summary>
-        public static void OnFishCaught(Session session, Player p, int nFishType)
+        public static void OnFishCaught(Player p, int nFishType)
         {
             EnsureNovice(p);
-            EnsureDaily(session, p);
+            EnsureDaily(p);
             p.arrNoviceNum[NOVICE_CATCH - 1]++;
             foreach (DailyTask task in p.lstDailyTask.Where(t => t.nPos == DAILY_CATCH))
             {
@@ -473,19 +473,19 @@ namespace GameServer
         /// <summary>
         /// Today's sign-in or a share counts for its daily task.
         /// </summary>
-        public static void OnSignIn(Session session, Player p)
+        public static void OnSignIn(Player p)
         {
-            CountDaily(session, p, DAILY_SIGN_IN);
+            CountDaily(p, DAILY_SIGN_IN);
         }
 
-        public static void OnShare(Session session, Player p)
+        public static void OnShare(Player p)
         {
-            CountDaily(session, p, DAILY_SHARE);
+            CountDaily(p, DAILY_SHARE);
         }
 
-        static void CountDaily(Session session, Player p, int nPos)
+        static void CountDaily(Player p, int nPos)
         {
-            EnsureDaily(session, p);
+            EnsureDaily(p);
             foreach (DailyTask task in p.lstDailyTask.Where(t => t.nPos == nPos))
             {
                 task.nNum++;
