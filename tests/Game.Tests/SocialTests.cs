@@ -287,11 +287,16 @@ namespace Game.Tests
             Assert.Equal(ServerFixture.StartMoney + 2000, p.unMoney);
             Assert.Equal(2u, Bag(p, 309));
 
+            m_game.Step(0.2f);
+            Click(Child(award, "MainPanel/BtnGet"));
+            Assert.Equal(unMoney + 2000, CData.playerInfo.unMoney);
+            Assert.Equal(2, CData.item.GetBagItemNum(309));
+
             // Claimed again (an old button, a second client): the server pays nothing more.
             CData.mailbox.PickUpMsg(p.lstMail[0].unMailID);
             m_game.Step(0.5f);
             Assert.Equal(ServerFixture.StartMoney + 2000, p.unMoney);
-            Assert.Equal(unMoney, CData.playerInfo.unMoney);
+            Assert.False(Shown<CommonAwardPanel>().Any());
         }
 
         [Fact]
