@@ -507,11 +507,12 @@ namespace GameServer
                 p.lstMail.Add(new Mail { unMailID = p.unNextMailID++, nType = nType, unMoney = unMoney, unRank = unRank, unCreateTime = Now(), strContent = strContent, strThing = strThing ?? string.Empty });
             }
             server.accounts.Save();
-            foreach (Session other in server.GetSessions().Where(s => s.player == p))
+            Session session = server.FindSession(p);
+            if (session != null)
             {
                 NetMsgBase msg = Session.NewMsg(MSGFILTER.LOBBY_NEW_MAIL_NOTICE);
                 msg.WriteInt(nType);
-                other.Send(msg);
+                session.Send(msg);
             }
         }
 
