@@ -133,3 +133,41 @@ public class ConfigTests : IDisposable
 		Assert.Equal(1, lstVip[0].VipLevel);
 	}
 }
+
+/// <summary>
+/// J14: what the game writes to Setting.ltr and PlayerPrefs in the persistent folder is there at the next start.
+/// </summary>
+[Collection("Engine")]
+public class LocalSettingsTests
+{
+	[Fact]
+	public void J14_SettingsAndPlayerPrefsSurviveARestart()
+	{
+		string strPersistent = Path.Combine(Path.GetTempPath(), "game-tests-settings-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			using (Game.Tests.GameHarness game = new Game.Tests.GameHarness(false, strPersistent))
+			{
+				game.ToLoginScene();
+				game.Step(1f);
+				Singleton<CLocalDataManager>.singleton.SaveServerIDChange(7);
+				Singleton<CLocalDataManager>.singleton.ChangeLoginServerID(7);
+				Singleton<CLocalDataManager>.singleton.SaveSettingRightNow();
+				UserAgreement.SetUserAgreementAccepted(true);
+			}
+
+			using (Game.Tests.GameHarness game = new Game.Tests.GameHarness(false, strPersistent))
+			{
+				game.ToLoginScene();
+				game.Step(1f);
+				Assert.Equal(7, Singleton<CLocalDataManager>.singleton.GetServerID());
+				Assert.Contains(7, Singleton<CLocalDataManager>.singleton.GetLoginServerIDList());
+				Assert.True(UserAgreement.IsUserAgreementAccepted());
+			}
+		}
+		finally
+		{
+			Directory.Delete(strPersistent, true);
+		}
+	}
+}

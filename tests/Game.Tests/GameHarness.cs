@@ -19,10 +19,15 @@ namespace Game.Tests
     public sealed class GameHarness : IDisposable
     {
         private readonly string m_strPersistent;
+        private readonly bool m_bKeepPersistent;
 
-        public GameHarness(bool bGate = false)
+        /// <summary>
+        /// A persistent folder given by the caller is kept at the end, so a second start can read it.
+        /// </summary>
+        public GameHarness(bool bGate = false, string strPersistent = null)
         {
-            m_strPersistent = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            m_bKeepPersistent = null != strPersistent;
+            m_strPersistent = strPersistent ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(m_strPersistent);
 
             // Plain singletons outlive a test; these hold the scene, the settings file's folder and the
@@ -125,6 +130,10 @@ namespace Game.Tests
                 }
             }
             NetworkMgr.singleton.Release();
+            if (m_bKeepPersistent)
+            {
+                return;
+            }
             try
             {
                 Directory.Delete(m_strPersistent, true);
