@@ -4,8 +4,9 @@ using System.Security;
 using Mono.Xml;
 
 /// <summary>
-/// Root script of the login prefab UI/UserLoginPanel. It holds the user agreement until it is
-/// accepted, shows the notice, signs in (typed account name or SDK), fills the server list and
+/// Root script of the login prefab UI/UserLoginPanel. It checks for a newer version (a newer
+/// program or resources are offered, downloaded and unpacked on the update sub-panels while the
+/// login waits behind them), holds the user agreement until it is accepted, shows the notice, signs in (typed account name or SDK), fills the server list and
 /// logs in to the chosen server, whose answer moves the game on to the main hall.
 /// </summary>
 public class UserLoginPanel : MonoBehaviour
@@ -18,6 +19,9 @@ public class UserLoginPanel : MonoBehaviour
     private UserLoginPanelSubSelectServerPanel m_subSelectServer;
     private UserLoginPanelSubNotice m_subNotice;
     private UserLoginPanelSubUserAgreementPanel m_subUserAgreement;
+    private UserLoginPanelSubBigVersionUpdate m_subBigVersionUpdate;
+    private UserLoginPanelSubResVersionUpdate m_subResVersionUpdate;
+    private UserLoginPanelSubDecompressFile m_subDecompressFile;
 
     void Awake()
     {
@@ -40,6 +44,11 @@ public class UserLoginPanel : MonoBehaviour
         EventDispatcher.GameWorld.Regist("loginFailByCommon", OnLoginFail);
         EventDispatcher.GameWorld.Regist("loginFailByRoleNotExist", OnLoginFail);
         EventDispatcher.GameWorld.Regist("clientConnetFail", OnConnectFail);
+        EventDispatcher.GameWorld.Regist("strNewVersionBigVersionUpdate", OnNewVersionBigVersionUpdate);
+        EventDispatcher.GameWorld.Regist("strNewVersionCheckUpdate", OnNewVersionCheckUpdate);
+        EventDispatcher.GameWorld.Regist("strNewVersionCompressSync", OnNewVersionCompressSync);
+        EventDispatcher.GameWorld.Regist("strLoginPanelDecompressFileSuccess", OnNewVersionSuccess);
+        EventDispatcher.GameWorld.Regist("strNewVersionLoginPanelNewVersionSuccess", OnNewVersionSuccess);
     }
 
     void OnDestroy()
@@ -61,6 +70,11 @@ public class UserLoginPanel : MonoBehaviour
         EventDispatcher.GameWorld.UnRegist("loginFailByCommon", OnLoginFail);
         EventDispatcher.GameWorld.UnRegist("loginFailByRoleNotExist", OnLoginFail);
         EventDispatcher.GameWorld.UnRegist("clientConnetFail", OnConnectFail);
+        EventDispatcher.GameWorld.UnRegist("strNewVersionBigVersionUpdate", OnNewVersionBigVersionUpdate);
+        EventDispatcher.GameWorld.UnRegist("strNewVersionCheckUpdate", OnNewVersionCheckUpdate);
+        EventDispatcher.GameWorld.UnRegist("strNewVersionCompressSync", OnNewVersionCompressSync);
+        EventDispatcher.GameWorld.UnRegist("strLoginPanelDecompressFileSuccess", OnNewVersionSuccess);
+        EventDispatcher.GameWorld.UnRegist("strNewVersionLoginPanelNewVersionSuccess", OnNewVersionSuccess);
     }
 
     void CreateUI()
@@ -74,6 +88,12 @@ public class UserLoginPanel : MonoBehaviour
         m_subSelectServer = AttachSubPanel<UserLoginPanelSubSelectServerPanel>("SelectServerPanel");
         m_subNotice = AttachSubPanel<UserLoginPanelSubNotice>("NoticePanel");
         m_subUserAgreement = AttachSubPanel<UserLoginPanelSubUserAgreementPanel>("UserAgreementPanel");
+        m_subBigVersionUpdate = AttachSubPanel<UserLoginPanelSubBigVersionUpdate>("BigVersionUpdatePanel");
+        m_subResVersionUpdate = AttachSubPanel<UserLoginPanelSubResVersionUpdate>("ResVersionUpdatePanel");
+        m_subDecompressFile = AttachSubPanel<UserLoginPanelSubDecompressFile>("DecompressFilePanel");
+        // The resource update panel looks its progress panel up among its children.
+        UserLoginPanelSubResVersionUpdateResLoad subResLoad = null;
+        Utils.AttachComponentByPath<UserLoginPanelSubResVersionUpdateResLoad>(ref subResLoad, m_subResVersionUpdate.transform, "ResLoadPanel");
 
         Utils.UIOnClick(gameObject, "LoginPage/BtnAccountLogin", OnBtnAccountLoginClick);
         Utils.UIOnClick(gameObject, "LoginPage/BtnSDKLogin", OnBtnSDKLoginClick);
@@ -107,6 +127,7 @@ public class UserLoginPanel : MonoBehaviour
     void Start()
     {
         CSDKInterface.singleton.InitSDK();
+        CVersionManager.singleton.CheckNewVersion();
 
         if (UserAgreement.IsUserAgreementAccepted())
         {
@@ -141,6 +162,45 @@ public class UserLoginPanel : MonoBehaviour
         {
             Utils.SetActiveSafety(m_subNotice, true);
         }
+        return null;
+    }
+
+    object OnNewVersionBigVersionUpdate(params object[] objs)
+    {
+        Utils.SetActiveSafety(m_subBigVersionUpdate, true);
+        m_subBigVersionUpdate.UpdateUI();
+        return null;
+    }
+
+    object OnNewVersionCheckUpdate(params object[] objs)
+    {
+        Utils.SetActiveSafety(m_subResVersionUpdate, true);
+        m_subResVersionUpdate.UpdateUI(EventDispatcher.GetParamValue<int>(0, objs), EventDispatcher.GetParamValue<int>(1, objs));
+        return null;
+    }
+
+    /// <summary>
+    /// A major update's package is down: it is unpacked next. A resource update unpacks by itself.
+    /// </summary>
+    object OnNewVersionCompressSync(params object[] objs)
+    {
+        if (m_subBigVersionUpdate.gameObject.activeSelf)
+        {
+            Utils.SetActiveSafety(m_subBigVersionUpdate, false);
+            Utils.SetActiveSafety(m_subDecompressFile, true);
+            m_subDecompressFile.UpdateUI();
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// The update is in place: the login goes on, with the tables read again from the new files.
+    /// </summary>
+    object OnNewVersionSuccess(params object[] objs)
+    {
+        Utils.SetActiveSafety(m_subDecompressFile, false);
+        Utils.SetActiveSafety(m_subResVersionUpdate, false);
+        CConfigLoader.ReLoadConfigData();
         return null;
     }
 
