@@ -125,15 +125,12 @@ namespace Game.Tests
             using (GameHarness game = new GameHarness())
             {
                 server.Http.ProgramVersion = "1.1.38.0";
-                server.Record(EventDefine.STR_NEW_VERSION_BIG_VERSION_UPDATE, EventDefine.STR_NEW_VERSION_COMPRESS_SYNC, EventDefine.STR_LOGIN_PANEL_DECOMPRESS_FILE_SUCCESS);
+                server.Record(EventDefine.STR_NEW_VERSION_COMPRESS_SYNC, EventDefine.STR_LOGIN_PANEL_DECOMPRESS_FILE_SUCCESS);
                 game.ToLoginScene();
 
-                CVersionManager.singleton.CheckNewVersion();
-                Assert.True(RunUntil(() => server.Seen(EventDefine.STR_NEW_VERSION_BIG_VERSION_UPDATE)));
-
-                // As the login panel would: the offer with its brief (two pictures, two dots), then OK.
+                // The login panel checks as it starts: the offer with its brief (two pictures, two dots), then OK.
                 UserLoginPanelSubBigVersionUpdate big = Panel<UserLoginPanelSubBigVersionUpdate>("BigVersionUpdatePanel");
-                big.UpdateUI();
+                Assert.True(RunUntil(() => big.gameObject.activeSelf));
                 Transform tBrief = big.transform.FindChild("UpdateBriefPanel");
                 Assert.True(tBrief.gameObject.activeSelf);
                 Assert.Equal(3, tBrief.FindChild("GoTexture").childCount);
@@ -145,10 +142,12 @@ namespace Game.Tests
                 Assert.Equal("100%", Label(bigLoad, "Anchor-Bottom/TipPrecent"));
                 Assert.True(File.Exists(Path.Combine(game.PersistentPath, "Version", "NewVersionPak.zip")));
 
+                // Unpacked on the next panel, which then gives way to the login.
                 UserLoginPanelSubDecompressFile decompress = Panel<UserLoginPanelSubDecompressFile>("DecompressFilePanel");
-                decompress.UpdateUI();
+                Assert.True(decompress.gameObject.activeSelf);
                 Assert.True(RunUntil(() => server.Seen(EventDefine.STR_LOGIN_PANEL_DECOMPRESS_FILE_SUCCESS)));
                 Assert.Equal("100%", Label(decompress, "Anchor-Bottom/TipPrecent"));
+                Assert.False(decompress.gameObject.activeSelf);
 
                 // The package's file now comes from the Version folder; once logged in the package goes.
                 string strPath = null;
@@ -170,31 +169,26 @@ namespace Game.Tests
                 server.Http.ReviewVersion = CurrentBundleVersion.version;
                 server.Record(EventDefine.STR_NEW_VERSION_CHECK_UPDATE, EventDefine.STR_NEW_VERSION_LOGIN_PANEL_NEW_VERSION_SUCCESS, EventDefine.STR_NEW_VERSION_CHECK_NONE);
                 game.ToLoginScene();
-                Assert.False(CVersionManager.singleton.IsReviewVersion());
 
-                CVersionManager.singleton.CheckNewVersion();
-                Assert.True(RunUntil(() => server.Seen(EventDefine.STR_NEW_VERSION_CHECK_UPDATE)));
+                // The login panel checks as it starts and offers the resources with their size.
+                UserLoginPanelSubResVersionUpdate res = Panel<UserLoginPanelSubResVersionUpdate>("ResVersionUpdatePanel");
+                Assert.True(RunUntil(() => res.gameObject.activeSelf));
                 // The channel list names this build as the one under review: it lists review servers.
                 Assert.True(CVersionManager.singleton.IsReviewVersion());
-                int nNewVersion = (int)server.Last(EventDefine.STR_NEW_VERSION_CHECK_UPDATE)[0];
-                int nSize = (int)server.Last(EventDefine.STR_NEW_VERSION_CHECK_UPDATE)[1];
-                Assert.Equal(3, nNewVersion);
-                Assert.InRange(nSize, 1, 4096);
-
-                Transform tPanel = GameObject.Find("UI Root/UserLoginPanel").transform.FindChild("ResVersionUpdatePanel");
-                tPanel.FindChild("ResLoadPanel").gameObject.AddComponent<UserLoginPanelSubResVersionUpdateResLoad>();
-                UserLoginPanelSubResVersionUpdate res = tPanel.gameObject.AddComponent<UserLoginPanelSubResVersionUpdate>();
-                res.UpdateUI(nNewVersion, nSize);
+                Assert.InRange((int)server.Last(EventDefine.STR_NEW_VERSION_CHECK_UPDATE)[1], 1, 4096);
                 Assert.Equal("Version " + CurrentBundleVersion.version + " can update to resources 3", Label(res, "Main/Tip/Version"));
-                Assert.True(UICamera.Click(tPanel.FindChild("Main/BtnOK").gameObject));
+                Assert.True(UICamera.Click(res.transform.FindChild("Main/BtnOK").gameObject));
 
                 Assert.True(RunUntil(() => server.Seen(EventDefine.STR_NEW_VERSION_LOGIN_PANEL_NEW_VERSION_SUCCESS)));
                 Assert.Equal("Unpacking update", Label(res, "ResLoadPanel/Anchor-Bottom/Tip1"));
+                Assert.False(res.gameObject.activeSelf);
                 Assert.Equal(3, CVersionManager.singleton.GetResVersion());
                 string strPath = null;
                 Assert.True(CVersionManager.singleton.IsResFileExist("update/resources.txt", ref strPath));
                 Assert.StartsWith(game.PersistentPath, strPath);
 
+                // The tables were read again: the host points their addresses at this test's port again.
+                Host.ServerAddress.Apply();
                 CVersionManager.singleton.CheckNewVersion();
                 Assert.True(RunUntil(() => server.Seen(EventDefine.STR_NEW_VERSION_CHECK_NONE)));
             }
@@ -209,6 +203,7 @@ namespace Game.Tests
                 server.Record(EventDefine.STR_NEW_VERSION_POINT_DOWN_FAIL, EventDefine.STR_NEW_VERSION_CHECK_FAIL);
                 game.ToLoginScene();
                 UserLoginPanelSubBigVersionUpdate big = Panel<UserLoginPanelSubBigVersionUpdate>("BigVersionUpdatePanel");
+                big.gameObject.SetActive(true);
                 UserLoginPanelSubBigVersionUpdateBigLoad bigLoad = big.transform.FindChild("ResLoadPanel").GetComponent<UserLoginPanelSubBigVersionUpdateBigLoad>();
                 bigLoad.gameObject.SetActive(true);
                 bigLoad.UpdateUI();
