@@ -6,8 +6,9 @@ using Mono.Xml;
 /// <summary>
 /// Root script of the login prefab UI/UserLoginPanel. It checks for a newer version (a newer
 /// program or resources are offered, downloaded and unpacked on the update sub-panels while the
-/// login waits behind them), holds the user agreement until it is accepted, shows the notice, signs in (typed account name or SDK), fills the server list and
-/// logs in to the chosen server, whose answer moves the game on to the main hall.
+/// login waits behind them), holds the user agreement until it is accepted, shows the notice,
+/// signs in (typed account name or SDK), fills the server list and logs in to the chosen server,
+/// whose answer moves the game on to the main hall.
 /// </summary>
 public class UserLoginPanel : MonoBehaviour
 {
