@@ -71,6 +71,9 @@ namespace Host
                 Console.Error.WriteLine("--server takes 127.0.0.1:PORT (loopback only)");
                 return 2;
             }
+            // The update gate's host setting: the server stand-in's HTTP side, not the address the code names.
+            DolphinConstants.UPDATE_URL = ServerAddress.Http;
+            DolphinConstants.PRE_UPDATE_URL = ServerAddress.Http;
 
             Start(strData, strPersistent, bGate);
             Console.WriteLine("data {0}, persistent {1}, server {2}", strData, strPersistent, strServer);

@@ -70,7 +70,11 @@ namespace Host
             GameObject goUIRoot = BuildUIRoot();
             Keep(goUIRoot);
 
-            Keep(new GameObject("CGameApp")).AddComponent<CGameApp>();
+            // The scene carries the resource version text in CGameApp's field, read in its Awake.
+            GameObject goApp = Keep(new GameObject("CGameApp"));
+            goApp.SetActive(false);
+            goApp.AddComponent<CGameApp>().assetVersion = Resources.Load("ResVesion") as TextAsset;
+            goApp.SetActive(true);
 
             Keep(new GameObject("CUIManager")).AddComponent<CUIManager>();
 
