@@ -94,6 +94,7 @@ namespace Game.Tests
         void EnterHall(string strAccount)
         {
             m_game = new GameHarness();
+            // The game's stores are process-wide singletons: each test starts as a fresh program.
             CData.Clear(false);
             PlayerPrefs.SetInt("UserAgreementAccepted", 1);
             m_game.ToLoginScene();
