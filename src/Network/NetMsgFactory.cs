@@ -24,6 +24,17 @@ namespace Network
             { (ushort)MSGFILTER.PLAYCARD_PLAYER_EXTRA_INFO_NOTICE,  p => new CRecvPlayerExtraInfo(p) },
             { (ushort)MSGFILTER.PLAYCARD_PLAYER_LEVEL_NOTICE,       p => new CRecvPlayerLevel(p) },
             // fight room
+            { 1005,                                                  p => new CRecvShot(p) },
+            { (ushort)MSGFILTER.PLAYCARD_SHOT_FAIL_NOTICE,           p => new CRecvShotFail(p) },
+            { 1006,                                                  p => new CRecvShotNet(p) },
+            { (ushort)MSGFILTER.PLAYCARD_CHANGEBET,                  p => new CRecvChangeBet(p) },
+            { (ushort)MSGFILTER.PLAYCARD_HEART_BEAT_NOTICE,          p => new CRecvHeartBeat(p) },
+            { (ushort)MSGFILTER.PLAYCARD_TOLLGATE_NOTICE,            p => new CRecvTollGate(p) },
+            { (ushort)MSGFILTER.PLAYCARD_SPE_FISH_CREATE_NOTICE,     p => new CRecvSpeFishCreate(p) },
+            { (ushort)MSGFILTER.PLAYCARD_USE_EQUIPMENT_NOTICE,       p => new CRecvUseEquipment(p) },
+            { (ushort)MSGFILTER.PLAYCARD_ESCAPE_NOTICE,              p => new CRecvEscape(p) },
+            { (ushort)MSGFILTER.PLAYCARD_KICK_OUT_NOTICE,            p => new CRecvKickOut(p) },
+            { (ushort)MSGFILTER.RETURN_TO_LOBBY_REQ,                 p => new CRecvReturnLobby(p) },
             // shop, bag, recharge, forge
             // tasks, mail, rank, exchange, message board
             // sign-in, daily rewards, VIP, settings, guide

@@ -37,9 +37,6 @@ namespace GameServer
         const uint RELIEF_GOLD_TOO_MUCH = 3;
         const uint RELIEF_LEVEL_TOO_LOW = 4;
 
-        // The fish already in a room on entering: lineup 1, swatch 1, from frame 0.
-        const ushort ROOM_LINEUP_AND_SWATCH = 0x0101;
-
         /// <summary>
         /// LOBBY_LOGIN_REQ {char[64] account, char[256] session}: an account whose role exists
         /// logs straight in; a new one (or one without a role yet) is told to create its role.
@@ -191,10 +188,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// 990 {u32 roomType, i32 roomIdx, i32 tableIdx}: a role is seated at a table of its own
-        /// in one of the hall's rooms. The answer (stEnterRoom {u32 result, char[16] ip, u32 port,
-        /// u32 table, u8 seat}) is followed by the room's state (ENTER_ROOM_SUCCESS) and the seat's
-        /// occupant (PLAYER_EXTRA_INFO).
+        /// 990 {u32 roomType, i32 roomIdx, i32 tableIdx}: a role is seated at a table with a free
+        /// seat in one of the hall's rooms (Room). The answer (stEnterRoom {u32 result, char[16] ip,
+        /// u32 port, u32 table, u8 seat}) is followed by the room's state (ENTER_ROOM_SUCCESS) and
+        /// the seats' occupants (PLAYER_EXTRA_INFO, USE_EQUIPMENT).
         /// </summary>
         public static void OnEnterRoom(Session session, NetMsgBase req)
         {
@@ -213,7 +210,7 @@ namespace GameServer
                 return;
             }
 
-            session.ucTablePos = 0;
+            Room room = Room.Join(session, unRoomType);
             player.unLastEnterRoomType = unRoomType;
             session.server.accounts.Save();
             msg.WriteUInt(ENTER_ROOM_SUCCESS);
@@ -223,35 +220,7 @@ namespace GameServer
             msg.WriteByte(session.ucTablePos);
             session.Send(msg);
 
-            NetMsgBase room = Session.NewMsg(MSGFILTER.PLAYCARD_ENTER_ROOM_SUCCESS_NOTICE);
-            room.WriteByte(0);                                  // ucResultAndTGID
-            room.WriteUShort(0);                                // usFishNumDataLen: no fish yet
-            room.WriteUShort(ROOM_LINEUP_AND_SWATCH);
-            room.WriteUShort(0);                                // usTGNowFrameIndex
-            room.WriteUInt(0);                                  // unAutoPickLeftTime
-            session.Send(room);
-
-            NetMsgBase seat = Session.NewMsg(MSGFILTER.PLAYCARD_PLAYER_EXTRA_INFO_NOTICE);
-            seat.WriteByte(session.ucTablePos);
-            seat.WriteUShort(0);                                // usBlood
-            seat.WriteUInt(player.unMoney);
-            seat.WriteUInt((uint)player.nUserID);
-            seat.WriteUInt(player.unExperience);
-            seat.WriteByte((byte)player.unLevel);
-            seat.WriteByte(session.ucTablePos);                 // ucDisplayPos
-            seat.WriteByte(0);                                  // ucOnlineGiftValue
-            seat.WriteByte(0);                                  // ucVipType
-            seat.WriteUShort((ushort)player.unEquipGunSeatId);
-            seat.WriteUShort(0);                                // usBloodUpperLimit
-            seat.WriteUInt(player.unGunBetValue);
-            seat.WriteUInt(0);                                  // unActivityScore
-            seat.WriteByte(0);                                  // ucBlueDiamondLevel
-            seat.WriteUShort(0);                                // usMatchPoint
-            seat.WriteUShort(0);                                // usAllPeoplePoint
-            seat.WriteUShort(0);                                // usAllPeopleGunNum
-            seat.WriteUInt(0);                                  // unSecondMoney
-            seat.WriteMultiByte(player.strName, LEN_NAME, NetDefine.PAGE_CODE);
-            session.Send(seat);
+            room.SendEnter(session);
         }
 
         /// <summary>

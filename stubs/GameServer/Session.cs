@@ -29,6 +29,10 @@ namespace GameServer
             { (ushort)MSGFILTER.PLAYCARD_DAILY_PAYMENT_REQ, Lobby.OnDailyPayment },
             { Lobby.ENTER_ROOM_REQ,                         Lobby.OnEnterRoom },
             // fight room
+            { 1005,                                         Room.OnShot },
+            { 1006,                                         Room.OnShotNet },
+            { (ushort)MSGFILTER.PLAYCARD_CHANGEBET,         Room.OnChangeBet },
+            { (ushort)MSGFILTER.RETURN_TO_LOBBY_REQ,        Room.OnReturnLobby },
             // shop, bag, recharge, forge
             // tasks, mail, rank, exchange, message board
             // sign-in, daily rewards, VIP, settings, guide

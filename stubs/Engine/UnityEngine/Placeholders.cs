@@ -7,6 +7,7 @@
 //   - empty                            a GameObject named after the file, with the script of that name if any
 //   - a script class of the game       a GameObject named after the file, carrying that script
 //   - a component class of the stand-ins (UIAtlas, UIFont)   that component, on a blank GameObject of the file's name
+//     (a collider: the GameObject carrying it, as a prefab with a collider is)
 //   - Texture, AudioClip, Material, TextAsset, Shader, GameObject   a blank object of that engine class
 using System;
 using System.Collections.Generic;
@@ -74,7 +75,8 @@ namespace UnityEngine
 			{
 				GameObject go = new GameObject(strName, true);
 				go.m_bPlaceholder = true;
-				return go.AddComponent(t);
+				Component c = go.AddComponent(t);
+				return c is Collider ? (Object)go : c;
 			}
 			Object o = (Object)Activator.CreateInstance(t, true);
 			o.name = strName;
