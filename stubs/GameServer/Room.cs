@@ -577,6 +577,10 @@ namespace GameServer
                         unExp += (uint)config.nGold;
                     }
                     player.unMoney += unAward;
+                    if (unAward > 0)
+                    {
+                        m_server.accounts.Save();
+                    }
                 }
 
                 NetMsgBase msg = Session.NewMsg(1006);

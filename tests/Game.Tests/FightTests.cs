@@ -194,6 +194,7 @@ namespace Game.Tests
             ToFight("gunner");
             List<object[]> lstShot = Record("fightDataSyncShot");
             List<object[]> lstDead = Record("fightDataSyncShotNetDead");
+            List<object[]> lstGold = Record("strFightDataGetGold");
 
             EngineRuntime.SetMousePosition(640, 480);
             EngineRuntime.MouseDown(0);
@@ -207,6 +208,7 @@ namespace Game.Tests
                 unAward += (uint)objs[5];
             }
             Assert.True(unAward > 0);
+            Assert.Equal(Count(lstDead), Count(lstGold));
             Assert.Equal(1000 - 10 * (uint)Count(lstShot) + unAward, player.unMoney);
             Assert.Equal(player.unMoney.ToString(), HudText(OWN_SEAT + "jb"));
         }
