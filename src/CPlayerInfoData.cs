@@ -98,6 +98,7 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     // 房间
     CommonDefine.ROOM_TYPE m_eRoomType;
     byte m_ucRoomTablePos = 0;
+    stEnterRoomSuccess m_stEnterRoomSuccess = null;
 
     // 聊天
     public CTimer CDTimechatContent = new CTimer();
@@ -253,6 +254,8 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     /// </summary>
     public void OnTimer()
     {
+        CheckEnterRoomSuccess();
+
         if (!m_bLoginedLobbyServer && !m_bLoginedRoomServer)
         {
             return;
@@ -453,6 +456,7 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         m_nDailyPaymentNextTime = 0;
         m_eDailyPaymentRefused = DailyPaymentStatus.Normal;
         m_ucRoomTablePos = 0;
+        m_stEnterRoomSuccess = null;
         CDTimechatContent.Clear();
         CDTimechatEmoticon.Clear();
         m_lstChatInfo.Clear();
@@ -555,6 +559,26 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         m_eLoginType = LOGIN_TYPE.RELOGIN_ROOM;
         CData.fight.SyncRoomType();
         Singleton<CSceneManager>.singleton.LoadFightScene((int)m_eRoomType);
+    }
+
+    /// <summary>
+    /// The room's state on entering, applied once the loading screen is up: EnterRoom loads the
+    /// cannons of the next scene only there, and the state may come in the tick that started it.
+    /// </summary>
+    public void SyncEnterRoomSuccess(stEnterRoomSuccess st)
+    {
+        m_stEnterRoomSuccess = st;
+        CheckEnterRoomSuccess();
+    }
+
+    void CheckEnterRoomSuccess()
+    {
+        if (m_stEnterRoomSuccess != null && Singleton<CSceneManager>.singleton.IsInLoadingScene())
+        {
+            stEnterRoomSuccess st = m_stEnterRoomSuccess;
+            m_stEnterRoomSuccess = null;
+            CData.fight.EnterRoom(st);
+        }
     }
 
     public CommonDefine.ROOM_TYPE GetRoomType()

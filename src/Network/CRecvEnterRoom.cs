@@ -57,7 +57,7 @@ namespace Network
 
         public override bool Process()
         {
-            CData.fight.EnterRoom(m_st);
+            CData.playerInfo.SyncEnterRoomSuccess(m_st);
             return true;
         }
     }
