@@ -681,14 +681,14 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
             {
                 CData.fight.FightRoleDailyPayment(CData.fight.m_ucRoomTablePos, unReceiveGoldMoney);
             }
-            else
-            {
-                ChangeMoney((int)unGoldMoney - (int)unMoney);
-            }
         }
         else if (m_eDailyPaymentRefused == DailyPaymentStatus.NotTimes)
         {
             m_nDailyPaymentRemainTimes = 0;
+        }
+        if (!bRoom && unGoldMoney != unMoney)
+        {
+            ChangeMoney((int)unGoldMoney - (int)unMoney);
         }
 
         CalculateDailyPaymentData(!bRoom);
