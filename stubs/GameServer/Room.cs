@@ -44,9 +44,6 @@ namespace GameServer
         const int SPE_FISH_DELAY_FRAMES = 20;
         const int MAX_LIVE_SHOTS = 100;
         const int LEN_NAME = 128;
-        // The client switches to its loading scene a frame after the seat's answer; what it loads
-        // by comes this much later.
-        const double ENTER_DELAY_SECONDS = 0.5;
 
         /// <summary>
         /// The rooms' clock in seconds. Tests run it on the game's own time.
@@ -89,7 +86,6 @@ namespace GameServer
         private readonly Seat[] m_arrSeat = new Seat[MAX_SEAT];
         private readonly Timer m_timer;
         private readonly HashSet<ulong> m_setDeadFish = new HashSet<ulong>();
-        private readonly Dictionary<Session, double> m_dictEntering = new Dictionary<Session, double>();
         private PHASE m_ePhase = PHASE.SWATCH;
         private int m_nSwatch;                              // index in the config's swatches
         private int m_nLineup;
@@ -254,43 +250,37 @@ namespace GameServer
         }
 
         /// <summary>
-        /// After the seat's answer, once the client is loading the fight (ENTER_DELAY_SECONDS on):
-        /// every occupant with the cannon on (PLAYER_EXTRA_INFO, USE_EQUIPMENT) to the newcomer,
-        /// so that its loading fetches their cannons, then the table's state
-        /// (ENTER_ROOM_SUCCESS), which ends its loading; the newcomer to the others.
+        /// After the seat's answer: every occupant with the cannon on (PLAYER_EXTRA_INFO,
+        /// USE_EQUIPMENT) to the newcomer, so that its loading fetches their cannons, then the
+        /// table's state (ENTER_ROOM_SUCCESS); the newcomer to the others.
         /// </summary>
         public void SendEnter(Session session)
         {
             lock (this)
             {
-                m_dictEntering[session] = Clock() + ENTER_DELAY_SECONDS;
-            }
-        }
-
-        void SendEnterNow(Session session)
-        {
-            for (int i = 0; i < MAX_SEAT; ++i)
-            {
-                if (m_arrSeat[i] == null)
+                for (int i = 0; i < MAX_SEAT; ++i)
                 {
-                    continue;
+                    if (m_arrSeat[i] == null)
+                    {
+                        continue;
+                    }
+                    session.Send(SeatMsg((byte)i));
+                    session.Send(EquipmentMsg((byte)i));
+                    if (m_arrSeat[i].session != session)
+                    {
+                        m_arrSeat[i].session.Send(SeatMsg(session.ucTablePos));
+                        m_arrSeat[i].session.Send(EquipmentMsg(session.ucTablePos));
+                    }
                 }
-                session.Send(SeatMsg((byte)i));
-                session.Send(EquipmentMsg((byte)i));
-                if (m_arrSeat[i].session != session)
-                {
-                    m_arrSeat[i].session.Send(SeatMsg(session.ucTablePos));
-                    m_arrSeat[i].session.Send(EquipmentMsg(session.ucTablePos));
-                }
-            }
 
-            NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_ENTER_ROOM_SUCCESS_NOTICE);
-            msg.WriteByte(0);                                   // ucResultAndTGID
-            msg.WriteUShort(0);                                 // usFishNumDataLen: the fish come with the next spawns
-            msg.WriteUShort(m_usTGSwatchAndLineup);
-            msg.WriteUShort((ushort)FrameAt(Clock()));
-            msg.WriteUInt(0);                                   // unAutoPickLeftTime
-            session.Send(msg);
+                NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_ENTER_ROOM_SUCCESS_NOTICE);
+                msg.WriteByte(0);                                   // ucResultAndTGID
+                msg.WriteUShort(0);                                 // usFishNumDataLen: the fish come with the next spawns
+                msg.WriteUShort(m_usTGSwatchAndLineup);
+                msg.WriteUShort((ushort)FrameAt(Clock()));
+                msg.WriteUInt(0);                                   // unAutoPickLeftTime
+                session.Send(msg);
+            }
         }
 
         /// <summary>
@@ -364,7 +354,6 @@ namespace GameServer
                     return;
                 }
                 m_arrSeat[ucPos] = null;
-                m_dictEntering.Remove(session);
                 session.room = null;
                 m_server.accounts.Save();
 
@@ -417,12 +406,11 @@ namespace GameServer
             }
         }
 
-        // To the seats whose players are in; one still entering learns the table from SendEnterNow.
         void Broadcast(NetMsgBase msg)
         {
             foreach (Seat seat in m_arrSeat)
             {
-                if (seat != null && !m_dictEntering.ContainsKey(seat.session))
+                if (seat != null)
                 {
                     seat.session.Send(msg);
                 }
@@ -710,15 +698,6 @@ namespace GameServer
                 }
 
                 double dNow = Clock();
-                foreach (KeyValuePair<Session, double> entering in new List<KeyValuePair<Session, double>>(m_dictEntering))
-                {
-                    if (dNow >= entering.Value)
-                    {
-                        m_dictEntering.Remove(entering.Key);
-                        SendEnterNow(entering.Key);
-                    }
-                }
-
                 int nFrame = FrameAt(dNow);
                 switch (m_ePhase)
                 {
