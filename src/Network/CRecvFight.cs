@@ -242,6 +242,31 @@ namespace Network
     }
 
     /// <summary>
+    /// stPlayerMoneyAdd: money another seat's player got outside the shots.
+    /// </summary>
+    public class CRecvPlayerMoneyAdd : NetMsgBase
+    {
+        public stPlayerMoneyAdd m_st = new stPlayerMoneyAdd();
+
+        public CRecvPlayerMoneyAdd(NetPacket m) : base(m) { }
+
+        public override bool Read()
+        {
+            m_st.ucpos = ReadByte();
+            m_st.ucvipLev = ReadByte();
+            m_st.unaddGold = ReadUInt32();
+            m_st.unaddGem = ReadUInt32();
+            return true;
+        }
+
+        public override bool Process()
+        {
+            CData.fight.SyncUserInfoAdd(m_st);
+            return true;
+        }
+    }
+
+    /// <summary>
     /// stEscapeNotice: the player of a seat (ucTableNumExtra) has left the table.
     /// </summary>
     public class CRecvEscape : NetMsgBase

@@ -32,6 +32,7 @@ namespace Network
             { (ushort)MSGFILTER.PLAYCARD_TOLLGATE_NOTICE,            p => new CRecvTollGate(p) },
             { (ushort)MSGFILTER.PLAYCARD_SPE_FISH_CREATE_NOTICE,     p => new CRecvSpeFishCreate(p) },
             { (ushort)MSGFILTER.PLAYCARD_USE_EQUIPMENT_NOTICE,       p => new CRecvUseEquipment(p) },
+            { (ushort)MSGFILTER.PLAYCARD_PLAYER_MONEY_ADD_NOTICE,    p => new CRecvPlayerMoneyAdd(p) },
             { (ushort)MSGFILTER.PLAYCARD_ESCAPE_NOTICE,              p => new CRecvEscape(p) },
             { (ushort)MSGFILTER.PLAYCARD_KICK_OUT_NOTICE,            p => new CRecvKickOut(p) },
             { (ushort)MSGFILTER.RETURN_TO_LOBBY_REQ,                 p => new CRecvReturnLobby(p) },

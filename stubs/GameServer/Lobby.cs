@@ -173,6 +173,10 @@ namespace GameServer
                 player.unRemainReceiveTimes--;
                 player.nReliefNextTime = nNow + Player.RELIEF_WAIT_SECONDS;
                 session.server.accounts.Save();
+                if (session.room != null)
+                {
+                    session.room.MoneyAdded(session, unPaid, 0);
+                }
             }
 
             NetMsgBase msg = Session.NewMsg((ushort)req.GetMsgType());

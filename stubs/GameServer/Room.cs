@@ -406,6 +406,29 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// Money a seated player got outside the shots (relief gold): the other seats are told
+        /// (stPlayerMoneyAdd {u8 seat, u8 vip 0, u32 gold, u32 gems}); the player has its own answer.
+        /// </summary>
+        public void MoneyAdded(Session session, uint unGold, uint unGem)
+        {
+            lock (this)
+            {
+                NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_PLAYER_MONEY_ADD_NOTICE);
+                msg.WriteByte(session.ucTablePos);
+                msg.WriteByte(0);
+                msg.WriteUInt(unGold);
+                msg.WriteUInt(unGem);
+                foreach (Seat seat in m_arrSeat)
+                {
+                    if (seat != null && seat.session != session)
+                    {
+                        seat.session.Send(msg);
+                    }
+                }
+            }
+        }
+
         void Broadcast(NetMsgBase msg)
         {
             foreach (Seat seat in m_arrSeat)

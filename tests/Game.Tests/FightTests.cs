@@ -266,7 +266,7 @@ namespace Game.Tests
         public void J63_AnotherPlayerSitsDownWithCannonAndMoneyShootsAndLeaves()
         {
             NewPlayer("host");
-            NewPlayer("guest", 5000);
+            NewPlayer("guest", 10);
             ToFight("host");
 
             TablePeer guest = NewPeer();
@@ -274,12 +274,16 @@ namespace Game.Tests
             byte ucSeat = guest.EnterRoom((uint)ROOM);
             Assert.Equal(1, ucSeat);
             string strSeat = "RoleContainer/Role2/Container/";
-            Assert.True(Run(() => Hud(strSeat).activeInHierarchy && HudText(strSeat + "jb") == "5000", 5f));
+            Assert.True(Run(() => Hud(strSeat).activeInHierarchy && HudText(strSeat + "jb") == "10", 5f));
             Assert.Equal("guest", CData.fight.GetRoleData(1).strName);
             Assert.True(Run(() => Array.Exists(GameObject.Find("cannonContainer").GetComponentsInChildren<CFightCannon>(), c => c.index == 1), 5f));
 
             guest.Shot(1);
-            Assert.True(Run(() => HudText(strSeat + "jb") == "4990", 5f));
+            Assert.True(Run(() => HudText(strSeat + "jb") == "0", 5f));
+
+            // Broke, the guest takes relief gold, which the table sees.
+            guest.DailyPayment();
+            Assert.True(Run(() => HudText(strSeat + "jb") == Player.RELIEF_MONEY.ToString(), 5f));
 
             guest.ReturnLobby();
             Assert.True(Run(() => Hud("RoleContainer/Role2/WaitJoin").activeSelf, 5f));
@@ -462,6 +466,14 @@ namespace Game.Tests
             msg.Create(ucSeat, 0, 0, usShotID, 0, 0, 0, 0, 0, 0, new List<stShotNetSubDeadFishInfo> { fish });
             Send(msg);
             return Next(1006)[0];
+        }
+
+        public void DailyPayment()
+        {
+            CMsgDailyPayment msg = new CMsgDailyPayment();
+            msg.Create(true);
+            Send(msg);
+            Next((ushort)MSGFILTER.PLAYCARD_DAILY_PAYMENT_REQ);
         }
 
         public void ReturnLobby()
