@@ -371,6 +371,13 @@ namespace GameServer
             }
         }
 
+        // The session's seat here; null once it has left (a request may cross its leaving).
+        Seat SeatOf(Session session)
+        {
+            Seat seat = session.room == this ? m_arrSeat[session.ucTablePos] : null;
+            return seat != null && seat.session == session ? seat : null;
+        }
+
         int PlayerCountLocked()
         {
             int nCount = 0;
@@ -473,10 +480,14 @@ namespace GameServer
         {
             lock (this)
             {
-                Seat seat = m_arrSeat[session.ucTablePos];
+                Seat seat = SeatOf(session);
+                if (seat == null)
+                {
+                    return;
+                }
                 Player player = session.player;
-                uint unCost = seat.unBet * unRate;
-                if (player.unMoney < unCost)
+                ulong ulCost = (ulong)seat.unBet * unRate;
+                if (player.unMoney < ulCost)
                 {
                     NetMsgBase fail = Session.NewMsg(MSGFILTER.PLAYCARD_SHOT_FAIL_NOTICE);
                     fail.WriteUShort(usShotID);
@@ -487,7 +498,7 @@ namespace GameServer
                     return;
                 }
 
-                player.unMoney -= unCost;
+                player.unMoney -= (uint)ulCost;
                 if (!seat.dictShot.ContainsKey(usShotID))
                 {
                     seat.queShot.Enqueue(usShotID);
@@ -507,7 +518,7 @@ namespace GameServer
                 msg.WriteByte(ucLevel);
                 msg.WriteByte(ucPenetrate);
                 // With a rate above 1 the client takes the bet as already multiplied.
-                msg.WriteUShort((ushort)unCost);
+                msg.WriteUShort((ushort)ulCost);
                 msg.WriteUInt(unRate);
                 msg.WriteUInt64(player.unMoney);
                 Broadcast(msg);
@@ -559,7 +570,11 @@ namespace GameServer
         {
             lock (this)
             {
-                Seat seat = m_arrSeat[session.ucTablePos];
+                Seat seat = SeatOf(session);
+                if (seat == null)
+                {
+                    return;
+                }
                 Player player = session.player;
                 uint unBet;
                 bool bFired = seat.dictShot.TryGetValue(usShotID, out unBet);
@@ -664,7 +679,11 @@ namespace GameServer
         {
             lock (this)
             {
-                Seat seat = m_arrSeat[session.ucTablePos];
+                Seat seat = SeatOf(session);
+                if (seat == null)
+                {
+                    return;
+                }
                 bool bAllowed = unBet >= m_rule.unBetMin && unBet <= m_rule.unBetMax && unBet <= session.player.unGunBetValue;
                 if (bAllowed)
                 {
