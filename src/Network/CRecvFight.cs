@@ -267,6 +267,79 @@ namespace Network
     }
 
     /// <summary>
+    /// stUseProp: a seat used a prop; the seat is in the high nibble of ucPosResult. The layout is
+    /// that of 1024 CMsgUseProp.
+    /// </summary>
+    public class CRecvUseProp : NetMsgBase
+    {
+        public stUseProp m_st = new stUseProp();
+
+        public CRecvUseProp(NetPacket m) : base(m) { }
+
+        public override bool Read()
+        {
+            m_st.ucPosResult = ReadByte();
+            m_st.usPropID = ReadUInt16();
+            m_st.usExtraDataA = ReadUInt16();
+            m_st.usExtraDataB = ReadUInt16();
+            m_st.usExtraDataC = ReadUInt16();
+            return true;
+        }
+
+        public override bool Process()
+        {
+            CData.fight.SyncUseItem(m_st);
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// stGunStatusApperNotice: a seat's gun took on a status (seat and status in unExtraData).
+    /// </summary>
+    public class CRecvGunStatusAppear : NetMsgBase
+    {
+        public stGunStatusApperNotice m_st = new stGunStatusApperNotice();
+
+        public CRecvGunStatusAppear(NetPacket m) : base(m) { }
+
+        public override bool Read()
+        {
+            m_st.ucContinuedTime = ReadByte();
+            m_st.usInstantBloodChange = ReadUInt16();
+            m_st.usInstantEnergyChange = ReadUInt16();
+            m_st.unExtraData = ReadUInt32();
+            m_st.usExtraDataB = ReadUInt16();
+            return true;
+        }
+
+        public override bool Process()
+        {
+            CData.fight.SyncGunStatueAppear(m_st);
+            return true;
+        }
+    }
+
+    public class CRecvGunStatusDisappear : NetMsgBase
+    {
+        public stGunStatusDisapperNotice m_st = new stGunStatusDisapperNotice();
+
+        public CRecvGunStatusDisappear(NetPacket m) : base(m) { }
+
+        public override bool Read()
+        {
+            m_st.ucPos = ReadByte();
+            m_st.ucRemoveGunStatus = ReadByte();
+            return true;
+        }
+
+        public override bool Process()
+        {
+            CData.fight.SyncGunStatueDisAppear(m_st);
+            return true;
+        }
+    }
+
+    /// <summary>
     /// stEscapeNotice: the player of a seat (ucTableNumExtra) has left the table.
     /// </summary>
     public class CRecvEscape : NetMsgBase

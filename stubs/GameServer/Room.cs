@@ -1,7 +1,8 @@
 // Stand-in for the game server: the fishing rooms. A room type has tables of four seats; a table
 // runs its fish on a frame clock (config.csv's frame interval) through swatches (200.bydr), a fish
 // tide and a lineup (300.bydr), and tells its seats with heartbeats and tollgate notices. It takes
-// a shot's cost from the player's money and decides the deaths of the fish a shot hit.
+// a shot's cost from the player's money, decides the deaths of the fish a shot hit, and uses props
+// (the lock) from the player's bag.
 //
 // Death rule: a hit fish of gold value g (fish_visual.csv) dies with chance 1/g, so on average a
 // fish pays back the bet spent on it. It pays g × bet, less the award rate's share (config.csv
@@ -44,6 +45,9 @@ namespace GameServer
         const int SPE_FISH_DELAY_FRAMES = 20;
         const int MAX_LIVE_SHOTS = 100;
         const int LEN_NAME = 128;
+        // The lock props (CFightData's lock gun status, GUNBASE_LOCKFISH_STATUS).
+        static readonly ushort[] LOCK_PROPS = { 310, 410 };
+        const byte GUN_STATUS_LOCK = 6;
 
         /// <summary>
         /// The rooms' clock in seconds. Tests run it on the game's own time.
@@ -74,6 +78,7 @@ namespace GameServer
             // Shots fired and not yet netted: shot id → its cost per bet unit (bet × rate).
             public Dictionary<ushort, uint> dictShot = new Dictionary<ushort, uint>();
             public Queue<ushort> queShot = new Queue<ushort>();
+            public double dLockEnd;                         // the lock gun status lasts until then; 0 none
         }
 
         private static readonly ConditionalWeakTable<GameServer, List<Room>> s_tables = new ConditionalWeakTable<GameServer, List<Room>>();
@@ -314,17 +319,19 @@ namespace GameServer
         }
 
         /// <summary>
-        /// stUseEquipmentNotice: the seat's cannon; 0 is the default cannon.
+        /// stUseEquipmentNotice: the cannon the seat's player has equipped; without one, 0, the
+        /// default cannon.
         /// </summary>
         NetMsgBase EquipmentMsg(byte ucPos)
         {
             Player player = m_arrSeat[ucPos].session.player;
+            Equip equip = player.lstEquip.Find(e => e.bEquiped) ?? new Equip();
             NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_USE_EQUIPMENT_NOTICE);
             msg.WriteByte(ucPos);
             msg.WriteUInt((uint)player.nUserID);
-            msg.WriteUInt(0);                                   // unUWID
-            msg.WriteUInt(0);                                   // unLastTime
-            msg.WriteUShort(0);                                 // usPropID
+            msg.WriteUInt(equip.unUUID);                        // unUWID
+            msg.WriteUInt(equip.unEndTime);                     // unLastTime
+            msg.WriteUShort((ushort)equip.unPropID);
             msg.WriteUShort(0);                                 // usWearNum
             msg.WriteByte(0);                                   // ucLevelNum
             msg.WriteByte(0);                                   // ucPropUsed
@@ -704,6 +711,70 @@ namespace GameServer
         }
 
         /// <summary>
+        /// 1024 CMsgUseProp {u8 seat << 4, u16 propID, u16, u16, u16}: a prop of the player's bag is
+        /// used up and told to every seat (stUseProp, the same layout). A lock prop puts the seat's
+        /// gun in the lock status for the prop's use_cd_time (item.xml): stGunStatusApperNotice
+        /// {u8 seconds, u16 0, u16 0, u32 seat << 30 | status << 23, u16 0} now,
+        /// stGunStatusDisapperNotice {u8 seat, u8 status} when it ends. A prop not in the bag is
+        /// not used, and not answered.
+        /// </summary>
+        public static void OnUseProp(Session session, NetMsgBase req)
+        {
+            Room room = session.room;
+            if (room == null)
+            {
+                return;
+            }
+            req.ReadByte();
+            ushort usPropID = req.ReadUInt16();
+            room.UseProp(session, usPropID, req.ReadUInt16(), req.ReadUInt16(), req.ReadUInt16());
+        }
+
+        void UseProp(Session session, ushort usPropID, ushort usExtraA, ushort usExtraB, ushort usExtraC)
+        {
+            lock (this)
+            {
+                Seat seat = SeatOf(session);
+                Player player = session.player;
+                uint unNum;
+                if (seat == null || !player.dictItem.TryGetValue(usPropID, out unNum) || unNum == 0)
+                {
+                    return;
+                }
+                if (unNum == 1)
+                {
+                    player.dictItem.Remove(usPropID);
+                }
+                else
+                {
+                    player.dictItem[usPropID] = unNum - 1;
+                }
+                m_server.accounts.Save();
+
+                NetMsgBase msg = Session.NewMsg(1024);
+                msg.WriteByte((byte)(session.ucTablePos << 4));
+                msg.WriteUShort(usPropID);
+                msg.WriteUShort(usExtraA);
+                msg.WriteUShort(usExtraB);
+                msg.WriteUShort(usExtraC);
+                Broadcast(msg);
+
+                if (Array.IndexOf(LOCK_PROPS, usPropID) >= 0)
+                {
+                    int nSeconds = Config.GetItemUseSeconds(usPropID);
+                    seat.dLockEnd = Clock() + nSeconds;
+                    NetMsgBase appear = Session.NewMsg(MSGFILTER.PLAYCARD_GUN_STATUS_APPEAR_NOTICE);
+                    appear.WriteByte((byte)nSeconds);
+                    appear.WriteUShort(0);                      // usInstantBloodChange
+                    appear.WriteUShort(0);                      // usInstantEnergyChange
+                    appear.WriteUInt(((uint)session.ucTablePos << 30) | ((uint)GUN_STATUS_LOCK << 23));
+                    appear.WriteUShort(0);                      // usExtraDataB
+                    Broadcast(appear);
+                }
+            }
+        }
+
+        /// <summary>
         /// RETURN_TO_LOBBY_REQ (no body): the seat is given up and the player let go
         /// (stReturnLobby {u8 0}); a session no longer seated is let go as well.
         /// </summary>
@@ -775,6 +846,18 @@ namespace GameServer
                             NextSwatch(dNow);
                         }
                         break;
+                }
+
+                for (int i = 0; i < MAX_SEAT; ++i)
+                {
+                    if (m_arrSeat[i] != null && m_arrSeat[i].dLockEnd > 0 && dNow >= m_arrSeat[i].dLockEnd)
+                    {
+                        m_arrSeat[i].dLockEnd = 0;
+                        NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_GUN_STATUS_DISAPPEAR_NOTICE);
+                        msg.WriteByte((byte)i);
+                        msg.WriteByte(GUN_STATUS_LOCK);
+                        Broadcast(msg);
+                    }
                 }
 
                 if (dNow - m_dLastHeartbeat >= HEARTBEAT_SECONDS)
@@ -915,6 +998,7 @@ namespace GameServer
         public Dictionary<uint, RoomRule> dictRoom = new Dictionary<uint, RoomRule>();
         public List<Swatch> lstSwatch = new List<Swatch>();
         public List<Lineup> lstLineup = new List<Lineup>();
+        public Dictionary<int, int> dictItemUseSeconds = new Dictionary<int, int>();
 
         public RoomConfig(string strConfigPath)
         {
@@ -923,6 +1007,7 @@ namespace GameServer
             ReadRooms(Path.Combine(strConfigPath, "roomInfo.xml"));
             ReadSwatches(Path.Combine(strConfigPath, "200.bydr"));
             ReadLineups(Path.Combine(strConfigPath, "300.bydr"));
+            ReadItems(Path.Combine(strConfigPath, "item.xml"));
             if (lstSwatch.Count == 0)
             {
                 lstSwatch.Add(new Swatch());
@@ -933,6 +1018,12 @@ namespace GameServer
         {
             RoomRule rule;
             return dictRoom.TryGetValue(unRoomType, out rule) ? rule : new RoomRule();
+        }
+
+        public int GetItemUseSeconds(int nPropID)
+        {
+            int nSeconds;
+            return dictItemUseSeconds.TryGetValue(nPropID, out nSeconds) ? nSeconds : 0;
         }
 
         static List<Dictionary<string, string>> ReadCsv(string strFile)
@@ -1004,6 +1095,17 @@ namespace GameServer
                     rule.arrSpecialFish = Array.ConvertAll(pic.GetAttribute("special_pic").Split(','), ToInt);
                 }
                 dictRoom[unType] = rule;
+            }
+        }
+
+        // item.xml's use_cd_time: how long a used prop lasts, in seconds.
+        void ReadItems(string strFile)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(strFile);
+            foreach (XmlElement item in doc.DocumentElement.GetElementsByTagName("item"))
+            {
+                dictItemUseSeconds[ToInt(item.GetAttribute("prop_id"))] = ToInt(item.GetAttribute("use_cd_time"));
             }
         }
 

@@ -33,6 +33,7 @@ namespace GameServer
             { 1006,                                         Room.OnShotNet },
             { (ushort)MSGFILTER.PLAYCARD_CHANGEBET,         Room.OnChangeBet },
             { (ushort)MSGFILTER.RETURN_TO_LOBBY_REQ,        Room.OnReturnLobby },
+            { 1024,                                         Room.OnUseProp },
             // shop, bag, recharge, forge
             { (ushort)MSGFILTER.LOBBY_GET_PROP_AND_EQUIP_REQ, Shop.OnBagQuery },
             { (ushort)MSGFILTER.LOBBY_BUY_ITEM_REQ,           Shop.OnBuyItem },

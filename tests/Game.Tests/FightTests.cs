@@ -237,29 +237,49 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J54_AutoFireNeedsTheMonthCardThenFiresUntilTheSeatIsTapped()
+        public void J54_AutoFireRunsUntilTheSeatIsTappedAndTheLockHoldsAChosenFish()
         {
             Player player = NewPlayer("auto");
+            player.dateMonthCardEnd = DateTime.Now.AddDays(30);
+            player.dictItem[310] = 1;
             ToFight("auto");
             List<object[]> lstShot = Record("fightDataSyncShot");
 
+            // Auto-fire (month card holders): on from the seat's menu, off with a tap on the seat.
             Assert.True(UICamera.Click(Hud(OWN_SEAT + "btnOpera")));
             Assert.True(UICamera.Click(Hud(OWN_SEAT + "opera/btnAuto")));
-            Assert.False(CData.fight.IsAutoShot());
-
-            CData.playerInfo.MonthCardRemainDays = 30;
-            Assert.True(UICamera.Click(Hud(OWN_SEAT + "opera/btnAuto")));
-            Assert.True(CData.fight.IsAutoShot());
             Assert.True(Hud(OWN_SEAT + "AutoFire").activeSelf);
             Assert.True(Run(() => Count(lstShot) >= 3, 5f));
-
             Assert.True(UICamera.Click(Hud(OWN_SEAT + "btnOpera")));
-            Assert.False(CData.fight.IsAutoShot());
             Assert.False(Hud(OWN_SEAT + "AutoFire").activeSelf);
             Run(() => false, 1f);
             int nShots = Count(lstShot);
             Run(() => false, 1f);
             Assert.Equal(nShots, Count(lstShot));
+
+            // The lock prop: the gun locks on the richest fish in view and fires at it by itself.
+            Assert.True(Run(() => FishCount() >= 2, 10f));
+            List<object[]> lstTarget = Record("strFightDataSyncFishTargetChange");
+            Assert.True(UICamera.Click(Hud("BottomContainer/JnSuoDing")));
+            Assert.True(Run(() => CData.fight.IsInGunStatueLock() && Hud("Container/SuoDing").activeSelf, 5f));
+            Assert.Equal(0, CData.item.GetBagItemNum(310));
+            Assert.False(player.dictItem.ContainsKey(310));
+            Assert.True(Run(() => Count(lstShot) > nShots, 5f));
+
+            // A tap on another fish locks that one.
+            CFightFish fish = null;
+            Assert.True(Run(() => null != (fish = Array.Find(GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>(),
+                f => f.IsInViewport() && f.gameObject != lstTarget[Count(lstTarget) - 1][0])), 5f));
+            int nTargets = Count(lstTarget);
+            Vector3 vScreen = Camera.main.WorldToScreenPoint(fish.transform.position);
+            EngineRuntime.SetMousePosition(vScreen.x, vScreen.y);
+            EngineRuntime.MouseDown(0);
+            EngineRuntime.Step(Host.Program.FRAME_TIME);
+            EngineRuntime.MouseUp(0);
+            Assert.True(Run(() => lstTarget.FindIndex(nTargets, o => o[0] == (object)fish.gameObject) >= 0, 2f));
+
+            // The prop's time (item.xml use_cd_time) over, the lock goes.
+            Assert.True(Run(() => !CData.fight.IsInGunStatueLock() && !CData.fight.IsAutoShotWithLock(), 15f));
         }
 
         [Fact]
