@@ -71,6 +71,13 @@ namespace GameServer
             LINEUP,
         }
 
+        struct HitFish
+        {
+            public ushort usType;
+            public byte ucSubID;
+            public uint unMainID;
+        }
+
         class Seat
         {
             public Session session;
@@ -145,37 +152,6 @@ namespace GameServer
                 }
             }
             return "data";
-        }
-
-        public uint RoomType
-        {
-            get { return m_unRoomType; }
-        }
-
-        public int Frame
-        {
-            get { lock (this) { return FrameAt(Clock()); } }
-        }
-
-        public ushort TGSwatchAndLineup
-        {
-            get { lock (this) { return m_usTGSwatchAndLineup; } }
-        }
-
-        public int PlayerCount
-        {
-            get
-            {
-                lock (this)
-                {
-                    int nCount = 0;
-                    foreach (Seat seat in m_arrSeat)
-                    {
-                        nCount += seat != null ? 1 : 0;
-                    }
-                    return nCount;
-                }
-            }
         }
 
         int FrameAt(double dNow)
@@ -560,20 +536,21 @@ namespace GameServer
             req.ReadUInt16();
             req.ReadUInt16();
             req.ReadUInt64();
-            List<KeyValuePair<ushort, KeyValuePair<byte, uint>>> lstFish = new List<KeyValuePair<ushort, KeyValuePair<byte, uint>>>();
+            List<HitFish> lstFish = new List<HitFish>();
             for (int i = 0; i < ucFishCount; ++i)
             {
-                ushort usType = req.ReadUInt16();
-                byte ucSubID = req.ReadByte();
+                HitFish fish = new HitFish();
+                fish.usType = req.ReadUInt16();
+                fish.ucSubID = req.ReadByte();
                 byte ucExtra = req.ReadByte();
-                uint unMainID = req.ReadUInt32();
+                fish.unMainID = req.ReadUInt32();
                 req.ReadByteArray(ucExtra * 20);
-                lstFish.Add(new KeyValuePair<ushort, KeyValuePair<byte, uint>>(usType, new KeyValuePair<byte, uint>(ucSubID, unMainID)));
+                lstFish.Add(fish);
             }
             room.ShotNet(session, usShotID, lstFish);
         }
 
-        void ShotNet(Session session, ushort usShotID, List<KeyValuePair<ushort, KeyValuePair<byte, uint>>> lstFish)
+        void ShotNet(Session session, ushort usShotID, List<HitFish> lstFish)
         {
             lock (this)
             {
@@ -587,16 +564,16 @@ namespace GameServer
                 bool bFired = seat.dictShot.TryGetValue(usShotID, out unBet);
                 seat.dictShot.Remove(usShotID);
 
-                List<KeyValuePair<ushort, KeyValuePair<byte, uint>>> lstDead = new List<KeyValuePair<ushort, KeyValuePair<byte, uint>>>();
+                List<HitFish> lstDead = new List<HitFish>();
                 uint unAward = 0;
                 uint unExp = 0;
                 if (bFired)
                 {
-                    foreach (KeyValuePair<ushort, KeyValuePair<byte, uint>> fish in lstFish)
+                    foreach (HitFish fish in lstFish)
                     {
                         RoomConfig.Fish config;
-                        ulong ulKey = ((ulong)fish.Value.Value << 8) | fish.Value.Key;
-                        if (!Config.dictFish.TryGetValue(fish.Key, out config) || config.nGold <= 0 || m_setDeadFish.Contains(ulKey))
+                        ulong ulKey = ((ulong)fish.unMainID << 8) | fish.ucSubID;
+                        if (!Config.dictFish.TryGetValue(fish.usType, out config) || config.nGold <= 0 || m_setDeadFish.Contains(ulKey))
                         {
                             continue;
                         }
@@ -631,12 +608,12 @@ namespace GameServer
                 msg.WriteUShort(0);                             // usCurMatchShotNum
                 msg.WriteUShort(0);                             // usCurMatchPoint
                 msg.WriteUInt64(player.unMoney);
-                foreach (KeyValuePair<ushort, KeyValuePair<byte, uint>> fish in lstDead)
+                foreach (HitFish fish in lstDead)
                 {
-                    msg.WriteUShort(fish.Key);
-                    msg.WriteByte(fish.Value.Key);
+                    msg.WriteUShort(fish.usType);
+                    msg.WriteByte(fish.ucSubID);
                     msg.WriteByte(0);                           // no extras
-                    msg.WriteUInt(fish.Value.Value);
+                    msg.WriteUInt(fish.unMainID);
                 }
                 if (bFired)
                 {
