@@ -48,8 +48,16 @@ namespace GameServer
         public uint unLastEnterRoomType;
         public string strNewbieInfo = string.Empty;
 
-        // tasks, mail, rank, exchange, message board
+        // shop, bag, recharge, forge
         public Dictionary<int, uint> dictItem = new Dictionary<int, uint>();   // bag: item id -> count
+        public List<Equip> lstEquip = new List<Equip>();    // cannons
+        public uint unNextEquipUUID = 1;
+        public DateTime dateMonthCardEnd = DateTime.MinValue;
+        public DateTime dateMonthCardReward = DateTime.MinValue;    // the day the month card's reward was last taken
+        public DateTime dateVipDailyGift = DateTime.MinValue;       // the day the VIP gift was last taken
+        public Dictionary<int, uint> dictChargeRecord = new Dictionary<int, uint>();   // recharge pack -> times bought
+
+        // tasks, mail, rank, exchange, message board
         public int[] arrNoviceTask;                         // current task of novice types 1-3; 0 once done
         public int[] arrNoviceNum = new int[3];             // progress of that task
         public DateTime dateDaily = DateTime.MinValue;      // the day lstDailyTask was dealt

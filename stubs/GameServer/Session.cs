@@ -29,7 +29,22 @@ namespace GameServer
             { (ushort)MSGFILTER.PLAYCARD_DAILY_PAYMENT_REQ, Lobby.OnDailyPayment },
             { Lobby.ENTER_ROOM_REQ,                         Lobby.OnEnterRoom },
             // fight room
+            { 1005,                                         Room.OnShot },
+            { 1006,                                         Room.OnShotNet },
+            { (ushort)MSGFILTER.PLAYCARD_CHANGEBET,         Room.OnChangeBet },
+            { (ushort)MSGFILTER.RETURN_TO_LOBBY_REQ,        Room.OnReturnLobby },
+            { 1024,                                         Room.OnUseProp },
             // shop, bag, recharge, forge
+            { (ushort)MSGFILTER.LOBBY_GET_PROP_AND_EQUIP_REQ, Shop.OnBagQuery },
+            { (ushort)MSGFILTER.LOBBY_BUY_ITEM_REQ,           Shop.OnBuyItem },
+            { (ushort)MSGFILTER.LOBBY_EQUIP_GUN_REQ,          Shop.OnEquipGun },
+            { 332,                                            Shop.OnSendPresent },
+            { 335,                                            Shop.OnGetNickName },
+            { 353,                                            Shop.OnForgeGunInfo },
+            { 354,                                            Shop.OnForgeGun },
+            { 355,                                            Shop.OnDecompose },
+            { 380,                                            Shop.OnVipDailyGift },
+            { 383,                                            Shop.OnMonthCardReward },
             // tasks, mail, rank, exchange, message board
             { 360,                                                  Social.OnTaskNewerWhether },
             { 361,                                                  Social.OnTaskNewer },

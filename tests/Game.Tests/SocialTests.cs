@@ -105,11 +105,6 @@ namespace Game.Tests
             Click(login.FindChild("AccountPanel/BtnLogin").gameObject);
             Click(login.FindChild("ServerPage/BtnEnter").gameObject);
             Assert.True(Wait(() => Singleton<CSceneManager>.singleton.IsInMainScene() && CUIManager.singleton.IsUIPanelVisiableByID(1000)));
-            // The bag as the server holds it (no bag answer comes on entering the hall yet).
-            foreach (KeyValuePair<int, uint> item in m_server.accounts.Find(strAccount).dictItem)
-            {
-                CData.item.UpdateItemNum(item.Key, (int)item.Value);
-            }
         }
 
         /// <summary>
