@@ -48,6 +48,27 @@ namespace GameServer
         public uint unLastEnterRoomType;
         public string strNewbieInfo = string.Empty;
 
+        // shop, bag, recharge, forge
+        public Dictionary<int, uint> dictItem = new Dictionary<int, uint>();   // bag: item id -> count
+        public List<Equip> lstEquip = new List<Equip>();    // cannons
+        public uint unNextEquipUUID = 1;
+        public DateTime dateMonthCardEnd = DateTime.MinValue;
+        public DateTime dateMonthCardReward = DateTime.MinValue;    // the day the month card's reward was last taken
+        public DateTime dateVipDailyGift = DateTime.MinValue;       // the day the VIP gift was last taken
+        public Dictionary<int, uint> dictChargeRecord = new Dictionary<int, uint>();   // recharge pack -> times bought
+
+        // tasks, mail, rank, exchange, message board
+        public int[] arrNoviceTask;                         // current task of novice types 1-3; 0 once done
+        public int[] arrNoviceNum = new int[3];             // progress of that task
+        public DateTime dateDaily = DateTime.MinValue;      // the day lstDailyTask was dealt
+        public List<DailyTask> lstDailyTask = new List<DailyTask>();
+        public List<Mail> lstMail = new List<Mail>();
+        public uint unNextMailID = 1;
+        public bool bWelcomeMail;
+        public List<Telcard> lstTelcard = new List<Telcard>();
+        public DateTime dateTelcard = DateTime.MinValue;    // the day unTelcardToday counts
+        public uint unTelcardToday;
+
         /// <summary>
         /// The experience at which a level goes up: roleUp.xml's rows up to the next level summed,
         /// as the client's bag bar counts them.
@@ -176,6 +197,18 @@ namespace GameServer
                     }
                 }
                 return null;
+            }
+        }
+
+        // tasks, mail, rank, exchange, message board
+        /// <summary>
+        /// Every player, for the rank lists.
+        /// </summary>
+        public List<Player> GetAll()
+        {
+            lock (m_mapPlayer)
+            {
+                return new List<Player>(m_mapPlayer.Values);
             }
         }
 
