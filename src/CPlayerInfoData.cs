@@ -247,6 +247,7 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         m_eLoginType = LOGIN_TYPE.NONE;
         NetworkMgr.singleton.Close();
         CData.Clear(false);
+        CGlobalData.Clear(false);
         CNewbieGuideManager.singleton.Clear();
     }
 

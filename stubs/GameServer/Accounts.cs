@@ -119,6 +119,19 @@ namespace GameServer
             }
             dateLastLogin = now;
         }
+
+        // sign-in, daily rewards, VIP, settings, guide
+        public int nSignMonth;                                          // year * 100 + month unSignNum counts in
+        public uint unSignNum;                                          // days signed that month
+        public DateTime dateSignIn = DateTime.MinValue;
+        public uint unRetroactiveNum;                                   // make-up sign-ins that month
+        public DateTime dateRetroactive = DateTime.MinValue;
+        public DateTime dateContinuousLoginReward = DateTime.MinValue;
+        public DateTime dateDailyLottery = DateTime.MinValue;
+        public DateTime dateVipLottery = DateTime.MinValue;             // the day unVipLotteryNum counts
+        public uint unVipLotteryNum;
+        public List<string> lstActivationCode = new List<string>();     // codes used
+        public uint unNewbieGuideFlag;                                  // bit n - 1: newbie guide award n taken
     }
 
     public class Accounts

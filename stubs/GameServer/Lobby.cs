@@ -282,22 +282,22 @@ namespace GameServer
             msg.WriteUInt(player.unTotalInfullNum);
             msg.WriteUInt(player.unRemainReceiveTimes);
             msg.WriteUInt(player.unEquipGunSeatId);
-            msg.WriteUInt(player.unContinousLoginDays);
+            msg.WriteUInt(Daily.ContinuousLoginDaysTaken(player));
             msg.WriteUInt(Shop.MonthCardRemainDays(player));    // unMonthCardRemainDays
             msg.WriteUInt(player.bTodayFirstLogin ? 1u : 0u);   // unTodayFirstLogin
             msg.WriteUInt(0);                                   // unInfullCount
-            msg.WriteUInt(0);                                   // unIsDailyLotteryDraw
-            msg.WriteUInt(0);                                   // unVipLotteryNum
+            msg.WriteUInt(Daily.DailyLotteryDrawn(player) ? 1u : 0u);   // unIsDailyLotteryDraw
+            msg.WriteUInt(Daily.VipLotteryNum(player));
             msg.WriteUInt(Shop.VipDailyGiftTaken(player));      // unVipdailygift
             msg.WriteUInt(0);                                   // unBeginCDTime
-            msg.WriteUInt(0);                                   // unIsContinousLoginReceived
+            msg.WriteUInt(Daily.ContinuousLoginReceived(player) ? 1u : 0u);   // unIsContinousLoginReceived
             msg.WriteUInt(0);                                   // unHeadPortrait
             msg.WriteUInt(0);                                   // unHeadPortraitTime
             msg.WriteUInt(player.unRedGem);
             msg.WriteUInt(Shop.MonthCardRewardTaken(player));   // unMonthCardCanGetReward
             msg.WriteUInt(player.unLastEnterRoomType);
             msg.WriteUInt(0);                                   // gotFreshRewardLev
-            msg.WriteUInt(0);                                   // newbieRewardInfo
+            msg.WriteUInt(player.unNewbieGuideFlag);            // newbieRewardInfo
             msg.WriteMultiByte(player.strNewbieInfo, LEN_NEWBIE_INFO, NetDefine.PAGE_CODE);
             session.Send(msg);
         }

@@ -64,6 +64,16 @@ namespace GameServer
             { (ushort)MSGFILTER.LOBBY_PLAYER_MESSAGE_LIST_REQ,      Social.OnPlayerMessageList },
             { (ushort)MSGFILTER.LOBBY_PLAYER_MESSAGE_REQ,           Social.OnPlayerMessage },
             // sign-in, daily rewards, VIP, settings, guide
+            { (ushort)MSGFILTER.LOBBY_MONTH_DAILY_SIGN_REQ,            Daily.OnMonthDailySign },
+            { (ushort)MSGFILTER.LOBBY_GAIN_MONTH_DAILY_SIGN_AWARD_REQ, Daily.OnGainMonthDailySignAward },
+            { Daily.RETROACTIVE_REQ,                                   Daily.OnRetroactive },
+            { Daily.CONTINUE_LOGIN_REWARD_REQ,                         Daily.OnContinueLoginReward },
+            { Daily.DAILY_LOTTERY_REQ,                                 Daily.OnDailyLottery },
+            { Daily.VIP_LOTTERY_REQ,                                   Daily.OnVipLottery },
+            { (ushort)MSGFILTER.LOBBY_ACTIVATION_CODE_REQ,             Daily.OnActivationCode },
+            { (ushort)MSGFILTER.LOBBY_CHANGE_NAME_REQ,                 Daily.OnChangeName },
+            { (ushort)MSGFILTER.LOBBY_NEW_GUIDE_PROCESS_OPTION,        Daily.OnNewGuideProcess },
+            { (ushort)MSGFILTER.LOBBY_NEW_GUIDE_REWARD_OPTION,         Daily.OnNewGuideReward },
             // matches
         };
 
