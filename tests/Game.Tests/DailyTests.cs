@@ -492,6 +492,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void InAFightATipShowsOnTheFightsOwnTipPanel()
+		{
+			Role("ned");
+			ToHall("ned");
+			CData.playerInfo.QuickEnterRoom();
+			Assert.True(Wait(() => Singleton<CSceneManager>.singleton.IsInFightScene() && CUIManager.singleton.IsUIPanelVisiableByID(1003)));
+
+			CUIPanelContral.ShowTip("Too many fish");
+			Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_FIGHT_TIP_PANEL_ID)));
+			Assert.Equal("Too many fish", Label(ROOT + "FightTipPanel(Clone)/Tip"));
+			Assert.False(CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_COMMON_TIP_PANEL_ID));
+		}
+
+		[Fact]
 		public void AConfirmLeftAloneConfirmsItselfAndABuyLeftAloneIsNotBought()
 		{
 			Role("max");
