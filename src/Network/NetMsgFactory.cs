@@ -39,6 +39,16 @@ namespace Network
             // tasks, mail, rank, exchange, message board
             // sign-in, daily rewards, VIP, settings, guide
             // matches
+            { (ushort)MSGFILTER.PLAYCARD_MYSELF_EXTRA_NOTICE,        p => new CRecvMyselfExtra(p) },
+            { 1056,                                                  p => new CRecvMatchRankInfo(p) },
+            { 1061,                                                  p => new CRecvAllPeopleMatchRankInfo(p) },
+            { (ushort)MSGFILTER.PLAYCARD_MATCH_SIGN_UP_REQ,          p => new CRecvMatchSignUp(p) },
+            { (ushort)MSGFILTER.PLAYCARD_ALL_PEOPLE_MATCH_SIGN_UP_REQ, p => new CRecvAllPeopleMatchSignUp(p) },
+            { (ushort)MSGFILTER.PLAYCARD_MATCH_USER_END_NOTICE,      p => new CRecvMatchUserEnd(p) },
+            { (ushort)MSGFILTER.PLAYCARD_ALL_PEOPLE_MATCH_USER_END_NOTICE, p => new CRecvAllPeopleMatchUserEnd(p) },
+            { (ushort)MSGFILTER.PLAYCARD_FAST_MATCH_STATUS_NOTICE,   p => new CRecvFastMatchStatus(p) },
+            { (ushort)MSGFILTER.PLAYCARD_FAST_MATCH_RANK_NOTICE,     p => new CRecvFastMatchRankNotice(p) },
+            { (ushort)MSGFILTER.PLAYCARD_FAST_MATCH_RANK_INFO_NOTICE, p => new CRecvFastMatchRankInfo(p) },
         };
 
         /// <summary>

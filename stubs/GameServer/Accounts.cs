@@ -48,6 +48,10 @@ namespace GameServer
         public uint unLastEnterRoomType;
         public string strNewbieInfo = string.Empty;
 
+        // matches
+        public MatchRecord matchGrandPrix = new MatchRecord();
+        public MatchRecord matchAllPeople = new MatchRecord();
+
         /// <summary>
         /// The experience at which a level goes up: roleUp.xml's rows up to the next level summed,
         /// as the client's bag bar counts them.
@@ -176,6 +180,18 @@ namespace GameServer
                     }
                 }
                 return null;
+            }
+        }
+
+        // tasks, mail, rank, exchange, message board
+        /// <summary>
+        /// Every player, for the rank lists.
+        /// </summary>
+        public List<Player> GetAll()
+        {
+            lock (m_mapPlayer)
+            {
+                return new List<Player>(m_mapPlayer.Values);
             }
         }
 

@@ -26,7 +26,7 @@ namespace GameServer
         public const ushort ENTER_ROOM_REQ = 990;
         const uint ENTER_ROOM_SUCCESS = 0;
         const uint ENTER_ROOM_FAIL = 1;
-        // The hall's rooms (CommonDefine.ROOM_TYPE CHUJI 1 .. YINGLONG 5); matches are not here.
+        // The hall's rooms (CommonDefine.ROOM_TYPE CHUJI 1 .. YINGLONG 5); the match rooms are Match's.
         const uint ROOM_FIRST = 1;
         const uint ROOM_LAST = 5;
 
@@ -199,7 +199,7 @@ namespace GameServer
             Player player = session.player;
 
             NetMsgBase msg = Session.NewMsg(ENTER_ROOM_REQ);
-            if (player == null || !player.bRoleCreated || unRoomType < ROOM_FIRST || unRoomType > ROOM_LAST)
+            if (player == null || !player.bRoleCreated || !(unRoomType >= ROOM_FIRST && unRoomType <= ROOM_LAST || Match.CanEnter(player, unRoomType)))
             {
                 msg.WriteUInt(ENTER_ROOM_FAIL);
                 msg.WriteMultiByte(string.Empty, LEN_IP, NetDefine.PAGE_CODE);
@@ -221,6 +221,7 @@ namespace GameServer
             session.Send(msg);
 
             room.SendEnter(session);
+            Match.OnEnterRoom(session, unRoomType);
         }
 
         /// <summary>

@@ -464,8 +464,8 @@ namespace GameServer
             {
                 Seat seat = m_arrSeat[session.ucTablePos];
                 Player player = session.player;
-                uint unCost = seat.unBet * unRate;
-                if (player.unMoney < unCost)
+                uint unCost = Match.ShotCost(session, seat.unBet * unRate);
+                if (player.unMoney < unCost || !Match.OnShot(session, usShotID))
                 {
                     NetMsgBase fail = Session.NewMsg(MSGFILTER.PLAYCARD_SHOT_FAIL_NOTICE);
                     fail.WriteUShort(usShotID);
@@ -576,14 +576,16 @@ namespace GameServer
                         unAward += Award(unBet, config);
                         unExp += (uint)config.nGold;
                     }
+                    unAward = Match.ShotAward(session, unAward);
                     player.unMoney += unAward;
                 }
+                Match.NetResult match = Match.OnShotNet(session, usShotID, lstDead.ConvertAll(f => f.Key));
 
                 NetMsgBase msg = Session.NewMsg(1006);
                 msg.WriteByte((byte)lstDead.Count);
                 msg.WriteByte(session.ucTablePos);
                 msg.WriteByte(0);                               // ucPhoneAwardFishNumAdd
-                msg.WriteByte(0);                               // ucIsMatchShot
+                msg.WriteByte(match.ucIsMatchShot);
                 msg.WriteByte(0);
                 msg.WriteUShort(0);
                 msg.WriteUShort(usShotID);
@@ -591,8 +593,8 @@ namespace GameServer
                 msg.WriteUInt(unAward);
                 msg.WriteUInt(0);                               // unPhoneAwardPoolAdd
                 msg.WriteUInt(0);                               // unNumbFishMainID
-                msg.WriteUShort(0);                             // usCurMatchShotNum
-                msg.WriteUShort(0);                             // usCurMatchPoint
+                msg.WriteUShort(match.usShotNum);
+                msg.WriteUShort(match.usPoint);
                 msg.WriteUInt64(player.unMoney);
                 foreach (KeyValuePair<ushort, KeyValuePair<byte, uint>> fish in lstDead)
                 {
@@ -613,6 +615,7 @@ namespace GameServer
                 {
                     Lobby.GainExperience(session, unExp);
                 }
+                Match.AfterShotNet(session);
             }
         }
 

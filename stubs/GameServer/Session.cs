@@ -37,6 +37,10 @@ namespace GameServer
             // tasks, mail, rank, exchange, message board
             // sign-in, daily rewards, VIP, settings, guide
             // matches
+            { Match.MATCH_RANK_REQ,                         Match.OnMatchRankInfo },
+            { Match.ALL_PEOPLE_RANK_REQ,                    Match.OnAllPeopleRankInfo },
+            { (ushort)MSGFILTER.PLAYCARD_MATCH_SIGN_UP_REQ, Match.OnMatchSignUp },
+            { (ushort)MSGFILTER.PLAYCARD_ALL_PEOPLE_MATCH_SIGN_UP_REQ, Match.OnAllPeopleSignUp },
         };
 
         private readonly GameServer m_server;
