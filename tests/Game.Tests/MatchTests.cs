@@ -23,12 +23,18 @@ namespace Game.Tests
 		const int ID_MAIN_HUD = 1000;
 		const int ID_FIGHT_HUD = 1003;
 		const int ID_ATHLETICS = 1013;
+		const int ID_FISH = 1041;
 		const int ID_QUICK_GAME = 1014;
 		const int ID_GRAND_PRIX_RESULT = 2003;
+		const int ID_ALL_PEOPLE_RESULT = 2005;
 		const int ID_GRAND_PRIX = 2006;
+		const int ID_ALL_PEOPLE = 2007;
 		const string HUD = "UI Root/MainHUDMainPanel(Clone)/";
 		const string GRAND_PRIX = "UI Root/GrandPrixPanel(Clone)/Container/";
 		const string GRAND_PRIX_RESULT = "UI Root/FightResultDaJiangMatchPanel(Clone)/GrandPrix/";
+		const string FISH = "UI Root/FishPanel(Clone)/MainPanel/";
+		const string ALL_PEOPLE = "UI Root/AllPeoplePanel(Clone)/Container/";
+		const string ALL_PEOPLE_RESULT = "UI Root/FightResultAllPeopleMatchPanel(Clone)/GrandPrix/";
 		const string ATHLETICS = "UI Root/AthleticsCenterPanel(Clone)/UI_Windon/";
 
 		private readonly server::GameServer.GameServer m_server;
@@ -134,7 +140,12 @@ namespace Game.Tests
 
 		static void Click(string strPath)
 		{
-			Assert.True(UICamera.Click(GameObject.Find(strPath)), strPath);
+			Click(GameObject.Find(strPath));
+		}
+
+		static void Click(GameObject go)
+		{
+			Assert.True(UICamera.Click(go), null != go ? go.name : "null");
 		}
 
 		static string Label(string strPath)
@@ -192,6 +203,54 @@ namespace Game.Tests
 			Assert.Equal(unPoint.ToString(), Label(GRAND_PRIX_RESULT + "LabelMylScore"));
 			Assert.Equal("1", Label(GRAND_PRIX_RESULT + "LabelRank"));
 			Assert.Equal(unPoint, player.matchGrandPrix.unWeekBest);
+		}
+
+		[Fact]
+		public void J45_TheAllPeopleMatchGivesFreeBulletsAndRanksTheDaysBestScore()
+		{
+			Player player = Role("amy");
+			ToHall("amy");
+			CData.playerInfo.QueryLoginRoomServer(CommonDefine.ROOM_TYPE.ROOM_ALL_PEOPLE_MATCH);
+			Assert.True(Wait(() => InFight(CommonDefine.ROOM_TYPE.ROOM_ALL_PEOPLE_MATCH)));
+
+			Assert.True(Wait(() => Visible(ID_ALL_PEOPLE) && Label(ALL_PEOPLE + "LabelRank").Length > 0));
+			Assert.True(Hud("Mask").activeSelf);
+			Click(ALL_PEOPLE + "BtnSignUp");
+			Assert.True(Wait(() => !Visible(ID_ALL_PEOPLE)));
+			Assert.Equal(300, CData.fight.nMatchShoot);
+
+			FireMatchBullets(300, 2);
+			Assert.True(Wait(() => Visible(ID_ALL_PEOPLE_RESULT) && Label(ALL_PEOPLE_RESULT + "LabelRank").Length > 0));
+			uint unPoint = CData.fight.allPeopleMatchEndData.unMatchPoint;
+			Assert.True(unPoint > 0);
+			Assert.Equal(unPoint.ToString(), Label(ALL_PEOPLE_RESULT + "LabelMyScore"));
+			Assert.Equal("1", Label(ALL_PEOPLE_RESULT + "LabelRank"));
+			Assert.Equal(unPoint, player.matchAllPeople.unDayBest);
+			Assert.Equal(100000u, player.unMoney);
+		}
+
+		[Fact]
+		public void J59_TheFishGuideListsTheRoomsFishWithTheirValuesAndTheSpecialFishApart()
+		{
+			Role("fin");
+			ToHall("fin");
+			CData.playerInfo.QueryLoginRoomServer(CommonDefine.ROOM_TYPE.ROOM_CHUJI);
+			Assert.True(Wait(() => InFight(CommonDefine.ROOM_TYPE.ROOM_CHUJI)));
+
+			Click(Hud("RightContainer/btnOpera"));
+			Click(Hud("RightContainer/operaContainer/btnFish"));
+			Assert.True(Wait(() => Visible(ID_FISH) && Label(FISH + "BottomContainer/Content").Length > 0));
+			// roomInfo.xml's room 1: fish 1-5 in the first row of five, the special 6, 27, 29 below.
+			string[] arrNormal = new string[5];
+			for (int i = 0; i < 5; ++i)
+			{
+				arrNormal[i] = Label(FISH + "CenterContainer/Scroll View/GameObject/0/" + i + "/Label");
+			}
+			Assert.Equal(new[] { "x2", "x5", "x10", "x20", "x50" }, arrNormal);
+			Assert.False(GameObject.Find(FISH + "CenterContainer/Scroll View/GameObject/1").transform.Find("0").gameObject.activeSelf);
+			Assert.Equal("x100", Label(FISH + "BottomContainer/Scroll View/GameObject/0/0/Label"));
+			Assert.Equal("x40", Label(FISH + "BottomContainer/Scroll View/GameObject/2/0/Label"));
+			Assert.Equal("Special fish pay out 10% at once", Label(FISH + "BottomContainer/Content"));
 		}
 	}
 }
