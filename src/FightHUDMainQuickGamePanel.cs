@@ -93,7 +93,7 @@ public class FightHUDMainQuickGamePanel : MonoBehaviour
         }
 
         m_lblCurNum.text = CData.fight.m_usQuickGameSignUpNum.ToString();
-        m_lblTotalNum.text = CConfig.CString.FormatStr("applyNum", CData.fight.m_nQuickGameType);
+        m_lblTotalNum.text = CConfig.CString.FormatStr("applyNum", (int)CData.fight.m_nQuickGameType);
 
         // Room types not listed keep whatever sprite was set before.
         switch (CData.fight.GetRoomType())

@@ -142,7 +142,7 @@ public class QuickGamePanel : MonoBehaviour
 
     void UpdateUI()
     {
-        m_txtGameType.text = CConfig.CString.FormatStr("personNum", m_nQuickGameType);
+        m_txtGameType.text = CConfig.CString.FormatStr("personNum", (int)m_nQuickGameType);
 
         string strTime = string.Empty;
         CXMLRoomUnitConfig roomConfig = CConfig.XMLRoom.GetRoomByType((int)GetRoomType(m_nBtnIndex));
@@ -364,7 +364,7 @@ public class QuickGamePanel : MonoBehaviour
             strTitle = "jyc2";
         m_sprDetailTitle.spriteName = strTitle;
 
-        m_txtJoinConditonRenShu.text = CConfig.CString.FormatStr("personNum", m_nQuickGameType);
+        m_txtJoinConditonRenShu.text = CConfig.CString.FormatStr("personNum", (int)m_nQuickGameType);
         m_txtJoinConditonBet.text = CConfig.CString.FormatStr("multipleNum", config.nEnterBatteryMin);
 
         // Rows without a matching reward entry are hidden, so fewer than four rewards leave empty

@@ -3,6 +3,7 @@ extern alias server;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net.Sockets;
 using Network;
 using System.Threading;
 using UnityEngine;
@@ -22,6 +23,8 @@ namespace Game.Tests
 	{
 		const int ID_MAIN_HUD = 1000;
 		const int ID_FIGHT_HUD = 1003;
+		const int ID_FAST_WAIT = 2002;
+		const int ID_FAST_RESULT = 2004;
 		const int ID_ATHLETICS = 1013;
 		const int ID_FISH = 1041;
 		const int ID_QUICK_GAME = 1014;
@@ -32,6 +35,9 @@ namespace Game.Tests
 		const string HUD = "UI Root/MainHUDMainPanel(Clone)/";
 		const string GRAND_PRIX = "UI Root/GrandPrixPanel(Clone)/Container/";
 		const string GRAND_PRIX_RESULT = "UI Root/FightResultDaJiangMatchPanel(Clone)/GrandPrix/";
+		const string QUICK_GAME = "UI Root/QuickGamePanel(Clone)/MainPanel/";
+		const string FAST_WAIT = "UI Root/FightHUDQuickGamePanel(Clone)/";
+		const string FAST_RESULT = "UI Root/FightResultQuickGameMatchPanel(Clone)/Award/";
 		const string FISH = "UI Root/FishPanel(Clone)/MainPanel/";
 		const string ALL_PEOPLE = "UI Root/AllPeoplePanel(Clone)/Container/";
 		const string ALL_PEOPLE_RESULT = "UI Root/FightResultAllPeopleMatchPanel(Clone)/GrandPrix/";
@@ -40,19 +46,25 @@ namespace Game.Tests
 		private readonly server::GameServer.GameServer m_server;
 		private readonly Func<double> m_clockBefore = Room.Clock;
 		private GameHarness m_game;
+		private double m_dClockShift;
+		private readonly List<Entrant> m_lstEntrant = new List<Entrant>();
 
 		public MatchTests()
 		{
 			m_server = new server::GameServer.GameServer(0);
 			m_server.Log = s => { };
 			m_server.Start();
-			Room.Clock = () => Time.time;
+			Room.Clock = () => Time.time + m_dClockShift;
 			Room.Random = new System.Random(3);
 			Assert.True(Host.ServerAddress.Set("127.0.0.1:" + m_server.Port));
 		}
 
 		public void Dispose()
 		{
+			foreach (Entrant entrant in m_lstEntrant)
+			{
+				entrant.Dispose();
+			}
 			if (null != m_game)
 			{
 				m_game.Dispose();
@@ -251,6 +263,94 @@ namespace Game.Tests
 			Assert.Equal("x100", Label(FISH + "BottomContainer/Scroll View/GameObject/0/0/Label"));
 			Assert.Equal("x40", Label(FISH + "BottomContainer/Scroll View/GameObject/2/0/Label"));
 			Assert.Equal("Special fish pay out 10% at once", Label(FISH + "BottomContainer/Content"));
+		}
+
+		[Fact]
+		public void J43_AFastMatchWaitsForItsEightPlayersTheRanksRunLiveAndTheEndPaysThePlaces()
+		{
+			Player player = Role("qin");
+			ToHall("qin");
+			OpenArena();
+			Click(ATHLETICS + "Item1/btn_Start");
+			Assert.True(Wait(() => Visible(ID_QUICK_GAME) && Label(QUICK_GAME + "SprTitle/Label").Length > 0));
+			Assert.Equal("8 players", Label(QUICK_GAME + "SprTitle/Label"));
+			Assert.Equal("x5K", Label(QUICK_GAME + "Right/Detail/AwardConditon/Container1/Num"));
+
+			// Signing up enters the room for the fee (roomInfo.xml 20: 1000) and waits for players.
+			Click(QUICK_GAME + "Right/BtnSign");
+			Assert.True(Wait(() => InFight(CommonDefine.ROOM_TYPE.ROOM_FAST_BEGIN) && Visible(ID_FAST_WAIT) && Label(FAST_WAIT + "Num/CurValue") == "1"));
+			Assert.Equal("Players needed: 8", Label(FAST_WAIT + "Num/TotalValue"));
+			Assert.Equal(99000u, player.unMoney);
+
+			for (int i = 0; i < 7; ++i)
+			{
+				Role("rival" + i);
+				m_lstEntrant.Add(new Entrant(m_server.Port, "rival" + i, (uint)CommonDefine.ROOM_TYPE.ROOM_FAST_BEGIN));
+			}
+			Assert.True(Wait(() => CData.fight.GetFastMatchStaus() == CommonDefine.QUICK_GAME_STATUS.QUICK_GAME_GO));
+			Assert.True(Wait(() => !Visible(ID_FAST_WAIT)));
+			Assert.Equal(300, CData.fight.nMatchShoot);
+
+			FireMatchBullets(40, 1);
+			Assert.True(Wait(() => CData.fight.nMatchShoot == 260 && CData.fight.m_arrQuickGameRankPointCur[0] > 0));
+			Assert.Equal("1", Hud("LeftContainer/FastMatchRank/SelfRank").GetComponent<UILabel>().text);
+
+			// game_time (180 s) over: the places are told and paid (room 20's first: 5000 gold).
+			m_dClockShift = 200;
+			Assert.True(Wait(() => Visible(ID_FAST_RESULT) && Label(FAST_RESULT + "LabelCurRank") == "1"));
+			Assert.Equal("Capqin", Label(FAST_RESULT + "PlayerAward/PlayerAwardItem/Name"));
+			Assert.Equal(104000u, player.unMoney);
+		}
+	}
+
+	/// <summary>
+	/// Another player of a fast match: a bare client that logs in and enters the room; what it is
+	/// sent it reads and drops.
+	/// </summary>
+	sealed class Entrant : IDisposable
+	{
+		private readonly TcpClient m_client;
+		private readonly NetworkStream m_stream;
+		private readonly TEncryptServer m_cipher = new TEncryptServer();
+
+		public Entrant(int nPort, string strAccount, uint unRoomType)
+		{
+			m_client = new TcpClient("127.0.0.1", nPort);
+			m_stream = m_client.GetStream();
+			m_cipher.StartService();
+			new Thread(Drain) { IsBackground = true }.Start();
+			CMsgLogin login = new CMsgLogin();
+			login.Create(strAccount, string.Empty);
+			Send(login);
+			CMsgEnterRoom enter = new CMsgEnterRoom();
+			enter.Create(unRoomType);
+			Send(enter);
+		}
+
+		void Send(NetMsgBase msg)
+		{
+			byte[] data = RawPeer.Frame(msg);
+			m_cipher.Encrypt(data, data.Length);
+			m_stream.Write(data, 0, data.Length);
+		}
+
+		void Drain()
+		{
+			byte[] buf = new byte[4096];
+			try
+			{
+				while (m_stream.Read(buf, 0, buf.Length) > 0)
+				{
+				}
+			}
+			catch (Exception)
+			{
+			}
+		}
+
+		public void Dispose()
+		{
+			m_client.Close();
 		}
 	}
 }
