@@ -2,6 +2,7 @@ extern alias server;
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net.Sockets;
 using Network;
@@ -25,6 +26,7 @@ namespace Game.Tests
 		const int ID_FIGHT_HUD = 1003;
 		const int ID_FAST_WAIT = 2002;
 		const int ID_FAST_RESULT = 2004;
+		const int ID_FIGHT_TIP = 2001;
 		const int ID_ATHLETICS = 1013;
 		const int ID_FISH = 1041;
 		const int ID_QUICK_GAME = 1014;
@@ -87,6 +89,8 @@ namespace Game.Tests
 
 		void ToHall(string strAccount)
 		{
+			// The room a previous test's game sat in, left as leaving the fight scene would.
+			CData.fight.LeaveRoom();
 			m_game = new GameHarness();
 			PlayerPrefs.SetInt("UserAgreementAccepted", 1);
 			m_game.ToLoginScene();
@@ -300,6 +304,84 @@ namespace Game.Tests
 			Assert.True(Wait(() => Visible(ID_FAST_RESULT) && Label(FAST_RESULT + "LabelCurRank") == "1"));
 			Assert.Equal("Capqin", Label(FAST_RESULT + "PlayerAward/PlayerAwardItem/Name"));
 			Assert.Equal(104000u, player.unMoney);
+		}
+
+		static int Week(DateTime date)
+		{
+			return ISOWeek.GetYear(date) * 100 + ISOWeek.GetWeekOfYear(date);
+		}
+
+		bool InHall()
+		{
+			return Singleton<CSceneManager>.singleton.IsInMainScene() && Visible(ID_MAIN_HUD);
+		}
+
+		[Fact]
+		public void TheGrandPrixRanksThisWeeksBestScoresAndLastWeeksTopIsTheChampion()
+		{
+			DateTime now = DateTime.Now;
+			Role("ann").matchGrandPrix = new server::GameServer.MatchRecord { nWeek = Week(now), unWeekBest = 3000 };
+			Role("bob").matchGrandPrix = new server::GameServer.MatchRecord { nWeek = Week(now), unWeekBest = 5000, unLastWeekBest = 100 };
+			Role("cyd").matchGrandPrix = new server::GameServer.MatchRecord { nWeek = Week(now.AddDays(-7)), unWeekBest = 8000 };
+			Role("dot");
+			ToHall("dot");
+			CData.playerInfo.QueryLoginRoomServer(CommonDefine.ROOM_TYPE.ROOM_MATCH);
+			Assert.True(Wait(() => Visible(ID_GRAND_PRIX) && Label(GRAND_PRIX + "LabelRank").Length > 0));
+
+			Assert.Equal("[b]0[-]", Label(GRAND_PRIX + "LabelRank"));
+			Assert.Equal("Capcyd", Label(GRAND_PRIX + "LabelWeakName"));
+			Assert.Equal("[b]0[-]", Label(GRAND_PRIX + "LabelWeakScore"));
+			// grand_Prix.xml's rows: rank 1, ranks 2-3, ranks 4-10.
+			GrandPrixPanelSubRankItem[] arrRow = GameObject.Find(GRAND_PRIX + "GrandPrix/Scroll View").GetComponentsInChildren<GrandPrixPanelSubRankItem>();
+			Assert.Equal(3, arrRow.Length);
+			Assert.Equal("Capbob", arrRow[0].transform.Find("LabelName").GetComponent<UILabel>().text);
+			Assert.Equal("[b]5000[-]", arrRow[0].transform.Find("LabelScore").GetComponent<UILabel>().text);
+			Assert.Equal("[b]3000[-]", arrRow[1].transform.Find("LabelScore").GetComponent<UILabel>().text);
+			Assert.Equal("No ranking yet", arrRow[2].transform.Find("LabelName").GetComponent<UILabel>().text);
+		}
+
+		[Fact]
+		public void ARetryCostsRedGemsLeavingEndsTheRunAndWithoutTheGemsTheServerRefuses()
+		{
+			Player player = Role("eli");
+			player.unRedGem = 10;
+			ToHall("eli");
+			for (int nTry = 0; nTry < 3; ++nTry)
+			{
+				CData.playerInfo.QueryLoginRoomServer(CommonDefine.ROOM_TYPE.ROOM_MATCH);
+				Assert.True(Wait(() => InFight(CommonDefine.ROOM_TYPE.ROOM_MATCH) && Visible(ID_GRAND_PRIX)));
+				CData.fight.SignBigRewardMatch(CData.fight.m_ucRoomTablePos);
+				if (nTry < 2)
+				{
+					Assert.True(Wait(() => CData.fight.nMatchShoot == 500));
+					// The first sign-up of the day is free, the next costs redstone_num (10).
+					Assert.Equal(nTry == 0 ? 10u : 0u, player.unRedGem);
+					Assert.Equal(nTry == 0 ? 10u : 0u, CData.fight.GetSelfFightRole().unSecondMoney);
+					Singleton<CSceneManager>.singleton.SwitchSceneByFightOver();
+					Assert.True(Wait(InHall));
+				}
+			}
+			Assert.True(Wait(() => Visible(ID_FIGHT_TIP)));
+			Assert.Equal("Sign-up is closed now", FightTipPanel.s_strTipPanelTip);
+			Assert.Equal(0, CData.fight.nMatchShoot);
+			Assert.Equal(2u, player.matchGrandPrix.unSignupCount);
+		}
+
+		[Fact]
+		public void LeavingAFastMatchBeforeItStartsGivesTheFeeBack()
+		{
+			Player player = Role("fox");
+			ToHall("fox");
+			CData.fight.m_nQuickGameType = CXMLFastMatchConfig.QUICK_TYPE.QUICK_FORTY;
+			CData.playerInfo.QueryLoginRoomServer(CommonDefine.ROOM_TYPE.ROOM_40_FAST_MATCH_CHUJI);
+			Assert.True(Wait(() => InFight(CommonDefine.ROOM_TYPE.ROOM_40_FAST_MATCH_CHUJI)));
+			Assert.True(Wait(() => Visible(ID_FAST_WAIT) && Label(FAST_WAIT + "Num/TotalValue").Length > 0));
+			Assert.Equal("Players needed: 40", Label(FAST_WAIT + "Num/TotalValue"));
+			Assert.Equal(99000u, player.unMoney);
+
+			Click(FAST_WAIT + "BtnClose");
+			Assert.True(Wait(InHall));
+			Assert.True(Wait(() => 100000u == player.unMoney));
 		}
 	}
 
