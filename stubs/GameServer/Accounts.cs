@@ -48,6 +48,15 @@ namespace GameServer
         public uint unLastEnterRoomType;
         public string strNewbieInfo = string.Empty;
 
+        // shop, bag, recharge, forge
+        public Dictionary<int, uint> dictItem = new Dictionary<int, uint>();   // bag: item id -> count
+        public List<Equip> lstEquip = new List<Equip>();    // cannons
+        public uint unNextEquipUUID = 1;
+        public DateTime dateMonthCardEnd = DateTime.MinValue;
+        public DateTime dateMonthCardReward = DateTime.MinValue;    // the day the month card's reward was last taken
+        public DateTime dateVipDailyGift = DateTime.MinValue;       // the day the VIP gift was last taken
+        public Dictionary<int, uint> dictChargeRecord = new Dictionary<int, uint>();   // recharge pack -> times bought
+
         // matches
         public MatchRecord matchGrandPrix = new MatchRecord();
         public MatchRecord matchAllPeople = new MatchRecord();

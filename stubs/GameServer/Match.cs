@@ -433,9 +433,9 @@ namespace GameServer
         /// What a shot costs: the bet outside the matches and in the grand prix; nothing in the
         /// matches of free bullets.
         /// </summary>
-        public static uint ShotCost(Session session, uint unCost)
+        public static ulong ShotCost(Session session, ulong ulCost)
         {
-            return IsFreeBulletRoom(session) ? 0 : unCost;
+            return IsFreeBulletRoom(session) ? 0 : ulCost;
         }
 
         /// <summary>

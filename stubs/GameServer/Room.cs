@@ -1,7 +1,8 @@
 // Stand-in for the game server: the fishing rooms. A room type has tables of four seats; a table
 // runs its fish on a frame clock (config.csv's frame interval) through swatches (200.bydr), a fish
 // tide and a lineup (300.bydr), and tells its seats with heartbeats and tollgate notices. It takes
-// a shot's cost from the player's money and decides the deaths of the fish a shot hit.
+// a shot's cost from the player's money, decides the deaths of the fish a shot hit, and uses props
+// (the lock) from the player's bag.
 //
 // Death rule: a hit fish of gold value g (fish_visual.csv) dies with chance 1/g, so on average a
 // fish pays back the bet spent on it. It pays g × bet, less the award rate's share (config.csv
@@ -44,9 +45,9 @@ namespace GameServer
         const int SPE_FISH_DELAY_FRAMES = 20;
         const int MAX_LIVE_SHOTS = 100;
         const int LEN_NAME = 128;
-        // The client switches to its loading scene a frame after the seat's answer; what it loads
-        // by comes this much later.
-        const double ENTER_DELAY_SECONDS = 0.5;
+        // The lock props (CFightData's lock gun status, GUNBASE_LOCKFISH_STATUS).
+        static readonly ushort[] LOCK_PROPS = { 310, 410 };
+        const byte GUN_STATUS_LOCK = 6;
 
         /// <summary>
         /// The rooms' clock in seconds. Tests run it on the game's own time.
@@ -70,6 +71,13 @@ namespace GameServer
             LINEUP,
         }
 
+        struct HitFish
+        {
+            public ushort usType;
+            public byte ucSubID;
+            public uint unMainID;
+        }
+
         class Seat
         {
             public Session session;
@@ -77,6 +85,7 @@ namespace GameServer
             // Shots fired and not yet netted: shot id → its cost per bet unit (bet × rate).
             public Dictionary<ushort, uint> dictShot = new Dictionary<ushort, uint>();
             public Queue<ushort> queShot = new Queue<ushort>();
+            public double dLockEnd;                         // the lock gun status lasts until then; 0 none
         }
 
         private static readonly ConditionalWeakTable<GameServer, List<Room>> s_tables = new ConditionalWeakTable<GameServer, List<Room>>();
@@ -89,7 +98,6 @@ namespace GameServer
         private readonly Seat[] m_arrSeat = new Seat[MAX_SEAT];
         private readonly Timer m_timer;
         private readonly HashSet<ulong> m_setDeadFish = new HashSet<ulong>();
-        private readonly Dictionary<Session, double> m_dictEntering = new Dictionary<Session, double>();
         private PHASE m_ePhase = PHASE.SWATCH;
         private int m_nSwatch;                              // index in the config's swatches
         private int m_nLineup;
@@ -149,32 +157,6 @@ namespace GameServer
         public uint RoomType
         {
             get { return m_unRoomType; }
-        }
-
-        public int Frame
-        {
-            get { lock (this) { return FrameAt(Clock()); } }
-        }
-
-        public ushort TGSwatchAndLineup
-        {
-            get { lock (this) { return m_usTGSwatchAndLineup; } }
-        }
-
-        public int PlayerCount
-        {
-            get
-            {
-                lock (this)
-                {
-                    int nCount = 0;
-                    foreach (Seat seat in m_arrSeat)
-                    {
-                        nCount += seat != null ? 1 : 0;
-                    }
-                    return nCount;
-                }
-            }
         }
 
         int FrameAt(double dNow)
@@ -254,43 +236,37 @@ namespace GameServer
         }
 
         /// <summary>
-        /// After the seat's answer, once the client is loading the fight (ENTER_DELAY_SECONDS on):
-        /// every occupant with the cannon on (PLAYER_EXTRA_INFO, USE_EQUIPMENT) to the newcomer,
-        /// so that its loading fetches their cannons, then the table's state
-        /// (ENTER_ROOM_SUCCESS), which ends its loading; the newcomer to the others.
+        /// After the seat's answer: every occupant with the cannon on (PLAYER_EXTRA_INFO,
+        /// USE_EQUIPMENT) to the newcomer, so that its loading fetches their cannons, then the
+        /// table's state (ENTER_ROOM_SUCCESS); the newcomer to the others.
         /// </summary>
         public void SendEnter(Session session)
         {
             lock (this)
             {
-                m_dictEntering[session] = Clock() + ENTER_DELAY_SECONDS;
-            }
-        }
-
-        void SendEnterNow(Session session)
-        {
-            for (int i = 0; i < MAX_SEAT; ++i)
-            {
-                if (m_arrSeat[i] == null)
+                for (int i = 0; i < MAX_SEAT; ++i)
                 {
-                    continue;
+                    if (m_arrSeat[i] == null)
+                    {
+                        continue;
+                    }
+                    session.Send(SeatMsg((byte)i));
+                    session.Send(EquipmentMsg((byte)i));
+                    if (m_arrSeat[i].session != session)
+                    {
+                        m_arrSeat[i].session.Send(SeatMsg(session.ucTablePos));
+                        m_arrSeat[i].session.Send(EquipmentMsg(session.ucTablePos));
+                    }
                 }
-                session.Send(SeatMsg((byte)i));
-                session.Send(EquipmentMsg((byte)i));
-                if (m_arrSeat[i].session != session)
-                {
-                    m_arrSeat[i].session.Send(SeatMsg(session.ucTablePos));
-                    m_arrSeat[i].session.Send(EquipmentMsg(session.ucTablePos));
-                }
-            }
 
-            NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_ENTER_ROOM_SUCCESS_NOTICE);
-            msg.WriteByte(0);                                   // ucResultAndTGID
-            msg.WriteUShort(0);                                 // usFishNumDataLen: the fish come with the next spawns
-            msg.WriteUShort(m_usTGSwatchAndLineup);
-            msg.WriteUShort((ushort)FrameAt(Clock()));
-            msg.WriteUInt(0);                                   // unAutoPickLeftTime
-            session.Send(msg);
+                NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_ENTER_ROOM_SUCCESS_NOTICE);
+                msg.WriteByte(0);                                   // ucResultAndTGID
+                msg.WriteUShort(0);                                 // usFishNumDataLen: the fish come with the next spawns
+                msg.WriteUShort(m_usTGSwatchAndLineup);
+                msg.WriteUShort((ushort)FrameAt(Clock()));
+                msg.WriteUInt(0);                                   // unAutoPickLeftTime
+                session.Send(msg);
+            }
         }
 
         /// <summary>
@@ -324,17 +300,19 @@ namespace GameServer
         }
 
         /// <summary>
-        /// stUseEquipmentNotice: the seat's cannon; 0 is the default cannon.
+        /// stUseEquipmentNotice: the cannon the seat's player has equipped; without one, 0, the
+        /// default cannon.
         /// </summary>
         NetMsgBase EquipmentMsg(byte ucPos)
         {
             Player player = m_arrSeat[ucPos].session.player;
+            Equip equip = player.lstEquip.Find(e => e.bEquiped) ?? new Equip();
             NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_USE_EQUIPMENT_NOTICE);
             msg.WriteByte(ucPos);
             msg.WriteUInt((uint)player.nUserID);
-            msg.WriteUInt(0);                                   // unUWID
-            msg.WriteUInt(0);                                   // unLastTime
-            msg.WriteUShort(0);                                 // usPropID
+            msg.WriteUInt(equip.unUUID);                        // unUWID
+            msg.WriteUInt(equip.unEndTime);                     // unLastTime
+            msg.WriteUShort((ushort)equip.unPropID);
             msg.WriteUShort(0);                                 // usWearNum
             msg.WriteByte(0);                                   // ucLevelNum
             msg.WriteByte(0);                                   // ucPropUsed
@@ -364,7 +342,6 @@ namespace GameServer
                     return;
                 }
                 m_arrSeat[ucPos] = null;
-                m_dictEntering.Remove(session);
                 session.room = null;
                 m_server.accounts.Save();
 
@@ -380,6 +357,13 @@ namespace GameServer
                     Close();
                 }
             }
+        }
+
+        // The session's seat here; null once it has left (a request may cross its leaving).
+        Seat SeatOf(Session session)
+        {
+            Seat seat = session.room == this ? m_arrSeat[session.ucTablePos] : null;
+            return seat != null && seat.session == session ? seat : null;
         }
 
         int PlayerCountLocked()
@@ -417,12 +401,34 @@ namespace GameServer
             }
         }
 
-        // To the seats whose players are in; one still entering learns the table from SendEnterNow.
+        /// <summary>
+        /// Money a seated player got outside the shots (relief gold): the other seats are told
+        /// (stPlayerMoneyAdd {u8 seat, u8 vip 0, u32 gold, u32 gems}); the player has its own answer.
+        /// </summary>
+        public void MoneyAdded(Session session, uint unGold, uint unGem)
+        {
+            lock (this)
+            {
+                NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_PLAYER_MONEY_ADD_NOTICE);
+                msg.WriteByte(session.ucTablePos);
+                msg.WriteByte(0);
+                msg.WriteUInt(unGold);
+                msg.WriteUInt(unGem);
+                foreach (Seat seat in m_arrSeat)
+                {
+                    if (seat != null && seat.session != session)
+                    {
+                        seat.session.Send(msg);
+                    }
+                }
+            }
+        }
+
         void Broadcast(NetMsgBase msg)
         {
             foreach (Seat seat in m_arrSeat)
             {
-                if (seat != null && !m_dictEntering.ContainsKey(seat.session))
+                if (seat != null)
                 {
                     seat.session.Send(msg);
                 }
@@ -462,10 +468,14 @@ namespace GameServer
         {
             lock (this)
             {
-                Seat seat = m_arrSeat[session.ucTablePos];
+                Seat seat = SeatOf(session);
+                if (seat == null)
+                {
+                    return;
+                }
                 Player player = session.player;
-                uint unCost = Match.ShotCost(session, seat.unBet * unRate);
-                if (player.unMoney < unCost || !Match.OnShot(session, usShotID))
+                ulong ulCost = Match.ShotCost(session, (ulong)seat.unBet * unRate);
+                if (player.unMoney < ulCost || !Match.OnShot(session, usShotID))
                 {
                     NetMsgBase fail = Session.NewMsg(MSGFILTER.PLAYCARD_SHOT_FAIL_NOTICE);
                     fail.WriteUShort(usShotID);
@@ -476,7 +486,7 @@ namespace GameServer
                     return;
                 }
 
-                player.unMoney -= unCost;
+                player.unMoney -= (uint)ulCost;
                 if (!seat.dictShot.ContainsKey(usShotID))
                 {
                     seat.queShot.Enqueue(usShotID);
@@ -496,7 +506,7 @@ namespace GameServer
                 msg.WriteByte(ucLevel);
                 msg.WriteByte(ucPenetrate);
                 // With a rate above 1 the client takes the bet as already multiplied.
-                msg.WriteUShort((ushort)unCost);
+                msg.WriteUShort((ushort)ulCost);
                 msg.WriteUInt(unRate);
                 msg.WriteUInt64(player.unMoney);
                 Broadcast(msg);
@@ -531,39 +541,44 @@ namespace GameServer
             req.ReadUInt16();
             req.ReadUInt16();
             req.ReadUInt64();
-            List<KeyValuePair<ushort, KeyValuePair<byte, uint>>> lstFish = new List<KeyValuePair<ushort, KeyValuePair<byte, uint>>>();
+            List<HitFish> lstFish = new List<HitFish>();
             for (int i = 0; i < ucFishCount; ++i)
             {
-                ushort usType = req.ReadUInt16();
-                byte ucSubID = req.ReadByte();
+                HitFish fish = new HitFish();
+                fish.usType = req.ReadUInt16();
+                fish.ucSubID = req.ReadByte();
                 byte ucExtra = req.ReadByte();
-                uint unMainID = req.ReadUInt32();
+                fish.unMainID = req.ReadUInt32();
                 req.ReadByteArray(ucExtra * 20);
-                lstFish.Add(new KeyValuePair<ushort, KeyValuePair<byte, uint>>(usType, new KeyValuePair<byte, uint>(ucSubID, unMainID)));
+                lstFish.Add(fish);
             }
             room.ShotNet(session, usShotID, lstFish);
         }
 
-        void ShotNet(Session session, ushort usShotID, List<KeyValuePair<ushort, KeyValuePair<byte, uint>>> lstFish)
+        void ShotNet(Session session, ushort usShotID, List<HitFish> lstFish)
         {
             lock (this)
             {
-                Seat seat = m_arrSeat[session.ucTablePos];
+                Seat seat = SeatOf(session);
+                if (seat == null)
+                {
+                    return;
+                }
                 Player player = session.player;
                 uint unBet;
                 bool bFired = seat.dictShot.TryGetValue(usShotID, out unBet);
                 seat.dictShot.Remove(usShotID);
 
-                List<KeyValuePair<ushort, KeyValuePair<byte, uint>>> lstDead = new List<KeyValuePair<ushort, KeyValuePair<byte, uint>>>();
+                List<HitFish> lstDead = new List<HitFish>();
                 uint unAward = 0;
                 uint unExp = 0;
                 if (bFired)
                 {
-                    foreach (KeyValuePair<ushort, KeyValuePair<byte, uint>> fish in lstFish)
+                    foreach (HitFish fish in lstFish)
                     {
                         RoomConfig.Fish config;
-                        ulong ulKey = ((ulong)fish.Value.Value << 8) | fish.Value.Key;
-                        if (!Config.dictFish.TryGetValue(fish.Key, out config) || config.nGold <= 0 || m_setDeadFish.Contains(ulKey))
+                        ulong ulKey = ((ulong)fish.unMainID << 8) | fish.ucSubID;
+                        if (!Config.dictFish.TryGetValue(fish.usType, out config) || config.nGold <= 0 || m_setDeadFish.Contains(ulKey))
                         {
                             continue;
                         }
@@ -578,8 +593,12 @@ namespace GameServer
                     }
                     unAward = Match.ShotAward(session, unAward);
                     player.unMoney += unAward;
+                    if (unAward > 0)
+                    {
+                        m_server.accounts.Save();
+                    }
                 }
-                Match.NetResult match = Match.OnShotNet(session, usShotID, lstDead.ConvertAll(f => f.Key));
+                Match.NetResult match = Match.OnShotNet(session, usShotID, lstDead.ConvertAll(f => f.usType));
 
                 NetMsgBase msg = Session.NewMsg(1006);
                 msg.WriteByte((byte)lstDead.Count);
@@ -596,12 +615,12 @@ namespace GameServer
                 msg.WriteUShort(match.usShotNum);
                 msg.WriteUShort(match.usPoint);
                 msg.WriteUInt64(player.unMoney);
-                foreach (KeyValuePair<ushort, KeyValuePair<byte, uint>> fish in lstDead)
+                foreach (HitFish fish in lstDead)
                 {
-                    msg.WriteUShort(fish.Key);
-                    msg.WriteByte(fish.Value.Key);
+                    msg.WriteUShort(fish.usType);
+                    msg.WriteByte(fish.ucSubID);
                     msg.WriteByte(0);                           // no extras
-                    msg.WriteUInt(fish.Value.Value);
+                    msg.WriteUInt(fish.unMainID);
                 }
                 if (bFired)
                 {
@@ -652,7 +671,11 @@ namespace GameServer
         {
             lock (this)
             {
-                Seat seat = m_arrSeat[session.ucTablePos];
+                Seat seat = SeatOf(session);
+                if (seat == null)
+                {
+                    return;
+                }
                 bool bAllowed = unBet >= m_rule.unBetMin && unBet <= m_rule.unBetMax && unBet <= session.player.unGunBetValue;
                 if (bAllowed)
                 {
@@ -668,6 +691,70 @@ namespace GameServer
                 else
                 {
                     session.Send(msg);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 1024 CMsgUseProp {u8 seat << 4, u16 propID, u16, u16, u16}: a prop of the player's bag is
+        /// used up and told to every seat (stUseProp, the same layout). A lock prop puts the seat's
+        /// gun in the lock status for the prop's use_cd_time (item.xml): stGunStatusApperNotice
+        /// {u8 seconds, u16 0, u16 0, u32 seat << 30 | status << 23, u16 0} now,
+        /// stGunStatusDisapperNotice {u8 seat, u8 status} when it ends. A prop not in the bag is
+        /// not used, and not answered.
+        /// </summary>
+        public static void OnUseProp(Session session, NetMsgBase req)
+        {
+            Room room = session.room;
+            if (room == null)
+            {
+                return;
+            }
+            req.ReadByte();
+            ushort usPropID = req.ReadUInt16();
+            room.UseProp(session, usPropID, req.ReadUInt16(), req.ReadUInt16(), req.ReadUInt16());
+        }
+
+        void UseProp(Session session, ushort usPropID, ushort usExtraA, ushort usExtraB, ushort usExtraC)
+        {
+            lock (this)
+            {
+                Seat seat = SeatOf(session);
+                Player player = session.player;
+                uint unNum;
+                if (seat == null || !player.dictItem.TryGetValue(usPropID, out unNum) || unNum == 0)
+                {
+                    return;
+                }
+                if (unNum == 1)
+                {
+                    player.dictItem.Remove(usPropID);
+                }
+                else
+                {
+                    player.dictItem[usPropID] = unNum - 1;
+                }
+                m_server.accounts.Save();
+
+                NetMsgBase msg = Session.NewMsg(1024);
+                msg.WriteByte((byte)(session.ucTablePos << 4));
+                msg.WriteUShort(usPropID);
+                msg.WriteUShort(usExtraA);
+                msg.WriteUShort(usExtraB);
+                msg.WriteUShort(usExtraC);
+                Broadcast(msg);
+
+                if (Array.IndexOf(LOCK_PROPS, usPropID) >= 0)
+                {
+                    int nSeconds = Config.GetItemUseSeconds(usPropID);
+                    seat.dLockEnd = Clock() + nSeconds;
+                    NetMsgBase appear = Session.NewMsg(MSGFILTER.PLAYCARD_GUN_STATUS_APPEAR_NOTICE);
+                    appear.WriteByte((byte)nSeconds);
+                    appear.WriteUShort(0);                      // usInstantBloodChange
+                    appear.WriteUShort(0);                      // usInstantEnergyChange
+                    appear.WriteUInt(((uint)session.ucTablePos << 30) | ((uint)GUN_STATUS_LOCK << 23));
+                    appear.WriteUShort(0);                      // usExtraDataB
+                    Broadcast(appear);
                 }
             }
         }
@@ -709,15 +796,6 @@ namespace GameServer
                 }
 
                 double dNow = Clock();
-                foreach (KeyValuePair<Session, double> entering in new List<KeyValuePair<Session, double>>(m_dictEntering))
-                {
-                    if (dNow >= entering.Value)
-                    {
-                        m_dictEntering.Remove(entering.Key);
-                        SendEnterNow(entering.Key);
-                    }
-                }
-
                 int nFrame = FrameAt(dNow);
                 switch (m_ePhase)
                 {
@@ -753,6 +831,18 @@ namespace GameServer
                             NextSwatch(dNow);
                         }
                         break;
+                }
+
+                for (int i = 0; i < MAX_SEAT; ++i)
+                {
+                    if (m_arrSeat[i] != null && m_arrSeat[i].dLockEnd > 0 && dNow >= m_arrSeat[i].dLockEnd)
+                    {
+                        m_arrSeat[i].dLockEnd = 0;
+                        NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_GUN_STATUS_DISAPPEAR_NOTICE);
+                        msg.WriteByte((byte)i);
+                        msg.WriteByte(GUN_STATUS_LOCK);
+                        Broadcast(msg);
+                    }
                 }
 
                 if (dNow - m_dLastHeartbeat >= HEARTBEAT_SECONDS)
@@ -893,6 +983,7 @@ namespace GameServer
         public Dictionary<uint, RoomRule> dictRoom = new Dictionary<uint, RoomRule>();
         public List<Swatch> lstSwatch = new List<Swatch>();
         public List<Lineup> lstLineup = new List<Lineup>();
+        public Dictionary<int, int> dictItemUseSeconds = new Dictionary<int, int>();
 
         public RoomConfig(string strConfigPath)
         {
@@ -901,6 +992,7 @@ namespace GameServer
             ReadRooms(Path.Combine(strConfigPath, "roomInfo.xml"));
             ReadSwatches(Path.Combine(strConfigPath, "200.bydr"));
             ReadLineups(Path.Combine(strConfigPath, "300.bydr"));
+            ReadItems(Path.Combine(strConfigPath, "item.xml"));
             if (lstSwatch.Count == 0)
             {
                 lstSwatch.Add(new Swatch());
@@ -911,6 +1003,12 @@ namespace GameServer
         {
             RoomRule rule;
             return dictRoom.TryGetValue(unRoomType, out rule) ? rule : new RoomRule();
+        }
+
+        public int GetItemUseSeconds(int nPropID)
+        {
+            int nSeconds;
+            return dictItemUseSeconds.TryGetValue(nPropID, out nSeconds) ? nSeconds : 0;
         }
 
         static List<Dictionary<string, string>> ReadCsv(string strFile)
@@ -982,6 +1080,17 @@ namespace GameServer
                     rule.arrSpecialFish = Array.ConvertAll(pic.GetAttribute("special_pic").Split(','), ToInt);
                 }
                 dictRoom[unType] = rule;
+            }
+        }
+
+        // item.xml's use_cd_time: how long a used prop lasts, in seconds.
+        void ReadItems(string strFile)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(strFile);
+            foreach (XmlElement item in doc.DocumentElement.GetElementsByTagName("item"))
+            {
+                dictItemUseSeconds[ToInt(item.GetAttribute("prop_id"))] = ToInt(item.GetAttribute("use_cd_time"));
             }
         }
 
