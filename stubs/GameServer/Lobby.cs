@@ -225,8 +225,8 @@ namespace GameServer
             msg.WriteByte(session.ucTablePos);
             session.Send(msg);
 
-            room.SendEnter(session);
             Match.OnEnterRoom(session, unRoomType);
+            room.SendEnter(session);
         }
 
         /// <summary>

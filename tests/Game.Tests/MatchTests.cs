@@ -353,7 +353,7 @@ namespace Game.Tests
 				CData.fight.SignBigRewardMatch(CData.fight.m_ucRoomTablePos);
 				if (nTry < 2)
 				{
-					Assert.True(Wait(() => CData.fight.nMatchShoot == 500));
+					Assert.True(Wait(() => CData.fight.nMatchShoot == 500 && player.matchGrandPrix.unSignupCount == nTry + 1));
 					// The first sign-up of the day is free, the next costs redstone_num (10).
 					Assert.Equal(nTry == 0 ? 10u : 0u, player.unRedGem);
 					Assert.Equal(nTry == 0 ? 10u : 0u, CData.fight.GetSelfFightRole().unSecondMoney);
