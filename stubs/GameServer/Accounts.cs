@@ -57,6 +57,18 @@ namespace GameServer
         public DateTime dateVipDailyGift = DateTime.MinValue;       // the day the VIP gift was last taken
         public Dictionary<int, uint> dictChargeRecord = new Dictionary<int, uint>();   // recharge pack -> times bought
 
+        // tasks, mail, rank, exchange, message board
+        public int[] arrNoviceTask;                         // current task of novice types 1-3; 0 once done
+        public int[] arrNoviceNum = new int[3];             // progress of that task
+        public DateTime dateDaily = DateTime.MinValue;      // the day lstDailyTask was dealt
+        public List<DailyTask> lstDailyTask = new List<DailyTask>();
+        public List<Mail> lstMail = new List<Mail>();
+        public uint unNextMailID = 1;
+        public bool bWelcomeMail;
+        public List<Telcard> lstTelcard = new List<Telcard>();
+        public DateTime dateTelcard = DateTime.MinValue;    // the day unTelcardToday counts
+        public uint unTelcardToday;
+
         // matches
         public MatchRecord matchGrandPrix = new MatchRecord();
         public MatchRecord matchAllPeople = new MatchRecord();

@@ -74,6 +74,17 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The sessions connected now, for pushes to other players.
+        /// </summary>
+        public List<Session> GetSessions()
+        {
+            lock (m_lstSession)
+            {
+                return new List<Session>(m_lstSession);
+            }
+        }
+
+        /// <summary>
         /// The connection the player is logged in on, or null.
         /// </summary>
         public Session FindSession(Player player)
