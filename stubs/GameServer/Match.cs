@@ -862,7 +862,7 @@ namespace GameServer
 
         /// <summary>
         /// stMyselfExtra: the match counters (a run under way, the day's sign-ups, the best scores
-        /// the ranks count), the gun bet and relief times; nothing else is kept here.
+        /// the ranks count), the gun bet and the relief times left; nothing else is kept here.
         /// </summary>
         static NetMsgBase MyselfExtraMsg(Player player)
         {
@@ -909,7 +909,7 @@ namespace GameServer
             msg.WriteByte(0);                                   // ucNewTaskBeginDay
             msg.WriteByte(0);                                   // ucNewTaskEndMonth
             msg.WriteByte(0);                                   // ucNewTaskEndDay
-            msg.WriteUInt(player.unRemainReceiveTimes);
+            msg.WriteUInt(0);                                   // unRemainReceiveTimes of the newbie task
             return msg;
         }
     }
