@@ -154,6 +154,11 @@ namespace GameServer
             return "data";
         }
 
+        public uint RoomType
+        {
+            get { return m_unRoomType; }
+        }
+
         int FrameAt(double dNow)
         {
             return (int)((dNow - m_dFrameOrigin) / Config.fFrameInterval);
@@ -469,8 +474,8 @@ namespace GameServer
                     return;
                 }
                 Player player = session.player;
-                ulong ulCost = (ulong)seat.unBet * unRate;
-                if (player.unMoney < ulCost)
+                ulong ulCost = Match.ShotCost(session, (ulong)seat.unBet * unRate);
+                if (player.unMoney < ulCost || !Match.OnShot(session, usShotID))
                 {
                     NetMsgBase fail = Session.NewMsg(MSGFILTER.PLAYCARD_SHOT_FAIL_NOTICE);
                     fail.WriteUShort(usShotID);
@@ -586,18 +591,20 @@ namespace GameServer
                         unAward += Award(unBet, config);
                         unExp += (uint)config.nGold;
                     }
+                    unAward = Match.ShotAward(session, unAward);
                     player.unMoney += unAward;
                     if (unAward > 0)
                     {
                         m_server.accounts.Save();
                     }
                 }
+                Match.NetResult match = Match.OnShotNet(session, usShotID, lstDead.ConvertAll(f => f.usType));
 
                 NetMsgBase msg = Session.NewMsg(1006);
                 msg.WriteByte((byte)lstDead.Count);
                 msg.WriteByte(session.ucTablePos);
                 msg.WriteByte(0);                               // ucPhoneAwardFishNumAdd
-                msg.WriteByte(0);                               // ucIsMatchShot
+                msg.WriteByte(match.ucIsMatchShot);
                 msg.WriteByte(0);
                 msg.WriteUShort(0);
                 msg.WriteUShort(usShotID);
@@ -605,8 +612,8 @@ namespace GameServer
                 msg.WriteUInt(unAward);
                 msg.WriteUInt(0);                               // unPhoneAwardPoolAdd
                 msg.WriteUInt(0);                               // unNumbFishMainID
-                msg.WriteUShort(0);                             // usCurMatchShotNum
-                msg.WriteUShort(0);                             // usCurMatchPoint
+                msg.WriteUShort(match.usShotNum);
+                msg.WriteUShort(match.usPoint);
                 msg.WriteUInt64(player.unMoney);
                 foreach (HitFish fish in lstDead)
                 {
@@ -627,6 +634,7 @@ namespace GameServer
                 {
                     Lobby.GainExperience(session, unExp);
                 }
+                Match.AfterShotNet(session);
             }
         }
 

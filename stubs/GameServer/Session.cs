@@ -75,6 +75,10 @@ namespace GameServer
             { (ushort)MSGFILTER.LOBBY_NEW_GUIDE_PROCESS_OPTION,        Daily.OnNewGuideProcess },
             { (ushort)MSGFILTER.LOBBY_NEW_GUIDE_REWARD_OPTION,         Daily.OnNewGuideReward },
             // matches
+            { Match.MATCH_RANK_REQ,                         Match.OnMatchRankInfo },
+            { Match.ALL_PEOPLE_RANK_REQ,                    Match.OnAllPeopleRankInfo },
+            { (ushort)MSGFILTER.PLAYCARD_MATCH_SIGN_UP_REQ, Match.OnMatchSignUp },
+            { (ushort)MSGFILTER.PLAYCARD_ALL_PEOPLE_MATCH_SIGN_UP_REQ, Match.OnAllPeopleSignUp },
         };
 
         private readonly GameServer m_server;
