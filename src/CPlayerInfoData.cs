@@ -98,6 +98,7 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     // 房间
     CommonDefine.ROOM_TYPE m_eRoomType;
     byte m_ucRoomTablePos = 0;
+    stEnterRoomSuccess m_stEnterRoomSuccess = null;
 
     // 聊天
     public CTimer CDTimechatContent = new CTimer();
@@ -246,6 +247,8 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         m_eLoginType = LOGIN_TYPE.NONE;
         NetworkMgr.singleton.Close();
         CData.Clear(false);
+        CGlobalData.Clear(false);
+        CNewbieGuideManager.singleton.Clear();
     }
 
     /// <summary>
@@ -253,6 +256,8 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     /// </summary>
     public void OnTimer()
     {
+        CheckEnterRoomSuccess();
+
         if (!m_bLoginedLobbyServer && !m_bLoginedRoomServer)
         {
             return;
@@ -371,6 +376,7 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         m_nDailyPaymentRemainTimes = (int)st.unRemainReceiveTimes;
         m_nDailyPaymentNextTime = 0;
         m_eDailyPaymentRefused = DailyPaymentStatus.Normal;
+        CNewbieGuideManager.singleton.Init(st.strNewbieInfo, (int)st.newbieRewardInfo);
 
         EventDispatcher.GameWorld.DispatchEvent("LoadManagerOccupiedEvent", "loginLobbyServerSuccessQueryDataSuccess");
         EventDispatcher.GameWorld.DispatchEvent("loginLobbyServerSuccessQueryDataSuccess");
@@ -455,6 +461,7 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         m_nDailyPaymentNextTime = 0;
         m_eDailyPaymentRefused = DailyPaymentStatus.Normal;
         m_ucRoomTablePos = 0;
+        m_stEnterRoomSuccess = null;
         CDTimechatContent.Clear();
         CDTimechatEmoticon.Clear();
         m_lstChatInfo.Clear();
@@ -559,6 +566,26 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         Singleton<CSceneManager>.singleton.LoadFightScene((int)m_eRoomType);
     }
 
+    /// <summary>
+    /// The room's state on entering, applied once the loading screen is up: EnterRoom loads the
+    /// cannons of the next scene only there, and the state may come in the tick that started it.
+    /// </summary>
+    public void SyncEnterRoomSuccess(stEnterRoomSuccess st)
+    {
+        m_stEnterRoomSuccess = st;
+        CheckEnterRoomSuccess();
+    }
+
+    void CheckEnterRoomSuccess()
+    {
+        if (m_stEnterRoomSuccess != null && Singleton<CSceneManager>.singleton.IsInLoadingScene())
+        {
+            stEnterRoomSuccess st = m_stEnterRoomSuccess;
+            m_stEnterRoomSuccess = null;
+            CData.fight.EnterRoom(st);
+        }
+    }
+
     public CommonDefine.ROOM_TYPE GetRoomType()
     {
         return m_eRoomType;
@@ -659,14 +686,14 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
             {
                 CData.fight.FightRoleDailyPayment(CData.fight.m_ucRoomTablePos, unReceiveGoldMoney);
             }
-            else
-            {
-                ChangeMoney((int)unGoldMoney - (int)unMoney);
-            }
         }
         else if (m_eDailyPaymentRefused == DailyPaymentStatus.NotTimes)
         {
             m_nDailyPaymentRemainTimes = 0;
+        }
+        if (!bRoom && unGoldMoney != unMoney)
+        {
+            ChangeMoney((int)unGoldMoney - (int)unMoney);
         }
 
         CalculateDailyPaymentData(!bRoom);
@@ -821,10 +848,10 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         return !m_bDailyLotteryDraw;
     }
 
-    // 连续登录奖励还没领
+    // 连续登录奖励还没领 (ContinousLoginDays counts the run's days already taken, 0 on its first day)
     public bool HasContinuosLogin()
     {
-        return ContinousLoginDays > 0 && !m_bContinousLoginReceived;
+        return !m_bContinousLoginReceived;
     }
 
     //-------------------------------------------------------------
@@ -946,6 +973,103 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     //------------------------------------------------------------- tasks, mail, rank, exchange, message board
 
     //------------------------------------------------------------- sign-in, daily rewards, VIP, settings, guide
+    const int AWARD_ID_MONEY = 0;
+    const int AWARD_ID_RED_GEM = 1;
+
+    // stActivationCode.unResult 1..3; any other refusal reads as activation_code_none.
+    static readonly string[] s_arrActivationCodeError = { "activation_code_not_exist", "activation_code_already_use", "activation_code_expired" };
+
+    /// <summary>
+    /// An award of the daily rewards: id 0 is coins, 1 red gems, any other id a bag item.
+    /// </summary>
+    public void AddAward(int nItemID, int nNum)
+    {
+        if (nItemID == AWARD_ID_MONEY)
+        {
+            ChangeMoney(nNum);
+        }
+        else if (nItemID == AWARD_ID_RED_GEM)
+        {
+            ChangeEMoney(nNum);
+        }
+        else
+        {
+            CData.item.UpdateItemNum(nItemID, nNum);
+        }
+    }
+
+    /// <summary>
+    /// The day's continuous-login reward was granted; ContinuosLoginRewardPanel adds it and moves
+    /// its day on.
+    /// </summary>
+    public void SyncContinueLoginReward(stContinueLoginReward st)
+    {
+        if (st.ucResult != 0)
+        {
+            return;
+        }
+        m_bContinousLoginReceived = true;
+        EventDispatcher.GameWorld.DispatchEvent("continuosLoginReward_get");
+    }
+
+    /// <summary>
+    /// The wheel's slot (daliylanddraw.xml id) and amount the server drew; the panel spins to it.
+    /// </summary>
+    public void SyncDailyLottery(stDailyLottery st)
+    {
+        if (st.unResult != 0)
+        {
+            return;
+        }
+        m_bDailyLotteryDraw = true;
+        AddAward(CConfig.XMLEverydayLuckDraw.GetRewardInfp((int)st.unPropID).RewardId, (int)st.unPropNum);
+        EventDispatcher.GameWorld.DispatchEvent("event_everyday_luckdraw", st);
+    }
+
+    /// <summary>
+    /// A VIP draw: its cost in coins is paid, one of the day's draws used and the slot's
+    /// (vipluckdraw.xml id) prize added.
+    /// </summary>
+    public void SyncVipLottery(stVipLottery st)
+    {
+        if (st.unResult != 0)
+        {
+            return;
+        }
+        ChangeMoney(-(int)st.unSpendMoney);
+        m_nVipLotteryNum++;
+        AddAward(CConfig.XMLVIPLuckDraw.GetReward((int)st.unPropCfgID).RewardId, (int)st.unPropNum);
+        EventDispatcher.GameWorld.DispatchEvent("event_vipluckdraw", st);
+    }
+
+    public void SyncActivationCode(stActivationCode st)
+    {
+        if (st.unResult != 0)
+        {
+            int nError = (int)st.unResult - 1;
+            CUIPanelContral.ShowCommonConfirmPanelWithOkByKey(nError < s_arrActivationCodeError.Length ? s_arrActivationCodeError[nError] : "activation_code_none");
+            return;
+        }
+        foreach (stActivationCode.Item item in st.itemList)
+        {
+            AddAward((int)item.itemID, (int)item.itemNum);
+        }
+        CData.item.UpdateActionCodeItemData(st);
+    }
+
+    /// <summary>
+    /// A refused name leaves the rename panel open.
+    /// </summary>
+    public void SyncChangeName(stChangeName st)
+    {
+        if (st.ucResult != 0)
+        {
+            return;
+        }
+        m_strUserName = st.strPlayerName;
+        nSex = (uint)st.ucSex;
+        EventDispatcher.GameWorld.DispatchEvent("eventChangeName");
+    }
 
     //------------------------------------------------------------- matches
 }

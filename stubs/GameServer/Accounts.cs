@@ -57,6 +57,22 @@ namespace GameServer
         public DateTime dateVipDailyGift = DateTime.MinValue;       // the day the VIP gift was last taken
         public Dictionary<int, uint> dictChargeRecord = new Dictionary<int, uint>();   // recharge pack -> times bought
 
+        // tasks, mail, rank, exchange, message board
+        public int[] arrNoviceTask;                         // current task of novice types 1-3; 0 once done
+        public int[] arrNoviceNum = new int[3];             // progress of that task
+        public DateTime dateDaily = DateTime.MinValue;      // the day lstDailyTask was dealt
+        public List<DailyTask> lstDailyTask = new List<DailyTask>();
+        public List<Mail> lstMail = new List<Mail>();
+        public uint unNextMailID = 1;
+        public bool bWelcomeMail;
+        public List<Telcard> lstTelcard = new List<Telcard>();
+        public DateTime dateTelcard = DateTime.MinValue;    // the day unTelcardToday counts
+        public uint unTelcardToday;
+
+        // matches
+        public MatchRecord matchGrandPrix = new MatchRecord();
+        public MatchRecord matchAllPeople = new MatchRecord();
+
         /// <summary>
         /// The experience at which a level goes up: roleUp.xml's rows up to the next level summed,
         /// as the client's bag bar counts them.
@@ -107,6 +123,19 @@ namespace GameServer
             }
             dateLastLogin = now;
         }
+
+        // sign-in, daily rewards, VIP, settings, guide
+        public int nSignMonth;                                          // year * 100 + month unSignNum counts in
+        public uint unSignNum;                                          // days signed that month
+        public DateTime dateSignIn = DateTime.MinValue;
+        public uint unRetroactiveNum;                                   // make-up sign-ins that month
+        public DateTime dateRetroactive = DateTime.MinValue;
+        public DateTime dateContinuousLoginReward = DateTime.MinValue;
+        public DateTime dateDailyLottery = DateTime.MinValue;
+        public DateTime dateVipLottery = DateTime.MinValue;             // the day unVipLotteryNum counts
+        public uint unVipLotteryNum;
+        public List<string> lstActivationCode = new List<string>();     // codes used
+        public uint unNewbieGuideFlag;                                  // bit n - 1: newbie guide award n taken
     }
 
     public class Accounts
@@ -185,6 +214,18 @@ namespace GameServer
                     }
                 }
                 return null;
+            }
+        }
+
+        // tasks, mail, rank, exchange, message board
+        /// <summary>
+        /// Every player, for the rank lists.
+        /// </summary>
+        public List<Player> GetAll()
+        {
+            lock (m_mapPlayer)
+            {
+                return new List<Player>(m_mapPlayer.Values);
             }
         }
 

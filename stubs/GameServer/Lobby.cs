@@ -26,7 +26,7 @@ namespace GameServer
         public const ushort ENTER_ROOM_REQ = 990;
         const uint ENTER_ROOM_SUCCESS = 0;
         const uint ENTER_ROOM_FAIL = 1;
-        // The hall's rooms (CommonDefine.ROOM_TYPE CHUJI 1 .. YINGLONG 5); matches are not here.
+        // The hall's rooms (CommonDefine.ROOM_TYPE CHUJI 1 .. YINGLONG 5); the match rooms are Match's.
         const uint ROOM_FIRST = 1;
         const uint ROOM_LAST = 5;
 
@@ -36,9 +36,6 @@ namespace GameServer
         const uint RELIEF_NO_TIMES = 2;
         const uint RELIEF_GOLD_TOO_MUCH = 3;
         const uint RELIEF_LEVEL_TOO_LOW = 4;
-
-        // The fish already in a room on entering: lineup 1, swatch 1, from frame 0.
-        const ushort ROOM_LINEUP_AND_SWATCH = 0x0101;
 
         /// <summary>
         /// LOBBY_LOGIN_REQ {char[64] account, char[256] session}: an account whose role exists
@@ -177,6 +174,10 @@ namespace GameServer
                 player.unRemainReceiveTimes--;
                 player.nReliefNextTime = nNow + Player.RELIEF_WAIT_SECONDS;
                 session.server.accounts.Save();
+                if (session.room != null)
+                {
+                    session.room.MoneyAdded(session, unPaid, 0);
+                }
             }
 
             NetMsgBase msg = Session.NewMsg((ushort)req.GetMsgType());
@@ -192,10 +193,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// 990 {u32 roomType, i32 roomIdx, i32 tableIdx}: a role is seated at a table of its own
-        /// in one of the hall's rooms. The answer (stEnterRoom {u32 result, char[16] ip, u32 port,
-        /// u32 table, u8 seat}) is followed by the room's state (ENTER_ROOM_SUCCESS) and the seat's
-        /// occupant (PLAYER_EXTRA_INFO).
+        /// 990 {u32 roomType, i32 roomIdx, i32 tableIdx}: a role is seated at a table with a free
+        /// seat in one of the hall's rooms (Room). The answer (stEnterRoom {u32 result, char[16] ip,
+        /// u32 port, u32 table, u8 seat}) is followed by the room's state (ENTER_ROOM_SUCCESS) and
+        /// the seats' occupants (PLAYER_EXTRA_INFO, USE_EQUIPMENT).
         /// </summary>
         public static void OnEnterRoom(Session session, NetMsgBase req)
         {
@@ -203,7 +204,7 @@ namespace GameServer
             Player player = session.player;
 
             NetMsgBase msg = Session.NewMsg(ENTER_ROOM_REQ);
-            if (player == null || !player.bRoleCreated || unRoomType < ROOM_FIRST || unRoomType > ROOM_LAST)
+            if (player == null || !player.bRoleCreated || !(unRoomType >= ROOM_FIRST && unRoomType <= ROOM_LAST || Match.CanEnter(player, unRoomType)))
             {
                 msg.WriteUInt(ENTER_ROOM_FAIL);
                 msg.WriteMultiByte(string.Empty, LEN_IP, NetDefine.PAGE_CODE);
@@ -214,7 +215,7 @@ namespace GameServer
                 return;
             }
 
-            session.ucTablePos = 0;
+            Room room = Room.Join(session, unRoomType);
             player.unLastEnterRoomType = unRoomType;
             session.server.accounts.Save();
             msg.WriteUInt(ENTER_ROOM_SUCCESS);
@@ -224,35 +225,8 @@ namespace GameServer
             msg.WriteByte(session.ucTablePos);
             session.Send(msg);
 
-            NetMsgBase room = Session.NewMsg(MSGFILTER.PLAYCARD_ENTER_ROOM_SUCCESS_NOTICE);
-            room.WriteByte(0);                                  // ucResultAndTGID
-            room.WriteUShort(0);                                // usFishNumDataLen: no fish yet
-            room.WriteUShort(ROOM_LINEUP_AND_SWATCH);
-            room.WriteUShort(0);                                // usTGNowFrameIndex
-            room.WriteUInt(0);                                  // unAutoPickLeftTime
-            session.Send(room);
-
-            NetMsgBase seat = Session.NewMsg(MSGFILTER.PLAYCARD_PLAYER_EXTRA_INFO_NOTICE);
-            seat.WriteByte(session.ucTablePos);
-            seat.WriteUShort(0);                                // usBlood
-            seat.WriteUInt(player.unMoney);
-            seat.WriteUInt((uint)player.nUserID);
-            seat.WriteUInt(player.unExperience);
-            seat.WriteByte((byte)player.unLevel);
-            seat.WriteByte(session.ucTablePos);                 // ucDisplayPos
-            seat.WriteByte(0);                                  // ucOnlineGiftValue
-            seat.WriteByte(0);                                  // ucVipType
-            seat.WriteUShort((ushort)player.unEquipGunSeatId);
-            seat.WriteUShort(0);                                // usBloodUpperLimit
-            seat.WriteUInt(player.unGunBetValue);
-            seat.WriteUInt(0);                                  // unActivityScore
-            seat.WriteByte(0);                                  // ucBlueDiamondLevel
-            seat.WriteUShort(0);                                // usMatchPoint
-            seat.WriteUShort(0);                                // usAllPeoplePoint
-            seat.WriteUShort(0);                                // usAllPeopleGunNum
-            seat.WriteUInt(0);                                  // unSecondMoney
-            seat.WriteMultiByte(player.strName, LEN_NAME, NetDefine.PAGE_CODE);
-            session.Send(seat);
+            Match.OnEnterRoom(session, unRoomType);
+            room.SendEnter(session);
         }
 
         /// <summary>
@@ -309,22 +283,22 @@ namespace GameServer
             msg.WriteUInt(player.unTotalInfullNum);
             msg.WriteUInt(player.unRemainReceiveTimes);
             msg.WriteUInt(player.unEquipGunSeatId);
-            msg.WriteUInt(player.unContinousLoginDays);
+            msg.WriteUInt(Daily.ContinuousLoginDaysTaken(player));
             msg.WriteUInt(Shop.MonthCardRemainDays(player));    // unMonthCardRemainDays
             msg.WriteUInt(player.bTodayFirstLogin ? 1u : 0u);   // unTodayFirstLogin
             msg.WriteUInt(0);                                   // unInfullCount
-            msg.WriteUInt(0);                                   // unIsDailyLotteryDraw
-            msg.WriteUInt(0);                                   // unVipLotteryNum
+            msg.WriteUInt(Daily.DailyLotteryDrawn(player) ? 1u : 0u);   // unIsDailyLotteryDraw
+            msg.WriteUInt(Daily.VipLotteryNum(player));
             msg.WriteUInt(Shop.VipDailyGiftTaken(player));      // unVipdailygift
             msg.WriteUInt(0);                                   // unBeginCDTime
-            msg.WriteUInt(0);                                   // unIsContinousLoginReceived
+            msg.WriteUInt(Daily.ContinuousLoginReceived(player) ? 1u : 0u);   // unIsContinousLoginReceived
             msg.WriteUInt(0);                                   // unHeadPortrait
             msg.WriteUInt(0);                                   // unHeadPortraitTime
             msg.WriteUInt(player.unRedGem);
             msg.WriteUInt(Shop.MonthCardRewardTaken(player));   // unMonthCardCanGetReward
             msg.WriteUInt(player.unLastEnterRoomType);
             msg.WriteUInt(0);                                   // gotFreshRewardLev
-            msg.WriteUInt(0);                                   // newbieRewardInfo
+            msg.WriteUInt(player.unNewbieGuideFlag);            // newbieRewardInfo
             msg.WriteMultiByte(player.strNewbieInfo, LEN_NEWBIE_INFO, NetDefine.PAGE_CODE);
             session.Send(msg);
         }

@@ -29,6 +29,11 @@ namespace GameServer
             { (ushort)MSGFILTER.PLAYCARD_DAILY_PAYMENT_REQ, Lobby.OnDailyPayment },
             { Lobby.ENTER_ROOM_REQ,                         Lobby.OnEnterRoom },
             // fight room
+            { 1005,                                         Room.OnShot },
+            { 1006,                                         Room.OnShotNet },
+            { (ushort)MSGFILTER.PLAYCARD_CHANGEBET,         Room.OnChangeBet },
+            { (ushort)MSGFILTER.RETURN_TO_LOBBY_REQ,        Room.OnReturnLobby },
+            { 1024,                                         Room.OnUseProp },
             // shop, bag, recharge, forge
             { (ushort)MSGFILTER.LOBBY_GET_PROP_AND_EQUIP_REQ, Shop.OnBagQuery },
             { (ushort)MSGFILTER.LOBBY_BUY_ITEM_REQ,           Shop.OnBuyItem },
@@ -41,8 +46,39 @@ namespace GameServer
             { 380,                                            Shop.OnVipDailyGift },
             { 383,                                            Shop.OnMonthCardReward },
             // tasks, mail, rank, exchange, message board
+            { 360,                                                  Social.OnTaskNewerWhether },
+            { 361,                                                  Social.OnTaskNewer },
+            { 362,                                                  Social.OnTaskEveryday },
+            { 363,                                                  Social.OnTaskNewerReward },
+            { 364,                                                  Social.OnTaskEverydayReward },
+            { 370,                                                  Social.OnRequestMailsNum },
+            { 371,                                                  Social.OnRequestMails },
+            { 372,                                                  Social.OnPickUpMail },
+            { 470,                                                  Social.OnRankingListNum },
+            { 471,                                                  Social.OnRankingListInfo },
+            { (ushort)MSGFILTER.LOBBY_INIT_EXCHANGE_FISH_TICKET_REQ, Social.OnInitExchangeFishTicket },
+            { 78,                                                   Social.OnExchangeFishTicket },
+            { (ushort)MSGFILTER.CHARGE_CARD_STORAGE_REQ,            Social.OnTelcardStorage },
+            { (ushort)MSGFILTER.CHARGE_CARD_EXCHANGE_REQ,           Social.OnExchangeTelCard },
+            { (ushort)MSGFILTER.CHARGE_CARD_EXCHANGE_QUERY_REQ,     Social.OnExchangeTelCardRecord },
+            { (ushort)MSGFILTER.LOBBY_PLAYER_MESSAGE_LIST_REQ,      Social.OnPlayerMessageList },
+            { (ushort)MSGFILTER.LOBBY_PLAYER_MESSAGE_REQ,           Social.OnPlayerMessage },
             // sign-in, daily rewards, VIP, settings, guide
+            { (ushort)MSGFILTER.LOBBY_MONTH_DAILY_SIGN_REQ,            Daily.OnMonthDailySign },
+            { (ushort)MSGFILTER.LOBBY_GAIN_MONTH_DAILY_SIGN_AWARD_REQ, Daily.OnGainMonthDailySignAward },
+            { Daily.RETROACTIVE_REQ,                                   Daily.OnRetroactive },
+            { Daily.CONTINUE_LOGIN_REWARD_REQ,                         Daily.OnContinueLoginReward },
+            { Daily.DAILY_LOTTERY_REQ,                                 Daily.OnDailyLottery },
+            { Daily.VIP_LOTTERY_REQ,                                   Daily.OnVipLottery },
+            { (ushort)MSGFILTER.LOBBY_ACTIVATION_CODE_REQ,             Daily.OnActivationCode },
+            { (ushort)MSGFILTER.LOBBY_CHANGE_NAME_REQ,                 Daily.OnChangeName },
+            { (ushort)MSGFILTER.LOBBY_NEW_GUIDE_PROCESS_OPTION,        Daily.OnNewGuideProcess },
+            { (ushort)MSGFILTER.LOBBY_NEW_GUIDE_REWARD_OPTION,         Daily.OnNewGuideReward },
             // matches
+            { Match.MATCH_RANK_REQ,                         Match.OnMatchRankInfo },
+            { Match.ALL_PEOPLE_RANK_REQ,                    Match.OnAllPeopleRankInfo },
+            { (ushort)MSGFILTER.PLAYCARD_MATCH_SIGN_UP_REQ, Match.OnMatchSignUp },
+            { (ushort)MSGFILTER.PLAYCARD_ALL_PEOPLE_MATCH_SIGN_UP_REQ, Match.OnAllPeopleSignUp },
         };
 
         private readonly GameServer m_server;
