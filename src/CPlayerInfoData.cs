@@ -965,6 +965,29 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
 
     //------------------------------------------------------------- fight room
 
+    /// <summary>
+    /// A seat's chat line or emoticon: kept for the chat panel's history, then told to the seat's
+    /// bubble and the open chat panel.
+    /// </summary>
+    public void SyncPlayerChat(stPlayerChat st)
+    {
+        CChatUnitData data = new CChatUnitData();
+        data.ucPos = st.nPos;
+        data.strContent = st.strContent;
+        m_lstChatInfo.Add(data);
+        EventDispatcher.GameWorld.DispatchEvent("eventPlayerChat", st.nPos, st.strContent);
+    }
+
+    public void SyncPlayerChatFace(stPlayerChatFace st)
+    {
+        CChatUnitData data = new CChatUnitData();
+        data.ucPos = st.nPos;
+        data.bContent = false;
+        data.nEmoticonID = st.nFaceID;
+        m_lstChatInfo.Add(data);
+        EventDispatcher.GameWorld.DispatchEvent("eventPlayerChatFace", st.nPos, st.nFaceID);
+    }
+
     //------------------------------------------------------------- shop, bag, recharge, forge
 
     //------------------------------------------------------------- tasks, mail, rank, exchange, message board

@@ -39,6 +39,11 @@ namespace Network
             { (ushort)MSGFILTER.PLAYCARD_ESCAPE_NOTICE,              p => new CRecvEscape(p) },
             { (ushort)MSGFILTER.PLAYCARD_KICK_OUT_NOTICE,            p => new CRecvKickOut(p) },
             { (ushort)MSGFILTER.RETURN_TO_LOBBY_REQ,                 p => new CRecvReturnLobby(p) },
+            // fight room: extras (chat, cannon, gun unlock, props, skills, free draw)
+            { (ushort)MSGFILTER.PLAYCARD_CHAT_REQ,                   p => new CRecvPlayerChat(p) },
+            { (ushort)MSGFILTER.PLAYCARD_CHAT_FACE_REQ,              p => new CRecvPlayerChatFace(p) },
+            { (ushort)MSGFILTER.PLAYCARD_UPDATE_EQUIPMENT,           p => new CRecvUpdateEquipment(p) },
+            { 1044,                                                  p => new CRecvNextUnlockBet(p) },
             // shop, bag, recharge, forge
             { (ushort)MSGFILTER.LOBBY_GET_PROP_AND_EQUIP_REQ, p => new CRecvPropAndEquip(p) },
             { (ushort)MSGFILTER.LOBBY_BUY_ITEM_REQ,           p => new CRecvBuyItem(p) },

@@ -33,7 +33,7 @@ namespace GameServer
         }
     }
 
-    public class Room
+    public partial class Room
     {
         public const int MAX_SEAT = 4;
         public const int KICK_SEAT_TAKEN_ELSEWHERE = 1;     // the client shows its common kick text

@@ -34,6 +34,11 @@ namespace GameServer
             { (ushort)MSGFILTER.PLAYCARD_CHANGEBET,         Room.OnChangeBet },
             { (ushort)MSGFILTER.RETURN_TO_LOBBY_REQ,        Room.OnReturnLobby },
             { 1024,                                         Room.OnUseProp },
+            // fight room: extras (chat, cannon, gun unlock, props, skills, free draw)
+            { (ushort)MSGFILTER.PLAYCARD_CHAT_REQ,          Room.OnChat },
+            { (ushort)MSGFILTER.PLAYCARD_CHAT_FACE_REQ,     Room.OnChatFace },
+            { (ushort)MSGFILTER.PLAYCARD_UPDATE_EQUIPMENT,  Room.OnUpdateEquipment },
+            { 1044,                                         Room.OnNextUnlockBet },
             // shop, bag, recharge, forge
             { (ushort)MSGFILTER.LOBBY_GET_PROP_AND_EQUIP_REQ, Shop.OnBagQuery },
             { (ushort)MSGFILTER.LOBBY_BUY_ITEM_REQ,           Shop.OnBuyItem },
