@@ -203,5 +203,30 @@ namespace Game.Tests
             Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_GUN_UNLOCK_PANEL_ID), 5f));
             Assert.Equal(20u, player.unGunBetValue);
         }
+        [Fact]
+        public void J60_DropInfoShowsTheFragmentsOfEachRoomsPhoneCardAndGoesToAnotherRoom()
+        {
+            Player player = NewPlayer("dropper");
+            player.dictItem[801] = 3;
+            ToFight("dropper");
+
+            Assert.True(UICamera.Click(Hud("LeftContainer/PhoneCard")));
+            int nID = CUIIDDefine.UI_DROPINFO_PANEL;
+            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(nID), 5f));
+            // phonecard.xml: this room's card needs 20 fragments; the player is in it already.
+            Assert.Equal("3/20", Panel(nID, "MainPanel/Chip/ChipNum").GetComponent<UILabel>().text);
+            Assert.False(Panel(nID, "MainPanel/btnGoInto").GetComponent<BoxCollider>().enabled);
+
+            // The beginners' room before it: 10 fragments, open to this player.
+            Assert.True(UICamera.Click(Panel(nID, "MainPanel/btnLeft")));
+            Assert.Equal("3/10", Panel(nID, "MainPanel/Chip/ChipNum").GetComponent<UILabel>().text);
+            Assert.True(Panel(nID, "MainPanel/btnGoInto").GetComponent<BoxCollider>().enabled);
+            Assert.True(UICamera.Click(Panel(nID, "MainPanel/btnGoInto")));
+
+            Assert.True(Run(() => CData.fight.GetRoomType() == CommonDefine.ROOM_TYPE.ROOM_XINSHOU
+                && CUIManager.singleton.IsUIPanelVisiableByID(ID_FIGHT_HUD) && CData.fight.GetSelfFightRole() != null, 30f));
+            Assert.Equal((uint)CommonDefine.ROOM_TYPE.ROOM_XINSHOU, player.unLastEnterRoomType);
+            Assert.Single(Room.Tables(m_server));
+        }
     }
 }
