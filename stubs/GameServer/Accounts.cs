@@ -69,6 +69,10 @@ namespace GameServer
         public DateTime dateTelcard = DateTime.MinValue;    // the day unTelcardToday counts
         public uint unTelcardToday;
 
+        // matches
+        public MatchRecord matchGrandPrix = new MatchRecord();
+        public MatchRecord matchAllPeople = new MatchRecord();
+
         /// <summary>
         /// The experience at which a level goes up: roleUp.xml's rows up to the next level summed,
         /// as the client's bag bar counts them.

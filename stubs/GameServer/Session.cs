@@ -70,6 +70,10 @@ namespace GameServer
             { (ushort)MSGFILTER.LOBBY_PLAYER_MESSAGE_REQ,           Social.OnPlayerMessage },
             // sign-in, daily rewards, VIP, settings, guide
             // matches
+            { Match.MATCH_RANK_REQ,                         Match.OnMatchRankInfo },
+            { Match.ALL_PEOPLE_RANK_REQ,                    Match.OnAllPeopleRankInfo },
+            { (ushort)MSGFILTER.PLAYCARD_MATCH_SIGN_UP_REQ, Match.OnMatchSignUp },
+            { (ushort)MSGFILTER.PLAYCARD_ALL_PEOPLE_MATCH_SIGN_UP_REQ, Match.OnAllPeopleSignUp },
         };
 
         private readonly GameServer m_server;
