@@ -48,6 +48,12 @@ namespace GameServer
         public uint unLastEnterRoomType;
         public string strNewbieInfo = string.Empty;
 
+        // fight room: extras (the golden fish party: golden fish caught, the pool, the catch the
+        // next draw needs; -1 before the first draw, which needs freedraw.xml's fristnum)
+        public uint unPhoneAwardPool;
+        public uint unPhoneAwardCatched;
+        public int nPhoneAwardNeedCatch = -1;
+
         // shop, bag, recharge, forge
         public Dictionary<int, uint> dictItem = new Dictionary<int, uint>();   // bag: item id -> count
         public List<Equip> lstEquip = new List<Equip>();    // cannons

@@ -226,6 +226,7 @@ namespace GameServer
             session.Send(msg);
 
             Match.OnEnterRoom(session, unRoomType);
+            Room.SendPhoneAward(session, unRoomType);
             room.SendEnter(session);
         }
 

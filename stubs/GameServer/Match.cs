@@ -862,14 +862,18 @@ namespace GameServer
 
         /// <summary>
         /// stMyselfExtra: the match counters (a run under way, the day's sign-ups, the best scores
-        /// the ranks count), the gun bet and the relief times left; nothing else is kept here.
+        /// the ranks count), the gun bet, the golden fish party (RoomExtras) and the relief times
+        /// left; nothing else is kept here.
         /// </summary>
-        static NetMsgBase MyselfExtraMsg(Player player)
+        public static NetMsgBase MyselfExtraMsg(Player player)
         {
             DateTime now = DateTime.Now;
             int nWeek = Week(now);
             Run run;
-            s_dictRun.TryGetValue(player, out run);
+            lock (s_lock)
+            {
+                s_dictRun.TryGetValue(player, out run);
+            }
             Run runGrandPrix = run != null && !run.bOver && run.unRoomType == ROOM_MATCH ? run : null;
             Run runAllPeople = run != null && !run.bOver && run.unRoomType == ROOM_ALL_PEOPLE_MATCH ? run : null;
 
@@ -888,9 +892,9 @@ namespace GameServer
             msg.WriteUInt(0);                                   // unPowerMax
             msg.WriteByte(0);                                   // ucBuyFrenzySecondMoney
             msg.WriteByte(0);                                   // ucBuyShoutSecondMoney
-            msg.WriteByte(0);                                   // ucPhoneAwardStepNeedCatch
-            msg.WriteByte(0);                                   // ucPhoneAwardStepCatched
-            msg.WriteUInt(0);                                   // unPhoneAwardPool
+            msg.WriteByte((byte)Math.Min(Room.PhoneAwardNeedCatch(player), byte.MaxValue));
+            msg.WriteByte((byte)player.unPhoneAwardCatched);
+            msg.WriteUInt(player.unPhoneAwardPool);
             msg.WriteUInt(0);                                   // unNextBetAwardGold
             msg.WriteUInt(player.unTotalInfullNum);
             msg.WriteUInt(runGrandPrix != null ? runGrandPrix.unLeft : 0);

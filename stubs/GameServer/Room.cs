@@ -599,18 +599,19 @@ namespace GameServer
                     }
                 }
                 Match.NetResult match = Match.OnShotNet(session, usShotID, lstDead.ConvertAll(f => f.usType));
+                PhoneAwardAdd award = FishKilled(session, unBet, lstDead.ConvertAll(f => f.usType));
 
                 NetMsgBase msg = Session.NewMsg(1006);
                 msg.WriteByte((byte)lstDead.Count);
                 msg.WriteByte(session.ucTablePos);
-                msg.WriteByte(0);                               // ucPhoneAwardFishNumAdd
+                msg.WriteByte(award.ucFishNum);                 // ucPhoneAwardFishNumAdd
                 msg.WriteByte(match.ucIsMatchShot);
                 msg.WriteByte(0);
                 msg.WriteUShort(0);
                 msg.WriteUShort(usShotID);
                 msg.WriteUShort((ushort)unBet);
                 msg.WriteUInt(unAward);
-                msg.WriteUInt(0);                               // unPhoneAwardPoolAdd
+                msg.WriteUInt(award.unPool);                    // unPhoneAwardPoolAdd
                 msg.WriteUInt(0);                               // unNumbFishMainID
                 msg.WriteUShort(match.usShotNum);
                 msg.WriteUShort(match.usPoint);
@@ -743,6 +744,7 @@ namespace GameServer
                 msg.WriteUShort(usExtraB);
                 msg.WriteUShort(usExtraC);
                 Broadcast(msg);
+                PropUsed(session, usPropID);
 
                 if (Array.IndexOf(LOCK_PROPS, usPropID) >= 0)
                 {
@@ -844,6 +846,8 @@ namespace GameServer
                         Broadcast(msg);
                     }
                 }
+
+                TickExtras(dNow);
 
                 if (dNow - m_dLastHeartbeat >= HEARTBEAT_SECONDS)
                 {
