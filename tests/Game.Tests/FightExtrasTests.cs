@@ -114,10 +114,85 @@ namespace Game.Tests
             return peer;
         }
 
-        // The peer sends the game's own request classes.
+        // The peer sends the game's own request classes and reads the answers (TablePeer's own
+        // Send, Next and NextOf).
+        static object PeerCall(TablePeer peer, string strMethod, params object[] arrArg)
+        {
+            return typeof(TablePeer).GetMethod(strMethod, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(peer, arrArg);
+        }
+
         static void PeerSend(TablePeer peer, NetMsgBase msg)
         {
-            typeof(TablePeer).GetMethod("Send", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(peer, new object[] { msg });
+            PeerCall(peer, "Send", msg);
+        }
+
+        static byte[] PeerNext(TablePeer peer, ushort usId)
+        {
+            return (byte[])PeerCall(peer, "Next", usId);
+        }
+
+        // Which of two answers comes first.
+        static ushort PeerNextOf(TablePeer peer, ushort usId1, ushort usId2)
+        {
+            return ((KeyValuePair<ushort, byte[]>)PeerCall(peer, "NextOf", usId1, usId2)).Key;
+        }
+
+        /// <summary>
+        /// The peer fires at a fish of the type until one dies (the rooms' random decides); the
+        /// kill's answer.
+        /// </summary>
+        static byte[] PeerKill(TablePeer peer, ushort usFishType, ushort usFirstShot)
+        {
+            for (ushort i = usFirstShot; i < usFirstShot + 2000; i++)
+            {
+                peer.Shot(i);
+                stShotNetSubDeadFishInfo fish = new stShotNetSubDeadFishInfo();
+                fish.usFishType = usFishType;
+                fish.unFishMainID = 100000u + i;
+                CMsgShotNet msg = new CMsgShotNet();
+                msg.Create(peer.ucSeat, 0, 0, i, 0, 0, 0, 0, 0, 0, new List<stShotNetSubDeadFishInfo> { fish });
+                PeerSend(peer, msg);
+                byte[] body = PeerNext(peer, 1006);
+                if (body[0] > 0)
+                {
+                    return body;
+                }
+            }
+            throw new InvalidOperationException("no kill");
+        }
+
+        static ushort PeerBomb(TablePeer peer, ushort usMsgID, ushort usPropID, ushort usShotID, ushort usFishType)
+        {
+            stShotNetSubDeadFishInfo fish = new stShotNetSubDeadFishInfo();
+            fish.usFishType = usFishType;
+            fish.unFishMainID = 200000u + usShotID;
+            NetMsgBase msg;
+            if (usMsgID == 1039)
+            {
+                CMsgBombFish bomb = new CMsgBombFish();
+                bomb.Create(peer.ucSeat, usPropID, 0, usShotID, 0, 0, new List<stShotNetSubDeadFishInfo> { fish });
+                msg = bomb;
+            }
+            else
+            {
+                CMsgElectricFish electric = new CMsgElectricFish();
+                electric.Create(peer.ucSeat, usPropID, 0, usShotID, 0, 0, new List<stShotNetSubDeadFishInfo> { fish });
+                msg = electric;
+            }
+            PeerSend(peer, msg);
+            return AnsweredFirst(peer, usMsgID);
+        }
+
+        /// <summary>
+        /// After a request: the request's answer id, or the bet change's when the request was
+        /// dropped (a change of bet sent after it is answered first).
+        /// </summary>
+        static ushort AnsweredFirst(TablePeer peer, ushort usMsgID)
+        {
+            CMsgChangeBet bet = new CMsgChangeBet();
+            bet.Create(peer.ucSeat, 10);
+            PeerSend(peer, bet);
+            return PeerNextOf(peer, usMsgID, (ushort)MSGFILTER.PLAYCARD_CHANGEBET);
         }
 
         static List<object[]> Record(string strEvent)
@@ -198,11 +273,16 @@ namespace Game.Tests
             Assert.Equal(1500u, player.unMoney);
             Assert.Equal(0u, CData.fight.GetSelfFightRole().unSecondMoney);
 
+            // Short of the next 2 gems the hint folds away; the side button shows it again, and
+            // then it opens the unlock list.
+            Assert.True(Run(() => !goLockInfo.activeInHierarchy, 5f));
+            Assert.True(UICamera.Click(Hud("LeftContainer/btnLock")));
             Assert.True(Run(() => goLockInfo.activeInHierarchy, 5f));
             Assert.True(UICamera.Click(goLockInfo));
             Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_GUN_UNLOCK_PANEL_ID), 5f));
             Assert.Equal(20u, player.unGunBetValue);
         }
+
         [Fact]
         public void J60_DropInfoShowsTheFragmentsOfEachRoomsPhoneCardAndGoesToAnotherRoom()
         {
@@ -227,6 +307,211 @@ namespace Game.Tests
                 && CUIManager.singleton.IsUIPanelVisiableByID(ID_FIGHT_HUD) && CData.fight.GetSelfFightRole() != null, 30f));
             Assert.Equal((uint)CommonDefine.ROOM_TYPE.ROOM_XINSHOU, player.unLastEnterRoomType);
             Assert.Single(Room.Tables(m_server));
+        }
+        [Fact]
+        public void J55_TheFreezeButtonBuysAFreezeForGemsUsesItAndTheFishStop()
+        {
+            Player player = NewPlayer("freezer", 20);
+            ToFight("freezer");
+            Assert.True(Run(() => GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>().Length > 0, 10f));
+
+            // None in the bag: item.xml's price, 20 gems, buys one, which is used at once.
+            Assert.True(UICamera.Click(Hud("BottomContainer/JnBingDong")));
+            Assert.True(Run(() => Array.Exists(GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>(), f => f.isFrozen), 5f));
+            Assert.Equal(0u, player.unRedGem);
+            Assert.False(player.dictItem.ContainsKey(309));
+            Assert.Equal(0, CData.item.GetBagItemNum(309));
+            Assert.Equal(0u, CData.fight.GetSelfFightRole().unSecondMoney);
+            Assert.True(Hud("BottomContainer/JnBingDong/cd").activeSelf);
+
+            // No gems left: the button asks for a top-up and buys nothing.
+            Assert.True(UICamera.Click(Hud("BottomContainer/JnBingDong")));
+            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM), 5f));
+            Assert.Equal(CConfig.CString.GetStr("diamondInsufficient"), Panel(ID_CONFIRM, "MainPanel/Texts/Content").GetComponent<UILabel>().text);
+        }
+
+        [Fact]
+        public void J56_ACannonSkillForItsVipLevelTakesItsGemsAndPutsTheCannonInItsStatusForItsTime()
+        {
+            Player player = NewPlayer("skilled", 20);
+            player.unTotalInfullNum = 50;                          // vip.xml: VIP 2, the first rage skill
+            ToFight("skilled");
+
+            Assert.True(UICamera.Click(Hud("LeftContainer/JiNeng/btnZiDan2")));
+            Assert.True(Run(() => CData.fight.IsInGunStatueLockKuangBaoShot1(), 5f));
+            Assert.Equal(0u, player.unRedGem);
+            Assert.Equal(0u, CData.fight.GetSelfFightRole().unSecondMoney);
+            Assert.True(Hud("LeftContainer/JiNeng/btnZiDan2/cd").activeSelf);
+
+            // skill.xml: the rage lasts 20 seconds.
+            Assert.True(Run(() => !CData.fight.IsInGunStatueLockKuangBaoShot1(), 25f));
+        }
+
+        [Fact]
+        public void J57_TheGoldenFishPartyDealsSixCardsOfTheLevelTheFlippedCardIsWonAndThePoolStartsAgain()
+        {
+            Player player = NewPlayer("party");
+            player.unPhoneAwardPool = 30;                          // freedraw.xml: level 2 needs 30
+            player.unPhoneAwardCatched = 1;                        // the first draw needs 1 golden fish
+            ToFight("party");
+            Assert.True(Run(() => CData.fight.GetSelfFightMy().unPhoneAwardPool == 30 && CData.fight.GetCurAwardType() == 2, 5f));
+
+            Assert.True(UICamera.Click(Hud("LeftContainer/LockInfo2")));
+            int nID = CUIIDDefine.UI_FREELUCKDRAW_PANEL_ID;
+            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(nID), 5f));
+            Assert.True(UICamera.Click(Panel(nID, "ShowLuckReward/Down/BtnLottey")));
+            Assert.True(Run(() => Panel(nID, "BeginDrawPanel").activeSelf, 5f));
+            List<CItemUnitData> lstCard = CData.fight.GetFreeDrawShowItem();
+            Assert.Equal(6, lstCard.Count);
+            Assert.All(lstCard, c => Assert.Contains(c.nItemID, new[] { 0, 1, 368 }));
+
+            // Start: the cards turn over and are shuffled; then one is picked.
+            Assert.True(UICamera.Click(Panel(nID, "BeginDrawPanel/BtnStart")));
+            FreeLuckDrawPanelSubBeginDrawItem[] arrCard = Panel(nID, "BeginDrawPanel").GetComponentsInChildren<FreeLuckDrawPanelSubBeginDrawItem>();
+            GameObject goBack = arrCard[0].transform.Find("GameObject/Back").gameObject;
+            Assert.True(Run(() => goBack.activeSelf && !CData.fight.bFreeDrawShuffleing && CData.fight.GetFreeDrawShowItem().Count == 6, 10f));
+            Run(() => false, 1f);
+            List<object[]> lstWon = Record("freeDrawSuccess");
+            Assert.True(UICamera.Click(goBack));
+            Assert.True(Run(() => lstWon.Count > 0, 5f));
+
+            stFreeLotteryDraw won = (stFreeLotteryDraw)lstWon[0][0];
+            Assert.Equal(0u, player.unPhoneAwardPool);
+            Assert.Equal(10, player.nPhoneAwardNeedCatch);                 // needfish_num
+            Assert.Equal(0u, CData.fight.GetSelfFightMy().unPhoneAwardPool);
+            Assert.Equal(10, CData.fight.GetSelfFightMy().ucPhoneAwardStepNeedCatch);
+            switch (won.unItemCfgID)
+            {
+                case 0:
+                    Assert.Equal(1000u + won.unNum, player.unMoney);
+                    break;
+                case 1:
+                    Assert.Equal(won.unNum, player.unRedGem);
+                    break;
+                default:
+                    Assert.Equal(won.unNum, player.dictItem[(int)won.unItemCfgID]);
+                    break;
+            }
+        }
+
+        [Fact]
+        public void J58_AGoldenFishKilledAtTheTableTurnsTheWheelOverItsSeatWithItsPay()
+        {
+            Room.Random = new System.Random(3);
+            NewPlayer("watcher");
+            ToFight("watcher");
+            TablePeer guest = NewPeer("guest");
+            m_server.accounts.Find("guest").unMoney = 100000;
+
+            byte[] body = PeerKill(guest, 27, 1);                  // electric eel: 30 gold, quality 2
+            // The award rate's share (config.csv 2013: 10 %) is kept back, and goes to the pool.
+            Assert.Equal(270u, BitConverter.ToUInt32(body, 11));
+            Assert.Equal(1, body[2]);
+            Assert.Equal(30u, BitConverter.ToUInt32(body, 15));
+            GameObject goWheel = Hud("Container/ZhuanPan/Tip2/Here");
+            Assert.True(Run(() => goWheel.activeSelf, 5f));
+            Assert.Equal("270", Hud("Container/ZhuanPan/Tip2/Here/Label").GetComponent<UILabel>().text);
+            Assert.Equal(30u, m_server.accounts.Find("guest").unPhoneAwardPool);
+            Room.Random = new System.Random();
+        }
+
+        [Fact]
+        public void J62_ANotableFreeDrawPrizeRunsOnEveryonesTicker()
+        {
+            Room.Random = new System.Random(5);
+            NewPlayer("reader");
+            ToFight("reader");
+            // The ticker sits in the HUD's prefab, which the blank placeholder does not hold.
+            Hud("Broadcast").AddComponent<FightHUDMainPanelSubBroadcast>();
+            TablePeer guest = NewPeer("guest");
+            Player player = m_server.accounts.Find("guest");
+
+            // Level 1's prizes: 2000 gold (notice 1), a freeze, a lock; drawn until the gold.
+            uint unItem = 1;
+            for (int i = 0; i < 50 && unItem != 0; i++)
+            {
+                player.unPhoneAwardPool = 10;
+                player.unPhoneAwardCatched = 10;
+                CMsgGetFreeLotteryInfo info = new CMsgGetFreeLotteryInfo();
+                info.Create(1);
+                PeerSend(guest, info);
+                PeerNext(guest, 1048);
+                CMsgFreeLotteryDraw draw = new CMsgFreeLotteryDraw();
+                draw.Create(0);
+                PeerSend(guest, draw);
+                unItem = BitConverter.ToUInt32(PeerNext(guest, 1051), 7);
+            }
+            Assert.Equal(0u, unItem);
+            UILabel labelText = Hud("Broadcast/Msg/Panel/Sprite/Text").GetComponent<UILabel>();
+            Assert.True(Run(() => labelText.text == "guest won 2000 Gold at the golden fish party", 10f));
+            Assert.True(Hud("Broadcast/Msg").activeSelf);
+            Room.Random = new System.Random();
+        }
+
+        [Fact]
+        public void ABombFishOrEelBlowsUpOnlyForTheSeatThatKilledItAndOnlyOnce()
+        {
+            Room.Clock = m_clockBefore;
+            Room.Random = new System.Random(11);
+            NewPlayer("bomber").unMoney = 100000;
+            NewPlayer("other");
+            using (TablePeer bomber = new TablePeer(m_server.Port))
+            using (TablePeer other = new TablePeer(m_server.Port))
+            {
+                bomber.Login("bomber");
+                bomber.EnterRoom((uint)ROOM);
+                other.Login("other");
+                other.EnterRoom((uint)ROOM);
+
+                // No bomb fish killed yet: nothing blows up.
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, PeerBomb(bomber, 1039, 321, 5000, 1));
+                PeerKill(bomber, 29, 1);                               // the bomb fish
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, PeerBomb(other, 1039, 321, 5001, 1));
+                Assert.Equal(1039, PeerBomb(bomber, 1039, 321, 5002, 1));
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, PeerBomb(bomber, 1039, 321, 5003, 1));
+
+                // The eel's strike likewise; and a warhead only from the bag.
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, PeerBomb(bomber, 1041, 323, 5004, 1));
+                PeerKill(bomber, 27, 3000);
+                Assert.Equal(1041, PeerBomb(bomber, 1041, 323, 5005, 1));
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, PeerBomb(bomber, 1039, 606, 5006, 27));
+            }
+            Room.Random = new System.Random();
+        }
+
+        [Fact]
+        public void ChatInsideItsCooldownAndADrawWithoutTheCatchOrPoolAreRefused()
+        {
+            Room.Clock = m_clockBefore;
+            Player player = NewPlayer("rules");
+            using (TablePeer peer = new TablePeer(m_server.Port))
+            {
+                peer.Login("rules");
+                peer.EnterRoom((uint)ROOM);
+
+                CMsgPlayerChat chat = new CMsgPlayerChat();
+                chat.Create(peer.ucSeat, "first");
+                PeerSend(peer, chat);
+                PeerNext(peer, (ushort)MSGFILTER.PLAYCARD_CHAT_REQ);
+                chat = new CMsgPlayerChat();
+                chat.Create(peer.ucSeat, "too soon");
+                PeerSend(peer, chat);
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, AnsweredFirst(peer, (ushort)MSGFILTER.PLAYCARD_CHAT_REQ));
+
+                // A pool of level 1's need but no golden fish caught yet: no cards.
+                player.unPhoneAwardPool = 10;
+                CMsgGetFreeLotteryInfo info = new CMsgGetFreeLotteryInfo();
+                info.Create(1);
+                PeerSend(peer, info);
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, AnsweredFirst(peer, 1048));
+                player.unPhoneAwardCatched = 1;
+                player.unPhoneAwardPool = 9;
+                PeerSend(peer, info);
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, AnsweredFirst(peer, 1048));
+                player.unPhoneAwardPool = 10;
+                PeerSend(peer, info);
+                Assert.Equal(6, PeerNext(peer, 1048).Length / 6);
+            }
         }
     }
 }
