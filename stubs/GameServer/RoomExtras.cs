@@ -638,6 +638,15 @@ namespace GameServer
                 player.unMoney += unAward;
                 m_server.accounts.Save();
                 PhoneAwardAdd award = FishKilled(session, unBet, lstType);
+                // As the client asks: a bomb's kills set off no other bomb, an eel's no other eel.
+                if (usMsgID == 1039)
+                {
+                    extras.unBombBet = 0;
+                }
+                else
+                {
+                    extras.unElectricBet = 0;
+                }
 
                 NetMsgBase msg = Session.NewMsg(usMsgID);
                 msg.WriteByte((byte)lstDead.Count);
