@@ -85,6 +85,15 @@ namespace Network
             { (ushort)MSGFILTER.LOBBY_PLAYER_MESSAGE_REQ,           p => new CRecvPlayerMessage(p) },
             { (ushort)MSGFILTER.LOBBY_SYNC_PLAYER_MESSAGE_NOTICE,   p => new CRecvSyncPlayerMessage(p) },
             // sign-in, daily rewards, VIP, settings, guide
+            { (ushort)MSGFILTER.LOBBY_MONTH_DAILY_SIGN_REQ,            p => new CRecvMonthDailySign(p) },
+            { (ushort)MSGFILTER.LOBBY_GAIN_MONTH_DAILY_SIGN_AWARD_REQ, p => new CRecvGainMonthDailySignAward(p) },
+            { 79,                                                      p => new CRecvRetroactive(p) },
+            { 410,                                                     p => new CRecvContinueLoginReward(p) },
+            { 81,                                                      p => new CRecvDailyLottery(p) },
+            { 80,                                                      p => new CRecvVipLottery(p) },
+            { (ushort)MSGFILTER.LOBBY_ACTIVATION_CODE_REQ,             p => new CRecvActivationCode(p) },
+            { (ushort)MSGFILTER.LOBBY_CHANGE_NAME_REQ,                 p => new CRecvChangeName(p) },
+            { (ushort)MSGFILTER.LOBBY_NEW_GUIDE_REWARD_OPTION,         p => new CRecvNewbieGuideReward(p) },
             // matches
             { (ushort)MSGFILTER.PLAYCARD_MYSELF_EXTRA_NOTICE,        p => new CRecvMyselfExtra(p) },
             { 1056,                                                  p => new CRecvMatchRankInfo(p) },
