@@ -1,0 +1,517 @@
+extern alias server;
+
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using Network;
+using UnityEngine;
+using Xunit;
+using Equip = server::GameServer.Equip;
+using Player = server::GameServer.Player;
+using Room = server::GameServer.Room;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The fight's extras against the server stand-in: J52 gun unlock, J53 change cannon, J55
+    /// props, J56 cannon skills, J57 free draw, J58 turntable, J60 drop info, J61 chat, J62
+    /// broadcast; and the rules the server keeps for them. A second player at the table is a
+    /// bare client (FightTests' TablePeer).
+    /// </summary>
+    [Collection("Engine")]
+    public class FightExtrasTests : IDisposable
+    {
+        const CommonDefine.ROOM_TYPE ROOM = CommonDefine.ROOM_TYPE.ROOM_CHUJI;
+        const int ID_MAIN_HUD = 1000;
+        const int ID_FIGHT_HUD = 1003;
+        const int ID_CONFIRM = 1017;
+        const string OWN_SEAT = "RoleContainer/Role1/Container/";
+
+        private readonly server::GameServer.GameServer m_server;
+        private readonly Func<double> m_clockBefore = Room.Clock;
+        private readonly List<TablePeer> m_lstPeer = new List<TablePeer>();
+        private GameHarness m_game;
+
+        public FightExtrasTests()
+        {
+            m_server = new server::GameServer.GameServer(0);
+            m_server.Log = s => { };
+            m_server.Start();
+            Room.Clock = () => Time.time;
+        }
+
+        public void Dispose()
+        {
+            foreach (TablePeer peer in m_lstPeer)
+            {
+                peer.Dispose();
+            }
+            if (m_game != null)
+            {
+                m_game.Dispose();
+            }
+            m_server.Stop();
+            Room.Clock = m_clockBefore;
+        }
+
+        Player NewPlayer(string strAccount, uint unGems = 0, uint unGunBet = 10)
+        {
+            Player player = m_server.accounts.GetOrCreate(strAccount);
+            player.bRoleCreated = true;
+            player.strName = strAccount;
+            player.unMoney = 1000;
+            player.unRedGem = unGems;
+            player.unGunBetValue = unGunBet;
+            return player;
+        }
+
+        bool Run(Func<bool> condition, float fSeconds = 10f)
+        {
+            for (float fTime = 0f; fTime < fSeconds; fTime += Host.Program.FRAME_TIME)
+            {
+                EngineRuntime.Step(Host.Program.FRAME_TIME);
+                if (condition())
+                {
+                    return true;
+                }
+                Thread.Sleep(2);
+            }
+            return false;
+        }
+
+        void ToFight(string strAccount)
+        {
+            m_game = new GameHarness();
+            m_game.ToLoginScene();
+            CSDKInterface.singleton.AddServer(new ServerList { nID = 1, strName = "local", strIP = "127.0.0.1", nPort = m_server.Port });
+            CSDKInterface.singleton.SetServerID(1);
+            CSDKInterface.singleton.LoginResultByNormalLogin(strAccount);
+            CData.playerInfo.LoginLobbyServer();
+            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_MAIN_HUD), 20f));
+            CData.playerInfo.QueryLoginRoomServer(ROOM);
+            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_FIGHT_HUD) && CData.fight.GetSelfFightRole() != null
+                && CData.fight.GetSelfFightRole().unBetValue != 0, 30f));
+        }
+
+        static GameObject Hud(string strPath)
+        {
+            return CUIManager.singleton.GetUIPanelByID(ID_FIGHT_HUD).transform.Find(strPath).gameObject;
+        }
+
+        static GameObject Panel(int nID, string strPath)
+        {
+            return CUIManager.singleton.GetUIPanelByID(nID).transform.Find(strPath).gameObject;
+        }
+
+        TablePeer NewPeer(string strAccount)
+        {
+            NewPlayer(strAccount);
+            TablePeer peer = new TablePeer(m_server.Port);
+            m_lstPeer.Add(peer);
+            peer.Login(strAccount);
+            peer.EnterRoom((uint)ROOM);
+            return peer;
+        }
+
+        // The peer sends the game's own request classes and reads the answers (TablePeer's own
+        // Send, Next and NextOf).
+        static object PeerCall(TablePeer peer, string strMethod, params object[] arrArg)
+        {
+            return typeof(TablePeer).GetMethod(strMethod, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(peer, arrArg);
+        }
+
+        static void PeerSend(TablePeer peer, NetMsgBase msg)
+        {
+            PeerCall(peer, "Send", msg);
+        }
+
+        static byte[] PeerNext(TablePeer peer, ushort usId)
+        {
+            return (byte[])PeerCall(peer, "Next", usId);
+        }
+
+        // Which of two answers comes first.
+        static ushort PeerNextOf(TablePeer peer, ushort usId1, ushort usId2)
+        {
+            return ((KeyValuePair<ushort, byte[]>)PeerCall(peer, "NextOf", usId1, usId2)).Key;
+        }
+
+        /// <summary>
+        /// The peer fires at a fish of the type until one dies (the rooms' random decides); the
+        /// kill's answer.
+        /// </summary>
+        static byte[] PeerKill(TablePeer peer, ushort usFishType, ushort usFirstShot)
+        {
+            for (ushort i = usFirstShot; i < usFirstShot + 2000; i++)
+            {
+                peer.Shot(i);
+                stShotNetSubDeadFishInfo fish = new stShotNetSubDeadFishInfo();
+                fish.usFishType = usFishType;
+                fish.unFishMainID = 100000u + i;
+                CMsgShotNet msg = new CMsgShotNet();
+                msg.Create(peer.ucSeat, 0, 0, i, 0, 0, 0, 0, 0, 0, new List<stShotNetSubDeadFishInfo> { fish });
+                PeerSend(peer, msg);
+                byte[] body = PeerNext(peer, 1006);
+                if (body[0] > 0)
+                {
+                    return body;
+                }
+            }
+            throw new InvalidOperationException("no kill");
+        }
+
+        static ushort PeerBomb(TablePeer peer, ushort usMsgID, ushort usPropID, ushort usShotID, ushort usFishType)
+        {
+            stShotNetSubDeadFishInfo fish = new stShotNetSubDeadFishInfo();
+            fish.usFishType = usFishType;
+            fish.unFishMainID = 200000u + usShotID;
+            NetMsgBase msg;
+            if (usMsgID == 1039)
+            {
+                CMsgBombFish bomb = new CMsgBombFish();
+                bomb.Create(peer.ucSeat, usPropID, 0, usShotID, 0, 0, new List<stShotNetSubDeadFishInfo> { fish });
+                msg = bomb;
+            }
+            else
+            {
+                CMsgElectricFish electric = new CMsgElectricFish();
+                electric.Create(peer.ucSeat, usPropID, 0, usShotID, 0, 0, new List<stShotNetSubDeadFishInfo> { fish });
+                msg = electric;
+            }
+            PeerSend(peer, msg);
+            return AnsweredFirst(peer, usMsgID);
+        }
+
+        /// <summary>
+        /// After a request: the request's answer id, or the bet change's when the request was
+        /// dropped (a change of bet sent after it is answered first).
+        /// </summary>
+        static ushort AnsweredFirst(TablePeer peer, ushort usMsgID)
+        {
+            CMsgChangeBet bet = new CMsgChangeBet();
+            bet.Create(peer.ucSeat, 10);
+            PeerSend(peer, bet);
+            return PeerNextOf(peer, usMsgID, (ushort)MSGFILTER.PLAYCARD_CHANGEBET);
+        }
+
+        static List<object[]> Record(string strEvent)
+        {
+            List<object[]> lst = new List<object[]>();
+            EventDispatcher.GameWorld.Regist(strEvent, objs => { lock (lst) { lst.Add(objs); } return null; });
+            return lst;
+        }
+
+        [Fact]
+        public void J61_ChatFromTheSeatMenuShowsOverTheSeatAndAnotherSeatsEmoticonOverTheirs()
+        {
+            NewPlayer("talker");
+            ToFight("talker");
+
+            Assert.True(UICamera.Click(Hud(OWN_SEAT + "btnOpera")));
+            Assert.True(UICamera.Click(Hud(OWN_SEAT + "opera/btnChat")));
+            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_CHAT_PANEL_ID), 5f));
+            Panel(CUIIDDefine.UI_CHAT_PANEL_ID, "MainPanel/BottomContainer/Input").GetComponent<UIInput>().value = "hello table";
+            Assert.True(UICamera.Click(Panel(CUIIDDefine.UI_CHAT_PANEL_ID, "MainPanel/BottomContainer/BtnSend")));
+
+            GameObject goBubble = Hud(OWN_SEAT + "Chat");
+            Assert.True(Run(() => goBubble.activeSelf, 5f));
+            Assert.Equal("hello table", Hud(OWN_SEAT + "Chat/Content/Label").GetComponent<UILabel>().text);
+            Assert.True(CData.playerInfo.CDTimechatContent.IsActive());
+
+            TablePeer guest = NewPeer("guest");
+            CMsgPlayerChatFace face = new CMsgPlayerChatFace();
+            face.Create(guest.ucSeat, 3);
+            PeerSend(guest, face);
+            string strSeat = "RoleContainer/Role2/Container/";
+            Assert.True(Run(() => Hud(strSeat + "Chat").activeSelf && Hud(strSeat + "Chat/Emoticon").activeSelf, 5f));
+            Assert.False(Hud(strSeat + "Chat/Content").activeSelf);
+
+            // Both lines are kept for the chat panel's history.
+            List<CChatUnitData> lstChat = CData.playerInfo.GetLstChatInfo();
+            Assert.Equal(2, lstChat.Count);
+            Assert.Equal(3, lstChat[1].nEmoticonID);
+        }
+
+        [Fact]
+        public void J53_ChangeGunPutsAnOwnedCannonOnTheSeat()
+        {
+            Player player = NewPlayer("skinner");
+            player.lstEquip.Add(new Equip { unUUID = 50, unPropID = 1001 });
+            ToFight("skinner");
+
+            Assert.True(UICamera.Click(Hud(OWN_SEAT + "btnOpera")));
+            Assert.True(UICamera.Click(Hud(OWN_SEAT + "opera/btnChange")));
+            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_CHANGE_GUN_PANEL_ID), 5f));
+            GameObject goPanel = CUIManager.singleton.GetUIPanelByID(CUIIDDefine.UI_CHANGE_GUN_PANEL_ID);
+            ChangeGunPanelSubGunCell cell = Array.Find(goPanel.GetComponentsInChildren<ChangeGunPanelSubGunCell>(), c => c.nGunID == 1001);
+            Assert.NotNull(cell);
+            Assert.True(UICamera.Click(cell.transform.Find("Button").gameObject));
+
+            Assert.True(Run(() => CData.fight.GetSelfFightRole().usPropID == 1001, 5f));
+            Assert.Equal(1001u, CData.playerInfo.unEquipGunSeatId);
+            Assert.Equal(1001u, player.unEquipGunSeatId);
+            Assert.Equal("xcvx2", cell.transform.Find("Button").GetComponent<UISprite>().spriteName);
+            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM), 5f));
+            Assert.Equal(CConfig.CString.FormatStr("strBagEquipGunSuccess"), Panel(ID_CONFIRM, "MainPanel/Texts/Content").GetComponent<UILabel>().text);
+        }
+
+        [Fact]
+        public void J52_TheLockInfoUnlocksTheNextBetForGemsThenOpensTheUnlockListWhenShort()
+        {
+            Player player = NewPlayer("unlocker", 1);
+            ToFight("unlocker");
+            GameObject goLockInfo = Hud("LeftContainer/LockInfo");
+            Assert.True(Run(() => goLockInfo.activeInHierarchy, 5f));
+            Assert.Equal("20", Hud("LeftContainer/LockInfo/LabelBet").GetComponent<UILabel>().text);
+
+            // batteryUp.xml: from 10 to 20 costs 1 gem and pays 500 gold.
+            Assert.True(UICamera.Click(goLockInfo));
+            Assert.True(Run(() => CData.playerInfo.unGunBetValue == 20, 5f));
+            Assert.Equal(20u, player.unGunBetValue);
+            Assert.Equal(0u, player.unRedGem);
+            Assert.Equal(1500u, player.unMoney);
+            Assert.Equal(0u, CData.fight.GetSelfFightRole().unSecondMoney);
+
+            // Short of the next 2 gems the hint folds away; the side button shows it again, and
+            // then it opens the unlock list.
+            Assert.True(Run(() => !goLockInfo.activeInHierarchy, 5f));
+            Assert.True(UICamera.Click(Hud("LeftContainer/btnLock")));
+            Assert.True(Run(() => goLockInfo.activeInHierarchy, 5f));
+            Assert.True(UICamera.Click(goLockInfo));
+            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_GUN_UNLOCK_PANEL_ID), 5f));
+            Assert.Equal(20u, player.unGunBetValue);
+        }
+
+        [Fact]
+        public void J60_DropInfoShowsTheFragmentsOfEachRoomsPhoneCardAndGoesToAnotherRoom()
+        {
+            Player player = NewPlayer("dropper");
+            player.dictItem[801] = 3;
+            ToFight("dropper");
+
+            Assert.True(UICamera.Click(Hud("LeftContainer/PhoneCard")));
+            int nID = CUIIDDefine.UI_DROPINFO_PANEL;
+            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(nID), 5f));
+            // phonecard.xml: this room's card needs 20 fragments; the player is in it already.
+            Assert.Equal("3/20", Panel(nID, "MainPanel/Chip/ChipNum").GetComponent<UILabel>().text);
+            Assert.False(Panel(nID, "MainPanel/btnGoInto").GetComponent<BoxCollider>().enabled);
+
+            // The beginners' room before it: 10 fragments, open to this player.
+            Assert.True(UICamera.Click(Panel(nID, "MainPanel/btnLeft")));
+            Assert.Equal("3/10", Panel(nID, "MainPanel/Chip/ChipNum").GetComponent<UILabel>().text);
+            Assert.True(Panel(nID, "MainPanel/btnGoInto").GetComponent<BoxCollider>().enabled);
+            Assert.True(UICamera.Click(Panel(nID, "MainPanel/btnGoInto")));
+
+            Assert.True(Run(() => CData.fight.GetRoomType() == CommonDefine.ROOM_TYPE.ROOM_XINSHOU
+                && CUIManager.singleton.IsUIPanelVisiableByID(ID_FIGHT_HUD) && CData.fight.GetSelfFightRole() != null, 30f));
+            Assert.Equal((uint)CommonDefine.ROOM_TYPE.ROOM_XINSHOU, player.unLastEnterRoomType);
+            Assert.Single(Room.Tables(m_server));
+        }
+        [Fact]
+        public void J55_TheFreezeButtonBuysAFreezeForGemsUsesItAndTheFishStop()
+        {
+            Player player = NewPlayer("freezer", 20);
+            ToFight("freezer");
+            Assert.True(Run(() => GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>().Length > 0, 10f));
+
+            // None in the bag: item.xml's price, 20 gems, buys one, which is used at once.
+            Assert.True(UICamera.Click(Hud("BottomContainer/JnBingDong")));
+            Assert.True(Run(() => Array.Exists(GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>(), f => f.isFrozen), 5f));
+            Assert.Equal(0u, player.unRedGem);
+            Assert.False(player.dictItem.ContainsKey(309));
+            Assert.Equal(0, CData.item.GetBagItemNum(309));
+            Assert.Equal(0u, CData.fight.GetSelfFightRole().unSecondMoney);
+            Assert.True(Hud("BottomContainer/JnBingDong/cd").activeSelf);
+
+            // No gems left: the button asks for a top-up and buys nothing.
+            Assert.True(UICamera.Click(Hud("BottomContainer/JnBingDong")));
+            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM), 5f));
+            Assert.Equal(CConfig.CString.GetStr("diamondInsufficient"), Panel(ID_CONFIRM, "MainPanel/Texts/Content").GetComponent<UILabel>().text);
+        }
+
+        [Fact]
+        public void J56_ACannonSkillForItsVipLevelTakesItsGemsAndPutsTheCannonInItsStatusForItsTime()
+        {
+            Player player = NewPlayer("skilled", 20);
+            player.unTotalInfullNum = 50;                          // vip.xml: VIP 2, the first rage skill
+            ToFight("skilled");
+
+            Assert.True(UICamera.Click(Hud("LeftContainer/JiNeng/btnZiDan2")));
+            Assert.True(Run(() => CData.fight.IsInGunStatueLockKuangBaoShot1(), 5f));
+            Assert.Equal(0u, player.unRedGem);
+            Assert.Equal(0u, CData.fight.GetSelfFightRole().unSecondMoney);
+            Assert.True(Hud("LeftContainer/JiNeng/btnZiDan2/cd").activeSelf);
+
+            // skill.xml: the rage lasts 20 seconds.
+            Assert.True(Run(() => !CData.fight.IsInGunStatueLockKuangBaoShot1(), 25f));
+        }
+
+        [Fact]
+        public void J57_TheGoldenFishPartyDealsSixCardsOfTheLevelTheFlippedCardIsWonAndThePoolStartsAgain()
+        {
+            Player player = NewPlayer("party");
+            player.unPhoneAwardPool = 30;                          // freedraw.xml: level 2 needs 30
+            player.unPhoneAwardCatched = 1;                        // the first draw needs 1 golden fish
+            ToFight("party");
+            Assert.True(Run(() => CData.fight.GetSelfFightMy().unPhoneAwardPool == 30 && CData.fight.GetCurAwardType() == 2, 5f));
+
+            Assert.True(UICamera.Click(Hud("LeftContainer/LockInfo2")));
+            int nID = CUIIDDefine.UI_FREELUCKDRAW_PANEL_ID;
+            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(nID), 5f));
+            Assert.True(UICamera.Click(Panel(nID, "ShowLuckReward/Down/BtnLottey")));
+            Assert.True(Run(() => Panel(nID, "BeginDrawPanel").activeSelf, 5f));
+            List<CItemUnitData> lstCard = CData.fight.GetFreeDrawShowItem();
+            Assert.Equal(6, lstCard.Count);
+            Assert.All(lstCard, c => Assert.Contains(c.nItemID, new[] { 0, 1, 368 }));
+
+            // Start: the cards turn over and are shuffled; then one is picked.
+            Assert.True(UICamera.Click(Panel(nID, "BeginDrawPanel/BtnStart")));
+            FreeLuckDrawPanelSubBeginDrawItem[] arrCard = Panel(nID, "BeginDrawPanel").GetComponentsInChildren<FreeLuckDrawPanelSubBeginDrawItem>();
+            GameObject goBack = arrCard[0].transform.Find("GameObject/Back").gameObject;
+            Assert.True(Run(() => goBack.activeSelf && !CData.fight.bFreeDrawShuffleing && CData.fight.GetFreeDrawShowItem().Count == 6, 10f));
+            Run(() => false, 1f);
+            List<object[]> lstWon = Record("freeDrawSuccess");
+            Assert.True(UICamera.Click(goBack));
+            Assert.True(Run(() => lstWon.Count > 0, 5f));
+
+            stFreeLotteryDraw won = (stFreeLotteryDraw)lstWon[0][0];
+            Assert.Equal(0u, player.unPhoneAwardPool);
+            Assert.Equal(10, player.nPhoneAwardNeedCatch);                 // needfish_num
+            Assert.Equal(0u, CData.fight.GetSelfFightMy().unPhoneAwardPool);
+            Assert.Equal(10, CData.fight.GetSelfFightMy().ucPhoneAwardStepNeedCatch);
+            switch (won.unItemCfgID)
+            {
+                case 0:
+                    Assert.Equal(1000u + won.unNum, player.unMoney);
+                    break;
+                case 1:
+                    Assert.Equal(won.unNum, player.unRedGem);
+                    break;
+                default:
+                    Assert.Equal(won.unNum, player.dictItem[(int)won.unItemCfgID]);
+                    break;
+            }
+        }
+
+        [Fact]
+        public void J58_AGoldenFishKilledAtTheTableTurnsTheWheelOverItsSeatWithItsPay()
+        {
+            Room.Random = new System.Random(3);
+            NewPlayer("watcher");
+            ToFight("watcher");
+            TablePeer guest = NewPeer("guest");
+            m_server.accounts.Find("guest").unMoney = 100000;
+
+            byte[] body = PeerKill(guest, 27, 1);                  // electric eel: 30 gold, quality 2
+            // The award rate's share (config.csv 2013: 10 %) is kept back, and goes to the pool.
+            Assert.Equal(270u, BitConverter.ToUInt32(body, 11));
+            Assert.Equal(1, body[2]);
+            Assert.Equal(30u, BitConverter.ToUInt32(body, 15));
+            GameObject goWheel = Hud("Container/ZhuanPan/Tip2/Here");
+            Assert.True(Run(() => goWheel.activeSelf, 5f));
+            Assert.Equal("270", Hud("Container/ZhuanPan/Tip2/Here/Label").GetComponent<UILabel>().text);
+            Assert.Equal(30u, m_server.accounts.Find("guest").unPhoneAwardPool);
+            Room.Random = new System.Random();
+        }
+
+        [Fact]
+        public void J62_ANotableFreeDrawPrizeRunsOnEveryonesTicker()
+        {
+            Room.Random = new System.Random(5);
+            NewPlayer("reader");
+            ToFight("reader");
+            // The ticker sits in the HUD's prefab, which the blank placeholder does not hold.
+            Hud("Broadcast").AddComponent<FightHUDMainPanelSubBroadcast>();
+            TablePeer guest = NewPeer("guest");
+            Player player = m_server.accounts.Find("guest");
+
+            // Level 1's prizes: 2000 gold (notice 1), a freeze, a lock; drawn until the gold.
+            uint unItem = 1;
+            for (int i = 0; i < 50 && unItem != 0; i++)
+            {
+                player.unPhoneAwardPool = 10;
+                player.unPhoneAwardCatched = 10;
+                CMsgGetFreeLotteryInfo info = new CMsgGetFreeLotteryInfo();
+                info.Create(1);
+                PeerSend(guest, info);
+                PeerNext(guest, 1048);
+                CMsgFreeLotteryDraw draw = new CMsgFreeLotteryDraw();
+                draw.Create(0);
+                PeerSend(guest, draw);
+                unItem = BitConverter.ToUInt32(PeerNext(guest, 1051), 7);
+            }
+            Assert.Equal(0u, unItem);
+            UILabel labelText = Hud("Broadcast/Msg/Panel/Sprite/Text").GetComponent<UILabel>();
+            Assert.True(Run(() => labelText.text == "guest won 2000 Gold at the golden fish party", 10f));
+            Assert.True(Hud("Broadcast/Msg").activeSelf);
+            Room.Random = new System.Random();
+        }
+
+        [Fact]
+        public void ABombFishOrEelBlowsUpOnlyForTheSeatThatKilledItAndOnlyOnce()
+        {
+            Room.Clock = m_clockBefore;
+            Room.Random = new System.Random(11);
+            NewPlayer("bomber").unMoney = 100000;
+            NewPlayer("other");
+            using (TablePeer bomber = new TablePeer(m_server.Port))
+            using (TablePeer other = new TablePeer(m_server.Port))
+            {
+                bomber.Login("bomber");
+                bomber.EnterRoom((uint)ROOM);
+                other.Login("other");
+                other.EnterRoom((uint)ROOM);
+
+                // No bomb fish killed yet: nothing blows up.
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, PeerBomb(bomber, 1039, 321, 5000, 1));
+                PeerKill(bomber, 29, 1);                               // the bomb fish
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, PeerBomb(other, 1039, 321, 5001, 1));
+                Assert.Equal(1039, PeerBomb(bomber, 1039, 321, 5002, 1));
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, PeerBomb(bomber, 1039, 321, 5003, 1));
+
+                // The eel's strike likewise; and a warhead only from the bag.
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, PeerBomb(bomber, 1041, 323, 5004, 1));
+                PeerKill(bomber, 27, 3000);
+                Assert.Equal(1041, PeerBomb(bomber, 1041, 323, 5005, 1));
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, PeerBomb(bomber, 1039, 606, 5006, 27));
+            }
+            Room.Random = new System.Random();
+        }
+
+        [Fact]
+        public void ChatInsideItsCooldownAndADrawWithoutTheCatchOrPoolAreRefused()
+        {
+            Room.Clock = m_clockBefore;
+            Player player = NewPlayer("rules");
+            using (TablePeer peer = new TablePeer(m_server.Port))
+            {
+                peer.Login("rules");
+                peer.EnterRoom((uint)ROOM);
+
+                CMsgPlayerChat chat = new CMsgPlayerChat();
+                chat.Create(peer.ucSeat, "first");
+                PeerSend(peer, chat);
+                PeerNext(peer, (ushort)MSGFILTER.PLAYCARD_CHAT_REQ);
+                chat = new CMsgPlayerChat();
+                chat.Create(peer.ucSeat, "too soon");
+                PeerSend(peer, chat);
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, AnsweredFirst(peer, (ushort)MSGFILTER.PLAYCARD_CHAT_REQ));
+
+                // A pool of level 1's need but no golden fish caught yet: no cards.
+                player.unPhoneAwardPool = 10;
+                CMsgGetFreeLotteryInfo info = new CMsgGetFreeLotteryInfo();
+                info.Create(1);
+                PeerSend(peer, info);
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, AnsweredFirst(peer, 1048));
+                player.unPhoneAwardCatched = 1;
+                player.unPhoneAwardPool = 9;
+                PeerSend(peer, info);
+                Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, AnsweredFirst(peer, 1048));
+                player.unPhoneAwardPool = 10;
+                PeerSend(peer, info);
+                Assert.Equal(6, PeerNext(peer, 1048).Length / 6);
+            }
+        }
+    }
+}
