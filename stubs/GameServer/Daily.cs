@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Network;
+using static GameServer.GameData;
 
 namespace GameServer
 {
@@ -26,9 +27,6 @@ namespace GameServer
         const uint CODE_ALREADY_USED = 2;
         const uint CODE_EXPIRED = 3;
 
-        const int ITEM_MONEY = 0;
-        const int ITEM_GEM = 1;
-
         const int LEN_NAME = 128;
         const int LEN_CODE = 256;
         const int LEN_NEWBIE_INFO = 256;
@@ -46,56 +44,7 @@ namespace GameServer
             { "SPRING2020", new ActivationCode { dateExpire = new DateTime(2020, 6, 1), arrItem = new[] { (ITEM_GEM, 20) } } },
         };
 
-        static readonly Dictionary<string, XElement> s_mapConfig = new Dictionary<string, XElement>();
         static readonly Random s_rnd = new Random();
-        static string s_strConfigDir;
-
-        /// <summary>
-        /// The folder of the config tables: data/Config of the repository, looked for above the
-        /// working folder and the program, unless set.
-        /// </summary>
-        public static string ConfigDir
-        {
-            get
-            {
-                if (s_strConfigDir == null)
-                {
-                    foreach (string strStart in new string[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-                    {
-                        for (DirectoryInfo dir = new DirectoryInfo(strStart); dir != null && s_strConfigDir == null; dir = dir.Parent)
-                        {
-                            if (File.Exists(Path.Combine(dir.FullName, "data", "Config", "signin.xml")))
-                            {
-                                s_strConfigDir = Path.Combine(dir.FullName, "data", "Config");
-                            }
-                        }
-                    }
-                }
-                return s_strConfigDir;
-            }
-            set { s_strConfigDir = value; }
-        }
-
-        static List<XElement> Rows(string strFile, string strTag)
-        {
-            string strPath = Path.Combine(ConfigDir ?? string.Empty, strFile);
-            XElement root;
-            lock (s_mapConfig)
-            {
-                if (!s_mapConfig.TryGetValue(strPath, out root))
-                {
-                    root = File.Exists(strPath) ? XElement.Load(strPath) : new XElement("root");
-                    s_mapConfig[strPath] = root;
-                }
-            }
-            return root.Elements(strTag).ToList();
-        }
-
-        static int Attr(XElement e, string strName)
-        {
-            int n;
-            return e != null && int.TryParse((string)e.Attribute(strName), out n) ? n : 0;
-        }
 
         static XElement Pick(List<XElement> lstRow)
         {
@@ -108,40 +57,6 @@ namespace GameServer
         static DateTime Today()
         {
             return DateTime.Now.Date;
-        }
-
-        static void GiveItem(Player p, int nItemID, long lNum)
-        {
-            if (nItemID == ITEM_MONEY)
-            {
-                p.unMoney = (uint)Math.Clamp(p.unMoney + lNum, 0, uint.MaxValue);
-            }
-            else if (nItemID == ITEM_GEM)
-            {
-                p.unRedGem = (uint)Math.Clamp(p.unRedGem + lNum, 0, uint.MaxValue);
-            }
-            else
-            {
-                uint unNum;
-                p.dictItem.TryGetValue(nItemID, out unNum);
-                p.dictItem[nItemID] = (uint)Math.Clamp(unNum + lNum, 0, uint.MaxValue);
-            }
-        }
-
-        /// <summary>
-        /// The highest vip.xml level whose sum the player's recharge total reaches; 0 below all.
-        /// </summary>
-        static int VipLevel(Player p)
-        {
-            int nLevel = 0;
-            foreach (XElement vip in Rows("vip.xml", "vip"))
-            {
-                if (p.unTotalInfullNum >= Attr(vip, "sum") && Attr(vip, "lv") > nLevel)
-                {
-                    nLevel = Attr(vip, "lv");
-                }
-            }
-            return nLevel;
         }
 
         static void Reply(Session session, ushort usId, params uint[] arrValue)

@@ -16,6 +16,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Network;
+using static GameServer.GameData;
 
 namespace GameServer
 {
@@ -111,7 +112,7 @@ namespace GameServer
             Room room = session.room;
             req.ReadInt();
             int nFace = req.ReadInt();
-            if (room == null || !ExtrasConfig.Chat.Element("open").Element("two").Elements("face").Any(f => ExtrasConfig.Attr(f, "expression") == nFace))
+            if (room == null || !ExtrasConfig.Chat.Element("open").Element("two").Elements("face").Any(f => Attr(f, "expression") == nFace))
             {
                 return;
             }
@@ -123,12 +124,12 @@ namespace GameServer
             lock (this)
             {
                 XElement open = ExtrasConfig.Chat.Element("open");
-                if (SeatOf(session) == null || session.player.unLevel < ExtrasConfig.Attr(open, "openlev"))
+                if (SeatOf(session) == null || session.player.unLevel < Attr(open, "openlev"))
                 {
                     return;
                 }
                 SeatExtras extras = ExtrasOf(session);
-                int nCDTime = ExtrasConfig.Attr(strContent != null ? open.Element("one") : open.Element("two"), "cd_time");
+                int nCDTime = Attr(strContent != null ? open.Element("one") : open.Element("two"), "cd_time");
                 double dNow = Clock();
                 if (dNow - (strContent != null ? extras.dChat : extras.dFace) < nCDTime)
                 {
@@ -249,14 +250,14 @@ namespace GameServer
                 }
                 Player player = session.player;
                 List<XElement> lstRow = ExtrasConfig.BatteryUp.Elements("data").ToList();
-                int nRow = lstRow.FindIndex(r => ExtrasConfig.Attr(r, "batteryMultiple") == player.unGunBetValue);
+                int nRow = lstRow.FindIndex(r => Attr(r, "batteryMultiple") == player.unGunBetValue);
                 XElement cur = nRow >= 0 ? lstRow[nRow] : null;
                 XElement next = nRow >= 0 && nRow + 1 < lstRow.Count ? lstRow[nRow + 1] : null;
                 XElement after = nRow >= 0 && nRow + 2 < lstRow.Count ? lstRow[nRow + 2] : null;
                 XElement material = cur != null ? cur.Element("material") : null;
                 bool bDone = next != null && material != null
-                    && ExtrasConfig.Attr(next, "batteryMultiple") <= ExtrasConfig.Attr(ExtrasConfig.BatteryUp, "batteryMaxMultiple")
-                    && TakeItem(player, ExtrasConfig.Attr(material, "itemid"), ExtrasConfig.Attr(material, "num"));
+                    && Attr(next, "batteryMultiple") <= Attr(ExtrasConfig.BatteryUp, "batteryMaxMultiple")
+                    && TakeItem(player, Attr(material, "itemid"), Attr(material, "num"));
 
                 NetMsgBase msg = Session.NewMsg(1044);
                 msg.WriteByte(bDone ? RESULT_OK : RESULT_FAIL);
@@ -272,16 +273,16 @@ namespace GameServer
                     session.Send(msg);
                     return;
                 }
-                uint unReward = (uint)ExtrasConfig.Attr(cur, "rewardNum");
+                uint unReward = (uint)Attr(cur, "rewardNum");
                 player.unMoney += unReward;
-                player.unGunBetValue = (uint)ExtrasConfig.Attr(next, "batteryMultiple");
+                player.unGunBetValue = (uint)Attr(next, "batteryMultiple");
                 m_server.accounts.Save();
-                msg.WriteUShort((ushort)ExtrasConfig.Attr(material, "num"));
-                msg.WriteUShort((ushort)(after != null ? ExtrasConfig.Attr(next.Element("material"), "num") : 0));
+                msg.WriteUShort((ushort)Attr(material, "num"));
+                msg.WriteUShort((ushort)(after != null ? Attr(next.Element("material"), "num") : 0));
                 msg.WriteUInt(unReward);
-                msg.WriteUInt(after != null ? (uint)ExtrasConfig.Attr(next, "rewardNum") : 0);
+                msg.WriteUInt(after != null ? (uint)Attr(next, "rewardNum") : 0);
                 msg.WriteUShort((ushort)player.unGunBetValue);
-                msg.WriteUShort((ushort)(after != null ? ExtrasConfig.Attr(after, "batteryMultiple") : 0));
+                msg.WriteUShort((ushort)(after != null ? Attr(after, "batteryMultiple") : 0));
                 Broadcast(msg);
             }
         }
@@ -317,7 +318,7 @@ namespace GameServer
                     return;
                 }
                 Player player = session.player;
-                int nCost = ExtrasConfig.Attr(ExtrasConfig.Item(usPropID), "price") * ucNum;
+                int nCost = Attr(ExtrasConfig.Item(usPropID), "price") * ucNum;
                 bool bDone = nCost > 0 && nCost <= ushort.MaxValue && TakeItem(player, ITEM_GEM, nCost);
                 if (bDone)
                 {
@@ -628,7 +629,7 @@ namespace GameServer
                     m_setDeadFish.Add(FishKey(fish));
                     lstDead.Add(fish);
                     lstType.Add(fish.usType);
-                    unAward += bWarhead ? (uint)ExtrasConfig.Attr(ExtrasConfig.Item(usPropID), "value") : Award(unBet, config);
+                    unAward += bWarhead ? (uint)Attr(ExtrasConfig.Item(usPropID), "value") : Award(unBet, config);
                     nSum += config.nGold;
                     if (bWarhead || nSum > arrLimit[1])
                     {
@@ -746,7 +747,7 @@ namespace GameServer
         {
             lock (this)
             {
-                XElement skill = ExtrasConfig.Skill.Elements().FirstOrDefault(e => ExtrasConfig.Attr(e, "skillid") == ucSkillID);
+                XElement skill = ExtrasConfig.Skill.Elements().FirstOrDefault(e => Attr(e, "skillid") == ucSkillID);
                 int nRow = -1;
                 for (int i = 0; i < SKILL_ROWS.GetLength(0); ++i)
                 {
@@ -767,12 +768,12 @@ namespace GameServer
                 if (VipLevel(player) < ExtrasConfig.ConfigRow(SKILL_ROWS[nRow, 0])[1]
                     || Array.IndexOf(arrForbid, m_unRoomType.ToString()) >= 0
                     || (extras.dictSkillReady.TryGetValue(ucSkillID, out dReady) && dNow < dReady)
-                    || !TakeItem(player, ExtrasConfig.Attr(skill, "consumeitemId"), ExtrasConfig.Attr(skill, "consumeitemNum")))
+                    || !TakeItem(player, Attr(skill, "consumeitemId"), Attr(skill, "consumeitemNum")))
                 {
                     return;
                 }
                 m_server.accounts.Save();
-                extras.dictSkillReady[ucSkillID] = dNow + ExtrasConfig.Attr(skill, "cd_time");
+                extras.dictSkillReady[ucSkillID] = dNow + Attr(skill, "cd_time");
 
                 NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_USE_SKILL);
                 msg.WriteByte(0);
@@ -781,7 +782,7 @@ namespace GameServer
                 Broadcast(msg);
 
                 byte ucStatus = (byte)SKILL_ROWS[nRow, 1];
-                int nSeconds = Math.Min(ExtrasConfig.Attr(skill, "skill_time"), byte.MaxValue - 1);
+                int nSeconds = Math.Min(Attr(skill, "skill_time"), byte.MaxValue - 1);
                 extras.dictStatusEnd[ucStatus] = dNow + nSeconds;
                 NetMsgBase appear = Session.NewMsg(MSGFILTER.PLAYCARD_GUN_STATUS_APPEAR_NOTICE);
                 appear.WriteByte((byte)nSeconds);
@@ -830,7 +831,7 @@ namespace GameServer
         /// </summary>
         public static uint PhoneAwardNeedCatch(Player player)
         {
-            return (uint)(player.nPhoneAwardNeedCatch >= 0 ? player.nPhoneAwardNeedCatch : ExtrasConfig.Attr(ExtrasConfig.FreeDraw.Element("base"), "fristnum"));
+            return (uint)(player.nPhoneAwardNeedCatch >= 0 ? player.nPhoneAwardNeedCatch : Attr(ExtrasConfig.FreeDraw.Element("base"), "fristnum"));
         }
 
         /// <summary>
@@ -866,9 +867,9 @@ namespace GameServer
             lock (this)
             {
                 Player player = session.player;
-                XElement level = ExtrasConfig.FreeDraw.Elements("level").FirstOrDefault(e => ExtrasConfig.Attr(e, "levelid") == ucLevel);
+                XElement level = ExtrasConfig.FreeDraw.Elements("level").FirstOrDefault(e => Attr(e, "levelid") == ucLevel);
                 if (SeatOf(session) == null || !m_rule.bAwardRate || level == null || !level.Elements().Any()
-                    || player.unPhoneAwardCatched < PhoneAwardNeedCatch(player) || player.unPhoneAwardPool < ExtrasConfig.Attr(level, "neednum"))
+                    || player.unPhoneAwardCatched < PhoneAwardNeedCatch(player) || player.unPhoneAwardPool < Attr(level, "neednum"))
                 {
                     return;
                 }
@@ -881,11 +882,11 @@ namespace GameServer
                 msg.WriteUShort(0);
                 foreach (XElement card in lstCard)
                 {
-                    msg.WriteUShort((ushort)ExtrasConfig.Attr(card, "itemid"));
+                    msg.WriteUShort((ushort)Attr(card, "itemid"));
                 }
                 foreach (XElement card in lstCard)
                 {
-                    msg.WriteUInt((uint)ExtrasConfig.Attr(card, "num"));
+                    msg.WriteUInt((uint)Attr(card, "num"));
                 }
                 session.Send(msg);
             }
@@ -920,12 +921,12 @@ namespace GameServer
                 Player player = session.player;
                 XElement prize = extras.lstCard[Random.Next(extras.lstCard.Count)];
                 extras.lstCard = null;
-                int nItemID = ExtrasConfig.Attr(prize, "itemid");
-                int nNum = ExtrasConfig.Attr(prize, "num");
+                int nItemID = Attr(prize, "itemid");
+                int nNum = Attr(prize, "num");
                 GiveItem(player, nItemID, nNum);
                 player.unPhoneAwardPool = 0;
                 player.unPhoneAwardCatched = 0;
-                player.nPhoneAwardNeedCatch = ExtrasConfig.Attr(ExtrasConfig.FreeDraw.Element("base"), "needfish_num");
+                player.nPhoneAwardNeedCatch = Attr(ExtrasConfig.FreeDraw.Element("base"), "needfish_num");
                 m_server.accounts.Save();
 
                 NetMsgBase msg = Session.NewMsg(1051);
@@ -940,7 +941,7 @@ namespace GameServer
                 {
                     MoneyAdded(session, nItemID == ITEM_GOLD ? (uint)nNum : 0, nItemID == ITEM_GEM ? (uint)nNum : 0);
                 }
-                if (ExtrasConfig.Attr(prize, "notice") == 1)
+                if (Attr(prize, "notice") == 1)
                 {
                     Bulletin(m_server, (byte)VipLevel(player), string.Format("{0} won {1} {2} at the golden fish party", player.strName, nNum, (string)prize.Attribute("reawrdname")));
                 }
@@ -966,31 +967,9 @@ namespace GameServer
             }
         }
 
-        /// <summary>
-        /// The highest vip.xml level whose sum the player's recharge total reaches; 0 below all.
-        /// </summary>
-        static int VipLevel(Player player)
-        {
-            return ExtrasConfig.Vip.Elements("vip").Where(v => player.unTotalInfullNum >= ExtrasConfig.Attr(v, "sum")).Select(v => ExtrasConfig.Attr(v, "lv")).DefaultIfEmpty(0).Max();
-        }
-
         //-------------------------------------------------------------
         // The player's goods
         //-------------------------------------------------------------
-
-        static uint ItemNum(Player player, int nItemID)
-        {
-            uint unNum;
-            switch (nItemID)
-            {
-                case ITEM_GOLD:
-                    return player.unMoney;
-                case ITEM_GEM:
-                    return player.unRedGem;
-                default:
-                    return player.dictItem.TryGetValue(nItemID, out unNum) ? unNum : 0;
-            }
-        }
 
         /// <summary>
         /// Takes nNum of gold, gems or a bag prop; false (nothing taken) when the player has less.
@@ -1004,30 +983,6 @@ namespace GameServer
             GiveItem(player, nItemID, -nNum);
             return true;
         }
-
-        static void GiveItem(Player player, int nItemID, long lNum)
-        {
-            long lNew = Math.Clamp(ItemNum(player, nItemID) + lNum, 0, uint.MaxValue);
-            switch (nItemID)
-            {
-                case ITEM_GOLD:
-                    player.unMoney = (uint)lNew;
-                    break;
-                case ITEM_GEM:
-                    player.unRedGem = (uint)lNew;
-                    break;
-                default:
-                    if (lNew == 0)
-                    {
-                        player.dictItem.Remove(nItemID);
-                    }
-                    else
-                    {
-                        player.dictItem[nItemID] = (uint)lNew;
-                    }
-                    break;
-            }
-        }
     }
 
     /// <summary>
@@ -1035,19 +990,16 @@ namespace GameServer
     /// </summary>
     static class ExtrasConfig
     {
-        private static readonly Dictionary<string, XElement> s_mapRoot = new Dictionary<string, XElement>();
-
         private static readonly Dictionary<int, int[]> s_mapConfigRow = new Dictionary<int, int[]>();
 
-        public static XElement Chat { get { return Root("chat.xml"); } }
-        public static XElement BatteryUp { get { return Root("batteryUp.xml").Element("open"); } }
-        public static XElement Skill { get { return Root("skill.xml"); } }
-        public static XElement FreeDraw { get { return Root("freedraw.xml"); } }
-        public static XElement Vip { get { return Root("vip.xml"); } }
+        public static XElement Chat { get { return Config("chat.xml"); } }
+        public static XElement BatteryUp { get { return Config("batteryUp.xml").Element("open"); } }
+        public static XElement Skill { get { return Config("skill.xml"); } }
+        public static XElement FreeDraw { get { return Config("freedraw.xml"); } }
 
         public static XElement Item(int nPropID)
         {
-            return Root("item.xml").Elements("item").FirstOrDefault(e => Attr(e, "prop_id") == nPropID);
+            return Config("item.xml").Elements("item").FirstOrDefault(e => Attr(e, "prop_id") == nPropID);
         }
 
         /// <summary>
@@ -1059,7 +1011,7 @@ namespace GameServer
             {
                 if (s_mapConfigRow.Count == 0)
                 {
-                    foreach (string strLine in File.ReadAllLines(Path.Combine(Room.DataPath, "Config", "config.csv")).Skip(1))
+                    foreach (string strLine in File.ReadAllLines(Path.Combine(ConfigDir, "config.csv")).Skip(1))
                     {
                         int[] arrCell = strLine.Split(',').Select(c => { int n; return int.TryParse(c, out n) ? n : 0; }).ToArray();
                         s_mapConfigRow[arrCell[0]] = arrCell.Skip(1).Concat(new int[5]).Take(5).ToArray();
@@ -1068,26 +1020,6 @@ namespace GameServer
                 int[] arrRow;
                 return s_mapConfigRow.TryGetValue(nType, out arrRow) ? (int[])arrRow.Clone() : new int[5];
             }
-        }
-
-        static XElement Root(string strFile)
-        {
-            lock (s_mapRoot)
-            {
-                XElement root;
-                if (!s_mapRoot.TryGetValue(strFile, out root))
-                {
-                    root = XElement.Load(Path.Combine(Room.DataPath, "Config", strFile));
-                    s_mapRoot[strFile] = root;
-                }
-                return root;
-            }
-        }
-
-        public static int Attr(XElement e, string strName)
-        {
-            int n;
-            return e != null && int.TryParse((string)e.Attribute(strName), out n) ? n : 0;
         }
     }
 }

@@ -5,10 +5,10 @@
 // reaches a player only through SetPaid, which nothing but a test calls.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Network;
+using static GameServer.GameData;
 
 namespace GameServer
 {
@@ -22,9 +22,6 @@ namespace GameServer
 
     public static class Shop
     {
-        const int ITEM_MONEY = 0;
-        const int ITEM_GEM = 1;
-        const int PROP_TYPE_CANNON = 1;             // item.xml prop_type of a cannon
         const uint DEFAULT_CANNON = 1000;           // CConfigConfig.GetCannonDefaultID without its config row
         const int MONTHCARD_ID = 10;                // CXMLRechargerConfig.MONTHCARD_ID: the Play gold pack that is the month card
         const int LEN_NAME = 128;
@@ -39,56 +36,7 @@ namespace GameServer
         const int FORGE_FAIL = 1;
         const int FORGE_REFUSED = 2;
 
-        static readonly Dictionary<string, XElement> s_mapConfig = new Dictionary<string, XElement>();
         static readonly Random s_random = new Random();
-        static string s_strConfigDir;
-
-        /// <summary>
-        /// The folder of the config tables: data/Config of the repository, looked for above the
-        /// working folder and the program, unless set.
-        /// </summary>
-        public static string ConfigDir
-        {
-            get
-            {
-                if (s_strConfigDir == null)
-                {
-                    foreach (string strStart in new string[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-                    {
-                        for (DirectoryInfo dir = new DirectoryInfo(strStart); dir != null && s_strConfigDir == null; dir = dir.Parent)
-                        {
-                            if (File.Exists(Path.Combine(dir.FullName, "data", "Config", "recharge.xml")))
-                            {
-                                s_strConfigDir = Path.Combine(dir.FullName, "data", "Config");
-                            }
-                        }
-                    }
-                }
-                return s_strConfigDir;
-            }
-            set { s_strConfigDir = value; }
-        }
-
-        static XElement Config(string strFile)
-        {
-            string strPath = Path.Combine(ConfigDir ?? string.Empty, strFile);
-            lock (s_mapConfig)
-            {
-                XElement root;
-                if (!s_mapConfig.TryGetValue(strPath, out root))
-                {
-                    root = File.Exists(strPath) ? XElement.Load(strPath) : new XElement("root");
-                    s_mapConfig[strPath] = root;
-                }
-                return root;
-            }
-        }
-
-        static int Attr(XElement e, string strName)
-        {
-            int n;
-            return e != null && int.TryParse((string)e.Attribute(strName), out n) ? n : 0;
-        }
 
         static uint Now()
         {
@@ -98,30 +46,6 @@ namespace GameServer
         //-------------------------------------------------------------
         // Money, gems, props and cannons
         //-------------------------------------------------------------
-        static bool IsCannon(int nItemID)
-        {
-            return Config("item.xml").Elements("item").Any(e => Attr(e, "prop_id") == nItemID && Attr(e, "prop_type") == PROP_TYPE_CANNON);
-        }
-
-        static uint PropNum(Player p, int nItemID)
-        {
-            uint unNum;
-            return p.dictItem.TryGetValue(nItemID, out unNum) ? unNum : 0;
-        }
-
-        static void AddProp(Player p, int nItemID, long lNum)
-        {
-            long lNew = Math.Clamp(PropNum(p, nItemID) + lNum, 0, uint.MaxValue);
-            if (lNew == 0)
-            {
-                p.dictItem.Remove(nItemID);
-            }
-            else
-            {
-                p.dictItem[nItemID] = (uint)lNew;
-            }
-        }
-
         /// <summary>
         /// The player's cannons; a player always has the default one, equipped until another is.
         /// </summary>
@@ -143,7 +67,7 @@ namespace GameServer
         /// A cannon for nDays (0 for good); one the player has already runs nDays longer, from now
         /// if it had run out.
         /// </summary>
-        static void GiveCannon(Player p, uint unPropID, int nDays)
+        internal static void GiveCannon(Player p, uint unPropID, int nDays)
         {
             Equip equip = Equips(p).FirstOrDefault(e => e.unPropID == unPropID);
             if (equip == null)
@@ -158,29 +82,6 @@ namespace GameServer
             else if (equip.unEndTime != 0)
             {
                 equip.unEndTime = nDays > 0 ? Math.Max(equip.unEndTime, Now()) + (uint)nDays * 86400 : 0;
-            }
-        }
-
-        /// <summary>
-        /// Money, gems, a prop or a cannon (for good).
-        /// </summary>
-        static void GiveItem(Player p, int nItemID, int nNum)
-        {
-            if (nItemID == ITEM_MONEY)
-            {
-                p.unMoney = (uint)Math.Clamp((long)p.unMoney + nNum, 0, uint.MaxValue);
-            }
-            else if (nItemID == ITEM_GEM)
-            {
-                p.unRedGem = (uint)Math.Clamp((long)p.unRedGem + nNum, 0, uint.MaxValue);
-            }
-            else if (IsCannon(nItemID))
-            {
-                GiveCannon(p, (uint)nItemID, 0);
-            }
-            else
-            {
-                AddProp(p, nItemID, nNum);
             }
         }
 

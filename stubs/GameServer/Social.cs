@@ -4,11 +4,11 @@
 // Strings go out as fixed-width fields of the widths the client's CRecvSocial reads.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Xml.Linq;
 using Network;
+using static GameServer.GameData;
 
 namespace GameServer
 {
@@ -53,9 +53,6 @@ namespace GameServer
         const int MAX_RANK_ROWS = 9;
         const int MAX_TELCARD_ROWS = 26;
         const int MAX_BOARD_ROWS = 5;
-
-        const int ITEM_MONEY = 0;
-        const int ITEM_GEM = 1;
 
         // Novice task types (task_novice.xml type@typeid) and daily positions (position@id), by
         // what they count.
@@ -113,113 +110,10 @@ namespace GameServer
         }
 
         static readonly ConditionalWeakTable<GameServer, World> s_world = new ConditionalWeakTable<GameServer, World>();
-        static readonly Dictionary<string, XElement> s_mapConfig = new Dictionary<string, XElement>();
-        static string s_strConfigDir;
-
-        /// <summary>
-        /// The folder of the config tables: data/Config of the repository, looked for above the
-        /// working folder and the program, unless set.
-        /// </summary>
-        public static string ConfigDir
-        {
-            get
-            {
-                if (s_strConfigDir == null)
-                {
-                    foreach (string strStart in new string[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-                    {
-                        for (DirectoryInfo dir = new DirectoryInfo(strStart); dir != null && s_strConfigDir == null; dir = dir.Parent)
-                        {
-                            if (File.Exists(Path.Combine(dir.FullName, "data", "Config", "exchange.xml")))
-                            {
-                                s_strConfigDir = Path.Combine(dir.FullName, "data", "Config");
-                            }
-                        }
-                    }
-                }
-                return s_strConfigDir;
-            }
-            set { s_strConfigDir = value; }
-        }
-
-        static IEnumerable<XElement> Rows(string strFile)
-        {
-            string strPath = Path.Combine(ConfigDir ?? string.Empty, strFile);
-            XElement root;
-            lock (s_mapConfig)
-            {
-                if (!s_mapConfig.TryGetValue(strPath, out root))
-                {
-                    root = File.Exists(strPath) ? XElement.Load(strPath) : new XElement("root");
-                    s_mapConfig[strPath] = root;
-                }
-            }
-            return root.Elements();
-        }
-
-        static int Attr(XElement e, string strName)
-        {
-            int n;
-            return e != null && int.TryParse((string)e.Attribute(strName), out n) ? n : 0;
-        }
 
         static World WorldOf(Session session)
         {
             return s_world.GetValue(session.server, s => new World());
-        }
-
-        //-------------------------------------------------------------
-        // Money, gems and the bag
-        //-------------------------------------------------------------
-        static long ItemNum(Player p, int nItemID)
-        {
-            if (nItemID == ITEM_MONEY)
-            {
-                return p.unMoney;
-            }
-            if (nItemID == ITEM_GEM)
-            {
-                return p.unRedGem;
-            }
-            uint unNum;
-            return p.dictItem.TryGetValue(nItemID, out unNum) ? unNum : 0;
-        }
-
-        static void GiveItem(Player p, int nItemID, long lNum)
-        {
-            long lNew = Math.Clamp(ItemNum(p, nItemID) + lNum, 0, uint.MaxValue);
-            if (nItemID == ITEM_MONEY)
-            {
-                p.unMoney = (uint)lNew;
-            }
-            else if (nItemID == ITEM_GEM)
-            {
-                p.unRedGem = (uint)lNew;
-            }
-            else if (lNew == 0)
-            {
-                p.dictItem.Remove(nItemID);
-            }
-            else
-            {
-                p.dictItem[nItemID] = (uint)lNew;
-            }
-        }
-
-        /// <summary>
-        /// The highest vip.xml level whose sum the player's recharge total reaches; 0 below all.
-        /// </summary>
-        static int VipLevel(Player p)
-        {
-            int nLevel = 0;
-            foreach (XElement vip in Rows("vip.xml"))
-            {
-                if (p.unTotalInfullNum >= Attr(vip, "sum") && Attr(vip, "lv") > nLevel)
-                {
-                    nLevel = Attr(vip, "lv");
-                }
-            }
-            return nLevel;
         }
 
         static uint Now()

@@ -41,7 +41,7 @@ namespace Game.Tests
 			m_server.Log = s => { };
 			m_server.Start();
 			Assert.True(Host.ServerAddress.Set("127.0.0.1:" + m_server.Port));
-			server::GameServer.Daily.ConfigDir = Path.Combine(GameHarness.DataPath, "Config");
+			server::GameServer.GameData.ConfigDir = Path.Combine(GameHarness.DataPath, "Config");
 		}
 
 		public void Dispose()

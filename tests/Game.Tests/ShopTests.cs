@@ -42,7 +42,7 @@ namespace Game.Tests
 			m_http = new server::GameServer.Http(nPort + 1, nPort, s => { lock (m_lstHttp) { m_lstHttp.Add(s); } });
 			m_http.Start();
 			Assert.True(Host.ServerAddress.Set("127.0.0.1:" + nPort));
-			SShop.ConfigDir = Path.Combine(GameHarness.DataPath, "Config");
+			server::GameServer.GameData.ConfigDir = Path.Combine(GameHarness.DataPath, "Config");
 		}
 
 		public void Dispose()

@@ -39,7 +39,7 @@ namespace Game.Tests
             m_http = new server::GameServer.Http(nPort + 1, nPort, s => { });
             m_http.Start();
             Assert.True(Host.ServerAddress.Set("127.0.0.1:" + nPort));
-            SSocial.ConfigDir = Path.Combine(GameHarness.DataPath, "Config");
+            server::GameServer.GameData.ConfigDir = Path.Combine(GameHarness.DataPath, "Config");
         }
 
         public void Dispose()
