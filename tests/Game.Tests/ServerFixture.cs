@@ -11,8 +11,9 @@ using UnityEngine;
 
 /// <summary>
 /// Shared set-up for tests that talk to the game server: the engine stand-in, a CSDKInterface
-/// whose selected server is the server stand-in on a free loopback port, fresh network and
-/// player singletons, and a recorder of the game's events.
+/// whose selected server is the server stand-in on a free loopback port, fresh network, scene and
+/// player singletons, the newbie-guide manager the player's data goes through, and a recorder of
+/// the game's events.
 /// </summary>
 public sealed class ServerFixture : IDisposable
 {
@@ -37,10 +38,12 @@ public sealed class ServerFixture : IDisposable
 
 		NetworkMgr.singleton.Release();
 		NetworkMgr.ReleaseInstance();
+		Singleton<CSceneManager>.ReleaseInstance();
 		Singleton<CPlayerInfoData>.ReleaseInstance();
 		NetworkMgr.singleton.Init();
 
 		new GameObject("CSDKInterface").AddComponent<CSDKInterface>();
+		new GameObject("CNewbieGuideManager").AddComponent<CNewbieGuideManager>();
 		if (bStartServer)
 		{
 			StartServer(0, true);
