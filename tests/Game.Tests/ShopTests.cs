@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -26,58 +24,11 @@ namespace Game.Tests
 	{
 		const string HUD = "UI Root/MainHUDMainPanel(Clone)/";
 
-		private readonly server::GameServer.GameServer m_server;
-		private readonly server::GameServer.Http m_http;
-		private readonly List<string> m_lstHttp = new List<string>();
-		private readonly string m_strAccountsFile;
-		private GameHarness m_game;
-
-		public ShopTests()
-		{
-			int nPort = FreePortPair();
-			m_strAccountsFile = Path.Combine(Path.GetTempPath(), "shop-tests-" + Guid.NewGuid().ToString("N") + ".json");
-			m_server = new server::GameServer.GameServer(nPort, m_strAccountsFile);
-			m_server.Log = s => { };
-			m_server.Start();
-			m_http = new server::GameServer.Http(nPort + 1, nPort, s => { lock (m_lstHttp) { m_lstHttp.Add(s); } });
-			m_http.Start();
-			Assert.True(Host.ServerAddress.Set("127.0.0.1:" + nPort));
-			server::GameServer.GameData.ConfigDir = Path.Combine(GameHarness.DataPath, "Config");
-		}
+		private readonly ServerHarness m_srv = new ServerHarness("shop", true);
 
 		public void Dispose()
 		{
-			if (null != m_game)
-			{
-				m_game.Dispose();
-			}
-			Host.ServerAddress.Set("127.0.0.1:7600");
-			m_http.Stop();
-			m_server.Stop();
-			File.Delete(m_strAccountsFile);
-		}
-
-		static int FreePortPair()
-		{
-			for (int i = 0; i < 20; i++)
-			{
-				TcpListener first = new TcpListener(IPAddress.Loopback, 0);
-				first.Start();
-				int nPort = ((IPEndPoint)first.LocalEndpoint).Port;
-				TcpListener second = new TcpListener(IPAddress.Loopback, nPort + 1);
-				try
-				{
-					second.Start();
-					second.Stop();
-					first.Stop();
-					return nPort;
-				}
-				catch (SocketException)
-				{
-					first.Stop();
-				}
-			}
-			throw new InvalidOperationException("no free pair of loopback ports");
+			m_srv.Dispose();
 		}
 
 		/// <summary>
@@ -85,47 +36,21 @@ namespace Game.Tests
 		/// </summary>
 		SPlayer Role(string strAccount)
 		{
-			SPlayer player = m_server.accounts.GetOrCreate(strAccount);
-			player.bRoleCreated = true;
-			player.strName = "Cap" + strAccount;
+			SPlayer player = m_srv.Role(strAccount, "Cap" + strAccount);
 			// Past the newbie guide's bet limit (config 1602): the hall runs no guide.
 			player.unGunBetValue = 50;
 			return player;
 		}
 
-		/// <summary>
-		/// The host's start, the login page's account login and the server list's first server,
-		/// into the hall.
-		/// </summary>
 		void ToHall(string strAccount)
 		{
-			m_game = new GameHarness();
-			PlayerPrefs.SetInt("UserAgreementAccepted", 1);
-			m_game.ToLoginScene();
-			Assert.True(Wait(() => CSDKInterface.singleton.GetServerAmount() == 1));
-			Transform login = GameObject.Find("UI Root/UserLoginPanel").transform;
-			Click(login.FindChild("LoginPage/BtnAccountLogin").gameObject);
-			login.FindChild("AccountPanel/Input/UserNameInput").GetComponent<UIInput>().value = strAccount;
-			Click(login.FindChild("AccountPanel/BtnLogin").gameObject);
-			Click(login.FindChild("ServerPage/BtnEnter").gameObject);
-			Assert.True(Wait(() => Singleton<CSceneManager>.singleton.IsInMainScene() && CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID)));
+			m_srv.StartGame();
+			m_srv.LoginByPanel(strAccount);
 		}
 
-		/// <summary>
-		/// Frames in real time, so the server's answers come in between them.
-		/// </summary>
 		bool Wait(Func<bool> condition, double dSeconds = 15)
 		{
-			DateTime end = DateTime.UtcNow.AddSeconds(dSeconds);
-			while (DateTime.UtcNow < end)
-			{
-				if (m_game.StepUntil(condition, Host.Program.FRAME_TIME))
-				{
-					return true;
-				}
-				Thread.Sleep(5);
-			}
-			return false;
+			return m_srv.Wait(condition, dSeconds);
 		}
 
 		/// <summary>
@@ -134,7 +59,7 @@ namespace Game.Tests
 		bool Shown(int nPanelID)
 		{
 			bool bShown = Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(nPanelID));
-			m_game.Step(0.1f);
+			m_srv.Game.Step(0.1f);
 			return bShown;
 		}
 
@@ -163,7 +88,7 @@ namespace Game.Tests
 
 		static void Click(GameObject go)
 		{
-			Assert.True(UICamera.Click(go), go.name);
+			ServerHarness.Click(go);
 		}
 
 		static void Click(string strPath)
@@ -217,7 +142,7 @@ namespace Game.Tests
 			Click(arrCell[2].transform.FindChild("BtnBuy").gameObject);
 			Assert.True(Shown(CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID));
 			Assert.Equal("Not enough red gems: 200 needed", ConfirmText());
-			m_game.Step(0.5f);
+			m_srv.Game.Step(0.5f);
 			Assert.Equal(70u, player.unRedGem);
 			Assert.False(player.dictItem.ContainsKey(368));
 			Assert.Empty(EngineRuntime.Exceptions);
@@ -336,7 +261,7 @@ namespace Game.Tests
 			Assert.Equal("250", Label("UI Root/CommonBuyPanel(Clone)/MainPanel/BtnBuy/Value"));
 
 			Click("UI Root/CommonBuyPanel(Clone)/MainPanel/BtnBuy");
-			m_game.Step(0.5f);
+			m_srv.Game.Step(0.5f);
 			Assert.DoesNotContain(AndroidBridge.Calls, s => s.Contains("SDKPay"));
 			Assert.False(CGlobalData.bBagBatteryRenewal);
 			Assert.True(player.lstEquip.Find(e => e.unPropID == 1001).unEndTime < DateTimeOffset.UtcNow.ToUnixTimeSeconds());
@@ -402,7 +327,7 @@ namespace Game.Tests
 
 		bool HttpAsked(string strPart)
 		{
-			return Wait(() => { lock (m_lstHttp) { return m_lstHttp.Exists(s => s.Contains(strPart)); } });
+			return Wait(() => m_srv.HttpSeen(strPart));
 		}
 
 		[Fact]
@@ -420,11 +345,11 @@ namespace Game.Tests
 			Click(Offers()[1].transform.FindChild("Btn").gameObject);
 			Assert.Contains(AndroidBridge.Calls, s => s.Contains(".PurchaseItem(hal, 11, gold_11, 100)"));
 			Assert.True(Find("UI Root/RechargePanel(Clone)/LoadingPanel").activeSelf);
-			m_game.Step(1f);
+			m_srv.Game.Step(1f);
 			Assert.Equal(1000u, CData.playerInfo.unMoney);
 			Assert.Equal(1000u, player.unMoney);
 
-			Assert.True(SShop.SetPaid(m_server, "hal", 11));
+			Assert.True(SShop.SetPaid(m_srv.Server, "hal", 11));
 			Assert.True(Wait(() => CData.playerInfo.unMoney == 51000));
 			Assert.Equal("[b]51000[/b]", Label(HUD + "TopLeftContainer/Money/Value"));
 			Assert.True(Wait(() => ConfirmText() == "Recharge complete"));
@@ -478,7 +403,7 @@ namespace Game.Tests
 			Assert.False(Find(RECHARGE + "Scroll View").activeSelf);
 			// The prefab carries the card form's script; the blank stand-in prefab needs it put on.
 			goCard.AddComponent<RechargePanelSubCardCharge>();
-			m_game.Step(0.1f);
+			m_srv.Game.Step(0.1f);
 			Find(RECHARGE + "PhoneCardCharge/SerialInput/bgInput/Label").GetComponent<UILabel>().text = "5551234";
 			Find(RECHARGE + "PhoneCardCharge/PinInput/bgInput/Label").GetComponent<UILabel>().text = "9876";
 			Click(RECHARGE + "PhoneCardCharge/SpList/mobifone");
@@ -506,7 +431,7 @@ namespace Game.Tests
 			Assert.False(CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_FIRSTTIMERESHARGR_PANEL_ID));
 
 			// 280000 gold and, bought the first time, its 20000 more.
-			Assert.True(SShop.SetPaid(m_server, "kay", 12));
+			Assert.True(SShop.SetPaid(m_srv.Server, "kay", 12));
 			Assert.True(Wait(() => ConfirmText() == "Recharge complete"));
 			Assert.Equal(301000u, CData.playerInfo.unMoney);
 			ConfirmOk();
@@ -533,10 +458,10 @@ namespace Game.Tests
 			Assert.True(Shown(CUIIDDefine.UI_RECHARGE_PANEL_ID));
 			Click(Offers()[0].transform.FindChild("Btn").gameObject);
 			Assert.Contains(AndroidBridge.Calls, s => s.Contains(".PurchaseItem(lee, 10, gold_10, 500)"));
-			m_game.Step(0.5f);
+			m_srv.Game.Step(0.5f);
 			Assert.Equal(0, CData.playerInfo.MonthCardRemainDays);
 
-			Assert.True(SShop.SetPaid(m_server, "lee", 10));
+			Assert.True(SShop.SetPaid(m_srv.Server, "lee", 10));
 			Assert.True(Wait(() => CData.playerInfo.MonthCardRemainDays == 30));
 			Assert.Equal(30u, SShop.MonthCardRemainDays(player));
 		}
@@ -561,7 +486,7 @@ namespace Game.Tests
 			Assert.Equal(10000u, CData.playerInfo.unMoney);
 
 			// The next entry: the gift is taken, the month card's reward comes.
-			m_game.Dispose();
+			m_srv.Game.Dispose();
 			FreshSession();
 			ToHall("max");
 			Assert.True(Shown(CUIIDDefine.UI_COMMON_AWARD_PANEL_ID));
