@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -24,57 +22,11 @@ namespace Game.Tests
         const int FISH_TICKET = 101;
         const int FRAGMENT = 801;
 
-        private server::GameServer.GameServer m_server;
-        private server::GameServer.Http m_http;
-        private string m_strAccountsFile;
-        private GameHarness m_game;
-
-        public SocialTests()
-        {
-            int nPort = FreePortPair();
-            m_strAccountsFile = Path.Combine(Path.GetTempPath(), "social-tests-" + Guid.NewGuid().ToString("N") + ".json");
-            m_server = new server::GameServer.GameServer(nPort, m_strAccountsFile);
-            m_server.Log = s => { };
-            m_server.Start();
-            m_http = new server::GameServer.Http(nPort + 1, nPort, s => { });
-            m_http.Start();
-            Assert.True(Host.ServerAddress.Set("127.0.0.1:" + nPort));
-            server::GameServer.GameData.ConfigDir = Path.Combine(GameHarness.DataPath, "Config");
-        }
+        private readonly ServerHarness m_srv = new ServerHarness("social", true);
 
         public void Dispose()
         {
-            if (null != m_game)
-            {
-                m_game.Dispose();
-            }
-            Host.ServerAddress.Set("127.0.0.1:7600");
-            m_http.Stop();
-            m_server.Stop();
-            File.Delete(m_strAccountsFile);
-        }
-
-        static int FreePortPair()
-        {
-            for (int i = 0; i < 20; i++)
-            {
-                TcpListener first = new TcpListener(IPAddress.Loopback, 0);
-                first.Start();
-                int nPort = ((IPEndPoint)first.LocalEndpoint).Port;
-                TcpListener second = new TcpListener(IPAddress.Loopback, nPort + 1);
-                try
-                {
-                    second.Start();
-                    second.Stop();
-                    first.Stop();
-                    return nPort;
-                }
-                catch (SocketException)
-                {
-                    first.Stop();
-                }
-            }
-            throw new InvalidOperationException("no free pair of loopback ports");
+            m_srv.Dispose();
         }
 
         /// <summary>
@@ -82,10 +34,7 @@ namespace Game.Tests
         /// </summary>
         SPlayer Player(string strAccount)
         {
-            SPlayer p = m_server.accounts.GetOrCreate(strAccount);
-            p.bRoleCreated = true;
-            p.strName = strAccount;
-            return p;
+            return m_srv.Role(strAccount, strAccount);
         }
 
         /// <summary>
@@ -93,40 +42,20 @@ namespace Game.Tests
         /// </summary>
         void EnterHall(string strAccount)
         {
-            m_game = new GameHarness();
+            m_srv.StartGame();
             // The game's stores are process-wide singletons: each test starts as a fresh program.
             CData.Clear(false);
-            PlayerPrefs.SetInt("UserAgreementAccepted", 1);
-            m_game.ToLoginScene();
-            Assert.True(Wait(() => CSDKInterface.singleton.GetServerAmount() == 1));
-            Transform login = GameObject.Find("UI Root/UserLoginPanel").transform;
-            Click(login.FindChild("LoginPage/BtnAccountLogin").gameObject);
-            login.FindChild("AccountPanel/Input/UserNameInput").GetComponent<UIInput>().value = strAccount;
-            Click(login.FindChild("AccountPanel/BtnLogin").gameObject);
-            Click(login.FindChild("ServerPage/BtnEnter").gameObject);
-            Assert.True(Wait(() => Singleton<CSceneManager>.singleton.IsInMainScene() && CUIManager.singleton.IsUIPanelVisiableByID(1000)));
+            m_srv.LoginByPanel(strAccount, 10);
         }
 
-        /// <summary>
-        /// Frames in real time, so the server's answers come in.
-        /// </summary>
         bool Wait(Func<bool> condition, double dSeconds = 10)
         {
-            DateTime end = DateTime.UtcNow.AddSeconds(dSeconds);
-            while (DateTime.UtcNow < end)
-            {
-                if (m_game.StepUntil(condition, Host.Program.FRAME_TIME))
-                {
-                    return true;
-                }
-                Thread.Sleep(5);
-            }
-            return false;
+            return m_srv.Wait(condition, dSeconds);
         }
 
         static void Click(GameObject go)
         {
-            Assert.True(UICamera.Click(go), go.name);
+            ServerHarness.Click(go);
         }
 
         /// <summary>
@@ -223,7 +152,7 @@ namespace Game.Tests
             Click(Child(charge, "BtnGetAward"));
             TaskPanelSubPhonecardPanel pick = UnityEngine.Object.FindObjectOfType<TaskPanelSubPhonecardPanel>();
             Assert.True(pick.gameObject.activeInHierarchy);
-            m_game.Step(0.1f);
+            m_srv.Game.Step(0.1f);
             Click(Child(pick, "item1"));
             Click(Child(pick, "BtnGetAward"));
             Assert.True(Wait(() => Shown<TaskPanelSubTaskCell>().Any(c => Label(c, "Item/Num") == "1/1")));
@@ -234,7 +163,7 @@ namespace Game.Tests
             charge = Shown<TaskPanelSubTaskCell>().First(c => Label(c, "Item/Num") == "1/1");
             Assert.False(Child(charge, "BtnGetAward").GetComponent<ExButton>().isEnabled);
             CData.task.SendTaskEverydayRewardMsg(3, 1, 701);
-            m_game.Step(0.5f);
+            m_srv.Game.Step(0.5f);
             Assert.Equal(0u, Bag(p, 701));
             Assert.Equal(15u, Bag(p, FRAGMENT));
         }
@@ -255,7 +184,7 @@ namespace Game.Tests
             Assert.True(Wait(() => (catchRow = Shown<TaskPanelSubTaskCell>().FirstOrDefault(c => Label(c, "Name").Contains("Catch 100 fish"))) != null));
 
             Click(Child(catchRow, "BtnGetAward"));
-            m_game.Step(0.5f);
+            m_srv.Game.Step(0.5f);
             Assert.Equal(unMoney, CData.playerInfo.unMoney);
             Assert.Equal(ServerFixture.StartMoney, p.unMoney);
             Assert.Equal(1, p.lstDailyTask.First(t => t.nPos == 4).nTask);
@@ -283,14 +212,14 @@ namespace Game.Tests
             Assert.Equal(ServerFixture.StartMoney + 2000, p.unMoney);
             Assert.Equal(2u, Bag(p, 309));
 
-            m_game.Step(0.2f);
+            m_srv.Game.Step(0.2f);
             Click(Child(award, "MainPanel/BtnGet"));
             Assert.Equal(unMoney + 2000, CData.playerInfo.unMoney);
             Assert.Equal(2, CData.item.GetBagItemNum(309));
 
             // Claimed again (an old button, a second client): the server pays nothing more.
             CData.mailbox.PickUpMsg(p.lstMail[0].unMailID);
-            m_game.Step(0.5f);
+            m_srv.Game.Step(0.5f);
             Assert.Equal(ServerFixture.StartMoney + 2000, p.unMoney);
             Assert.False(Shown<CommonAwardPanel>().Any());
         }
@@ -304,7 +233,7 @@ namespace Game.Tests
             rich.unLevel = 2;
             SPlayer top = Player("top");
             top.unLevel = 9;
-            m_server.accounts.GetOrCreate("norole").unLevel = 50;
+            m_srv.Server.accounts.GetOrCreate("norole").unLevel = 50;
             EnterHall("ranker");
 
             ClickHall("CenterLeftContainer/BtnRank");
@@ -337,7 +266,7 @@ namespace Game.Tests
             Click(Child(freeze, "BtnExchange"));
             ExchangeQuantityPanel quantity = UnityEngine.Object.FindObjectOfType<ExchangeQuantityPanel>();
             Assert.True(quantity.gameObject.activeInHierarchy);
-            m_game.Step(0.1f);
+            m_srv.Game.Step(0.1f);
             Click(Child(quantity, "ItemNum/BtnAdd"));
             Click(Child(quantity, "BtnExchange"));
             Assert.True(Wait(() => Label(panel, "MainPanel/Top/Num") == "10"));
@@ -359,10 +288,10 @@ namespace Game.Tests
             Assert.True(Wait(() => (freeze = Cell("5 Freeze")) != null));
             Click(Child(freeze, "BtnExchange"));
             ExchangeQuantityPanel quantity = UnityEngine.Object.FindObjectOfType<ExchangeQuantityPanel>();
-            m_game.Step(0.1f);
+            m_srv.Game.Step(0.1f);
             Click(Child(quantity, "ItemNum/BtnAdd"));
             Click(Child(quantity, "BtnExchange"));
-            m_game.Step(0.5f);
+            m_srv.Game.Step(0.5f);
             Assert.Equal(30, CData.item.GetBagItemNum(FISH_TICKET));
             Assert.Equal(30u, Bag(p, FISH_TICKET));
             Assert.Equal(0u, Bag(p, 309));
@@ -432,7 +361,7 @@ namespace Game.Tests
             ClickHall("BottomContainer/BtnConversion");
             MessageboardPanel panel = null;
             Assert.True(Wait(() => (panel = UnityEngine.Object.FindObjectOfType<MessageboardPanel>()) != null));
-            m_game.Step(0.2f);
+            m_srv.Game.Step(0.2f);
             Assert.Empty(Shown<MessageboardPanelSubItem>());
 
             Child(panel, "MainPanel/BottomContainer/Input").GetComponent<UIInput>().value = "Anyone for the boss room?";
@@ -455,7 +384,7 @@ namespace Game.Tests
             ClickHall("BottomContainer/BtnConversion");
             MessageboardPanel panel = null;
             Assert.True(Wait(() => (panel = UnityEngine.Object.FindObjectOfType<MessageboardPanel>()) != null));
-            m_game.Step(0.2f);
+            m_srv.Game.Step(0.2f);
             Child(panel, "MainPanel/BottomContainer/Input").GetComponent<UIInput>().value = "hello";
             Click(Child(panel, "MainPanel/BottomContainer/BtnSend"));
             Assert.True(Wait(() => ConfirmText() == "Not enough diamonds to post"));
