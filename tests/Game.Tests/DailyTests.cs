@@ -30,29 +30,11 @@ namespace Game.Tests
 		// new_reward.csv row 1: 2000 coins, 2 of item 309, 2 of item 310.
 		const string GUIDE_DONE = "1,1,1:99;";
 
-		private readonly server::GameServer.GameServer m_server;
-		private readonly string m_strAccountsFile;
-		private GameHarness m_game;
-
-		public DailyTests()
-		{
-			m_strAccountsFile = Path.Combine(Path.GetTempPath(), "daily-tests-" + Guid.NewGuid().ToString("N") + ".json");
-			m_server = new server::GameServer.GameServer(0, m_strAccountsFile);
-			m_server.Log = s => { };
-			m_server.Start();
-			Assert.True(Host.ServerAddress.Set("127.0.0.1:" + m_server.Port));
-			server::GameServer.GameData.ConfigDir = Path.Combine(GameHarness.DataPath, "Config");
-		}
+		private readonly ServerHarness m_srv = new ServerHarness("daily", false);
 
 		public void Dispose()
 		{
-			if (null != m_game)
-			{
-				m_game.Dispose();
-			}
-			m_server.Stop();
-			Host.ServerAddress.Set("127.0.0.1:7600");
-			File.Delete(m_strAccountsFile);
+			m_srv.Dispose();
 		}
 
 		/// <summary>
@@ -61,9 +43,7 @@ namespace Game.Tests
 		/// </summary>
 		SPlayer Role(string strAccount)
 		{
-			SPlayer player = m_server.accounts.GetOrCreate(strAccount);
-			player.bRoleCreated = true;
-			player.strName = "Cap" + strAccount;
+			SPlayer player = m_srv.Role(strAccount, "Cap" + strAccount);
 			player.strNewbieInfo = GUIDE_DONE;
 			player.dateContinuousLoginReward = DateTime.Now;
 			player.dateDailyLottery = DateTime.Now;
@@ -72,7 +52,7 @@ namespace Game.Tests
 
 		void ToHall(string strAccount, MyEventHandler onLoadUIComplete = null)
 		{
-			m_game = new GameHarness();
+			m_srv.StartGame();
 			// The game's stores and session flags are statics that outlive a test's program start.
 			CData.Clear(false);
 			CGlobalData.Clear(true);
@@ -80,27 +60,12 @@ namespace Game.Tests
 			{
 				EventDispatcher.GameWorld.Regist("LoadUIComplete", onLoadUIComplete);
 			}
-			PlayerPrefs.SetInt("UserAgreementAccepted", 1);
-			m_game.ToLoginScene();
-			CSDKInterface.singleton.AddServer(new ServerList { nID = 1, strName = "local", strIP = "127.0.0.1", nPort = m_server.Port });
-			CSDKInterface.singleton.SetServerID(1);
-			CSDKInterface.singleton.LoginResultByNormalLogin(strAccount);
-			CData.playerInfo.LoginLobbyServer();
-			Assert.True(Wait(() => Singleton<CSceneManager>.singleton.IsInMainScene() && CUIManager.singleton.IsUIPanelVisiableByID(1000)));
+			m_srv.LoginDirect(strAccount);
 		}
 
 		bool Wait(Func<bool> condition, double dSeconds = 15)
 		{
-			DateTime end = DateTime.UtcNow.AddSeconds(dSeconds);
-			while (DateTime.UtcNow < end)
-			{
-				if (m_game.StepUntil(condition, Host.Program.FRAME_TIME))
-				{
-					return true;
-				}
-				Thread.Sleep(5);
-			}
-			return false;
+			return m_srv.Wait(condition, dSeconds);
 		}
 
 		static GameObject Find(string strPath)
@@ -325,7 +290,7 @@ namespace Game.Tests
 			Assert.True(Wait(() => CData.playerInfo.GetUserName() == "Marlin"));
 			Assert.Equal(1u, CData.playerInfo.nSex);
 			Assert.Equal("[b]Marlin[/b]", Label(HUD + "TopLeftContainer/Role/Name/Label"));
-			Assert.Equal("Marlin", m_server.accounts.Find("fay").strName);
+			Assert.Equal("Marlin", m_srv.Server.accounts.Find("fay").strName);
 			Assert.True(Wait(() => null == GameObject.Find(PANEL + "BtnSure")));
 		}
 
@@ -442,8 +407,7 @@ namespace Game.Tests
 			Assert.True(Wait(() => player.strNewbieInfo == GUIDE_DONE));
 			Assert.True(CNewbieGuideManager.singleton.IsNewbieGuideFlag(1));
 
-			m_game.Dispose();
-			m_game = null;
+			m_srv.Game.Dispose();
 			ToHall("kim");
 			Assert.False(CNewbieGuideManager.singleton.IsNeedNewbieGuide());
 			Assert.False(CNewbieGuideManager.singleton.IsInNewbieGuide());
