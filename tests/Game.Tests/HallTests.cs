@@ -22,28 +22,11 @@ namespace Game.Tests
 		const int ID_LEVEL_UP = 1021;
 		const string HUD = "UI Root/MainHUDMainPanel(Clone)/";
 
-		private readonly server::GameServer.GameServer m_server;
-		private readonly string m_strAccountsFile;
-		private GameHarness m_game;
-
-		public HallTests()
-		{
-			m_strAccountsFile = Path.Combine(Path.GetTempPath(), "hall-tests-" + Guid.NewGuid().ToString("N") + ".json");
-			m_server = new server::GameServer.GameServer(0, m_strAccountsFile);
-			m_server.Log = s => { };
-			m_server.Start();
-			Assert.True(Host.ServerAddress.Set("127.0.0.1:" + m_server.Port));
-		}
+		private readonly ServerHarness m_srv = new ServerHarness("hall", false);
 
 		public void Dispose()
 		{
-			if (null != m_game)
-			{
-				m_game.Dispose();
-			}
-			m_server.Stop();
-			Host.ServerAddress.Set("127.0.0.1:7600");
-			File.Delete(m_strAccountsFile);
+			m_srv.Dispose();
 		}
 
 		/// <summary>
@@ -51,26 +34,15 @@ namespace Game.Tests
 		/// </summary>
 		server::GameServer.Player Role(string strAccount, uint unMoney)
 		{
-			server::GameServer.Player player = m_server.accounts.GetOrCreate(strAccount);
-			player.bRoleCreated = true;
-			player.strName = "Cap" + strAccount;
+			server::GameServer.Player player = m_srv.Role(strAccount, "Cap" + strAccount);
 			player.unMoney = unMoney;
 			return player;
 		}
 
-		/// <summary>
-		/// The host's start, then the account login on the selected server into the hall.
-		/// </summary>
 		void ToHall(string strAccount)
 		{
-			m_game = new GameHarness();
-			PlayerPrefs.SetInt("UserAgreementAccepted", 1);
-			m_game.ToLoginScene();
-			CSDKInterface.singleton.AddServer(new ServerList { nID = 1, strName = "local", strIP = "127.0.0.1", nPort = m_server.Port });
-			CSDKInterface.singleton.SetServerID(1);
-			CSDKInterface.singleton.LoginResultByNormalLogin(strAccount);
-			CData.playerInfo.LoginLobbyServer();
-			Assert.True(Wait(() => Singleton<CSceneManager>.singleton.IsInMainScene() && CUIManager.singleton.IsUIPanelVisiableByID(ID_MAIN_HUD)));
+			m_srv.StartGame();
+			m_srv.LoginDirect(strAccount);
 		}
 
 		bool InFight()
@@ -79,21 +51,9 @@ namespace Game.Tests
 				&& null != CData.fight.GetSelfFightRole();
 		}
 
-		/// <summary>
-		/// Frames in real time, so the server's answers come in between them.
-		/// </summary>
 		bool Wait(Func<bool> condition, double dSeconds = 15)
 		{
-			DateTime end = DateTime.UtcNow.AddSeconds(dSeconds);
-			while (DateTime.UtcNow < end)
-			{
-				if (m_game.StepUntil(condition, Host.Program.FRAME_TIME))
-				{
-					return true;
-				}
-				Thread.Sleep(5);
-			}
-			return false;
+			return m_srv.Wait(condition, dSeconds);
 		}
 
 		static void Click(string strPath)
@@ -135,7 +95,7 @@ namespace Game.Tests
 			Assert.True(Wait(InFight));
 			Assert.Equal(CommonDefine.ROOM_TYPE.ROOM_XINSHOU, CData.fight.GetRoomType());
 			Assert.Equal(1000u, CData.fight.GetSelfFightRole().unGoldNum);
-			Assert.Equal((uint)CommonDefine.ROOM_TYPE.ROOM_XINSHOU, m_server.accounts.Find("bea").unLastEnterRoomType);
+			Assert.Equal((uint)CommonDefine.ROOM_TYPE.ROOM_XINSHOU, m_srv.Server.accounts.Find("bea").unLastEnterRoomType);
 		}
 
 		[Fact]
@@ -161,8 +121,8 @@ namespace Game.Tests
 			Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM)));
 			Assert.Equal("You received 1000 relief gold", ConfirmText());
 			Assert.Equal("[b]1000[/b]", Label(HUD + "TopLeftContainer/Money/Value"));
-			Assert.Equal(1000u, m_server.accounts.Find("dan").unMoney);
-			Assert.Equal(server::GameServer.Player.START_RELIEF_TIMES - 1, m_server.accounts.Find("dan").unRemainReceiveTimes);
+			Assert.Equal(1000u, m_srv.Server.accounts.Find("dan").unMoney);
+			Assert.Equal(server::GameServer.Player.START_RELIEF_TIMES - 1, m_srv.Server.accounts.Find("dan").unRemainReceiveTimes);
 			Assert.Equal(CPlayerInfoData.DailyPaymentStatus.GoldTooMuch, CData.playerInfo.dailyPaymentData.status);
 
 			// Either button of the pop-up goes straight into a room.
@@ -185,8 +145,7 @@ namespace Game.Tests
 			Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM)));
 			Assert.Equal("Relief gold is not ready yet", ConfirmText());
 
-			m_game.Dispose();
-			m_game = null;
+			m_srv.Game.Dispose();
 			player.unRemainReceiveTimes = 0;
 			ToHall("eve");
 			Assert.Equal(CPlayerInfoData.DailyPaymentStatus.NotTimes, CData.playerInfo.dailyPaymentData.status);
@@ -206,7 +165,7 @@ namespace Game.Tests
 			CData.playerInfo.ReceiveDailyPayment();
 			Assert.True(Wait(() => CData.fight.GetSelfFightRole().unGoldNum == 1000u));
 			Assert.Equal(CPlayerInfoData.DailyPaymentStatus.GoldTooMuch, CData.playerInfo.dailyPaymentData.status);
-			Assert.Equal(1000u, m_server.accounts.Find("gus").unMoney);
+			Assert.Equal(1000u, m_srv.Server.accounts.Find("gus").unMoney);
 		}
 
 		[Fact]
@@ -217,7 +176,7 @@ namespace Game.Tests
 			CData.playerInfo.QuickEnterRoom();
 			Assert.True(Wait(InFight));
 
-			server::GameServer.Lobby.GainExperience(m_server.FindSession(player), server::GameServer.Player.LevelUpExperience(1));
+			server::GameServer.Lobby.GainExperience(m_srv.Server.FindSession(player), server::GameServer.Player.LevelUpExperience(1));
 			Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_LEVEL_UP)));
 			Assert.Equal(2u, CData.playerInfo.GetLev());
 			Assert.Equal(2u, player.unLevel);
