@@ -24,9 +24,7 @@ namespace Game.Tests
         const string PANEL = "UI Root/UserLoginPanel";
 
         private HttpListener m_http;
-        private server::GameServer.GameServer m_server;
-        private server::GameServer.Http m_serverHttp;
-        private string m_strAccountsFile;
+        private ServerHarness m_srv;
 
         /// <summary>
         /// Starts an HTTP answer on port + 1 of a free port and points the string table's addresses
@@ -34,7 +32,7 @@ namespace Game.Tests
         /// </summary>
         void ServeHttp(Dictionary<string, string> mapBody)
         {
-            int nPort = FreePortPair();
+            int nPort = ServerHarness.FreePortPair();
             m_http = new HttpListener();
             m_http.Prefixes.Add("http://127.0.0.1:" + (nPort + 1) + "/");
             m_http.Start();
@@ -67,37 +65,7 @@ namespace Game.Tests
         /// </summary>
         void StartServer()
         {
-            int nPort = FreePortPair();
-            m_strAccountsFile = Path.Combine(Path.GetTempPath(), "login-tests-" + Guid.NewGuid().ToString("N") + ".json");
-            m_server = new server::GameServer.GameServer(nPort, m_strAccountsFile);
-            m_server.Log = s => { };
-            m_server.Start();
-            m_serverHttp = new server::GameServer.Http(nPort + 1, nPort, s => { });
-            m_serverHttp.Start();
-            Assert.True(Host.ServerAddress.Set("127.0.0.1:" + nPort));
-        }
-
-        static int FreePortPair()
-        {
-            for (int i = 0; i < 20; i++)
-            {
-                TcpListener first = new TcpListener(IPAddress.Loopback, 0);
-                first.Start();
-                int nPort = ((IPEndPoint)first.LocalEndpoint).Port;
-                TcpListener second = new TcpListener(IPAddress.Loopback, nPort + 1);
-                try
-                {
-                    second.Start();
-                    second.Stop();
-                    first.Stop();
-                    return nPort;
-                }
-                catch (SocketException)
-                {
-                    first.Stop();
-                }
-            }
-            throw new InvalidOperationException("no free pair of loopback ports");
+            m_srv = new ServerHarness("login", true);
         }
 
         public void Dispose()
@@ -107,14 +75,9 @@ namespace Game.Tests
             {
                 m_http.Close();
             }
-            if (null != m_serverHttp)
+            if (null != m_srv)
             {
-                m_serverHttp.Stop();
-            }
-            if (null != m_server)
-            {
-                m_server.Stop();
-                File.Delete(m_strAccountsFile);
+                m_srv.Dispose();
             }
         }
 
@@ -375,8 +338,7 @@ namespace Game.Tests
         public void AServerThatDoesNotAnswerShowsTheConnectFailureAndStaysOnTheLoginScreen()
         {
             StartServer();
-            m_server.Stop();
-            m_server = null;
+            m_srv.Server.Stop();
             using (GameHarness game = new GameHarness())
             {
                 AcceptAgreement();
