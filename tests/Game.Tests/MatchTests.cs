@@ -45,20 +45,15 @@ namespace Game.Tests
 		const string ALL_PEOPLE_RESULT = "UI Root/FightResultAllPeopleMatchPanel(Clone)/GrandPrix/";
 		const string ATHLETICS = "UI Root/AthleticsCenterPanel(Clone)/UI_Windon/";
 
-		private readonly server::GameServer.GameServer m_server;
+		private readonly ServerHarness m_srv = new ServerHarness("match", false);
 		private readonly Func<double> m_clockBefore = Room.Clock;
-		private GameHarness m_game;
 		private double m_dClockShift;
 		private readonly List<Entrant> m_lstEntrant = new List<Entrant>();
 
 		public MatchTests()
 		{
-			m_server = new server::GameServer.GameServer(0);
-			m_server.Log = s => { };
-			m_server.Start();
 			Room.Clock = () => Time.time + m_dClockShift;
 			Room.Random = new System.Random(3);
-			Assert.True(Host.ServerAddress.Set("127.0.0.1:" + m_server.Port));
 		}
 
 		public void Dispose()
@@ -67,21 +62,14 @@ namespace Game.Tests
 			{
 				entrant.Dispose();
 			}
-			if (null != m_game)
-			{
-				m_game.Dispose();
-			}
-			m_server.Stop();
+			m_srv.Dispose();
 			Room.Clock = m_clockBefore;
 			Room.Random = new System.Random();
-			Host.ServerAddress.Set("127.0.0.1:7600");
 		}
 
 		Player Role(string strAccount, uint unMoney = 100000, uint unGunBet = 100)
 		{
-			Player player = m_server.accounts.GetOrCreate(strAccount);
-			player.bRoleCreated = true;
-			player.strName = "Cap" + strAccount;
+			Player player = m_srv.Role(strAccount, "Cap" + strAccount);
 			player.unMoney = unMoney;
 			player.unGunBetValue = unGunBet;
 			return player;
@@ -91,14 +79,8 @@ namespace Game.Tests
 		{
 			// The room a previous test's game sat in, left as leaving the fight scene would.
 			CData.fight.LeaveRoom();
-			m_game = new GameHarness();
-			PlayerPrefs.SetInt("UserAgreementAccepted", 1);
-			m_game.ToLoginScene();
-			CSDKInterface.singleton.AddServer(new ServerList { nID = 1, strName = "local", strIP = "127.0.0.1", nPort = m_server.Port });
-			CSDKInterface.singleton.SetServerID(1);
-			CSDKInterface.singleton.LoginResultByNormalLogin(strAccount);
-			CData.playerInfo.LoginLobbyServer();
-			Assert.True(Wait(() => Singleton<CSceneManager>.singleton.IsInMainScene() && CUIManager.singleton.IsUIPanelVisiableByID(ID_MAIN_HUD)));
+			m_srv.StartGame();
+			m_srv.LoginDirect(strAccount, 20);
 		}
 
 		bool InFight(CommonDefine.ROOM_TYPE eRoomType)
@@ -107,21 +89,9 @@ namespace Game.Tests
 				&& null != CData.fight.GetSelfFightRole() && CData.fight.GetRoomType() == eRoomType;
 		}
 
-		/// <summary>
-		/// Frames of the host's length a little apart, so the server's threads keep up.
-		/// </summary>
-		bool Wait(Func<bool> condition, float fSeconds = 20f)
+		bool Wait(Func<bool> condition, double dSeconds = 20)
 		{
-			for (float fTime = 0f; fTime < fSeconds; fTime += Host.Program.FRAME_TIME)
-			{
-				EngineRuntime.Step(Host.Program.FRAME_TIME);
-				if (condition())
-				{
-					return true;
-				}
-				Thread.Sleep(2);
-			}
-			return false;
+			return m_srv.Wait(condition, dSeconds);
 		}
 
 		static bool Visible(int nPanelID)
@@ -149,7 +119,8 @@ namespace Game.Tests
 				CData.fight.QueryHitFish(usShotID, usBet, new List<stShotNetSubDeadFishInfo> { fish });
 				if (i % 20 == 19)
 				{
-					Wait(() => false, Host.Program.FRAME_TIME);
+					m_srv.Game.Step(Host.Program.FRAME_TIME);
+					Thread.Sleep(2);
 				}
 			}
 		}
@@ -161,7 +132,7 @@ namespace Game.Tests
 
 		static void Click(GameObject go)
 		{
-			Assert.True(UICamera.Click(go), null != go ? go.name : "null");
+			ServerHarness.Click(go);
 		}
 
 		static string Label(string strPath)
@@ -176,7 +147,7 @@ namespace Game.Tests
 		void OpenArena()
 		{
 			Click(HUD + "CenterContainer/BtnJingJi");
-			m_game.Step(1f);
+			m_srv.Game.Step(1f);
 			Click(HUD + "CenterContainer/BtnJingJi");
 			// The cards are filled when the panel is shown on screen.
 			Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_ATHLETICS) && null != GameObject.Find(ATHLETICS + "Item4/time1")));
@@ -289,7 +260,7 @@ namespace Game.Tests
 			for (int i = 0; i < 7; ++i)
 			{
 				Role("rival" + i);
-				m_lstEntrant.Add(new Entrant(m_server.Port, "rival" + i, (uint)CommonDefine.ROOM_TYPE.ROOM_FAST_BEGIN));
+				m_lstEntrant.Add(new Entrant(m_srv.Port, "rival" + i, (uint)CommonDefine.ROOM_TYPE.ROOM_FAST_BEGIN));
 			}
 			Assert.True(Wait(() => CData.fight.GetFastMatchStaus() == CommonDefine.QUICK_GAME_STATUS.QUICK_GAME_GO));
 			Assert.True(Wait(() => !Visible(ID_FAST_WAIT)));
