@@ -28,16 +28,12 @@ namespace Game.Tests
         const int ID_CONFIRM = 1017;
         const string OWN_SEAT = "RoleContainer/Role1/Container/";
 
-        private readonly server::GameServer.GameServer m_server;
+        private readonly ServerHarness m_srv = new ServerHarness("fight", false);
         private readonly Func<double> m_clockBefore = Room.Clock;
-        private GameHarness m_game;
         private readonly List<TablePeer> m_lstPeer = new List<TablePeer>();
 
         public FightTests()
         {
-            m_server = new server::GameServer.GameServer(0);
-            m_server.Log = s => { };
-            m_server.Start();
             Room.Clock = () => Time.time;
             Room.Random = new System.Random(7);
         }
@@ -48,20 +44,14 @@ namespace Game.Tests
             {
                 peer.Dispose();
             }
-            if (m_game != null)
-            {
-                m_game.Dispose();
-            }
-            m_server.Stop();
+            m_srv.Dispose();
             Room.Clock = m_clockBefore;
             Room.Random = new System.Random();
         }
 
         Player NewPlayer(string strAccount, uint unMoney = 1000, uint unGunBet = 10)
         {
-            Player player = m_server.accounts.GetOrCreate(strAccount);
-            player.bRoleCreated = true;
-            player.strName = strAccount;
+            Player player = m_srv.Role(strAccount, strAccount);
             player.unMoney = unMoney;
             player.unGunBetValue = unGunBet;
             return player;
@@ -90,13 +80,8 @@ namespace Game.Tests
         /// </summary>
         void ToFight(string strAccount)
         {
-            m_game = new GameHarness();
-            m_game.ToLoginScene();
-            CSDKInterface.singleton.AddServer(new ServerList { nID = 1, strName = "local", strIP = "127.0.0.1", nPort = m_server.Port });
-            CSDKInterface.singleton.SetServerID(1);
-            CSDKInterface.singleton.LoginResultByNormalLogin(strAccount);
-            CData.playerInfo.LoginLobbyServer();
-            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_MAIN_HUD), 20f));
+            m_srv.StartGame();
+            m_srv.LoginDirect(strAccount, 20);
 
             CData.playerInfo.QueryLoginRoomServer(ROOM);
             Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_FIGHT_HUD) && null != SelfCannon(), 30f));
@@ -136,7 +121,7 @@ namespace Game.Tests
 
         TablePeer NewPeer()
         {
-            TablePeer peer = new TablePeer(m_server.Port);
+            TablePeer peer = new TablePeer(m_srv.Port);
             m_lstPeer.Add(peer);
             return peer;
         }
@@ -222,14 +207,14 @@ namespace Game.Tests
             Assert.True(Run(() => role.unBetValue == 10, 5f));
             Assert.Equal("10", HudText(OWN_SEAT + "pao/bet/Value"));
 
-            Assert.True(UICamera.Click(Hud(OWN_SEAT + "pao/btnJian")));
+            ServerHarness.Click(Hud(OWN_SEAT + "pao/btnJian"));
             Assert.Equal("5", HudText(OWN_SEAT + "pao/bet/Value"));
             Assert.True(Run(() => role.unBetValue == 5, 5f));
 
             // 10, then 20: above the unlocked gun bet it is shown locked and not asked for.
-            Assert.True(UICamera.Click(Hud(OWN_SEAT + "pao/btnJia")));
+            ServerHarness.Click(Hud(OWN_SEAT + "pao/btnJia"));
             Assert.True(Run(() => role.unBetValue == 10, 5f));
-            Assert.True(UICamera.Click(Hud(OWN_SEAT + "pao/btnJia")));
+            ServerHarness.Click(Hud(OWN_SEAT + "pao/btnJia"));
             Assert.Equal("20", HudText(OWN_SEAT + "pao/bet/Value"));
             Assert.True(Hud(OWN_SEAT + "pao/lock").activeSelf);
             Run(() => false, 1f);
@@ -246,11 +231,11 @@ namespace Game.Tests
             List<object[]> lstShot = Record("fightDataSyncShot");
 
             // Auto-fire (month card holders): on from the seat's menu, off with a tap on the seat.
-            Assert.True(UICamera.Click(Hud(OWN_SEAT + "btnOpera")));
-            Assert.True(UICamera.Click(Hud(OWN_SEAT + "opera/btnAuto")));
+            ServerHarness.Click(Hud(OWN_SEAT + "btnOpera"));
+            ServerHarness.Click(Hud(OWN_SEAT + "opera/btnAuto"));
             Assert.True(Hud(OWN_SEAT + "AutoFire").activeSelf);
             Assert.True(Run(() => Count(lstShot) >= 3, 5f));
-            Assert.True(UICamera.Click(Hud(OWN_SEAT + "btnOpera")));
+            ServerHarness.Click(Hud(OWN_SEAT + "btnOpera"));
             Assert.False(Hud(OWN_SEAT + "AutoFire").activeSelf);
             Run(() => false, 1f);
             int nShots = Count(lstShot);
@@ -260,7 +245,7 @@ namespace Game.Tests
             // The lock prop: the gun locks on the richest fish in view and fires at it by itself.
             Assert.True(Run(() => FishCount() >= 2, 10f));
             List<object[]> lstTarget = Record("strFightDataSyncFishTargetChange");
-            Assert.True(UICamera.Click(Hud("BottomContainer/JnSuoDing")));
+            ServerHarness.Click(Hud("BottomContainer/JnSuoDing"));
             Assert.True(Run(() => CData.fight.IsInGunStatueLock() && Hud("Container/SuoDing").activeSelf, 5f));
             Assert.Equal(0, CData.item.GetBagItemNum(310));
             Assert.False(player.dictItem.ContainsKey(310));
@@ -323,11 +308,11 @@ namespace Game.Tests
             Run(() => false, 1f);
             Assert.True(player.unMoney < 1000);
 
-            Assert.True(UICamera.Click(Hud("RightContainer/btnOpera")));
-            Assert.True(UICamera.Click(Hud("RightContainer/operaContainer/btnLeave")));
+            ServerHarness.Click(Hud("RightContainer/btnOpera"));
+            ServerHarness.Click(Hud("RightContainer/operaContainer/btnLeave"));
             Assert.True(Run(() => Singleton<CSceneManager>.singleton.IsInMainScene() && CUIManager.singleton.IsUIPanelVisiableByID(ID_MAIN_HUD), 30f));
             Assert.Equal(player.unMoney, CData.playerInfo.unMoney);
-            Assert.Empty(Room.Tables(m_server));
+            Assert.Empty(Room.Tables(m_srv.Server));
         }
 
         [Fact]
@@ -343,7 +328,7 @@ namespace Game.Tests
             GameObject goConfirm = CUIManager.singleton.GetUIPanelByID(ID_CONFIRM);
             Assert.Equal(CConfig.CString.GetStr("strFightDataKickCommon"), goConfirm.transform.Find("MainPanel/Texts/Content").GetComponent<UILabel>().text);
 
-            Assert.True(UICamera.Click(goConfirm.transform.Find("MainPanel/Btns/btn_confirm").gameObject));
+            ServerHarness.Click(goConfirm.transform.Find("MainPanel/Btns/btn_confirm").gameObject);
             Assert.True(Run(() => Singleton<CSceneManager>.singleton.IsInMainScene() && CUIManager.singleton.IsUIPanelVisiableByID(ID_MAIN_HUD), 30f));
         }
 
@@ -352,7 +337,7 @@ namespace Game.Tests
         {
             Player player = NewPlayer("rules", 15, 50);
             Room.Clock = m_clockBefore;
-            using (TablePeer peer = new TablePeer(m_server.Port))
+            using (TablePeer peer = new TablePeer(m_srv.Port))
             {
                 peer.Login("rules");
                 peer.EnterRoom((uint)ROOM);
@@ -382,7 +367,7 @@ namespace Game.Tests
         {
             Player player = NewPlayer("odds", 100000, 1);
             Room.Clock = m_clockBefore;
-            using (TablePeer peer = new TablePeer(m_server.Port))
+            using (TablePeer peer = new TablePeer(m_srv.Port))
             {
                 peer.Login("odds");
                 peer.EnterRoom((uint)ROOM);
