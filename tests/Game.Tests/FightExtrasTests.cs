@@ -23,21 +23,16 @@ namespace Game.Tests
     public class FightExtrasTests : IDisposable
     {
         const CommonDefine.ROOM_TYPE ROOM = CommonDefine.ROOM_TYPE.ROOM_CHUJI;
-        const int ID_MAIN_HUD = 1000;
         const int ID_FIGHT_HUD = 1003;
         const int ID_CONFIRM = 1017;
         const string OWN_SEAT = "RoleContainer/Role1/Container/";
 
-        private readonly server::GameServer.GameServer m_server;
+        private readonly ServerHarness m_srv = new ServerHarness("fightextras", false);
         private readonly Func<double> m_clockBefore = Room.Clock;
         private readonly List<TablePeer> m_lstPeer = new List<TablePeer>();
-        private GameHarness m_game;
 
         public FightExtrasTests()
         {
-            m_server = new server::GameServer.GameServer(0);
-            m_server.Log = s => { };
-            m_server.Start();
             Room.Clock = () => Time.time;
         }
 
@@ -47,19 +42,13 @@ namespace Game.Tests
             {
                 peer.Dispose();
             }
-            if (m_game != null)
-            {
-                m_game.Dispose();
-            }
-            m_server.Stop();
+            m_srv.Dispose();
             Room.Clock = m_clockBefore;
         }
 
         Player NewPlayer(string strAccount, uint unGems = 0, uint unGunBet = 10)
         {
-            Player player = m_server.accounts.GetOrCreate(strAccount);
-            player.bRoleCreated = true;
-            player.strName = strAccount;
+            Player player = m_srv.Role(strAccount, strAccount);
             player.unMoney = 1000;
             player.unRedGem = unGems;
             player.unGunBetValue = unGunBet;
@@ -82,13 +71,8 @@ namespace Game.Tests
 
         void ToFight(string strAccount)
         {
-            m_game = new GameHarness();
-            m_game.ToLoginScene();
-            CSDKInterface.singleton.AddServer(new ServerList { nID = 1, strName = "local", strIP = "127.0.0.1", nPort = m_server.Port });
-            CSDKInterface.singleton.SetServerID(1);
-            CSDKInterface.singleton.LoginResultByNormalLogin(strAccount);
-            CData.playerInfo.LoginLobbyServer();
-            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_MAIN_HUD), 20f));
+            m_srv.StartGame();
+            m_srv.LoginDirect(strAccount, 20);
             CData.playerInfo.QueryLoginRoomServer(ROOM);
             Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_FIGHT_HUD) && CData.fight.GetSelfFightRole() != null
                 && CData.fight.GetSelfFightRole().unBetValue != 0, 30f));
@@ -107,7 +91,7 @@ namespace Game.Tests
         TablePeer NewPeer(string strAccount)
         {
             NewPlayer(strAccount);
-            TablePeer peer = new TablePeer(m_server.Port);
+            TablePeer peer = new TablePeer(m_srv.Port);
             m_lstPeer.Add(peer);
             peer.Login(strAccount);
             peer.EnterRoom((uint)ROOM);
@@ -208,11 +192,11 @@ namespace Game.Tests
             NewPlayer("talker");
             ToFight("talker");
 
-            Assert.True(UICamera.Click(Hud(OWN_SEAT + "btnOpera")));
-            Assert.True(UICamera.Click(Hud(OWN_SEAT + "opera/btnChat")));
+            ServerHarness.Click(Hud(OWN_SEAT + "btnOpera"));
+            ServerHarness.Click(Hud(OWN_SEAT + "opera/btnChat"));
             Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_CHAT_PANEL_ID), 5f));
             Panel(CUIIDDefine.UI_CHAT_PANEL_ID, "MainPanel/BottomContainer/Input").GetComponent<UIInput>().value = "hello table";
-            Assert.True(UICamera.Click(Panel(CUIIDDefine.UI_CHAT_PANEL_ID, "MainPanel/BottomContainer/BtnSend")));
+            ServerHarness.Click(Panel(CUIIDDefine.UI_CHAT_PANEL_ID, "MainPanel/BottomContainer/BtnSend"));
 
             GameObject goBubble = Hud(OWN_SEAT + "Chat");
             Assert.True(Run(() => goBubble.activeSelf, 5f));
@@ -240,13 +224,13 @@ namespace Game.Tests
             player.lstEquip.Add(new Equip { unUUID = 50, unPropID = 1001 });
             ToFight("skinner");
 
-            Assert.True(UICamera.Click(Hud(OWN_SEAT + "btnOpera")));
-            Assert.True(UICamera.Click(Hud(OWN_SEAT + "opera/btnChange")));
+            ServerHarness.Click(Hud(OWN_SEAT + "btnOpera"));
+            ServerHarness.Click(Hud(OWN_SEAT + "opera/btnChange"));
             Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_CHANGE_GUN_PANEL_ID), 5f));
             GameObject goPanel = CUIManager.singleton.GetUIPanelByID(CUIIDDefine.UI_CHANGE_GUN_PANEL_ID);
             ChangeGunPanelSubGunCell cell = Array.Find(goPanel.GetComponentsInChildren<ChangeGunPanelSubGunCell>(), c => c.nGunID == 1001);
             Assert.NotNull(cell);
-            Assert.True(UICamera.Click(cell.transform.Find("Button").gameObject));
+            ServerHarness.Click(cell.transform.Find("Button").gameObject);
 
             Assert.True(Run(() => CData.fight.GetSelfFightRole().usPropID == 1001, 5f));
             Assert.Equal(1001u, CData.playerInfo.unEquipGunSeatId);
@@ -266,7 +250,7 @@ namespace Game.Tests
             Assert.Equal("20", Hud("LeftContainer/LockInfo/LabelBet").GetComponent<UILabel>().text);
 
             // batteryUp.xml: from 10 to 20 costs 1 gem and pays 500 gold.
-            Assert.True(UICamera.Click(goLockInfo));
+            ServerHarness.Click(goLockInfo);
             Assert.True(Run(() => CData.playerInfo.unGunBetValue == 20, 5f));
             Assert.Equal(20u, player.unGunBetValue);
             Assert.Equal(0u, player.unRedGem);
@@ -276,9 +260,9 @@ namespace Game.Tests
             // Short of the next 2 gems the hint folds away; the side button shows it again, and
             // then it opens the unlock list.
             Assert.True(Run(() => !goLockInfo.activeInHierarchy, 5f));
-            Assert.True(UICamera.Click(Hud("LeftContainer/btnLock")));
+            ServerHarness.Click(Hud("LeftContainer/btnLock"));
             Assert.True(Run(() => goLockInfo.activeInHierarchy, 5f));
-            Assert.True(UICamera.Click(goLockInfo));
+            ServerHarness.Click(goLockInfo);
             Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_GUN_UNLOCK_PANEL_ID), 5f));
             Assert.Equal(20u, player.unGunBetValue);
         }
@@ -290,7 +274,7 @@ namespace Game.Tests
             player.dictItem[801] = 3;
             ToFight("dropper");
 
-            Assert.True(UICamera.Click(Hud("LeftContainer/PhoneCard")));
+            ServerHarness.Click(Hud("LeftContainer/PhoneCard"));
             int nID = CUIIDDefine.UI_DROPINFO_PANEL;
             Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(nID), 5f));
             // phonecard.xml: this room's card needs 20 fragments; the player is in it already.
@@ -298,15 +282,15 @@ namespace Game.Tests
             Assert.False(Panel(nID, "MainPanel/btnGoInto").GetComponent<BoxCollider>().enabled);
 
             // The beginners' room before it: 10 fragments, open to this player.
-            Assert.True(UICamera.Click(Panel(nID, "MainPanel/btnLeft")));
+            ServerHarness.Click(Panel(nID, "MainPanel/btnLeft"));
             Assert.Equal("3/10", Panel(nID, "MainPanel/Chip/ChipNum").GetComponent<UILabel>().text);
             Assert.True(Panel(nID, "MainPanel/btnGoInto").GetComponent<BoxCollider>().enabled);
-            Assert.True(UICamera.Click(Panel(nID, "MainPanel/btnGoInto")));
+            ServerHarness.Click(Panel(nID, "MainPanel/btnGoInto"));
 
             Assert.True(Run(() => CData.fight.GetRoomType() == CommonDefine.ROOM_TYPE.ROOM_XINSHOU
                 && CUIManager.singleton.IsUIPanelVisiableByID(ID_FIGHT_HUD) && CData.fight.GetSelfFightRole() != null, 30f));
             Assert.Equal((uint)CommonDefine.ROOM_TYPE.ROOM_XINSHOU, player.unLastEnterRoomType);
-            Assert.Single(Room.Tables(m_server));
+            Assert.Single(Room.Tables(m_srv.Server));
         }
         [Fact]
         public void J55_TheFreezeButtonBuysAFreezeForGemsUsesItAndTheFishStop()
@@ -316,7 +300,7 @@ namespace Game.Tests
             Assert.True(Run(() => GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>().Length > 0, 10f));
 
             // None in the bag: item.xml's price, 20 gems, buys one, which is used at once.
-            Assert.True(UICamera.Click(Hud("BottomContainer/JnBingDong")));
+            ServerHarness.Click(Hud("BottomContainer/JnBingDong"));
             Assert.True(Run(() => Array.Exists(GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>(), f => f.isFrozen), 5f));
             Assert.Equal(0u, player.unRedGem);
             Assert.False(player.dictItem.ContainsKey(309));
@@ -325,7 +309,7 @@ namespace Game.Tests
             Assert.True(Hud("BottomContainer/JnBingDong/cd").activeSelf);
 
             // No gems left: the button asks for a top-up and buys nothing.
-            Assert.True(UICamera.Click(Hud("BottomContainer/JnBingDong")));
+            ServerHarness.Click(Hud("BottomContainer/JnBingDong"));
             Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM), 5f));
             Assert.Equal(CConfig.CString.GetStr("diamondInsufficient"), Panel(ID_CONFIRM, "MainPanel/Texts/Content").GetComponent<UILabel>().text);
         }
@@ -337,7 +321,7 @@ namespace Game.Tests
             player.unTotalInfullNum = 50;                          // vip.xml: VIP 2, the first rage skill
             ToFight("skilled");
 
-            Assert.True(UICamera.Click(Hud("LeftContainer/JiNeng/btnZiDan2")));
+            ServerHarness.Click(Hud("LeftContainer/JiNeng/btnZiDan2"));
             Assert.True(Run(() => CData.fight.IsInGunStatueLockKuangBaoShot1(), 5f));
             Assert.Equal(0u, player.unRedGem);
             Assert.Equal(0u, CData.fight.GetSelfFightRole().unSecondMoney);
@@ -356,23 +340,23 @@ namespace Game.Tests
             ToFight("party");
             Assert.True(Run(() => CData.fight.GetSelfFightMy().unPhoneAwardPool == 30 && CData.fight.GetCurAwardType() == 2, 5f));
 
-            Assert.True(UICamera.Click(Hud("LeftContainer/LockInfo2")));
+            ServerHarness.Click(Hud("LeftContainer/LockInfo2"));
             int nID = CUIIDDefine.UI_FREELUCKDRAW_PANEL_ID;
             Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(nID), 5f));
-            Assert.True(UICamera.Click(Panel(nID, "ShowLuckReward/Down/BtnLottey")));
+            ServerHarness.Click(Panel(nID, "ShowLuckReward/Down/BtnLottey"));
             Assert.True(Run(() => Panel(nID, "BeginDrawPanel").activeSelf, 5f));
             List<CItemUnitData> lstCard = CData.fight.GetFreeDrawShowItem();
             Assert.Equal(6, lstCard.Count);
             Assert.All(lstCard, c => Assert.Contains(c.nItemID, new[] { 0, 1, 368 }));
 
             // Start: the cards turn over and are shuffled; then one is picked.
-            Assert.True(UICamera.Click(Panel(nID, "BeginDrawPanel/BtnStart")));
+            ServerHarness.Click(Panel(nID, "BeginDrawPanel/BtnStart"));
             FreeLuckDrawPanelSubBeginDrawItem[] arrCard = Panel(nID, "BeginDrawPanel").GetComponentsInChildren<FreeLuckDrawPanelSubBeginDrawItem>();
             GameObject goBack = arrCard[0].transform.Find("GameObject/Back").gameObject;
             Assert.True(Run(() => goBack.activeSelf && !CData.fight.bFreeDrawShuffleing && CData.fight.GetFreeDrawShowItem().Count == 6, 10f));
             Run(() => false, 1f);
             List<object[]> lstWon = Record("freeDrawSuccess");
-            Assert.True(UICamera.Click(goBack));
+            ServerHarness.Click(goBack);
             Assert.True(Run(() => lstWon.Count > 0, 5f));
 
             stFreeLotteryDraw won = (stFreeLotteryDraw)lstWon[0][0];
@@ -401,7 +385,7 @@ namespace Game.Tests
             NewPlayer("watcher");
             ToFight("watcher");
             TablePeer guest = NewPeer("guest");
-            m_server.accounts.Find("guest").unMoney = 100000;
+            m_srv.Server.accounts.Find("guest").unMoney = 100000;
 
             byte[] body = PeerKill(guest, 27, 1);                  // electric eel: 30 gold, quality 2
             // The award rate's share (config.csv 2013: 10 %) is kept back, and goes to the pool.
@@ -411,7 +395,7 @@ namespace Game.Tests
             GameObject goWheel = Hud("Container/ZhuanPan/Tip2/Here");
             Assert.True(Run(() => goWheel.activeSelf, 5f));
             Assert.Equal("270", Hud("Container/ZhuanPan/Tip2/Here/Label").GetComponent<UILabel>().text);
-            Assert.Equal(30u, m_server.accounts.Find("guest").unPhoneAwardPool);
+            Assert.Equal(30u, m_srv.Server.accounts.Find("guest").unPhoneAwardPool);
             Room.Random = new System.Random();
         }
 
@@ -424,7 +408,7 @@ namespace Game.Tests
             // The ticker sits in the HUD's prefab, which the blank placeholder does not hold.
             Hud("Broadcast").AddComponent<FightHUDMainPanelSubBroadcast>();
             TablePeer guest = NewPeer("guest");
-            Player player = m_server.accounts.Find("guest");
+            Player player = m_srv.Server.accounts.Find("guest");
 
             // Level 1's prizes: 2000 gold (notice 1), a freeze, a lock; drawn until the gold.
             uint unItem = 1;
@@ -455,8 +439,8 @@ namespace Game.Tests
             Room.Random = new System.Random(11);
             NewPlayer("bomber").unMoney = 100000;
             NewPlayer("other");
-            using (TablePeer bomber = new TablePeer(m_server.Port))
-            using (TablePeer other = new TablePeer(m_server.Port))
+            using (TablePeer bomber = new TablePeer(m_srv.Port))
+            using (TablePeer other = new TablePeer(m_srv.Port))
             {
                 bomber.Login("bomber");
                 bomber.EnterRoom((uint)ROOM);
@@ -484,7 +468,7 @@ namespace Game.Tests
         {
             Room.Clock = m_clockBefore;
             Player player = NewPlayer("rules");
-            using (TablePeer peer = new TablePeer(m_server.Port))
+            using (TablePeer peer = new TablePeer(m_srv.Port))
             {
                 peer.Login("rules");
                 peer.EnterRoom((uint)ROOM);
