@@ -55,26 +55,12 @@ namespace Game.Tests
             return player;
         }
 
-        bool Run(Func<bool> condition, float fSeconds = 10f)
-        {
-            for (float fTime = 0f; fTime < fSeconds; fTime += Host.Program.FRAME_TIME)
-            {
-                EngineRuntime.Step(Host.Program.FRAME_TIME);
-                if (condition())
-                {
-                    return true;
-                }
-                Thread.Sleep(2);
-            }
-            return false;
-        }
-
         void ToFight(string strAccount)
         {
             m_srv.StartGame();
             m_srv.LoginDirect(strAccount, 20);
             CData.playerInfo.QueryLoginRoomServer(ROOM);
-            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_FIGHT_HUD) && CData.fight.GetSelfFightRole() != null
+            Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_FIGHT_HUD) && CData.fight.GetSelfFightRole() != null
                 && CData.fight.GetSelfFightRole().unBetValue != 0, 30f));
         }
 
@@ -194,12 +180,12 @@ namespace Game.Tests
 
             ServerHarness.Click(Hud(OWN_SEAT + "btnOpera"));
             ServerHarness.Click(Hud(OWN_SEAT + "opera/btnChat"));
-            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_CHAT_PANEL_ID), 5f));
+            Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_CHAT_PANEL_ID), 5f));
             Panel(CUIIDDefine.UI_CHAT_PANEL_ID, "MainPanel/BottomContainer/Input").GetComponent<UIInput>().value = "hello table";
             ServerHarness.Click(Panel(CUIIDDefine.UI_CHAT_PANEL_ID, "MainPanel/BottomContainer/BtnSend"));
 
             GameObject goBubble = Hud(OWN_SEAT + "Chat");
-            Assert.True(Run(() => goBubble.activeSelf, 5f));
+            Assert.True(ServerHarness.Run(() => goBubble.activeSelf, 5f));
             Assert.Equal("hello table", Hud(OWN_SEAT + "Chat/Content/Label").GetComponent<UILabel>().text);
             Assert.True(CData.playerInfo.CDTimechatContent.IsActive());
 
@@ -208,7 +194,7 @@ namespace Game.Tests
             face.Create(guest.ucSeat, 3);
             PeerSend(guest, face);
             string strSeat = "RoleContainer/Role2/Container/";
-            Assert.True(Run(() => Hud(strSeat + "Chat").activeSelf && Hud(strSeat + "Chat/Emoticon").activeSelf, 5f));
+            Assert.True(ServerHarness.Run(() => Hud(strSeat + "Chat").activeSelf && Hud(strSeat + "Chat/Emoticon").activeSelf, 5f));
             Assert.False(Hud(strSeat + "Chat/Content").activeSelf);
 
             // Both lines are kept for the chat panel's history.
@@ -226,17 +212,17 @@ namespace Game.Tests
 
             ServerHarness.Click(Hud(OWN_SEAT + "btnOpera"));
             ServerHarness.Click(Hud(OWN_SEAT + "opera/btnChange"));
-            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_CHANGE_GUN_PANEL_ID), 5f));
+            Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_CHANGE_GUN_PANEL_ID), 5f));
             GameObject goPanel = CUIManager.singleton.GetUIPanelByID(CUIIDDefine.UI_CHANGE_GUN_PANEL_ID);
             ChangeGunPanelSubGunCell cell = Array.Find(goPanel.GetComponentsInChildren<ChangeGunPanelSubGunCell>(), c => c.nGunID == 1001);
             Assert.NotNull(cell);
             ServerHarness.Click(cell.transform.Find("Button").gameObject);
 
-            Assert.True(Run(() => CData.fight.GetSelfFightRole().usPropID == 1001, 5f));
+            Assert.True(ServerHarness.Run(() => CData.fight.GetSelfFightRole().usPropID == 1001, 5f));
             Assert.Equal(1001u, CData.playerInfo.unEquipGunSeatId);
             Assert.Equal(1001u, player.unEquipGunSeatId);
             Assert.Equal("xcvx2", cell.transform.Find("Button").GetComponent<UISprite>().spriteName);
-            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM), 5f));
+            Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM), 5f));
             Assert.Equal(CConfig.CString.FormatStr("strBagEquipGunSuccess"), Panel(ID_CONFIRM, "MainPanel/Texts/Content").GetComponent<UILabel>().text);
         }
 
@@ -246,12 +232,12 @@ namespace Game.Tests
             Player player = NewPlayer("unlocker", 1);
             ToFight("unlocker");
             GameObject goLockInfo = Hud("LeftContainer/LockInfo");
-            Assert.True(Run(() => goLockInfo.activeInHierarchy, 5f));
+            Assert.True(ServerHarness.Run(() => goLockInfo.activeInHierarchy, 5f));
             Assert.Equal("20", Hud("LeftContainer/LockInfo/LabelBet").GetComponent<UILabel>().text);
 
             // batteryUp.xml: from 10 to 20 costs 1 gem and pays 500 gold.
             ServerHarness.Click(goLockInfo);
-            Assert.True(Run(() => CData.playerInfo.unGunBetValue == 20, 5f));
+            Assert.True(ServerHarness.Run(() => CData.playerInfo.unGunBetValue == 20, 5f));
             Assert.Equal(20u, player.unGunBetValue);
             Assert.Equal(0u, player.unRedGem);
             Assert.Equal(1500u, player.unMoney);
@@ -259,11 +245,11 @@ namespace Game.Tests
 
             // Short of the next 2 gems the hint folds away; the side button shows it again, and
             // then it opens the unlock list.
-            Assert.True(Run(() => !goLockInfo.activeInHierarchy, 5f));
+            Assert.True(ServerHarness.Run(() => !goLockInfo.activeInHierarchy, 5f));
             ServerHarness.Click(Hud("LeftContainer/btnLock"));
-            Assert.True(Run(() => goLockInfo.activeInHierarchy, 5f));
+            Assert.True(ServerHarness.Run(() => goLockInfo.activeInHierarchy, 5f));
             ServerHarness.Click(goLockInfo);
-            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_GUN_UNLOCK_PANEL_ID), 5f));
+            Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_GUN_UNLOCK_PANEL_ID), 5f));
             Assert.Equal(20u, player.unGunBetValue);
         }
 
@@ -276,7 +262,7 @@ namespace Game.Tests
 
             ServerHarness.Click(Hud("LeftContainer/PhoneCard"));
             int nID = CUIIDDefine.UI_DROPINFO_PANEL;
-            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(nID), 5f));
+            Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(nID), 5f));
             // phonecard.xml: this room's card needs 20 fragments; the player is in it already.
             Assert.Equal("3/20", Panel(nID, "MainPanel/Chip/ChipNum").GetComponent<UILabel>().text);
             Assert.False(Panel(nID, "MainPanel/btnGoInto").GetComponent<BoxCollider>().enabled);
@@ -287,7 +273,7 @@ namespace Game.Tests
             Assert.True(Panel(nID, "MainPanel/btnGoInto").GetComponent<BoxCollider>().enabled);
             ServerHarness.Click(Panel(nID, "MainPanel/btnGoInto"));
 
-            Assert.True(Run(() => CData.fight.GetRoomType() == CommonDefine.ROOM_TYPE.ROOM_XINSHOU
+            Assert.True(ServerHarness.Run(() => CData.fight.GetRoomType() == CommonDefine.ROOM_TYPE.ROOM_XINSHOU
                 && CUIManager.singleton.IsUIPanelVisiableByID(ID_FIGHT_HUD) && CData.fight.GetSelfFightRole() != null, 30f));
             Assert.Equal((uint)CommonDefine.ROOM_TYPE.ROOM_XINSHOU, player.unLastEnterRoomType);
             Assert.Single(Room.Tables(m_srv.Server));
@@ -297,11 +283,11 @@ namespace Game.Tests
         {
             Player player = NewPlayer("freezer", 20);
             ToFight("freezer");
-            Assert.True(Run(() => GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>().Length > 0, 10f));
+            Assert.True(ServerHarness.Run(() => GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>().Length > 0, 10f));
 
             // None in the bag: item.xml's price, 20 gems, buys one, which is used at once.
             ServerHarness.Click(Hud("BottomContainer/JnBingDong"));
-            Assert.True(Run(() => Array.Exists(GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>(), f => f.isFrozen), 5f));
+            Assert.True(ServerHarness.Run(() => Array.Exists(GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>(), f => f.isFrozen), 5f));
             Assert.Equal(0u, player.unRedGem);
             Assert.False(player.dictItem.ContainsKey(309));
             Assert.Equal(0, CData.item.GetBagItemNum(309));
@@ -310,7 +296,7 @@ namespace Game.Tests
 
             // No gems left: the button asks for a top-up and buys nothing.
             ServerHarness.Click(Hud("BottomContainer/JnBingDong"));
-            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM), 5f));
+            Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM), 5f));
             Assert.Equal(CConfig.CString.GetStr("diamondInsufficient"), Panel(ID_CONFIRM, "MainPanel/Texts/Content").GetComponent<UILabel>().text);
         }
 
@@ -322,13 +308,13 @@ namespace Game.Tests
             ToFight("skilled");
 
             ServerHarness.Click(Hud("LeftContainer/JiNeng/btnZiDan2"));
-            Assert.True(Run(() => CData.fight.IsInGunStatueLockKuangBaoShot1(), 5f));
+            Assert.True(ServerHarness.Run(() => CData.fight.IsInGunStatueLockKuangBaoShot1(), 5f));
             Assert.Equal(0u, player.unRedGem);
             Assert.Equal(0u, CData.fight.GetSelfFightRole().unSecondMoney);
             Assert.True(Hud("LeftContainer/JiNeng/btnZiDan2/cd").activeSelf);
 
             // skill.xml: the rage lasts 20 seconds.
-            Assert.True(Run(() => !CData.fight.IsInGunStatueLockKuangBaoShot1(), 25f));
+            Assert.True(ServerHarness.Run(() => !CData.fight.IsInGunStatueLockKuangBaoShot1(), 25f));
         }
 
         [Fact]
@@ -338,13 +324,13 @@ namespace Game.Tests
             player.unPhoneAwardPool = 30;                          // freedraw.xml: level 2 needs 30
             player.unPhoneAwardCatched = 1;                        // the first draw needs 1 golden fish
             ToFight("party");
-            Assert.True(Run(() => CData.fight.GetSelfFightMy().unPhoneAwardPool == 30 && CData.fight.GetCurAwardType() == 2, 5f));
+            Assert.True(ServerHarness.Run(() => CData.fight.GetSelfFightMy().unPhoneAwardPool == 30 && CData.fight.GetCurAwardType() == 2, 5f));
 
             ServerHarness.Click(Hud("LeftContainer/LockInfo2"));
             int nID = CUIIDDefine.UI_FREELUCKDRAW_PANEL_ID;
-            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(nID), 5f));
+            Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(nID), 5f));
             ServerHarness.Click(Panel(nID, "ShowLuckReward/Down/BtnLottey"));
-            Assert.True(Run(() => Panel(nID, "BeginDrawPanel").activeSelf, 5f));
+            Assert.True(ServerHarness.Run(() => Panel(nID, "BeginDrawPanel").activeSelf, 5f));
             List<CItemUnitData> lstCard = CData.fight.GetFreeDrawShowItem();
             Assert.Equal(6, lstCard.Count);
             Assert.All(lstCard, c => Assert.Contains(c.nItemID, new[] { 0, 1, 368 }));
@@ -353,11 +339,11 @@ namespace Game.Tests
             ServerHarness.Click(Panel(nID, "BeginDrawPanel/BtnStart"));
             FreeLuckDrawPanelSubBeginDrawItem[] arrCard = Panel(nID, "BeginDrawPanel").GetComponentsInChildren<FreeLuckDrawPanelSubBeginDrawItem>();
             GameObject goBack = arrCard[0].transform.Find("GameObject/Back").gameObject;
-            Assert.True(Run(() => goBack.activeSelf && !CData.fight.bFreeDrawShuffleing && CData.fight.GetFreeDrawShowItem().Count == 6, 10f));
-            Run(() => false, 1f);
+            Assert.True(ServerHarness.Run(() => goBack.activeSelf && !CData.fight.bFreeDrawShuffleing && CData.fight.GetFreeDrawShowItem().Count == 6, 10f));
+            ServerHarness.Run(() => false, 1f);
             List<object[]> lstWon = Record("freeDrawSuccess");
             ServerHarness.Click(goBack);
-            Assert.True(Run(() => lstWon.Count > 0, 5f));
+            Assert.True(ServerHarness.Run(() => lstWon.Count > 0, 5f));
 
             stFreeLotteryDraw won = (stFreeLotteryDraw)lstWon[0][0];
             Assert.Equal(0u, player.unPhoneAwardPool);
@@ -393,7 +379,7 @@ namespace Game.Tests
             Assert.Equal(1, body[2]);
             Assert.Equal(30u, BitConverter.ToUInt32(body, 15));
             GameObject goWheel = Hud("Container/ZhuanPan/Tip2/Here");
-            Assert.True(Run(() => goWheel.activeSelf, 5f));
+            Assert.True(ServerHarness.Run(() => goWheel.activeSelf, 5f));
             Assert.Equal("270", Hud("Container/ZhuanPan/Tip2/Here/Label").GetComponent<UILabel>().text);
             Assert.Equal(30u, m_srv.Server.accounts.Find("guest").unPhoneAwardPool);
             Room.Random = new System.Random();
@@ -427,7 +413,7 @@ namespace Game.Tests
             }
             Assert.Equal(0u, unItem);
             UILabel labelText = Hud("Broadcast/Msg/Panel/Sprite/Text").GetComponent<UILabel>();
-            Assert.True(Run(() => labelText.text == "guest won 2000 Gold at the golden fish party", 10f));
+            Assert.True(ServerHarness.Run(() => labelText.text == "guest won 2000 Gold at the golden fish party", 10f));
             Assert.True(Hud("Broadcast/Msg").activeSelf);
             Room.Random = new System.Random();
         }

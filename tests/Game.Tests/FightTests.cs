@@ -58,23 +58,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Frames of the host's length, a little apart so the server's threads keep up.
-        /// </summary>
-        bool Run(Func<bool> condition, float fSeconds = 10f)
-        {
-            for (float fTime = 0f; fTime < fSeconds; fTime += Host.Program.FRAME_TIME)
-            {
-                EngineRuntime.Step(Host.Program.FRAME_TIME);
-                if (condition())
-                {
-                    return true;
-                }
-                Thread.Sleep(2);
-            }
-            return false;
-        }
-
-        /// <summary>
         /// Logs the account in, goes to the hall, then into the room, until the own cannon is
         /// up.
         /// </summary>
@@ -84,7 +67,7 @@ namespace Game.Tests
             m_srv.LoginDirect(strAccount, 20);
 
             CData.playerInfo.QueryLoginRoomServer(ROOM);
-            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_FIGHT_HUD) && null != SelfCannon(), 30f));
+            Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_FIGHT_HUD) && null != SelfCannon(), 30f));
         }
 
         static CFightCannon SelfCannon()
@@ -152,24 +135,24 @@ namespace Game.Tests
             List<object[]> lstCreated = Record("strFightDataCreateFish");
 
             // Swatch 1 of 200.bydr: its fish come in and move along their tracks.
-            Assert.True(Run(() => FishCount() > 0, 5f));
+            Assert.True(ServerHarness.Run(() => FishCount() > 0, 5f));
             CFightFish fish = GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>()[0];
             Vector3 vStart = fish.transform.position;
-            Run(() => false, 1f);
+            ServerHarness.Run(() => false, 1f);
             Assert.NotEqual(vStart, fish.transform.position);
 
             // Its boss (fish 6, boss_tag 1) is announced.
-            Assert.True(Run(() => goBoss.activeSelf, 15f));
+            Assert.True(ServerHarness.Run(() => goBoss.activeSelf, 15f));
 
             // The swatch over, the tide warning comes and no fish are made while it lasts.
             GameObject goTide = Hud("Container/YuChao");
-            Assert.True(Run(() => goTide.activeSelf, 30f));
+            Assert.True(ServerHarness.Run(() => goTide.activeSelf, 30f));
             int nCreated = Count(lstCreated);
-            Run(() => false, 3f);
+            ServerHarness.Run(() => false, 3f);
             Assert.Equal(nCreated, Count(lstCreated));
 
             // Then the lineup of 300.bydr swims in from frame 0.
-            Assert.True(Run(() => CData.fight.IsInFishInLineup() && Count(lstCreated) > nCreated, 10f));
+            Assert.True(ServerHarness.Run(() => CData.fight.IsInFishInLineup() && Count(lstCreated) > nCreated, 10f));
         }
 
         [Fact]
@@ -183,9 +166,9 @@ namespace Game.Tests
 
             EngineRuntime.SetMousePosition(640, 480);
             EngineRuntime.MouseDown(0);
-            Assert.True(Run(() => Count(lstDead) > 0, 30f));
+            Assert.True(ServerHarness.Run(() => Count(lstDead) > 0, 30f));
             EngineRuntime.MouseUp(0);
-            Run(() => false, 2f);
+            ServerHarness.Run(() => false, 2f);
 
             uint unAward = 0;
             foreach (object[] objs in lstDead)
@@ -204,20 +187,20 @@ namespace Game.Tests
             Player player = NewPlayer("better");
             ToFight("better");
             CFightRoleData role = CData.fight.GetSelfFightRole();
-            Assert.True(Run(() => role.unBetValue == 10, 5f));
+            Assert.True(ServerHarness.Run(() => role.unBetValue == 10, 5f));
             Assert.Equal("10", HudText(OWN_SEAT + "pao/bet/Value"));
 
             ServerHarness.Click(Hud(OWN_SEAT + "pao/btnJian"));
             Assert.Equal("5", HudText(OWN_SEAT + "pao/bet/Value"));
-            Assert.True(Run(() => role.unBetValue == 5, 5f));
+            Assert.True(ServerHarness.Run(() => role.unBetValue == 5, 5f));
 
             // 10, then 20: above the unlocked gun bet it is shown locked and not asked for.
             ServerHarness.Click(Hud(OWN_SEAT + "pao/btnJia"));
-            Assert.True(Run(() => role.unBetValue == 10, 5f));
+            Assert.True(ServerHarness.Run(() => role.unBetValue == 10, 5f));
             ServerHarness.Click(Hud(OWN_SEAT + "pao/btnJia"));
             Assert.Equal("20", HudText(OWN_SEAT + "pao/bet/Value"));
             Assert.True(Hud(OWN_SEAT + "pao/lock").activeSelf);
-            Run(() => false, 1f);
+            ServerHarness.Run(() => false, 1f);
             Assert.Equal(10u, role.unBetValue);
         }
 
@@ -234,26 +217,26 @@ namespace Game.Tests
             ServerHarness.Click(Hud(OWN_SEAT + "btnOpera"));
             ServerHarness.Click(Hud(OWN_SEAT + "opera/btnAuto"));
             Assert.True(Hud(OWN_SEAT + "AutoFire").activeSelf);
-            Assert.True(Run(() => Count(lstShot) >= 3, 5f));
+            Assert.True(ServerHarness.Run(() => Count(lstShot) >= 3, 5f));
             ServerHarness.Click(Hud(OWN_SEAT + "btnOpera"));
             Assert.False(Hud(OWN_SEAT + "AutoFire").activeSelf);
-            Run(() => false, 1f);
+            ServerHarness.Run(() => false, 1f);
             int nShots = Count(lstShot);
-            Run(() => false, 1f);
+            ServerHarness.Run(() => false, 1f);
             Assert.Equal(nShots, Count(lstShot));
 
             // The lock prop: the gun locks on the richest fish in view and fires at it by itself.
-            Assert.True(Run(() => FishCount() >= 2, 10f));
+            Assert.True(ServerHarness.Run(() => FishCount() >= 2, 10f));
             List<object[]> lstTarget = Record("strFightDataSyncFishTargetChange");
             ServerHarness.Click(Hud("BottomContainer/JnSuoDing"));
-            Assert.True(Run(() => CData.fight.IsInGunStatueLock() && Hud("Container/SuoDing").activeSelf, 5f));
+            Assert.True(ServerHarness.Run(() => CData.fight.IsInGunStatueLock() && Hud("Container/SuoDing").activeSelf, 5f));
             Assert.Equal(0, CData.item.GetBagItemNum(310));
             Assert.False(player.dictItem.ContainsKey(310));
-            Assert.True(Run(() => Count(lstShot) > nShots, 5f));
+            Assert.True(ServerHarness.Run(() => Count(lstShot) > nShots, 5f));
 
             // A tap on another fish locks that one.
             CFightFish fish = null;
-            Assert.True(Run(() => null != (fish = Array.Find(GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>(),
+            Assert.True(ServerHarness.Run(() => null != (fish = Array.Find(GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>(),
                 f => f.IsInViewport() && f.gameObject != lstTarget[Count(lstTarget) - 1][0])), 5f));
             int nTargets = Count(lstTarget);
             Vector3 vScreen = Camera.main.WorldToScreenPoint(fish.transform.position);
@@ -261,10 +244,10 @@ namespace Game.Tests
             EngineRuntime.MouseDown(0);
             EngineRuntime.Step(Host.Program.FRAME_TIME);
             EngineRuntime.MouseUp(0);
-            Assert.True(Run(() => lstTarget.FindIndex(nTargets, o => o[0] == (object)fish.gameObject) >= 0, 2f));
+            Assert.True(ServerHarness.Run(() => lstTarget.FindIndex(nTargets, o => o[0] == (object)fish.gameObject) >= 0, 2f));
 
             // The prop's time (item.xml use_cd_time) over, the lock goes.
-            Assert.True(Run(() => !CData.fight.IsInGunStatueLock() && !CData.fight.IsAutoShotWithLock(), 15f));
+            Assert.True(ServerHarness.Run(() => !CData.fight.IsInGunStatueLock() && !CData.fight.IsAutoShotWithLock(), 15f));
         }
 
         [Fact]
@@ -279,19 +262,19 @@ namespace Game.Tests
             byte ucSeat = guest.EnterRoom((uint)ROOM);
             Assert.Equal(1, ucSeat);
             string strSeat = "RoleContainer/Role2/Container/";
-            Assert.True(Run(() => Hud(strSeat).activeInHierarchy && HudText(strSeat + "jb") == "10", 5f));
+            Assert.True(ServerHarness.Run(() => Hud(strSeat).activeInHierarchy && HudText(strSeat + "jb") == "10", 5f));
             Assert.Equal("guest", CData.fight.GetRoleData(1).strName);
-            Assert.True(Run(() => Array.Exists(GameObject.Find("cannonContainer").GetComponentsInChildren<CFightCannon>(), c => c.index == 1), 5f));
+            Assert.True(ServerHarness.Run(() => Array.Exists(GameObject.Find("cannonContainer").GetComponentsInChildren<CFightCannon>(), c => c.index == 1), 5f));
 
             guest.Shot(1);
-            Assert.True(Run(() => HudText(strSeat + "jb") == "0", 5f));
+            Assert.True(ServerHarness.Run(() => HudText(strSeat + "jb") == "0", 5f));
 
             // Broke, the guest takes relief gold, which the table sees.
             guest.DailyPayment();
-            Assert.True(Run(() => HudText(strSeat + "jb") == Player.RELIEF_MONEY.ToString(), 5f));
+            Assert.True(ServerHarness.Run(() => HudText(strSeat + "jb") == Player.RELIEF_MONEY.ToString(), 5f));
 
             guest.ReturnLobby();
-            Assert.True(Run(() => Hud("RoleContainer/Role2/WaitJoin").activeSelf, 5f));
+            Assert.True(ServerHarness.Run(() => Hud("RoleContainer/Role2/WaitJoin").activeSelf, 5f));
             Assert.Null(CData.fight.GetRoleData(1));
             Assert.False(Array.Exists(GameObject.Find("cannonContainer").GetComponentsInChildren<CFightCannon>(), c => c.index == 1));
         }
@@ -303,14 +286,14 @@ namespace Game.Tests
             ToFight("leaver");
             EngineRuntime.SetMousePosition(640, 480);
             EngineRuntime.MouseDown(0);
-            Run(() => false, 1f);
+            ServerHarness.Run(() => false, 1f);
             EngineRuntime.MouseUp(0);
-            Run(() => false, 1f);
+            ServerHarness.Run(() => false, 1f);
             Assert.True(player.unMoney < 1000);
 
             ServerHarness.Click(Hud("RightContainer/btnOpera"));
             ServerHarness.Click(Hud("RightContainer/operaContainer/btnLeave"));
-            Assert.True(Run(() => Singleton<CSceneManager>.singleton.IsInMainScene() && CUIManager.singleton.IsUIPanelVisiableByID(ID_MAIN_HUD), 30f));
+            Assert.True(ServerHarness.Run(() => Singleton<CSceneManager>.singleton.IsInMainScene() && CUIManager.singleton.IsUIPanelVisiableByID(ID_MAIN_HUD), 30f));
             Assert.Equal(player.unMoney, CData.playerInfo.unMoney);
             Assert.Empty(Room.Tables(m_srv.Server));
         }
@@ -324,12 +307,12 @@ namespace Game.Tests
             TablePeer other = NewPeer();
             other.Login("twice");
             other.EnterRoom((uint)ROOM);
-            Assert.True(Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM), 5f));
+            Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM), 5f));
             GameObject goConfirm = CUIManager.singleton.GetUIPanelByID(ID_CONFIRM);
             Assert.Equal(CConfig.CString.GetStr("strFightDataKickCommon"), goConfirm.transform.Find("MainPanel/Texts/Content").GetComponent<UILabel>().text);
 
             ServerHarness.Click(goConfirm.transform.Find("MainPanel/Btns/btn_confirm").gameObject);
-            Assert.True(Run(() => Singleton<CSceneManager>.singleton.IsInMainScene() && CUIManager.singleton.IsUIPanelVisiableByID(ID_MAIN_HUD), 30f));
+            Assert.True(ServerHarness.Run(() => Singleton<CSceneManager>.singleton.IsInMainScene() && CUIManager.singleton.IsUIPanelVisiableByID(ID_MAIN_HUD), 30f));
         }
 
         [Fact]

@@ -149,6 +149,23 @@ namespace Game.Tests
             return false;
         }
 
+        /// <summary>
+        /// Frames of the host's length, counted in game time, a little apart so the server's threads keep up.
+        /// </summary>
+        public static bool Run(Func<bool> condition, float fSeconds = 10f)
+        {
+            for (float fTime = 0f; fTime < fSeconds; fTime += Host.Program.FRAME_TIME)
+            {
+                EngineRuntime.Step(Host.Program.FRAME_TIME);
+                if (condition())
+                {
+                    return true;
+                }
+                Thread.Sleep(2);
+            }
+            return false;
+        }
+
         public static void Click(GameObject go)
         {
             Assert.True(UICamera.Click(go), go.name);
