@@ -238,6 +238,64 @@ namespace Network
         }
     }
 
+    /// <summary>
+    /// The grand prix's random task has come: the fish to kill, the time and the reward.
+    /// </summary>
+    public class CRecvMatchTaskStart : NetMsgBase
+    {
+        public stMatchTaskStart m_st = new stMatchTaskStart();
+
+        public CRecvMatchTaskStart(NetPacket m) : base(m) { }
+
+        public override bool Read()
+        {
+            m_st.ucPos = ReadByte();
+            m_st.usTimeLimit = ReadUInt16();
+            m_st.unRewardPointNum = ReadUInt32();
+            m_st.unStartTaskTollFrameIndex = ReadUInt32();
+            for (int i = 0; i < m_st.arrKillType.Length; ++i)
+            {
+                m_st.arrKillType[i] = ReadUInt16();
+            }
+            for (int i = 0; i < m_st.arrKillNum.Length; ++i)
+            {
+                m_st.arrKillNum[i] = ReadByte();
+            }
+            return true;
+        }
+
+        public override bool Process()
+        {
+            CData.fight.UpdateMatchTaskStartData(m_st);
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// The grand prix's random task is over: how many of its kills were met and the points added.
+    /// </summary>
+    public class CRecvMatchTaskFinish : NetMsgBase
+    {
+        public stMatchTaskFinish m_st = new stMatchTaskFinish();
+
+        public CRecvMatchTaskFinish(NetPacket m) : base(m) { }
+
+        public override bool Read()
+        {
+            m_st.ucPos = ReadByte();
+            m_st.ucResultFlag = ReadByte();
+            m_st.ucTemp = ReadByte();
+            m_st.unAddMatchPointNum = ReadUInt32();
+            return true;
+        }
+
+        public override bool Process()
+        {
+            CData.fight.UpdateMatchTaskFinishData(m_st);
+            return true;
+        }
+    }
+
     public class CRecvAllPeopleMatchUserEnd : NetMsgBase
     {
         public stAllPeopleMatchUserEndNotice m_st = new stAllPeopleMatchUserEndNotice();

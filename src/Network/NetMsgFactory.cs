@@ -102,6 +102,8 @@ namespace Network
             { (ushort)MSGFILTER.PLAYCARD_ALL_PEOPLE_MATCH_SIGN_UP_REQ, p => new CRecvAllPeopleMatchSignUp(p) },
             { (ushort)MSGFILTER.PLAYCARD_MATCH_USER_END_NOTICE,      p => new CRecvMatchUserEnd(p) },
             { (ushort)MSGFILTER.PLAYCARD_ALL_PEOPLE_MATCH_USER_END_NOTICE, p => new CRecvAllPeopleMatchUserEnd(p) },
+            { (ushort)MSGFILTER.PLAYCARD_MATCH_TASK_START_NOTICE,    p => new CRecvMatchTaskStart(p) },
+            { (ushort)MSGFILTER.PLAYCARD_MATCH_TASK_FINISH_NOTICE,   p => new CRecvMatchTaskFinish(p) },
             { (ushort)MSGFILTER.PLAYCARD_FAST_MATCH_STATUS_NOTICE,   p => new CRecvFastMatchStatus(p) },
             { (ushort)MSGFILTER.PLAYCARD_FAST_MATCH_RANK_NOTICE,     p => new CRecvFastMatchRankNotice(p) },
             { (ushort)MSGFILTER.PLAYCARD_FAST_MATCH_RANK_INFO_NOTICE, p => new CRecvFastMatchRankInfo(p) },

@@ -10,6 +10,15 @@
 // the all-people match the day's. Grand prix shots still cost the bet (its room is paid), the
 // other matches' bullets are free and pay no gold.
 //
+// The fish that the strike of a bomb fish or an eel kills count as that shot's kills: they add
+// their points, and pay no gold in the matches of free bullets; a run whose last bullet earned a
+// strike ends after the strike.
+//
+// The grand prix's random task (grand_Prix.xml random_task): once a run has used usebullet_num of
+// its bullets, task_number of the taskinfo's tasks, drawn at random, are the fish to kill (mosterid,
+// num) within task_time seconds. All of them killed in time add task_score to the run's points; the
+// time over or the run ended first, the task finishes without. The finish tells how many were met.
+//
 // Fast match (rooms 20-23 of eight players, 24-27 of forty, fast_match.xml): entering the room
 // pays its costgold (roomInfo.xml) and signs up; the match starts when it has its players, each
 // with the room's bullet_num bullets, and ends when all are spent or game_time is over. The places
@@ -18,6 +27,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Xml;
@@ -71,6 +81,7 @@ namespace GameServer
         const double SHOT_NET_WAIT = 5;
         // A newcomer's client loads the fight first (as Room's enter delay), then learns the state.
         const double NOTICE_DELAY = 1;
+        const int TASK_KILLS = 4;                       // stMatchTaskStart's kill slots
 
         /// <summary>
         /// A run of match bullets under way.
@@ -86,6 +97,11 @@ namespace GameServer
             public double dLastShot;
             public Competition competition;
             public bool bOver;
+            public bool bTaskStarted;
+            public double dTaskEnd;                     // the task under way ends then; 0 none
+            public int[] arrTaskType = new int[TASK_KILLS];
+            public int[] arrTaskNeed = new int[TASK_KILLS];
+            public int[] arrTaskKilled = new int[TASK_KILLS];
         }
 
         /// <summary>
@@ -472,6 +488,11 @@ namespace GameServer
                 run.unLeft--;
                 run.setShot.Add(usShotID);
                 run.dLastShot = Room.Clock();
+                if (run.unRoomType == ROOM_MATCH && !run.bTaskStarted && Config.grandPrix.lstTask.Count > 0
+                    && Config.grandPrix.nBulletNum - run.unLeft >= Config.grandPrix.nTaskBullets)
+                {
+                    StartTask(run);
+                }
                 return true;
             }
         }
@@ -497,26 +518,61 @@ namespace GameServer
                 {
                     return result;
                 }
-                foreach (ushort usType in lstDeadFishType)
-                {
-                    int nGold;
-                    if (Config.dictFishGold.TryGetValue(usType, out nGold))
-                    {
-                        run.unPoint += (uint)nGold;
-                    }
-                }
-                result.ucIsMatchShot = 1;
-                result.usShotNum = (ushort)Math.Min(run.unLeft, ushort.MaxValue);
-                result.usPoint = (ushort)Math.Min(run.unPoint, ushort.MaxValue);
-                return result;
+                return Score(run, lstDeadFishType);
             }
         }
 
         /// <summary>
-        /// After the net went out: a fast match's places to its entrants; a run whose last bullet is
-        /// netted ends.
+        /// The strike of a bomb fish or an eel (Room.BombFish): its dead fish count for the run under
+        /// way in the room as a shot's do.
         /// </summary>
-        public static void AfterShotNet(Session session)
+        public static NetResult OnStrike(Session session, List<ushort> lstDeadFishType)
+        {
+            lock (s_lock)
+            {
+                Run run;
+                if (session.player == null || session.room == null || !s_dictRun.TryGetValue(session.player, out run) || run.bOver
+                    || run.unRoomType != session.room.RoomType)
+                {
+                    return new NetResult();
+                }
+                return Score(run, lstDeadFishType);
+            }
+        }
+
+        static NetResult Score(Run run, List<ushort> lstDeadFishType)
+        {
+            foreach (ushort usType in lstDeadFishType)
+            {
+                int nGold;
+                if (Config.dictFishGold.TryGetValue(usType, out nGold))
+                {
+                    run.unPoint += (uint)nGold;
+                }
+                for (int i = 0; i < TASK_KILLS && run.dTaskEnd > 0; ++i)
+                {
+                    if (run.arrTaskType[i] == usType && run.arrTaskKilled[i] < run.arrTaskNeed[i])
+                    {
+                        run.arrTaskKilled[i]++;
+                    }
+                }
+            }
+            if (run.dTaskEnd > 0 && TaskMet(run) == run.arrTaskType.Count(t => t != 0))
+            {
+                FinishTask(run, true);
+            }
+            NetResult result = new NetResult();
+            result.ucIsMatchShot = 1;
+            result.usShotNum = (ushort)Math.Min(run.unLeft, ushort.MaxValue);
+            result.usPoint = (ushort)Math.Min(run.unPoint, ushort.MaxValue);
+            return result;
+        }
+
+        /// <summary>
+        /// After the net or the strike went out: a fast match's places to its entrants; a run whose
+        /// last bullet is netted ends, unless a strike it earned is still to come.
+        /// </summary>
+        public static void AfterShotNet(Session session, bool bStrikePending)
         {
             lock (s_lock)
             {
@@ -529,7 +585,7 @@ namespace GameServer
                 {
                     SendFastRank(run.competition);
                 }
-                if (run.unLeft == 0 && run.setShot.Count == 0)
+                if (run.unLeft == 0 && run.setShot.Count == 0 && !bStrikePending)
                 {
                     EndRun(session.player, true);
                 }
@@ -559,8 +615,13 @@ namespace GameServer
                     if (bGone)
                     {
                         EndRun(run.player, false);
+                        continue;
                     }
-                    else if (run.unLeft == 0 && dNow - run.dLastShot >= SHOT_NET_WAIT)
+                    if (run.dTaskEnd > 0 && dNow >= run.dTaskEnd)
+                    {
+                        FinishTask(run, true);
+                    }
+                    if (run.unLeft == 0 && dNow - run.dLastShot >= SHOT_NET_WAIT)
                     {
                         EndRun(run.player, true);
                     }
@@ -630,6 +691,10 @@ namespace GameServer
                 return;
             }
             s_dictRun.Remove(player);
+            if (run.dTaskEnd > 0)
+            {
+                FinishTask(run, bTell);
+            }
 
             bool bGrandPrix = run.unRoomType == ROOM_MATCH;
             MatchConfig.DailyMatch match = bGrandPrix ? Config.grandPrix : Config.allPeople;
@@ -690,6 +755,71 @@ namespace GameServer
                 msg.WriteUInt((uint)(lstRank.IndexOf(player) + 1));
                 msg.WriteUShort(usCoeff);
             }
+            run.session.Send(msg);
+        }
+
+        /// <summary>
+        /// The grand prix's random task comes (see the top): stMatchTaskStart {u8 pos, u16 seconds,
+        /// u32 reward points, u32 0, u16[4] fish types, u8[4] kills}.
+        /// </summary>
+        static void StartTask(Run run)
+        {
+            MatchConfig.DailyMatch match = Config.grandPrix;
+            run.bTaskStarted = true;
+            run.dTaskEnd = Room.Clock() + match.nTaskTime;
+            List<KeyValuePair<int, int>> lstTask = match.lstTask.OrderBy(t => Room.Random.Next()).Take(Math.Min(match.nTaskNumber, TASK_KILLS)).ToList();
+            for (int i = 0; i < lstTask.Count; ++i)
+            {
+                run.arrTaskType[i] = lstTask[i].Key;
+                run.arrTaskNeed[i] = lstTask[i].Value;
+            }
+
+            NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_MATCH_TASK_START_NOTICE);
+            msg.WriteByte(run.session.ucTablePos);
+            msg.WriteUShort((ushort)match.nTaskTime);
+            msg.WriteUInt((uint)match.nTaskScore);
+            msg.WriteUInt(0);                                   // unStartTaskTollFrameIndex: no reader
+            for (int i = 0; i < TASK_KILLS; ++i)
+            {
+                msg.WriteUShort((ushort)run.arrTaskType[i]);
+            }
+            for (int i = 0; i < TASK_KILLS; ++i)
+            {
+                msg.WriteByte((byte)Math.Min(run.arrTaskNeed[i], byte.MaxValue));
+            }
+            run.session.Send(msg);
+        }
+
+        static int TaskMet(Run run)
+        {
+            int nMet = 0;
+            for (int i = 0; i < TASK_KILLS; ++i)
+            {
+                nMet += run.arrTaskType[i] != 0 && run.arrTaskKilled[i] >= run.arrTaskNeed[i] ? 1 : 0;
+            }
+            return nMet;
+        }
+
+        /// <summary>
+        /// The task under way finishes: all its fish killed, its reward is added to the run's points.
+        /// stMatchTaskFinish {u8 pos, u8 tasks met, u8 0, u32 points added} while the player is at
+        /// the table (bTell).
+        /// </summary>
+        static void FinishTask(Run run, bool bTell)
+        {
+            int nMet = TaskMet(run);
+            uint unAdd = nMet == run.arrTaskType.Count(t => t != 0) ? (uint)Config.grandPrix.nTaskScore : 0;
+            run.unPoint += unAdd;
+            run.dTaskEnd = 0;
+            if (!bTell || run.session.IsClosed)
+            {
+                return;
+            }
+            NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_MATCH_TASK_FINISH_NOTICE);
+            msg.WriteByte(run.session.ucTablePos);
+            msg.WriteByte((byte)nMet);
+            msg.WriteByte(0);
+            msg.WriteUInt(unAdd);
             run.session.Send(msg);
         }
 
@@ -950,6 +1080,11 @@ namespace GameServer
             public int nDailyReward;
             public int nDailyRewardScore;
             public List<int> lstRankUp = new List<int>();
+            public int nTaskBullets;
+            public int nTaskScore;
+            public int nTaskTime;
+            public int nTaskNumber;
+            public List<KeyValuePair<int, int>> lstTask = new List<KeyValuePair<int, int>>();  // fish type, kills
 
             public bool IsOpen(DateTime now)
             {
@@ -1048,6 +1183,19 @@ namespace GameServer
             foreach (XmlElement rank in node.GetElementsByTagName("rank"))
             {
                 match.lstRankUp.Add(ToInt(rank.GetAttribute("rankup")));
+            }
+            XmlElement task = (XmlElement)node.GetElementsByTagName("random_task")[0];
+            XmlElement info = task != null ? task["taskinfo"] : null;
+            if (info != null)
+            {
+                match.nTaskBullets = ToInt(task.GetAttribute("usebullet_num"));
+                match.nTaskScore = ToInt(task.GetAttribute("task_score"));
+                match.nTaskTime = ToInt(task.GetAttribute("task_time"));
+                match.nTaskNumber = ToInt(info.GetAttribute("task_number"));
+                foreach (XmlElement kill in info.GetElementsByTagName("task"))
+                {
+                    match.lstTask.Add(new KeyValuePair<int, int>(ToInt(kill.GetAttribute("mosterid")), ToInt(kill.GetAttribute("num"))));
+                }
             }
             return match;
         }

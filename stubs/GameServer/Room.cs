@@ -570,6 +570,7 @@ namespace GameServer
                 seat.dictShot.Remove(usShotID);
 
                 List<HitFish> lstDead = new List<HitFish>();
+                List<FishDrop> lstDrop = new List<FishDrop>();
                 uint unAward = 0;
                 uint unExp = 0;
                 if (bFired)
@@ -588,6 +589,7 @@ namespace GameServer
                         }
                         m_setDeadFish.Add(ulKey);
                         lstDead.Add(fish);
+                        lstDrop.Add(Drop(player, fish.usType));
                         unAward += Award(unBet, config);
                         unExp += (uint)config.nGold;
                     }
@@ -616,12 +618,9 @@ namespace GameServer
                 msg.WriteUShort(match.usShotNum);
                 msg.WriteUShort(match.usPoint);
                 msg.WriteUInt64(player.unMoney);
-                foreach (HitFish fish in lstDead)
+                for (int i = 0; i < lstDead.Count; ++i)
                 {
-                    msg.WriteUShort(fish.usType);
-                    msg.WriteByte(fish.ucSubID);
-                    msg.WriteByte(0);                           // no extras
-                    msg.WriteUInt(fish.unMainID);
+                    WriteDeadFish(msg, lstDead[i], lstDrop[i]);
                 }
                 if (bFired)
                 {
@@ -635,7 +634,7 @@ namespace GameServer
                 {
                     Lobby.GainExperience(session, unExp);
                 }
-                Match.AfterShotNet(session);
+                Match.AfterShotNet(session, StrikePending(session));
             }
         }
 

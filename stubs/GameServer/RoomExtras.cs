@@ -10,6 +10,12 @@
 // catch a step needs (fristnum for the first draw, needfish_num after) and a pool of a level's
 // neednum, the player draws one of six cards dealt from that level's prizes; the draw empties the
 // pool.
+//
+// Drops, in the hall's rooms: a dead fish drops into its killer's bag one prop for each 10 of its
+// gold value (fish_visual.csv): the room's phone-card fish (phonecard.xml fishID of the row of the
+// room's roomtype) its fragments (require_itemID), any other fish, fish tickets (config.csv 1001's
+// item). A golden fish's turntable gives, one time in three, a warhead as well: 606, 607 or 608
+// alike. The dead fish's extra (stShotNetSubDeadFishInfoExtra) tells the client what it dropped.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,6 +42,9 @@ namespace GameServer
         const int PROP_ELECTRIC_FISH = 323;                 // QueryElectricFish's
         const int PROP_NUCLEAR_BOMB = 368;
         static readonly int[] WARHEAD_PROPS = { 606, 607, 608 };
+        const int CONFIG_EXCHANGE_ITEM = 1001;              // config.csv: data1 the fish ticket
+        const int DROP_GOLD_STEP = 10;
+        const int WARHEAD_CHANCE = 3;
         const uint FISH_STATUS_FREEZE = 1u << 25;           // stFishStatusAppearNotice.unExtraData: CFightSea's freeze bit
         const int QUALITY_GOLDEN_FISH = 2;
         const int DRAW_CARDS = 6;
@@ -67,6 +76,17 @@ namespace GameServer
         {
             public byte ucFishNum;
             public uint unPool;
+        }
+
+        /// <summary>
+        /// What a dead fish dropped (see the top): up to two props, and for a warhead's kill the
+        /// pay the client shows.
+        /// </summary>
+        class FishDrop
+        {
+            public ushort[] arrPropID = new ushort[2];
+            public byte[] arrPropNum = new byte[2];
+            public uint unFixGold;
         }
 
         private readonly Dictionary<Session, SeatExtras> m_dictExtras = new Dictionary<Session, SeatExtras>();
@@ -498,8 +518,9 @@ namespace GameServer
         /// bomb fish, at that kill's bet; 368 (a nuclear bomb of the bag) at the seat's bet; a
         /// warhead (606-608, of the bag) one fish, paid its item.xml value. The bomb fish's and
         /// the nuclear bomb's fish must be worth less than config.csv's fish limit and of at most
-        /// its quality, and they die until their values summed pass its limit. Every seat gets
-        /// the dead as stShotNet (1006's layout) under 1039; a bomb not earned is dropped.
+        /// its quality, and they die until their values summed pass its limit. In a match they
+        /// count as a shot's kills do (Match.OnStrike, Match.ShotAward). Every seat gets the dead
+        /// as stShotNet (1006's layout) under 1039; a bomb not earned is dropped.
         /// </summary>
         public static void OnBombFish(Session session, NetMsgBase req)
         {
@@ -615,6 +636,7 @@ namespace GameServer
 
                 // config.csv data2: the sum; data3: a fish's value below; data4: the top quality.
                 List<HitFish> lstDead = new List<HitFish>();
+                List<FishDrop> lstDrop = new List<FishDrop>();
                 List<ushort> lstType = new List<ushort>();
                 uint unAward = 0;
                 int nSum = 0;
@@ -628,6 +650,7 @@ namespace GameServer
                     }
                     m_setDeadFish.Add(FishKey(fish));
                     lstDead.Add(fish);
+                    lstDrop.Add(Drop(player, fish.usType));
                     lstType.Add(fish.usType);
                     unAward += bWarhead ? (uint)Attr(ExtrasConfig.Item(usPropID), "value") : Award(unBet, config);
                     nSum += config.nGold;
@@ -636,8 +659,10 @@ namespace GameServer
                         break;
                     }
                 }
+                unAward = Match.ShotAward(session, unAward);
                 player.unMoney += unAward;
                 m_server.accounts.Save();
+                Match.NetResult match = Match.OnStrike(session, lstType);
                 PhoneAwardAdd award = FishKilled(session, unBet, lstType);
                 // As the client asks: a bomb's kills set off no other bomb, an eel's no other eel.
                 if (usMsgID == 1039)
@@ -653,7 +678,7 @@ namespace GameServer
                 msg.WriteByte((byte)lstDead.Count);
                 msg.WriteByte(session.ucTablePos);
                 msg.WriteByte(award.ucFishNum);
-                msg.WriteByte(0);                               // ucIsMatchShot
+                msg.WriteByte(match.ucIsMatchShot);
                 msg.WriteByte(0);
                 msg.WriteUShort(0);
                 msg.WriteUShort(usShotID);
@@ -661,23 +686,19 @@ namespace GameServer
                 msg.WriteUInt(unAward);
                 msg.WriteUInt(award.unPool);
                 msg.WriteUInt(0);                               // unNumbFishMainID
-                msg.WriteUShort(0);
-                msg.WriteUShort(0);
+                msg.WriteUShort(match.usShotNum);
+                msg.WriteUShort(match.usPoint);
                 msg.WriteUInt64(player.unMoney);
-                foreach (HitFish fish in lstDead)
+                for (int i = 0; i < lstDead.Count; ++i)
                 {
-                    msg.WriteUShort(fish.usType);
-                    msg.WriteByte(fish.ucSubID);
-                    msg.WriteByte((byte)(bWarhead ? 1 : 0));
-                    msg.WriteUInt(fish.unMainID);
                     if (bWarhead)
                     {
-                        // stShotNetSubDeadFishInfoExtra: only unFixGlodNum, the pay the client shows.
-                        msg.WriteBytes(new byte[16]);
-                        msg.WriteUInt(unAward);
+                        lstDrop[i].unFixGold = unAward;
                     }
+                    WriteDeadFish(msg, lstDead[i], lstDrop[i]);
                 }
                 Broadcast(msg);
+                Match.AfterShotNet(session, StrikePending(session));
             }
         }
 
@@ -719,6 +740,74 @@ namespace GameServer
                 award = new PhoneAwardAdd();
             }
             return award;
+        }
+
+        /// <summary>
+        /// A dead fish's drop (see the top), put in the killer's bag.
+        /// </summary>
+        FishDrop Drop(Player player, ushort usType)
+        {
+            FishDrop drop = new FishDrop();
+            RoomConfig.Fish config;
+            if (!m_rule.bAwardRate || !Config.dictFish.TryGetValue(usType, out config))
+            {
+                return drop;
+            }
+            XElement card = Rows("phonecard.xml", "phonecard").FirstOrDefault(c => Attr(c, "roomtype") == m_unRoomType && Attr(c, "fishID") == usType);
+            int nItemID = card != null ? Attr(card, "require_itemID") : ExtrasConfig.ConfigRow(CONFIG_EXCHANGE_ITEM)[0];
+            int nNum = Math.Min(config.nGold / DROP_GOLD_STEP, byte.MaxValue);
+            if (nNum > 0)
+            {
+                drop.arrPropID[0] = (ushort)nItemID;
+                drop.arrPropNum[0] = (byte)nNum;
+                GiveItem(player, nItemID, nNum);
+            }
+            if (config.nQuality == QUALITY_GOLDEN_FISH && Random.Next(WARHEAD_CHANCE) == 0)
+            {
+                int nWarhead = WARHEAD_PROPS[Random.Next(WARHEAD_PROPS.Length)];
+                drop.arrPropID[1] = (ushort)nWarhead;
+                drop.arrPropNum[1] = 1;
+                GiveItem(player, nWarhead, 1);
+            }
+            return drop;
+        }
+
+        /// <summary>
+        /// A dead fish of a kill answer: {u16 type, u8 sub id, u8 extras, u32 main id}, and when it
+        /// dropped something or pays a fixed sum one stShotNetSubDeadFishInfoExtra {u16[2] props,
+        /// u16, u8, u8, u8, u8[2] counts, u8, u16, u16, u32 fixed pay}.
+        /// </summary>
+        static void WriteDeadFish(NetMsgBase msg, HitFish fish, FishDrop drop)
+        {
+            bool bExtra = drop.arrPropNum[0] > 0 || drop.arrPropNum[1] > 0 || drop.unFixGold > 0;
+            msg.WriteUShort(fish.usType);
+            msg.WriteByte(fish.ucSubID);
+            msg.WriteByte((byte)(bExtra ? 1 : 0));
+            msg.WriteUInt(fish.unMainID);
+            if (bExtra)
+            {
+                msg.WriteUShort(drop.arrPropID[0]);
+                msg.WriteUShort(drop.arrPropID[1]);
+                msg.WriteUShort(0);                         // usEquipmentID
+                msg.WriteByte(0);                           // ucPropClickID1
+                msg.WriteByte(0);                           // ucPropClickID2
+                msg.WriteByte(0);                           // ucEquipClickID
+                msg.WriteByte(drop.arrPropNum[0]);
+                msg.WriteByte(drop.arrPropNum[1]);
+                msg.WriteByte(0);                           // ucToken
+                msg.WriteUShort(0);                         // usExtraGoldNum
+                msg.WriteUShort(0);                         // usPropID1Extra
+                msg.WriteUInt(drop.unFixGold);
+            }
+        }
+
+        /// <summary>
+        /// The seat may still blow up or strike fish for a bomb fish or an eel it killed.
+        /// </summary>
+        bool StrikePending(Session session)
+        {
+            SeatExtras extras = ExtrasOf(session);
+            return extras.unBombBet > 0 || extras.unElectricBet > 0;
         }
 
         //-------------------------------------------------------------

@@ -165,6 +165,28 @@ namespace Game.Tests
             return PeerNextOf(peer, usMsgID, (ushort)MSGFILTER.PLAYCARD_CHANGEBET);
         }
 
+        /// <summary>
+        /// The cannon's shots at a fish on screen of the kind, each netting it as a bullet would,
+        /// until it dies (the rooms' random decides; lstDead records the deaths); the fish's type.
+        /// </summary>
+        int KillOnScreen(List<object[]> lstDead, Predicate<CFightFish> kind, ushort usFirstShot)
+        {
+            CFightFish fish = null;
+            Assert.True(ServerHarness.Run(() => null != (fish = Array.Find(GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>(), kind)), 40f));
+            stShotNetSubDeadFishInfo info = new stShotNetSubDeadFishInfo { usFishType = (ushort)fish.type, unFishMainID = fish.unFishMainID, ucFishSubID = fish.ucFishSubID };
+            for (int i = 0; i < 1000 && !m_srv.Wait(() => lstDead.Exists(o => (uint)o[3] == info.unFishMainID), 0.05); i += 10)
+            {
+                for (int j = i; j < i + 10; j++)
+                {
+                    ushort usShotID = (ushort)(usFirstShot + j);
+                    CData.fight.QueryShot(0, usShotID, CData.fight.GetBetValue(), 0, 1);
+                    CData.fight.QueryHitFish(usShotID, (ushort)CData.fight.GetBetValue(), new List<stShotNetSubDeadFishInfo> { info });
+                }
+            }
+            Assert.True(m_srv.Wait(() => lstDead.Exists(o => (uint)o[3] == info.unFishMainID), 5));
+            return info.usFishType;
+        }
+
         static List<object[]> Record(string strEvent)
         {
             List<object[]> lst = new List<object[]>();
@@ -279,6 +301,30 @@ namespace Game.Tests
             Assert.Single(Room.Tables(m_srv.Server));
         }
         [Fact]
+        public void J35_J60_AKilledFishDropsFishTicketsAndTheRoomsPhoneCardFishItsFragments()
+        {
+            Room.Random = new System.Random(5);
+            Player player = NewPlayer("catcher");
+            player.unMoney = 100000;
+            ToFight("catcher");
+            List<object[]> lstDead = Record("fightDataSyncShotNetDead");
+
+            // A fish of 10 gold or more: a fish ticket (config.csv 1001) for each 10 of its value.
+            int nType = KillOnScreen(lstDead, f => f.type != 6 && CConfig.FishVisual.GetData(f.type).nGoldNum >= 10, 1);
+            int nTickets = CConfig.FishVisual.GetData(nType).nGoldNum / 10;
+            Assert.True(ServerHarness.Run(() => CData.item.GetBagItemNum(101) == nTickets, 2f));
+            Assert.Equal((uint)nTickets, player.dictItem[101]);
+
+            // phonecard.xml: this room's phone-card fish, the golden shark, drops its fragments.
+            KillOnScreen(lstDead, f => f.type == 6, 2000);
+            Assert.True(ServerHarness.Run(() => CData.item.GetBagItemNum(801) == 10, 2f));
+            Assert.Equal(10u, player.dictItem[801]);
+            // The HUD matches the drop against phonecard.xml's first card: 10 fragments.
+            Assert.Equal("10/10", Hud("LeftContainer/PhoneCard/ProgressValue").GetComponent<UILabel>().text);
+            Room.Random = new System.Random();
+        }
+
+        [Fact]
         public void J55_TheFreezeButtonBuysAFreezeForGemsUsesItAndTheFishStop()
         {
             Player player = NewPlayer("freezer", 20);
@@ -382,6 +428,20 @@ namespace Game.Tests
             Assert.True(ServerHarness.Run(() => goWheel.activeSelf, 5f));
             Assert.Equal("270", Hud("Container/ZhuanPan/Tip2/Here/Label").GetComponent<UILabel>().text);
             Assert.Equal(30u, m_srv.Server.accounts.Find("guest").unPhoneAwardPool);
+
+            // Now and then the wheel gives a warhead too: the dead fish's extra brings it to the bag.
+            List<object[]> lstBullet = Record("strFightDataSyncZhuanPanBullet");
+            ushort usWarhead = 0;
+            for (ushort i = 3000; usWarhead == 0 && i < 30000; i += 2000)
+            {
+                body = PeerKill(guest, 27, i);
+                // After the 35-byte head, the fish's block (extras count at 38), its extra's second prop.
+                usWarhead = body[38] > 0 ? BitConverter.ToUInt16(body, 45) : (ushort)0;
+            }
+            Assert.InRange(usWarhead, 606, 608);
+            Assert.True(m_srv.Server.accounts.Find("guest").dictItem.ContainsKey(usWarhead));
+            Assert.True(m_srv.Wait(() => lstBullet.Exists(o => (int)o[1] == usWarhead), 5));
+            Assert.Equal(1f, Hud("Container/ZhuanPan/Tip2/Here/TextureItem").GetComponent<UITexture>().alpha);
             Room.Random = new System.Random();
         }
 
@@ -445,6 +505,41 @@ namespace Game.Tests
                 PeerKill(bomber, 27, 3000);
                 Assert.Equal(1041, PeerBomb(bomber, 1041, 323, 5005, 1));
                 Assert.Equal((ushort)MSGFILTER.PLAYCARD_CHANGEBET, PeerBomb(bomber, 1039, 606, 5006, 27));
+            }
+            Room.Random = new System.Random();
+        }
+
+        [Fact]
+        public void AStrikeInAFreeBulletMatchCountsAsMatchPointsNotGold()
+        {
+            Room.Clock = m_clockBefore;
+            Room.Random = new System.Random(11);
+            Player player = NewPlayer("striker");
+            player.unMoney = 100000;
+            using (TablePeer peer = new TablePeer(m_srv.Port))
+            {
+                peer.Login("striker");
+                peer.EnterRoom((uint)CommonDefine.ROOM_TYPE.ROOM_ALL_PEOPLE_MATCH);
+                CMsgAllPeopleMatchSignUp signUp = new CMsgAllPeopleMatchSignUp();
+                signUp.Create(peer.ucSeat);
+                PeerSend(peer, signUp);
+                Assert.Equal(0, PeerNext(peer, (ushort)MSGFILTER.PLAYCARD_ALL_PEOPLE_MATCH_SIGN_UP_REQ)[1]);
+
+                byte[] kill = PeerKill(peer, 29, 1);                    // the bomb fish
+                stShotNetSubDeadFishInfo fish = new stShotNetSubDeadFishInfo { usFishType = 5, unFishMainID = 300000 };
+                CMsgBombFish bomb = new CMsgBombFish();
+                bomb.Create(peer.ucSeat, 321, 0, 5000, 0, 0, new List<stShotNetSubDeadFishInfo> { fish });
+                PeerSend(peer, bomb);
+                byte[] strike = PeerNext(peer, 1039);
+
+                // The fish blown up (50 gold) add to the match points, as a shot's kill; no gold.
+                Assert.Equal(1, strike[0]);
+                Assert.Equal(1, strike[3]);
+                Assert.Equal(BitConverter.ToUInt16(kill, 25) + 50, BitConverter.ToUInt16(strike, 25));
+                Assert.Equal(BitConverter.ToUInt16(kill, 23), BitConverter.ToUInt16(strike, 23));
+                Assert.Equal(0u, BitConverter.ToUInt32(strike, 11));
+                Assert.Equal(100000ul, BitConverter.ToUInt64(strike, 27));
+                Assert.Equal(100000u, player.unMoney);
             }
             Room.Random = new System.Random();
         }

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using Network;
 using System.Threading;
@@ -108,9 +109,9 @@ namespace Game.Tests
 		/// Match bullets as the cannon fires them, each netting one fish of the type (the server
 		/// decides whether it dies), a few a frame.
 		/// </summary>
-		void FireMatchBullets(int nCount, ushort usFishType)
+		void FireMatchBullets(int nCount, ushort usFishType, int nFirst = 0)
 		{
-			for (int i = 0; i < nCount; ++i)
+			for (int i = nFirst; i < nFirst + nCount; ++i)
 			{
 				ushort usShotID = (ushort)(40000 + i);
 				ushort usBet = (ushort)CData.fight.GetBetValue();
@@ -182,10 +183,25 @@ namespace Game.Tests
 			Assert.Equal(500, CData.fight.nMatchShoot);
 			Assert.False(Hud("Mask").activeSelf);
 
-			FireMatchBullets(500, 1);
+			// grand_Prix.xml's random task after 100 bullets: the golden shark and five of fish 4
+			// in 120 seconds, for 500 points.
+			FireMatchBullets(100, 1);
+			Assert.True(Wait(() => null != CData.fight.matchTaskStartData));
+			CMatchTaskStartData task = CData.fight.matchTaskStartData;
+			Assert.Equal(new ushort[] { 4, 6 }, new[] { task.arrKillType[0], task.arrKillType[1] }.OrderBy(t => t));
+			Assert.Equal(task.arrKillType[0] == 6 ? new byte[] { 1, 5, 0, 0 } : new byte[] { 5, 1, 0, 0 }, task.arrKillNum);
+			Assert.Equal(120, task.usTimeLimit);
+			Assert.Equal(500u, task.unRewardPointNum);
+			FireMatchBullets(150, 4, 100);
+			FireMatchBullets(150, 6, 250);
+			Assert.True(Wait(() => null != CData.fight.matchTaskFinishData));
+			Assert.Equal(2, CData.fight.matchTaskFinishData.ucResultFlag);
+			Assert.Equal(500u, CData.fight.matchTaskFinishData.unAddMatchPointNum);
+
+			FireMatchBullets(100, 1, 400);
 			Assert.True(Wait(() => Visible(ID_GRAND_PRIX_RESULT) && Label(GRAND_PRIX_RESULT + "LabelRank").Length > 0));
 			uint unPoint = CData.fight.matchEndData.unMatchPoint;
-			Assert.True(unPoint > 0);
+			Assert.True(unPoint > 500);
 			Assert.Equal(0, CData.fight.nMatchShoot);
 			Assert.Equal(unPoint.ToString(), Label(GRAND_PRIX_RESULT + "LabelMylScore"));
 			Assert.Equal("1", Label(GRAND_PRIX_RESULT + "LabelRank"));
