@@ -266,6 +266,8 @@ namespace Game.Tests
             // phonecard.xml: this room's card needs 20 fragments; the player is in it already.
             Assert.Equal("3/20", Panel(nID, "MainPanel/Chip/ChipNum").GetComponent<UILabel>().text);
             Assert.False(Panel(nID, "MainPanel/btnGoInto").GetComponent<BoxCollider>().enabled);
+            // Its switched-off "go" takes no click.
+            Assert.False(UICamera.Click(Panel(nID, "MainPanel/btnGoInto")));
 
             // The beginners' room before it: 10 fragments, open to this player.
             ServerHarness.Click(Panel(nID, "MainPanel/btnLeft"));
