@@ -112,14 +112,8 @@ namespace Host
         public static void Start(string strData, string strPersistent, bool bGate)
         {
             EngineRuntime.Init(strData, strPersistent);
-            EngineRuntime.SceneBuilder = strScene =>
-            {
-                Scenes.Build(strScene);
-                if (strScene == CSceneManager.STR_SCENE_LOGIN)
-                {
-                    ServerAddress.Apply();
-                }
-            };
+            EngineRuntime.SceneBuilder = Scenes.Build;
+            EngineRuntime.FrameEnd = ServerAddress.Follow;
             EngineRuntime.LoadScene(bGate ? Scenes.UPDATE_SCENE : Scenes.START_SCENE);
         }
 

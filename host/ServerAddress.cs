@@ -1,8 +1,8 @@
 // --server: the game server the game reaches. The game reads its server list over HTTP from the string table's
 // address (serverURLHostNormal + serverURLPath) and connects to the TCP address the list names. The shipped
 // string table points at the default server's HTTP port; for another server the host points each string-table
-// value holding that address at the given server's HTTP port (PORT + 1), after the table is (re)loaded for
-// LoginScene.
+// value holding that address at the given server's HTTP port (PORT + 1), at the end of each frame in which the
+// table was (re)loaded: the code reads it again before each LoginScene and after an in-login update.
 using System.IO;
 using System.Net;
 using System.Text;
@@ -33,6 +33,16 @@ namespace Host
         public static string Http
         {
             get { return s_strHttp; }
+        }
+
+        // EngineRuntime.FrameEnd: a pending reload is done here, and a table holding the default address is pointed again.
+        public static void Follow()
+        {
+            CStringConfig strings = CStringConfig.singleton;
+            if (CStringConfig.IsLoadConfig() && strings.GetStr(CStringDefine.SERVER_URL_HOST_NORMAL).Contains(DEFAULT_HTTP))
+            {
+                Apply();
+            }
         }
 
         public static void Apply()

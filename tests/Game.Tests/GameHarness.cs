@@ -30,9 +30,10 @@ namespace Game.Tests
             m_strPersistent = strPersistent ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(m_strPersistent);
 
-            // Plain singletons outlive a test; these hold the scene, the settings file's folder and the
-            // player.
+            // Plain singletons outlive a test; these hold the scene, the settings file's folder, the
+            // player and the string table (with the addresses of the last test's server).
             Singleton<CSceneManager>.ReleaseInstance();
+            CStringConfig.ReleaseInstance();
             Singleton<CLocalDataManager>.ReleaseInstance();
             NetworkMgr.singleton.Release();
             NetworkMgr.ReleaseInstance();

@@ -31,6 +31,7 @@ namespace Game.Tests
             readonly Dictionary<string, MyEventHandler> m_mapHandler = new Dictionary<string, MyEventHandler>();
             readonly Dictionary<string, object[]> m_mapLast = new Dictionary<string, object[]>();
             readonly Dictionary<string, int> m_mapCount = new Dictionary<string, int>();
+            readonly List<string> m_lstAsked = new List<string>();
 
             public UpdateServer()
             {
@@ -39,7 +40,7 @@ namespace Game.Tests
                 int nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
                 listener.Stop();
 
-                Http = new server::GameServer.Http(nPort, nPort - 1, s => { });
+                Http = new server::GameServer.Http(nPort, nPort - 1, s => { lock (m_lstAsked) { m_lstAsked.Add(s); } });
                 Http.Start();
                 Address = "127.0.0.1:" + nPort;
                 Host.ServerAddress.Set("127.0.0.1:" + (nPort - 1));
@@ -62,6 +63,14 @@ namespace Game.Tests
             public bool Seen(string strEvent)
             {
                 return m_mapLast.ContainsKey(strEvent);
+            }
+
+            public bool Asked(string strPath)
+            {
+                lock (m_lstAsked)
+                {
+                    return m_lstAsked.Exists(s => s.Contains(strPath));
+                }
             }
 
             public int Count(string strEvent)
@@ -187,8 +196,11 @@ namespace Game.Tests
                 Assert.True(CVersionManager.singleton.IsResFileExist("update/resources.txt", ref strPath));
                 Assert.StartsWith(game.PersistentPath, strPath);
 
-                // The tables were read again: the host points their addresses at this test's port again.
-                Host.ServerAddress.Apply();
+                // The tables were read again; their addresses still name this test's port: the notice opened
+                // now comes from it, and so does the next check.
+                Assert.False(server.Asked("/notice.xml"));
+                Assert.True(UICamera.Click(GameObject.Find("UI Root/UserLoginPanel/BtnNotice")));
+                Assert.True(RunUntil(() => server.Asked("/notice.xml")));
                 CVersionManager.singleton.CheckNewVersion();
                 Assert.True(RunUntil(() => server.Seen(EventDefine.STR_NEW_VERSION_CHECK_NONE)));
             }

@@ -2,6 +2,7 @@
 //
 //   EngineRuntime.Init(dataPath, persistentPath)   reset everything; set Application.dataPath / persistentDataPath
 //   EngineRuntime.SceneBuilder = name => { ... }   called when a scene is loaded: build its root objects
+//   EngineRuntime.FrameEnd = () => { ... }         called at the end of each frame (the host's own work between frames)
 //   EngineRuntime.LoadScene(name)                  load a scene now (the first scene); the game uses Application.LoadLevel
 //   EngineRuntime.Step(dt)                         one frame: time, input, Start/Update/invokes/coroutines/LateUpdate,
 //                                                  end-of-frame coroutines, destroys, a pending level load
@@ -31,6 +32,8 @@ namespace UnityEngine
 	{
 		// Builds the root objects of the named scene (what the scene file would hold).
 		public static Action<string> SceneBuilder;
+		// Called at the end of each frame, after the destroys and a level load.
+		public static Action FrameEnd;
 		// Where Debug output goes; by default standard error.
 		public static Action<string> LogHandler = s => Console.Error.WriteLine(s);
 		// Exceptions thrown by the game's scripts (the engine logs them and carries on).
@@ -153,6 +156,8 @@ namespace UnityEngine
 			}
 			// What OnLevelWasLoaded destroyed is gone before the next frame, as in the engine (before rendering).
 			ProcessDestroys();
+			if (FrameEnd != null)
+				FrameEnd();
 		}
 
 		public static void PressKey(KeyCode key)
