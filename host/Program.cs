@@ -3,13 +3,17 @@
 //   --persistent DIR    the writable folder (Application.persistentDataPath; default: a folder under the temp folder)
 //   --server IP:PORT    the game server stand-in (default 127.0.0.1:7600; its HTTP addresses are on PORT + 1)
 //   --gate              start with the update gate's scene instead of the splash
+//   --platform CODE     the platform code the Android stand-in reports (default 9999, the base platform; another
+//                       code is a vendor SDK's platform, whose payments go through SDKPay and answer unpaid)
 // Frames run in real time, 30 a second. Commands are read on standard input, one a line:
 //   show [path]         the active objects under path (all roots without one), with label texts, sprite names, values
 //   click <path>        a click on the object, as NGUI's UICamera delivers it
-//   type <path> <text>  the text into the UIInput at path
+//   type <path> <text>  the text into the UIInput at path, or a slider at path moved to the value (0 to 1) as a drag would
 //   key <KeyCode>       a key pressed and released (e.g. key Escape)
 //   touch <x> <y>       a tap at a screen point (pixels, origin bottom-left)
 //   wait <seconds>      let the game run that long before the next command
+//   pause <seconds>     the player leaves the app and comes back that much later (OnApplicationPause true, then
+//                       false); no frames run meanwhile
 //   quit                end the program (as the system would: OnApplicationQuit)
 // A path is the object's names from its root, "UI Root/UserLoginPanel/LoginPage"; for `type` the text follows the
 // longest prefix that names an object, or the path is given in quotes.
@@ -32,6 +36,8 @@ namespace Host
 
         private static readonly BlockingCollection<string> s_queueCommand = new BlockingCollection<string>();
         private static float s_fWaitUntil;
+        // The frames' clock; it stands still while the app is away (pause).
+        private static readonly Stopwatch s_watch = new Stopwatch();
 
         public static int Main(string[] args)
         {
@@ -46,6 +52,10 @@ namespace Host
                 {
                     bGate = true;
                 }
+                else if (strArg == "--platform" && i + 1 < args.Length && int.TryParse(args[i + 1], out AndroidBridge.PlatformCode))
+                {
+                    i++;
+                }
                 else if ((strArg == "--data" || strArg == "--persistent" || strArg == "--server") && i + 1 < args.Length)
                 {
                     string strValue = args[++i];
@@ -58,7 +68,7 @@ namespace Host
                 }
                 else
                 {
-                    Console.Error.WriteLine("usage: host [--data DIR] [--persistent DIR] [--server 127.0.0.1:7600] [--gate]");
+                    Console.Error.WriteLine("usage: host [--data DIR] [--persistent DIR] [--server 127.0.0.1:7600] [--gate] [--platform CODE]");
                     return 2;
                 }
             }
@@ -82,7 +92,7 @@ namespace Host
             threadInput.IsBackground = true;
             threadInput.Start();
 
-            Stopwatch watch = Stopwatch.StartNew();
+            s_watch.Start();
             double fNextFrame = 0;
             while (!EngineRuntime.IsQuitting)
             {
@@ -99,7 +109,7 @@ namespace Host
                 EngineRuntime.Step(FRAME_TIME);
 
                 fNextFrame += FRAME_TIME;
-                double fSleep = fNextFrame - watch.Elapsed.TotalSeconds;
+                double fSleep = fNextFrame - s_watch.Elapsed.TotalSeconds;
                 if (fSleep > 0)
                 {
                     Thread.Sleep(TimeSpan.FromSeconds(fSleep));
@@ -189,11 +199,18 @@ namespace Host
                     else
                         Console.WriteLine("wait <seconds>");
                     break;
+                case "pause":
+                    float fAway;
+                    if (float.TryParse(strRest, NumberStyles.Float, CultureInfo.InvariantCulture, out fAway))
+                        Pause(fAway);
+                    else
+                        Console.WriteLine("pause <seconds>");
+                    break;
                 case "quit":
                     EngineRuntime.Quit();
                     break;
                 default:
-                    Console.WriteLine("commands: show [path], click <path>, type <path> <text>, key <KeyCode>, touch <x> <y>, wait <seconds>, quit");
+                    Console.WriteLine("commands: show [path], click <path>, type <path> <text>, key <KeyCode>, touch <x> <y>, wait <seconds>, pause <seconds>, quit");
                     break;
             }
         }
@@ -209,6 +226,16 @@ namespace Host
             {
                 Console.WriteLine("not clickable: " + strPath);
             }
+        }
+
+        // The app goes to the background and comes back: the engine player runs no frames meanwhile.
+        static void Pause(float fSeconds)
+        {
+            EngineRuntime.Pause(true);
+            s_watch.Stop();
+            Thread.Sleep(TimeSpan.FromSeconds(fSeconds));
+            s_watch.Start();
+            EngineRuntime.Pause(false);
         }
 
         static void Type(string strRest)
@@ -233,12 +260,20 @@ namespace Host
                 }
             }
             UIInput input = null == go ? null : Own<UIInput>(go);
-            if (null == input)
+            UIProgressBar bar = null == go ? null : Own<UIProgressBar>(go);
+            float fValue;
+            if (null != input)
             {
-                Console.WriteLine("no input field in: " + strRest);
-                return;
+                input.value = strText;
             }
-            input.value = strText;
+            else if (null != bar && float.TryParse(strText, NumberStyles.Float, CultureInfo.InvariantCulture, out fValue))
+            {
+                bar.value = fValue;
+            }
+            else
+            {
+                Console.WriteLine("no input field or slider in: " + strRest);
+            }
         }
 
         // The active objects under the path (or every root), one a line, indented by depth.

@@ -303,9 +303,12 @@ namespace Game.Tests
 
 			Click(HUD + "TopRightContainer/BtnSet");
 			Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_SYSTEM_SET_PANEL_ID)));
-			Find(SYSTEM + "music/Scroll Bar").GetComponent<UIScrollBar>().value = 0.25f;
+			// The host's `type` moves a slider as a drag would.
+			Host.Program.Run("type " + SYSTEM + "music/Scroll Bar 0.25");
+			Host.Program.Run("type " + SYSTEM + "Sound/Scroll Bar 0.5");
 			Assert.Equal(0.25f, CSoundManager.singleton.musicVolume);
 			Assert.Equal(0.25f, Find(SYSTEM + "music/Scroll Bar/Sprite").GetComponent<UISprite>().fillAmount);
+			Assert.Equal(0.5f, CSoundManager.singleton.soundVolume);
 			bool bEffect = CData.fight.IsOnGameEffect();
 			Click(SYSTEM + "Effects/BtnEffects");
 			Assert.Equal(!bEffect, CData.fight.IsOnGameEffect());

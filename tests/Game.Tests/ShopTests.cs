@@ -29,6 +29,7 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			m_srv.Dispose();
+			AndroidBridge.PlatformCode = CSDKInterface.PLATFORM_CODE_GENERAL;
 		}
 
 		/// <summary>
@@ -244,9 +245,19 @@ namespace Game.Tests
 			Assert.Equal(1, CData.item.GetBagItemNum(350));
 		}
 
-		[Fact]
-		public void RenewingARunOutCannonShowsItsPriceButStartsNoPaymentOnThisPlatform()
+		/// <summary>
+		/// The host's --platform: on the base platform the renewal stops after the buy panel; on a vendor SDK's
+		/// platform it goes through the SDK pay, which answers unpaid.
+		/// </summary>
+		[Theory]
+		[InlineData(CSDKInterface.PLATFORM_CODE_GENERAL)]
+		[InlineData(1)]
+		public void J25_RenewingARunOutCannonShowsItsPriceAndPaysThroughTheSDKOnAVendorPlatformOnly(int nPlatform)
 		{
+			AndroidBridge.PlatformCode = nPlatform;
+			// As a fresh start of the program has it (an earlier test's renewal may have left it set).
+			CGlobalData.bBagBatteryRenewal = false;
+			bool bVendor = nPlatform != CSDKInterface.PLATFORM_CODE_GENERAL;
 			SPlayer player = Role("fin");
 			player.lstEquip.Add(new server::GameServer.Equip { unUUID = 7, unPropID = 1001, unEndTime = (uint)DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeSeconds() });
 			ToHall("fin");
@@ -262,8 +273,8 @@ namespace Game.Tests
 
 			Click("UI Root/CommonBuyPanel(Clone)/MainPanel/BtnBuy");
 			m_srv.Game.Step(0.5f);
-			Assert.DoesNotContain(AndroidBridge.Calls, s => s.Contains("SDKPay"));
-			Assert.False(CGlobalData.bBagBatteryRenewal);
+			Assert.Equal(bVendor, AndroidBridge.Calls.Exists(s => s.Contains(".SDKPay(")));
+			Assert.Equal(bVendor, CGlobalData.bBagBatteryRenewal);
 			Assert.True(player.lstEquip.Find(e => e.unPropID == 1001).unEndTime < DateTimeOffset.UtcNow.ToUnixTimeSeconds());
 		}
 

@@ -21,7 +21,8 @@ namespace UnityEngine
 		public static readonly List<string> Calls = new List<string>();
 		// The object the Java side sends its callbacks to.
 		public static string CallbackObjectName = "CSDKInterface";
-		// What the activity reports about itself: the general platform (no vendor SDK) and no channel.
+		// What the activity reports about itself: the general platform (no vendor SDK; the host's --platform sets
+		// another) and no channel.
 		public static int PlatformCode = 9999;
 		public static string ChannelName = string.Empty;
 		public static string SubChannelName = string.Empty;
