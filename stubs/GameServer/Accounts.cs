@@ -78,6 +78,7 @@ namespace GameServer
         // matches
         public MatchRecord matchGrandPrix = new MatchRecord();
         public MatchRecord matchAllPeople = new MatchRecord();
+        public int nGrandPrixRewardWeek;                    // the week whose grand prix rank reward was mailed
 
         /// <summary>
         /// The experience at which a level goes up: roleUp.xml's rows up to the next level summed,

@@ -1,6 +1,9 @@
 // Stand-in for the game server: the lobby's login, reconnect and create-role answers, relief gold
-// and the seat in a fishing room.
+// and the seat in a fishing room. A login also puts the welcome mail in a new account's box and
+// mails the rank rewards of the matches closed since (Social).
 using System;
+using System.Linq;
+using System.Xml.Linq;
 using Network;
 
 namespace GameServer
@@ -60,6 +63,8 @@ namespace GameServer
             SendLogin(session, MSGFILTER.LOBBY_LOGIN_REQ, player.bRoleCreated ? TYPE_LOGIN : TYPE_LOGIN_CREATE_USER, player);
             SendUserAuthen(session, player);
             Shop.SendChargeRecord(session, player);
+            Social.EnsureWelcomeMail(session, player);
+            Social.SendMatchRewards(session.server);
         }
 
         /// <summary>
@@ -231,16 +236,25 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Experience won in a room (the room's kill answers call this); a level gained is pushed
-        /// to the seat as stCurrentPlayerLevel {u8 seat, u16 level, u32 exp, u16[4] gift ids,
-        /// u16[4] gift counts}, the gifts unused (0).
+        /// Experience won in a room (the room's kill answers call this); each level gained pays its
+        /// roleUp.xml rewards, which the client's LevelUpPanel shows, and is pushed to the seat as
+        /// stCurrentPlayerLevel {u8 seat, u16 level, u32 exp, u16[4] gift ids, u16[4] gift counts},
+        /// the gifts unused (0).
         /// </summary>
         public static void GainExperience(Session session, uint unExp)
         {
             Player player = session.player;
+            uint unOldLevel = player != null ? player.unLevel : 0;
             if (player == null || !player.AddExperience(unExp))
             {
                 return;
+            }
+            foreach (XElement level in GameData.Config("roleUp.xml").Descendants("data").Where(d => GameData.Attr(d, "lv") > unOldLevel && GameData.Attr(d, "lv") <= player.unLevel))
+            {
+                foreach (XElement reward in level.Elements("id"))
+                {
+                    GameData.GiveItem(player, GameData.Attr(reward, "rewardId"), GameData.Attr(reward, "rewardNum"));
+                }
             }
             session.server.accounts.Save();
 

@@ -105,7 +105,7 @@ namespace GameServer
             public bool bOver;
         }
 
-        private static readonly object s_lock = new object();
+        internal static readonly object s_lock = new object();
         private static readonly Dictionary<Player, Run> s_dictRun = new Dictionary<Player, Run>();
         private static readonly List<Competition> s_lstCompetition = new List<Competition>();
         private static Timer s_timer;
@@ -390,6 +390,7 @@ namespace GameServer
                 StartTimer();
                 MatchConfig.DailyMatch match = unRoomType == ROOM_MATCH ? Config.grandPrix : Config.allPeople;
                 MatchRecord record = Record(player, unRoomType);
+                Social.SendMatchRewards(session.server);
                 NewDay(record, DateTime.Now);
                 Run run;
                 bool bRunning = s_dictRun.TryGetValue(player, out run) && !run.bOver;
@@ -635,6 +636,7 @@ namespace GameServer
             MatchConfig.DailyMatch match = bGrandPrix ? Config.grandPrix : Config.allPeople;
             MatchRecord record = Record(player, run.unRoomType);
             DateTime now = DateTime.Now;
+            Social.SendMatchRewards(run.session.server);
             NewDay(record, now);
             int nWeek = Week(now);
             NewWeek(record, nWeek);
@@ -720,6 +722,10 @@ namespace GameServer
                 }
             }
             competition.server.accounts.Save();
+            if (lstPlace.Count > 0)
+            {
+                Social.OnFastMatchWon(competition.server, lstPlace[0].player, lstPlace[0].unPoint);
+            }
 
             NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_FAST_MATCH_RANK_INFO_NOTICE);
             for (int i = 0; i < FAST_RANK_PLAYERS; ++i)
@@ -830,7 +836,7 @@ namespace GameServer
             return record.nWeek == nWeek ? record.unWeekBest : 0;
         }
 
-        static uint LastWeekBest(MatchRecord record, int nWeek)
+        public static uint LastWeekBest(MatchRecord record, int nWeek)
         {
             if (record.nWeek == nWeek)
             {
@@ -839,12 +845,12 @@ namespace GameServer
             return record.nWeek == PreviousWeek(nWeek) ? record.unWeekBest : 0;
         }
 
-        static int Week(DateTime date)
+        public static int Week(DateTime date)
         {
             return ISOWeek.GetYear(date) * 100 + ISOWeek.GetWeekOfYear(date);
         }
 
-        static int PreviousWeek(int nWeek)
+        public static int PreviousWeek(int nWeek)
         {
             DateTime monday = ISOWeek.ToDateTime(nWeek / 100, nWeek % 100, DayOfWeek.Monday);
             return Week(monday.AddDays(-7));

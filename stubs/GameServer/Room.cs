@@ -735,6 +735,7 @@ namespace GameServer
                 {
                     player.dictItem[usPropID] = unNum - 1;
                 }
+                Social.OnItemUsed(player);
                 m_server.accounts.Save();
 
                 NetMsgBase msg = Session.NewMsg(1024);

@@ -695,6 +695,7 @@ namespace GameServer
             foreach (ushort usType in lstType)
             {
                 RoomConfig.Fish config;
+                Social.OnFishCaught(player, usType);
                 if (usType == ExtrasConfig.ConfigRow(CONFIG_BOMB_FISH)[0])
                 {
                     extras.unBombBet = unBet;

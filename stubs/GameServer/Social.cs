@@ -2,6 +2,11 @@
 // lists, the fish-ticket exchange, the phone-card exchange and its history, and the message board.
 // The rules come from the client's own config tables (data/Config), read here with System.Xml.
 // Strings go out as fixed-width fields of the widths the client's CRecvSocial reads.
+// A new account's first login finds the welcome mail in its box. When a match closes (the grand
+// prix's week, an all-people match's day) its ranks are paid by mail, by the rank rows of its
+// table, at the next login, sign-up or run's end. The rank lists: 0 level, 1 gold, 2 the grand
+// prix's scores of the week, 3 today's champions: each fast match's winner with its points and the
+// time it ended (kept while the server runs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -64,14 +69,19 @@ namespace GameServer
         const int DAILY_CATCH = 4;
 
         const int MAIL_NEWBIE = 0;
+        const int MAIL_MATCH = 0;                           // the list the mailbox opens on
         const uint MAIL_UNCLAIMED = 0;
         const uint MAIL_CLAIMED = 1;
         const uint WELCOME_MONEY = 2000;
         const string WELCOME_THING = "309,2,0,310,2,0";
         const string WELCOME_TEXT = "Welcome aboard, captain! A gift to start with.";
+        const string GRAND_PRIX_TEXT = "Grand prix: your rank of last week";
+        const string ALL_PEOPLE_TEXT = "All-people match: your rank of {0:dd/M}";
 
         const int RANK_LEVEL = 0;
         const int RANK_GOLD = 1;
+        const int RANK_GRAND_PRIX = 2;
+        const int RANK_CHAMPION = 3;
 
         // Phone-card exchange answers; ConversionPanel shows conversion_failed_<n> for them.
         const uint CARD_OUT_OF_STOCK = 1;
@@ -89,6 +99,13 @@ namespace GameServer
         const uint BOARD_NO_GEMS = 2;
         const uint BOARD_NO_ITEMS = 3;
 
+        class RankRow
+        {
+            public Player p;
+            public int nPoint;
+            public DateTime time;
+        }
+
         class Post
         {
             public int nIndex;
@@ -105,6 +122,7 @@ namespace GameServer
         {
             public readonly Dictionary<(uint, uint), uint> dictStock = new Dictionary<(uint, uint), uint>();
             public readonly List<Post> lstPost = new List<Post>();
+            public readonly List<RankRow> lstChampion = new List<RankRow>();
             public readonly Random rnd = new Random();
             public int nNextPost = 1;
         }
@@ -113,7 +131,12 @@ namespace GameServer
 
         static World WorldOf(Session session)
         {
-            return s_world.GetValue(session.server, s => new World());
+            return WorldOf(session.server);
+        }
+
+        static World WorldOf(GameServer server)
+        {
+            return s_world.GetValue(server, s => new World());
         }
 
         static uint Now()
@@ -411,9 +434,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A new player's first look at the mailbox finds the newbie gift.
+        /// A new player's first login finds the newbie gift.
         /// </summary>
-        static void EnsureWelcomeMail(Session session, Player p)
+        public static void EnsureWelcomeMail(Session session, Player p)
         {
             if (p.bWelcomeMail)
             {
@@ -421,6 +444,56 @@ namespace GameServer
             }
             p.bWelcomeMail = true;
             SendMail(session.server, p, MAIL_NEWBIE, WELCOME_MONEY, WELCOME_THING, 0, WELCOME_TEXT);
+        }
+
+        /// <summary>
+        /// Mails the rank rewards of the matches closed since the last call (see the top): the grand
+        /// prix's of last week, once a player, and the all-people match's of each day before today,
+        /// whose best scores then count no more.
+        /// </summary>
+        public static void SendMatchRewards(GameServer server)
+        {
+            lock (Match.s_lock)
+            {
+                DateTime today = DateTime.Now.Date;
+                int nWeek = Match.Week(today);
+                int nLastWeek = Match.PreviousWeek(nWeek);
+                List<Player> lstPlayer = server.accounts.GetAll();
+                List<Player> lstWeek = lstPlayer.Where(p => Match.LastWeekBest(p.matchGrandPrix, nWeek) > 0)
+                    .OrderByDescending(p => Match.LastWeekBest(p.matchGrandPrix, nWeek)).ThenBy(p => p.nUserID).ToList();
+                for (int i = 0; i < lstWeek.Count; ++i)
+                {
+                    if (lstWeek[i].nGrandPrixRewardWeek != nLastWeek)
+                    {
+                        lstWeek[i].nGrandPrixRewardWeek = nLastWeek;
+                        MailRankReward(server, lstWeek[i], "grand_Prix.xml", i + 1, GRAND_PRIX_TEXT);
+                        server.accounts.Save();
+                    }
+                }
+                foreach (IGrouping<DateTime, Player> day in lstPlayer.Where(p => p.matchAllPeople.dateDay < today && p.matchAllPeople.unDayBest > 0).GroupBy(p => p.matchAllPeople.dateDay))
+                {
+                    List<Player> lstDay = day.OrderByDescending(p => p.matchAllPeople.unDayBest).ThenBy(p => p.nUserID).ToList();
+                    for (int i = 0; i < lstDay.Count; ++i)
+                    {
+                        lstDay[i].matchAllPeople.unDayBest = 0;
+                        MailRankReward(server, lstDay[i], "allpeople_game.xml", i + 1, string.Format(ALL_PEOPLE_TEXT, day.Key));
+                    }
+                    server.accounts.Save();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The reward of the table's rank row that holds the rank, as a mail naming the rank.
+        /// </summary>
+        static void MailRankReward(GameServer server, Player p, string strTable, int nRank, string strContent)
+        {
+            XElement rank = Config(strTable).Descendants("rank").FirstOrDefault(r => Attr(r, "rankup") <= nRank && nRank <= Attr(r, "rankdowm"));
+            XElement reward = rank == null ? null : rank.Element("reward");
+            if (reward != null)
+            {
+                SendMail(server, p, MAIL_MATCH, 0, Attr(reward, "itemid") + "," + Attr(reward, "num") + ",0", (uint)nRank, strContent);
+            }
         }
 
         /// <summary>
@@ -445,7 +518,6 @@ namespace GameServer
             {
                 return;
             }
-            EnsureWelcomeMail(session, p);
             NetMsgBase msg = Session.NewMsg(370);
             msg.WriteInt(MailsOf(p, nType).Count);
             msg.WriteInt(nType);
@@ -466,7 +538,6 @@ namespace GameServer
             {
                 return;
             }
-            EnsureWelcomeMail(session, p);
             List<Mail> lstMail = MailsOf(p, nType).Skip(nBegin).Take(Math.Min(nEnd - nBegin + 1, MAX_MAIL_ROWS)).ToList();
             NetMsgBase msg = Session.NewMsg(371);
             msg.WriteInt(0);
@@ -528,21 +599,46 @@ namespace GameServer
         //-------------------------------------------------------------
 
         /// <summary>
-        /// A board from the players with a role: level (then experience) or gold. The match boards
-        /// (2 and 3) stay empty: no match points are kept.
+        /// A board (see the top) from the players with a role: level (then experience), gold, or
+        /// the grand prix's score of the week; or today's champions, the latest first.
         /// </summary>
-        static List<Player> Board(Session session, int nType)
+        static List<RankRow> Board(Session session, int nType)
         {
             IEnumerable<Player> players = session.server.accounts.GetAll().Where(p => p.bRoleCreated);
+            int nWeek = Match.Week(DateTime.Now);
             if (nType == RANK_LEVEL)
             {
-                return players.OrderByDescending(p => p.unLevel).ThenByDescending(p => p.unExperience).ThenBy(p => p.nUserID).ToList();
+                players = players.OrderByDescending(p => p.unLevel).ThenByDescending(p => p.unExperience).ThenBy(p => p.nUserID);
             }
-            if (nType == RANK_GOLD)
+            else if (nType == RANK_GOLD)
             {
-                return players.OrderByDescending(p => p.unMoney).ThenBy(p => p.nUserID).ToList();
+                players = players.OrderByDescending(p => p.unMoney).ThenBy(p => p.nUserID);
             }
-            return new List<Player>();
+            else if (nType == RANK_GRAND_PRIX)
+            {
+                players = players.Where(p => p.matchGrandPrix.nWeek == nWeek && p.matchGrandPrix.unWeekBest > 0).OrderByDescending(p => p.matchGrandPrix.unWeekBest).ThenBy(p => p.nUserID);
+            }
+            else
+            {
+                World world = WorldOf(session);
+                lock (world)
+                {
+                    return nType == RANK_CHAMPION ? Enumerable.Reverse(world.lstChampion).Where(c => c.time.Date == DateTime.Now.Date).ToList() : new List<RankRow>();
+                }
+            }
+            return players.Select(p => new RankRow { p = p, nPoint = nType == RANK_GRAND_PRIX ? (int)p.matchGrandPrix.unWeekBest : 0 }).ToList();
+        }
+
+        /// <summary>
+        /// A fast match's winner (Match) joins today's champions.
+        /// </summary>
+        public static void OnFastMatchWon(GameServer server, Player p, uint unPoint)
+        {
+            World world = WorldOf(server);
+            lock (world)
+            {
+                world.lstChampion.Add(new RankRow { p = p, nPoint = (int)unPoint, time = DateTime.Now });
+            }
         }
 
         /// <summary>
@@ -565,25 +661,25 @@ namespace GameServer
             int nBegin = Math.Max(0, req.ReadInt());
             int nEnd = req.ReadInt();
             int nType = req.ReadInt();
-            List<Player> lstRow = Board(session, nType).Skip(nBegin).Take(Math.Min(nEnd - nBegin, MAX_RANK_ROWS)).ToList();
+            List<RankRow> lstRow = Board(session, nType).Skip(nBegin).Take(Math.Min(nEnd - nBegin, MAX_RANK_ROWS)).ToList();
             NetMsgBase msg = Session.NewMsg(471);
             msg.WriteInt(0);
             msg.WriteInt(nType);
             msg.WriteUInt((uint)lstRow.Count);
             for (int i = 0; i < lstRow.Count; ++i)
             {
-                Player p = lstRow[i];
+                Player p = lstRow[i].p;
                 msg.WriteInt(nType);
                 msg.WriteInt(nBegin + i + 1);
                 msg.WriteMultiByte(p.strName, LEN_NAME, NetDefine.PAGE_CODE);
                 msg.WriteInt((int)p.unLevel);
                 msg.WriteInt((int)p.unExperience);
                 msg.WriteInt((int)p.unMoney);
-                msg.WriteInt(0);                        // nPoint
+                msg.WriteInt(lstRow[i].nPoint);
                 msg.WriteInt(0);                        // yellowType
                 msg.WriteInt(0);                        // yellowLevel
                 msg.WriteInt(VipLevel(p));
-                msg.WriteMultiByte(string.Empty, LEN_RANK_INFO, NetDefine.PAGE_CODE);
+                msg.WriteMultiByte(nType == RANK_CHAMPION ? lstRow[i].time.ToString("HH:mm") : string.Empty, LEN_RANK_INFO, NetDefine.PAGE_CODE);
                 msg.WriteInt(0);                        // infullBgId
                 msg.WriteInt((int)p.unSex);
             }

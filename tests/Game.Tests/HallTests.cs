@@ -169,22 +169,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J47_ALevelGainedInAFightOpensTheRewardsOfTheNewLevelAndGetPaysTheGold()
+		public void J47_ALevelGainedInAFightOpensTheRewardsOfTheNewLevelAndTheServerPaysThem()
 		{
 			server::GameServer.Player player = Role("fay", 1000);
+			// One point of experience short of level 2 (roleUp.xml: 100 + 400).
+			player.unExperience = server::GameServer.Player.LevelUpExperience(1) - 1;
 			ToHall("fay");
 			CData.playerInfo.QuickEnterRoom();
 			Assert.True(Wait(InFight));
+			int nShots = 0;
+			uint unAward = 0;
+			EventDispatcher.GameWorld.Regist("fightDataSyncShot", objs => { nShots++; return null; });
+			EventDispatcher.GameWorld.Regist("fightDataSyncShotNetDead", objs => { unAward += (uint)objs[5]; return null; });
 
-			server::GameServer.Lobby.GainExperience(m_srv.Server.FindSession(player), server::GameServer.Player.LevelUpExperience(1));
-			Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_LEVEL_UP)));
+			// The first catch levels up.
+			EngineRuntime.SetMousePosition(640, 480);
+			EngineRuntime.MouseDown(0);
+			Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_LEVEL_UP), 30));
+			EngineRuntime.MouseUp(0);
+			m_srv.Wait(() => false, 1);
 			Assert.Equal(2u, CData.playerInfo.GetLev());
 			Assert.Equal(2u, player.unLevel);
 			UICommonItem[] arrItem = GameObject.Find("UI Root/LevelUpPanel(Clone)/Scroll View").GetComponentsInChildren<UICommonItem>(false);
 			Assert.Equal(new[] { 0, 310 }, Array.ConvertAll(arrItem, i => i.nItemTypeID));
-
 			Click("UI Root/LevelUpPanel(Clone)/BtnGet");
-			Assert.Equal(3000u, CData.fight.GetSelfFightRole().unGoldNum);
+
+			// The server paid them too: the next shots' answers keep them on the seat.
+			int nShotsBefore = nShots;
+			EngineRuntime.MouseDown(0);
+			Assert.True(Wait(() => nShots >= nShotsBefore + 3));
+			EngineRuntime.MouseUp(0);
+			m_srv.Wait(() => false, 2);
+			Assert.Equal(1000 - (uint)nShots + unAward + 2000, player.unMoney);
+			Assert.Equal(player.unMoney, CData.fight.GetSelfFightRole().unGoldNum);
+			Assert.Equal(1u, player.dictItem[310]);
 		}
 	}
 }

@@ -16,7 +16,7 @@ namespace Game.Tests
     /// J4 notice, J5 user agreement, J6 account / SDK login and J7 server list and entering, on the
     /// login screen as the host starts it. The string table's addresses point at an HTTP side on a
     /// free loopback port: the server stand-in's own, or a fixed answer where a rule needs more
-    /// servers or notices than the stand-in serves.
+    /// servers than the stand-in serves.
     /// </summary>
     public class LoginTests : IDisposable
     {
@@ -190,35 +190,31 @@ namespace Game.Tests
         [Fact]
         public void J4_TheNoticeOpensAfterTheAgreementAndPagesThroughItsNotices()
         {
-            ServeHttp(new Dictionary<string, string>
-            {
-                { "/notice.xml", "\n<Notices><Notice><Tab>News</Tab><Title>Welcome</Title><Time>2025-01-01</Time><Content>first</Content></Notice>"
-                    + "<Notice><Tab>Events</Tab><Title>Fishing week</Title><Time>2025-01-02</Time><Content>line one\\nline two</Content></Notice></Notices>" },
-            });
+            StartServer();
             using (GameHarness game = new GameHarness())
             {
                 AcceptAgreement();
                 game.ToLoginScene();
-                Assert.True(Wait(game, () => Label("NoticePanel/MainPanel/Title") == "Welcome"));
+                Assert.True(Wait(game, () => Label("NoticePanel/MainPanel/Title") == "Local server"));
                 Assert.False(Find("Loading").activeSelf);
-                Assert.Equal(new[] { "News", "Events" }, ActiveNames<UserLoginPanelSubNoticeCell>("NoticePanel/MainPanel/BtnList/Fill/Grid"));
+                Assert.Equal(new[] { "News", "Update", "Shop" }, ActiveNames<UserLoginPanelSubNoticeCell>("NoticePanel/MainPanel/BtnList/Fill/Grid"));
 
                 UserLoginPanelSubNoticeCell[] arrCell = Find("NoticePanel/MainPanel/BtnList/Fill/Grid").GetComponentsInChildren<UserLoginPanelSubNoticeCell>(false);
                 Assert.True(UICamera.Click(arrCell[1].gameObject));
-                Assert.Equal("Fishing week", Label("NoticePanel/MainPanel/Title"));
-                Assert.Equal("2025-01-02", Label("NoticePanel/MainPanel/Time"));
-                Assert.Equal("line one\nline two", Label("NoticePanel/MainPanel/Content/Fill/Text"));
+                Assert.Equal("Newest versions", Label("NoticePanel/MainPanel/Title"));
+                Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), Label("NoticePanel/MainPanel/Time"));
+                Assert.Equal("Program 1.1.37.0\nResources 1", Label("NoticePanel/MainPanel/Content/Fill/Text"));
                 Assert.True(arrCell[1].select.activeSelf);
                 Assert.False(arrCell[0].select.activeSelf);
                 Assert.True(UICamera.Click(arrCell[0].gameObject));
-                Assert.Equal("Welcome", Label("NoticePanel/MainPanel/Title"));
+                Assert.Equal("Local server", Label("NoticePanel/MainPanel/Title"));
 
                 // Closed and opened again, it loads afresh and still shows each notice once.
                 Click("NoticePanel/MainPanel/BtnClose");
                 Assert.False(Find("NoticePanel").activeSelf);
                 Click("BtnNotice");
-                Assert.True(Wait(game, () => Label("NoticePanel/MainPanel/Title") == "Welcome"));
-                Assert.Equal(2, ActiveNames<UserLoginPanelSubNoticeCell>("NoticePanel/MainPanel/BtnList/Fill/Grid").Count);
+                Assert.True(Wait(game, () => Label("NoticePanel/MainPanel/Title") == "Local server"));
+                Assert.Equal(3, ActiveNames<UserLoginPanelSubNoticeCell>("NoticePanel/MainPanel/BtnList/Fill/Grid").Count);
             }
         }
 
