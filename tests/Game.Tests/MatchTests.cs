@@ -275,6 +275,15 @@ namespace Game.Tests
 			Assert.True(Wait(() => Visible(ID_FAST_RESULT) && Label(FAST_RESULT + "LabelCurRank") == "1"));
 			Assert.Equal("Capqin", Label(FAST_RESULT + "PlayerAward/PlayerAwardItem/Name"));
 			Assert.Equal(104000u, player.unMoney);
+
+			// Back in the hall, the winner heads the rank list's champions of the day.
+			int nPoint = (int)CData.fight.m_arrQuickGameRankPoint[0];
+			Click(FAST_RESULT + "BtnAward");
+			Assert.True(Wait(InHall));
+			Click(HUD + "CenterLeftContainer/BtnRank");
+			Assert.True(Wait(() => CData.ranking.listChampionRank.Count == 1));
+			Assert.Equal("Capqin", CData.ranking.listChampionRank[0].name);
+			Assert.Equal(nPoint, CData.ranking.listChampionRank[0].point);
 		}
 
 		static int Week(DateTime date)

@@ -8,7 +8,8 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 using SPlayer = server::GameServer.Player;
-using SSocial = server::GameServer.Social;
+using SMatch = server::GameServer.Match;
+using SMatchRecord = server::GameServer.MatchRecord;
 
 namespace Game.Tests
 {
@@ -113,23 +114,36 @@ namespace Game.Tests
         public void J32_AReachedNoviceTaskIsClaimedAndTheNextOneShows()
         {
             SPlayer p = Player("tasker");
-            for (int i = 0; i < 10; ++i)
-            {
-                SSocial.OnFishCaught(p, 1);
-            }
+            p.arrNoviceNum[0] = 9;                          // "First catch": 9 of 10 fish caught before
+            p.dictItem[309] = 1;
             EnterHall("tasker");
+
+            // The tenth catch in a room, and a freeze used; then back to the hall.
+            CData.playerInfo.QuickEnterRoom();
+            Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_FIGHT_HUD_MAIN_PANEL_ID) && null != CData.fight.GetSelfFightRole(), 20));
+            Click(CUIManager.singleton.GetUIPanelByID(CUIIDDefine.UI_FIGHT_HUD_MAIN_PANEL_ID).transform.FindChild("BottomContainer/JnBingDong").gameObject);
+            EngineRuntime.SetMousePosition(640, 480);
+            EngineRuntime.MouseDown(0);
+            Assert.True(Wait(() => p.arrNoviceNum[0] == 10, 60));
+            EngineRuntime.MouseUp(0);
+            m_srv.Game.Step(1f);
+            Assert.Equal(1, p.arrNoviceNum[1]);
+            Singleton<CSceneManager>.singleton.SwitchSceneByFightOver();
+            Assert.True(Wait(() => Singleton<CSceneManager>.singleton.IsInMainScene() && CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID), 20));
             uint unMoney = CData.playerInfo.unMoney;
+            uint unServerMoney = p.unMoney;
 
             ClickHall("BottomContainer/Task/BtnTask");
             Assert.True(Wait(() => Shown<TaskPanelSubTaskCell>().Count == 3));
             TaskPanelSubTaskCell first = Shown<TaskPanelSubTaskCell>().First(c => Label(c, "Name").Contains("First catch"));
             Assert.Equal(1f, Child(first, "Progress Bar").GetComponent<UIProgressBar>().value);
-            Assert.All(Shown<TaskPanelSubTaskCell>().Where(c => c != first), c => Assert.False(Child(c, "BtnGetAward").GetComponent<ExButton>().isEnabled));
+            Assert.True(Child(Shown<TaskPanelSubTaskCell>().First(c => Label(c, "Name").Contains("Cold snap")), "BtnGetAward").GetComponent<ExButton>().isEnabled);
+            Assert.False(Child(Shown<TaskPanelSubTaskCell>().First(c => Label(c, "Name").Contains("Raise the bet")), "BtnGetAward").GetComponent<ExButton>().isEnabled);
 
             Click(Child(first, "BtnGetAward"));
             Assert.True(Wait(() => Shown<TaskPanelSubTaskCell>().Any(c => Label(c, "Name").Contains("Fisher"))));
             Assert.Equal(unMoney + 1000, CData.playerInfo.unMoney);
-            Assert.Equal(ServerFixture.StartMoney + 1000, p.unMoney);
+            Assert.Equal(unServerMoney + 1000, p.unMoney);
             Assert.Equal(2, p.arrNoviceTask[0]);
         }
 
@@ -197,6 +211,8 @@ namespace Game.Tests
             EnterHall("reader");
             uint unMoney = CData.playerInfo.unMoney;
 
+            // Made at the login, it lights the hall's mail button.
+            Assert.True(Wait(() => MailDot().activeSelf));
             ClickHall("TopRightContainer/Mail/BtnMail");
             MailboxPanelSubCell cell = null;
             Assert.True(Wait(() => (cell = Shown<MailboxPanelSubCell>().FirstOrDefault()) != null));
@@ -224,15 +240,54 @@ namespace Game.Tests
             Assert.False(Shown<CommonAwardPanel>().Any());
         }
 
+        static GameObject MailDot()
+        {
+            Transform tDot = UnityEngine.Object.FindObjectOfType<MainHUDMainPanel>().transform.FindChild("TopRightContainer/Mail/redPoint");
+            return tDot == null ? new GameObject() : tDot.gameObject;
+        }
+
         [Fact]
-        public void J34_TheLevelAndGoldListsRankThePlayersWithRoles()
+        public void J44_AClosedMatchsRanksArePaidByMailsThatAreClaimed()
+        {
+            // Yesterday's all-people match and last week's grand prix, as they were played.
+            DateTime now = DateTime.Now;
+            int nLastWeek = SMatch.Week(now.AddDays(-7));
+            SPlayer p = Player("winner");
+            p.bWelcomeMail = true;
+            p.matchAllPeople = new SMatchRecord { dateDay = now.Date.AddDays(-1), unDayBest = 900 };
+            p.matchGrandPrix = new SMatchRecord { nWeek = nLastWeek, unWeekBest = 5000 };
+            SPlayer rival = Player("rival");
+            rival.matchGrandPrix = new SMatchRecord { nWeek = nLastWeek, unWeekBest = 8000 };
+            EnterHall("winner");
+
+            Assert.True(Wait(() => MailDot().activeSelf));
+            ClickHall("TopRightContainer/Mail/BtnMail");
+            Assert.True(Wait(() => Shown<MailboxPanelSubCell>().Count == 2));
+            MailboxPanelSubCell grandPrix = Shown<MailboxPanelSubCell>().First(c => Label(c, "Title").StartsWith("Grand prix"));
+            Assert.Equal("Rank 2 reward: Gold x50000", Label(grandPrix, "Desc"));
+            Assert.Contains(Shown<MailboxPanelSubCell>(), c => Label(c, "Desc") == "Rank 1 reward: Gold x100000");
+            Assert.Equal("0,100000,0", rival.lstMail.Single().strThing);
+
+            Click(Child(grandPrix, "BtnOpt"));
+            Assert.True(Wait(() => Child(grandPrix, "Received").activeSelf));
+            Assert.Equal(ServerFixture.StartMoney + 50000, p.unMoney);
+            // Paid once: the next login sends no more.
+            m_srv.Game.Dispose();
+            EnterHall("winner");
+            Assert.Equal(2, p.lstMail.Count);
+        }
+
+        [Fact]
+        public void J34_TheLevelGoldAndGrandPrixListsRankThePlayersWithRoles()
         {
             Player("ranker").unLevel = 3;
             SPlayer rich = Player("rich");
             rich.unMoney = 90000;
             rich.unLevel = 2;
+            rich.matchGrandPrix = new SMatchRecord { nWeek = SMatch.Week(DateTime.Now), unWeekBest = 700 };
             SPlayer top = Player("top");
             top.unLevel = 9;
+            top.matchGrandPrix = new SMatchRecord { nWeek = SMatch.Week(DateTime.Now), unWeekBest = 1500 };
             m_srv.Server.accounts.GetOrCreate("norole").unLevel = 50;
             EnterHall("ranker");
 
@@ -247,6 +302,12 @@ namespace Game.Tests
             Click(Child(panel, "MainPanel/BtnTip/btn1"));
             Assert.Equal("cxvbcb1", Child(panel, "MainPanel/BtnTip/btn1").GetComponent<UISprite>().spriteName);
             Assert.Equal(CData.playerInfo.unMoney.ToString(), Label(panel, "MainPanel/myInfo/myExp/exp"));
+
+            // The grand prix's scores of the week.
+            Click(Child(panel, "MainPanel/BtnTip/btn2"));
+            Assert.True(Wait(() => Shown<RankPanelSubItem>().Count == 2));
+            Assert.Equal(new[] { "top", "rich" }, CData.ranking.listDaJiangSaiRank.OrderBy(r => r.rank).Select(r => r.name));
+            Assert.Equal(new[] { 1500, 700 }, CData.ranking.listDaJiangSaiRank.OrderBy(r => r.rank).Select(r => r.point));
         }
 
         [Fact]
