@@ -349,6 +349,7 @@ namespace Game.Tests
         public void AHitFishDiesAboutOnceInItsValueAndIsPaidOnlyOnce()
         {
             Player player = NewPlayer("odds", 100000, 1);
+            player.unLevel = Player.MAX_LEVEL;              // no level-up rewards in the money
             Room.Clock = m_clockBefore;
             using (TablePeer peer = new TablePeer(m_srv.Port))
             {
