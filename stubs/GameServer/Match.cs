@@ -121,7 +121,7 @@ namespace GameServer
             public bool bOver;
         }
 
-        private static readonly object s_lock = new object();
+        internal static readonly object s_lock = new object();
         private static readonly Dictionary<Player, Run> s_dictRun = new Dictionary<Player, Run>();
         private static readonly List<Competition> s_lstCompetition = new List<Competition>();
         private static Timer s_timer;
@@ -406,6 +406,7 @@ namespace GameServer
                 StartTimer();
                 MatchConfig.DailyMatch match = unRoomType == ROOM_MATCH ? Config.grandPrix : Config.allPeople;
                 MatchRecord record = Record(player, unRoomType);
+                Social.SendMatchRewards(session.server);
                 NewDay(record, DateTime.Now);
                 Run run;
                 bool bRunning = s_dictRun.TryGetValue(player, out run) && !run.bOver;
@@ -700,6 +701,7 @@ namespace GameServer
             MatchConfig.DailyMatch match = bGrandPrix ? Config.grandPrix : Config.allPeople;
             MatchRecord record = Record(player, run.unRoomType);
             DateTime now = DateTime.Now;
+            Social.SendMatchRewards(run.session.server);
             NewDay(record, now);
             int nWeek = Week(now);
             NewWeek(record, nWeek);
@@ -850,6 +852,10 @@ namespace GameServer
                 }
             }
             competition.server.accounts.Save();
+            if (lstPlace.Count > 0)
+            {
+                Social.OnFastMatchWon(competition.server, lstPlace[0].player, lstPlace[0].unPoint);
+            }
 
             NetMsgBase msg = Session.NewMsg(MSGFILTER.PLAYCARD_FAST_MATCH_RANK_INFO_NOTICE);
             for (int i = 0; i < FAST_RANK_PLAYERS; ++i)
@@ -960,7 +966,7 @@ namespace GameServer
             return record.nWeek == nWeek ? record.unWeekBest : 0;
         }
 
-        static uint LastWeekBest(MatchRecord record, int nWeek)
+        public static uint LastWeekBest(MatchRecord record, int nWeek)
         {
             if (record.nWeek == nWeek)
             {
@@ -969,12 +975,12 @@ namespace GameServer
             return record.nWeek == PreviousWeek(nWeek) ? record.unWeekBest : 0;
         }
 
-        static int Week(DateTime date)
+        public static int Week(DateTime date)
         {
             return ISOWeek.GetYear(date) * 100 + ISOWeek.GetWeekOfYear(date);
         }
 
-        static int PreviousWeek(int nWeek)
+        public static int PreviousWeek(int nWeek)
         {
             DateTime monday = ISOWeek.ToDateTime(nWeek / 100, nWeek % 100, DayOfWeek.Monday);
             return Week(monday.AddDays(-7));
