@@ -126,6 +126,9 @@ namespace Game.Tests
 
 			Click(HUD + "BottomContainer/BtnShop");
 			Assert.True(Shown(CUIIDDefine.UI_SHOP_PANEL_ID));
+			// Asked for again while open: the hidden prop tab is filled anew, its page dots awake.
+			Click(HUD + "BottomContainer/BtnShop");
+			m_srv.Game.Step(0.1f);
 			Click("UI Root/ShopPanel(Clone)/MainPanel/Buttons/BtnProp");
 			ShopPanelSubItemCell[] arrCell = Cells<ShopPanelSubItemCell>("UI Root/ShopPanel(Clone)/MainPanel/PropContainer");
 			Assert.Equal(new[] { "50", "50", "200" }, Array.ConvertAll(arrCell, c => c.transform.FindChild("Label").GetComponent<UILabel>().text));

@@ -314,6 +314,7 @@ namespace UnityEngine
 				bool bNow = g.activeInHierarchy;
 				if (bNow == arrBefore[i] || g.m_bDestroyed)
 					continue;
+				g.m_bWasActive |= bNow;
 				foreach (Component c in g.m_lstComponents.ToArray())
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
@@ -336,15 +337,22 @@ namespace UnityEngine
 
 		private static void Activate(MonoBehaviour mb)
 		{
-			if (!mb.m_bAwoken)
-			{
-				mb.m_bAwoken = true;
-				CallMessage(mb, "Awake", null);
-			}
+			Awaken(mb);
 			if (mb.m_bEnabled && !mb.m_bOnEnableCalled && !mb.m_bDestroyed && mb.m_gameObject.activeInHierarchy)
 			{
 				mb.m_bOnEnableCalled = true;
 				CallMessage(mb, "OnEnable", null);
+			}
+		}
+
+		// Awake, once.
+		internal static void Awaken(Component c)
+		{
+			MonoBehaviour mb = c as MonoBehaviour;
+			if (mb != null && !mb.m_bAwoken && !mb.m_gameObject.m_bIsAsset)
+			{
+				mb.m_bAwoken = true;
+				CallMessage(mb, "Awake", null);
 			}
 		}
 
@@ -400,6 +408,7 @@ namespace UnityEngine
 			{
 				if (!g.activeInHierarchy || g.m_bDestroyed)
 					continue;
+				g.m_bWasActive = true;
 				foreach (Component c in g.m_lstComponents.ToArray())
 				{
 					if (c is MonoBehaviour && !c.m_bDestroyed)

@@ -14,6 +14,9 @@ namespace UnityEngine
 		internal bool m_bIsAsset;
 		// Blank stand-in for missing art: Find/GetComponent under it make what the prefab would hold.
 		internal bool m_bPlaceholder;
+		// Switched on in the scene (SetActive, a parent, Instantiate): a script a placeholder makes later, the prefab's,
+		// would have woken then.
+		internal bool m_bWasActive;
 		private Transform m_transform;
 		private string m_strTag = "Untagged";
 
@@ -116,7 +119,12 @@ namespace UnityEngine
 					return (T)(object)c;
 			}
 			if (IsUnderPlaceholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
-				return (T)(object)AddComponent(typeof(T));
+			{
+				Component c = AddComponent(typeof(T));
+				if (m_bWasActive)
+					EngineRuntime.Awaken(c);
+				return (T)(object)c;
+			}
 			return default(T);
 		}
 
