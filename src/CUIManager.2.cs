@@ -3153,6 +3153,12 @@ public class CUIManager : MonoBehaviour {
         #endregion
 
         #region 界面Load事件处理
+        // A request for this panel that came in while it loaded is served here: the panel reads its
+        // settings now, and asked again once loaded it would read them emptied.
+        if (bVisiable && !bDelaye)
+        {
+            lstLoadToSceneUIPanel.Remove(nUIID);
+        }
         EventDispatcher.GameWorld.DispatchEvent("LoadUIComplete", nUIID, objUIResource, bDelaye ? 1 : 0);
         if (CGameApp.singleton.IsInitLua())
         {

@@ -361,17 +361,6 @@ namespace Game.Tests
 			Assert.Equal(101u, player.unTotalInfullNum);
 		}
 
-		/// <summary>
-		/// The confirm dialog loaded once already, as after any earlier message of the session.
-		/// Loaded for the first time, the "request sent" dialog and the stand-in's instant answer
-		/// would both ask for it while it loads, and the second ask finds it emptied.
-		/// </summary>
-		void ConfirmDialogLoaded()
-		{
-			CUIManager.singleton.PreLoadUIPanelToScene(CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID);
-			Assert.True(Wait(() => null != CUIManager.singleton.GetUIPanelByID(CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID)));
-		}
-
 		[Fact]
 		public void AVisaPaymentAnswersUnpaidWithTheServersText()
 		{
@@ -381,10 +370,13 @@ namespace Game.Tests
 			Click(HUD + "TopLeftContainer/EMoney/BtnAdd");
 			Assert.True(Shown(CUIIDDefine.UI_RECHARGE_PANEL_ID));
 
-			ConfirmDialogLoaded();
 			Click(RECHARGE + "SlideBtn/BtnVISA");
 			Assert.Equal(new[] { "100 diamonds", "550 diamonds" }, OfferNames());
 			Click(Offers()[0].transform.FindChild("Btn").gameObject);
+			// The "request sent" dialog starts loading; its file and the server's answer come in
+			// together, in one frame.
+			m_srv.Game.Step(Host.Program.FRAME_TIME);
+			Thread.Sleep(500);
 			Assert.True(HttpAsked("/pay/visaCharging?price=100&"));
 			Assert.True(Wait(() => ConfirmText() == "Not paid: this server takes no card payments"));
 			Assert.Equal(Player.START_RED_GEM, player.unRedGem);
@@ -399,7 +391,6 @@ namespace Game.Tests
 			Click(HUD + "TopLeftContainer/Money/BtnAdd");
 			Assert.True(Shown(CUIIDDefine.UI_RECHARGE_PANEL_ID));
 
-			ConfirmDialogLoaded();
 			Click(RECHARGE + "SlideBtn/BtnCard");
 			GameObject goCard = Find(RECHARGE + "PhoneCardCharge");
 			Assert.True(goCard.activeSelf);
