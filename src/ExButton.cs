@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The game's button. A click while isEnabled plays the click sound and runs onClick. The button type
+/// The game's button. A click while isEnabled plays the click sound and runs onClick; while not, its
+/// collider is off and nothing on it (a UIEventListener too) gets the click. The button type
 /// sets the sound (a type's own or the one its caller names) and, for ScaleButton, shrinks the button
 /// while it is pressed. isGrayModel tints the button's sprite and texture with the gray colour instead
 /// of the normal one; it does not stop clicks.
@@ -37,6 +38,12 @@ public class ExButton : MonoBehaviour
 		set
 		{
 			m_bEnabled = value;
+			// As NGUI's UIButton: its collider goes with it, so a disabled button takes no click at all.
+			Collider col = GetComponent<Collider>();
+			if (col != null)
+			{
+				col.enabled = value;
+			}
 			if (!m_bEnabled)
 			{
 				OnPress(false);

@@ -206,6 +206,10 @@ namespace Game.Tests
 
 			Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_EVERYDAYLUCKDRAW_PANEL_ID)));
 			Click(ROOT + "EverydayLuckDrawPanel(Clone)/MainPanel/btnLuckDraw");
+			// While the wheel turns its Draw is disabled: a click on it reaches nothing, asks nothing.
+			GameObject goDraw = Find(ROOT + "EverydayLuckDrawPanel(Clone)/MainPanel/btnLuckDraw");
+			Assert.True(Wait(() => !goDraw.GetComponent<ExButton>().isEnabled));
+			Assert.False(UICamera.Click(goDraw));
 			Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_AWARD)));
 			Assert.False(CData.playerInfo.IsDailyLotteryDraw());
 			Assert.Equal(DateTime.Now.Date, player.dateDailyLottery.Date);

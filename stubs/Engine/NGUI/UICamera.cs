@@ -4,8 +4,8 @@
 // Host-facing API of this stand-in (not NGUI's):
 //   public static bool UICamera.Click(GameObject go)
 //     Delivers a click (press, release, click) to go as NGUI's UICamera does when a touch goes down and up on
-//     it. Returns false, delivering nothing, when go is null, inactive, or carries a UIButton that is not
-//     enabled (NGUI would not hit it). Otherwise, in order:
+//     it. Returns false, delivering nothing, when go is null, inactive, carries a collider that the code has
+//     switched off, or carries a UIButton that is not enabled (NGUI would not hit it). Otherwise, in order:
 //       UICamera.currentTouch is set (current = pressed = go, not dragged; isOverUI is true meanwhile),
 //       OnPress(true) then OnPress(false) to go's scripts,
 //       the UICamera.onClick hook (the game's UI manager may clear currentTouch.pressed here to swallow the
@@ -76,6 +76,13 @@ public class UICamera : MonoBehaviour
 		if (go == null || !go.activeInHierarchy)
 		{
 			return false;
+		}
+		foreach (Collider collider in NGUITools.GetOwn<Collider>(go))
+		{
+			if (!collider.enabled)
+			{
+				return false;
+			}
 		}
 		foreach (UIButton button in NGUITools.GetOwn<UIButton>(go))
 		{
