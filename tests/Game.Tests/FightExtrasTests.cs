@@ -259,12 +259,14 @@ namespace Game.Tests
             Player player = NewPlayer("dropper");
             player.dictItem[801] = 3;
             ToFight("dropper");
+            Assert.True(ServerHarness.Run(() => Hud("LeftContainer/PhoneCard/Label1").GetComponent<UILabel>().text == "10 fragments make the smallest phone card", 5f));
 
             ServerHarness.Click(Hud("LeftContainer/PhoneCard"));
             int nID = CUIIDDefine.UI_DROPINFO_PANEL;
             Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(nID), 5f));
             // phonecard.xml: this room's card needs 20 fragments; the player is in it already.
             Assert.Equal("3/20", Panel(nID, "MainPanel/Chip/ChipNum").GetComponent<UILabel>().text);
+            Assert.Equal("20K card fragments", Panel(nID, "MainPanel/Chip/ChipName").GetComponent<UILabel>().text);
             Assert.False(Panel(nID, "MainPanel/btnGoInto").GetComponent<BoxCollider>().enabled);
 
             // The beginners' room before it: 10 fragments, open to this player.

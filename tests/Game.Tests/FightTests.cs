@@ -97,6 +97,12 @@ namespace Game.Tests
             return Hud(strPath).GetComponent<UILabel>().text;
         }
 
+        static string FightTip()
+        {
+            GameObject go = CUIManager.singleton.GetUIPanelByID(CUIIDDefine.UI_FIGHT_TIP_PANEL_ID);
+            return null != go ? go.transform.Find("Tip").GetComponent<UILabel>().text : null;
+        }
+
         static int FishCount()
         {
             return GameObject.Find("fishContainer").GetComponentsInChildren<CFightFish>().Length;
@@ -202,6 +208,12 @@ namespace Game.Tests
             Assert.True(Hud(OWN_SEAT + "pao/lock").activeSelf);
             ServerHarness.Run(() => false, 1f);
             Assert.Equal(10u, role.unBetValue);
+            // A shot at it is refused with a tip; so is auto fire without a month card.
+            EngineRuntime.Touch(640, 480);
+            Assert.True(ServerHarness.Run(() => FightTip() == "This bet is not unlocked yet", 2f));
+            ServerHarness.Click(Hud(OWN_SEAT + "btnOpera"));
+            ServerHarness.Click(Hud(OWN_SEAT + "opera/btnAuto"));
+            Assert.True(ServerHarness.Run(() => FightTip() == "Auto fire needs a month card", 2f));
         }
 
         [Fact]

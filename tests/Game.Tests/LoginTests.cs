@@ -326,6 +326,8 @@ namespace Game.Tests
                 Assert.True(Find("Loading").activeSelf);
                 Assert.True(Wait(game, () => Singleton<CSceneManager>.singleton.IsInMainScene() && CUIManager.singleton.IsUIPanelVisiableByID(ID_CREATE_ROLE)));
                 Assert.True(Singleton<CPlayerInfoData>.singleton.IsNewRole());
+                // The name field's hint is also what a too-long name is refused with.
+                Assert.Equal("Names must be short: up to 14 plain letters", GameObject.Find("UI Root/CreateRolePanel(Clone)/MainPanel/Input/Label").GetComponent<UILabel>().text);
                 Assert.Equal("bob", Singleton<CPlayerInfoData>.singleton.GetAccountName());
 
                 Assert.Equal(1, CLocalDataManager.singleton.GetServerID());

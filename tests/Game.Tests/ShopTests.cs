@@ -286,6 +286,9 @@ namespace Game.Tests
 			const string FORGE = "UI Root/ForgePanel(Clone)/MainPanel/";
 			Assert.Equal("1000", Label(FORGE + "LabelBet"));
 			Assert.Equal("1500", Label(FORGE + "LabelNextBet"));
+			Assert.Equal("Cannon power +10", Label(FORGE + "LabelAbility"));
+			Assert.Equal("Crystal essence x10", Label(FORGE + "LabelCost"));
+			Assert.Contains(Label(FORGE + "LabelTip"), new[] { "Forging may fail. Failed forges return some crystals.", "Add essence and the forge never fails." });
 
 			Click(FORGE + "BtnCheck");
 			Click(FORGE + "BtnForge");
@@ -297,6 +300,11 @@ namespace Game.Tests
 			Assert.False(player.dictItem.ContainsKey(606));
 			Assert.False(player.dictItem.ContainsKey(202));
 			Assert.Equal(0, CData.item.GetBagItemNum(606));
+
+			// The next step's essence (forged.xml: 20) is not in the bag.
+			Click(FORGE + "BtnCheck");
+			Assert.True(Shown(CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID));
+			Assert.Equal("Not enough Crystal essence: 20 needed", ConfirmText());
 		}
 
 		const string RECHARGE = "UI Root/RechargePanel(Clone)/MainPanel/";

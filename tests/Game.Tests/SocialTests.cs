@@ -202,7 +202,7 @@ namespace Game.Tests
             Assert.True(Wait(() => (cell = Shown<MailboxPanelSubCell>().FirstOrDefault()) != null));
             Assert.Single(Shown<MailboxPanelSubCell>());
             Assert.StartsWith("Welcome aboard", Label(cell, "Title"));
-            Assert.Contains("Freeze", Label(cell, "Desc"));
+            Assert.Equal("Reward: Freeze x2, Lock x2, Gold x2000", Label(cell, "Desc"));
             Assert.True(Child(cell, "BtnOpt").activeSelf);
 
             Click(Child(cell, "BtnOpt"));
