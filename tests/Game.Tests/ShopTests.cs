@@ -127,6 +127,9 @@ namespace Game.Tests
 
 			Click(HUD + "BottomContainer/BtnShop");
 			Assert.True(Shown(CUIIDDefine.UI_SHOP_PANEL_ID));
+			// Asked for again while open: the hidden prop tab is filled anew, its page dots awake.
+			Click(HUD + "BottomContainer/BtnShop");
+			m_srv.Game.Step(0.1f);
 			Click("UI Root/ShopPanel(Clone)/MainPanel/Buttons/BtnProp");
 			ShopPanelSubItemCell[] arrCell = Cells<ShopPanelSubItemCell>("UI Root/ShopPanel(Clone)/MainPanel/PropContainer");
 			Assert.Equal(new[] { "50", "50", "200" }, Array.ConvertAll(arrCell, c => c.transform.FindChild("Label").GetComponent<UILabel>().text));
@@ -294,6 +297,9 @@ namespace Game.Tests
 			const string FORGE = "UI Root/ForgePanel(Clone)/MainPanel/";
 			Assert.Equal("1000", Label(FORGE + "LabelBet"));
 			Assert.Equal("1500", Label(FORGE + "LabelNextBet"));
+			Assert.Equal("Cannon power +10", Label(FORGE + "LabelAbility"));
+			Assert.Equal("Crystal essence x10", Label(FORGE + "LabelCost"));
+			Assert.Contains(Label(FORGE + "LabelTip"), new[] { "Forging may fail. Failed forges return some crystals.", "Add essence and the forge never fails." });
 
 			Click(FORGE + "BtnCheck");
 			Click(FORGE + "BtnForge");
@@ -305,6 +311,11 @@ namespace Game.Tests
 			Assert.False(player.dictItem.ContainsKey(606));
 			Assert.False(player.dictItem.ContainsKey(202));
 			Assert.Equal(0, CData.item.GetBagItemNum(606));
+
+			// The next step's essence (forged.xml: 20) is not in the bag.
+			Click(FORGE + "BtnCheck");
+			Assert.True(Shown(CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID));
+			Assert.Equal("Not enough Crystal essence: 20 needed", ConfirmText());
 		}
 
 		const string RECHARGE = "UI Root/RechargePanel(Clone)/MainPanel/";
@@ -369,17 +380,6 @@ namespace Game.Tests
 			Assert.Equal(101u, player.unTotalInfullNum);
 		}
 
-		/// <summary>
-		/// The confirm dialog loaded once already, as after any earlier message of the session.
-		/// Loaded for the first time, the "request sent" dialog and the stand-in's instant answer
-		/// would both ask for it while it loads, and the second ask finds it emptied.
-		/// </summary>
-		void ConfirmDialogLoaded()
-		{
-			CUIManager.singleton.PreLoadUIPanelToScene(CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID);
-			Assert.True(Wait(() => null != CUIManager.singleton.GetUIPanelByID(CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID)));
-		}
-
 		[Fact]
 		public void AVisaPaymentAnswersUnpaidWithTheServersText()
 		{
@@ -389,10 +389,13 @@ namespace Game.Tests
 			Click(HUD + "TopLeftContainer/EMoney/BtnAdd");
 			Assert.True(Shown(CUIIDDefine.UI_RECHARGE_PANEL_ID));
 
-			ConfirmDialogLoaded();
 			Click(RECHARGE + "SlideBtn/BtnVISA");
 			Assert.Equal(new[] { "100 diamonds", "550 diamonds" }, OfferNames());
 			Click(Offers()[0].transform.FindChild("Btn").gameObject);
+			// The "request sent" dialog starts loading; its file and the server's answer come in
+			// together, in one frame.
+			m_srv.Game.Step(Host.Program.FRAME_TIME);
+			Thread.Sleep(500);
 			Assert.True(HttpAsked("/pay/visaCharging?price=100&"));
 			Assert.True(Wait(() => ConfirmText() == "Not paid: this server takes no card payments"));
 			Assert.Equal(Player.START_RED_GEM, player.unRedGem);
@@ -407,7 +410,6 @@ namespace Game.Tests
 			Click(HUD + "TopLeftContainer/Money/BtnAdd");
 			Assert.True(Shown(CUIIDDefine.UI_RECHARGE_PANEL_ID));
 
-			ConfirmDialogLoaded();
 			Click(RECHARGE + "SlideBtn/BtnCard");
 			GameObject goCard = Find(RECHARGE + "PhoneCardCharge");
 			Assert.True(goCard.activeSelf);
