@@ -94,12 +94,12 @@ namespace UnityEngine
 			return Path.GetFileNameWithoutExtension(s.Substring(s.LastIndexOf('/') + 1));
 		}
 
-		// The word a placeholder file holds (empty for anything that is not a short text).
+		// What a placeholder file holds (empty for anything that is not a short text).
 		private string PlaceholderKind()
 		{
-			if (m_bytes == null || m_bytes.Length > 256 || Array.IndexOf(m_bytes, (byte)0) >= 0)
+			if (m_bytes == null || m_bytes.Length > 4096 || Array.IndexOf(m_bytes, (byte)0) >= 0)
 				return string.Empty;
-			return text.Trim();
+			return text;
 		}
 
 		private void ReadFile(string strPath)
