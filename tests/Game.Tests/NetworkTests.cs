@@ -71,29 +71,30 @@ public class NetworkTests
 	}
 
 	[Fact]
-	public void J9_LostServerIsNoticedAndTheRestartedServerTakesTheReconnect()
+	public void J9_TheReconnectPanelTakesTheHallBackFromARestartedServerAndEndsAtTheLoginPageWithoutOne()
 	{
-		using (ServerFixture env = new ServerFixture())
+		using (Game.Tests.ServerHarness srv = new Game.Tests.ServerHarness("reconnect", false))
 		{
-			env.Record("clientDisconnet", "clientConnetFail", "loginLobbyServerSuccess", "createRoleSuccess");
-			env.Login("j9-player");
-			Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccess") == 1));
-			CData.playerInfo.QueryCreateRole("Marlin", (uint)Protocol.SEX.SEX_MALE);
-			Assert.True(ServerFixture.Pump(() => env.Count("createRoleSuccess") == 1));
+			srv.Role("marlin", "Marlin");
+			srv.StartGame();
+			srv.LoginDirect("marlin");
 
-			int nPort = env.Port;
-			env.StopServer();
-			Assert.True(ServerFixture.Pump(() => env.Count("clientDisconnet") == 1));
-			Assert.True(NetworkMgr.singleton.IsDisconnect());
-
-			CData.playerInfo.OnReLoginLobbyServer();
-			Assert.True(ServerFixture.Pump(() => env.Count("clientConnetFail") == 1));
-
-			env.StartServer(nPort, true);
-			CData.playerInfo.OnReLoginLobbyServer();
-			Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccess") == 2));
+			// Killed in the hall: the panel tries again; the server back on its port takes the reconnect.
+			srv.Server.Stop();
+			Assert.True(srv.Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_RECONNECTSERVER_PANEL_ID)));
+			srv.RestartServer();
+			Assert.True(srv.Wait(() => null == CUIManager.singleton.GetUIPanelByID(CUIIDDefine.UI_RECONNECTSERVER_PANEL_ID), 30));
 			Assert.Equal("Marlin", CData.playerInfo.GetUserName());
-			Assert.False(NetworkMgr.singleton.IsDisconnect());
+			Game.Tests.ServerHarness.Click(GameObject.Find("UI Root/MainHUDMainPanel(Clone)/BottomRightContainer/BtnStart"));
+			Assert.True(srv.Wait(() => Singleton<CSceneManager>.singleton.IsInFightScene() && null != CData.fight.GetSelfFightRole()));
+
+			// Gone for good: the tries run out, "connection lost", and its button leads to the login page.
+			srv.Server.Stop();
+			const string CONFIRM = "UI Root/CommonConfirmPanel(Clone)/MainPanel/";
+			Assert.True(srv.Wait(() => null != GameObject.Find(CONFIRM + "Texts/Content"), 60));
+			Assert.Equal("The connection to the server was lost", GameObject.Find(CONFIRM + "Texts/Content").GetComponent<UILabel>().text);
+			Game.Tests.ServerHarness.Click(GameObject.Find(CONFIRM + "Btns/btn_confirm"));
+			Assert.True(srv.Wait(() => Singleton<CSceneManager>.singleton.IsInLoginScene() && null != GameObject.Find("UI Root/UserLoginPanel/LoginPage")));
 		}
 	}
 

@@ -46,6 +46,17 @@ namespace Game.Tests
             server::GameServer.GameData.ConfigDir = Path.Combine(GameHarness.DataPath, "Config");
         }
 
+        /// <summary>
+        /// The server stand-in started again on its port and accounts file, as after a restart.
+        /// </summary>
+        public void RestartServer()
+        {
+            Server.Stop();
+            Server = new server::GameServer.GameServer(Port, m_strAccountsFile);
+            Server.Log = s => { };
+            Server.Start();
+        }
+
         public static int FreePortPair()
         {
             for (int i = 0; i < 20; i++)
