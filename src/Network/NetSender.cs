@@ -52,6 +52,11 @@ namespace Network
                 m_stream.Close();
             }
             m_stream = stream;
+            // What was queued for the last connection is not sent on the next one, ahead of its cipher's start.
+            lock (m_sendMessageList)
+            {
+                m_sendMessageList.Clear();
+            }
         }
 
         public void UpdateSend()
