@@ -409,6 +409,8 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
             m_strToken = st.strToken;
         }
         m_bNewRole = false;
+        CNewbieGuideManager.singleton.CheckNewbieGuide(true);
+        CNewbieGuideManager.singleton.CheckAndShowNewbieGuideWidget();
 
         EventDispatcher.GameWorld.DispatchEvent("createRoleSuccess");
         CSDKInterface.singleton.SyncCreateRole();

@@ -371,24 +371,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J16_ANewPlayersGuideOpensTheStarterGiftPaysItOnceAndIsDoneAtTheNextLogin()
+		public void J16_ANewPlayerGetsTheGuideOnCreatingTheRoleTakesTheStarterGiftAndIsDoneAtTheNextLogin()
 		{
-			SPlayer player = Role("kim");
-			player.strNewbieInfo = string.Empty;
-			// The guide panel's prefab holds its Fun1 child hidden, with the starter-gift script on it;
-			// the blank placeholder makes a plain child, so the test puts it as the prefab has it.
-			MyEventHandler addFun1 = objs =>
-			{
-				GameObject goPanel = EventDispatcher.GetParamValue<GameObject>(1, objs);
-				if (CUIIDDefine.UI_NEWBIE_GUIDE_PANEL_ID == EventDispatcher.GetParamValue<int>(0, objs))
-				{
-					// Under a placeholder GetComponent adds the script when it is missing.
-					goPanel.transform.FindChild("Fun1").GetComponent<NewbieGuidePanelSubFun1>().gameObject.SetActive(false);
-				}
-				return null;
-			};
-			ToHall("kim", addFun1);
-			EventDispatcher.GameWorld.UnRegist("LoadUIComplete", addFun1);
+			ToHall("kim");
+			const string CREATE = ROOT + "CreateRolePanel(Clone)/MainPanel/";
+			Assert.False(CNewbieGuideManager.singleton.IsInNewbieGuide());
+			Find(CREATE + "Input/Background").GetComponent<UIInput>().value = "Kim";
+			Click(CREATE + "BtnSure");
 			const string FUN1 = ROOT + "NewbieGuidePanel(Clone)/Fun1/";
 
 			Assert.True(Wait(() => null != GameObject.Find(FUN1 + "Step1/award")));
@@ -399,6 +388,7 @@ namespace Game.Tests
 			UICommonItem[] arrItem = goStep2.GetComponentsInChildren<UICommonItem>(false);
 			Assert.Equal(new[] { 0, 309, 310 }, arrItem.Select(i => i.nItemTypeID).ToArray());
 
+			SPlayer player = m_srv.Server.accounts.Find("kim");
 			uint unMoney = player.unMoney;
 			Click(FUN1 + "Step2/award");
 			Assert.True(Wait(() => 1u == player.unNewbieGuideFlag));
@@ -406,6 +396,7 @@ namespace Game.Tests
 			Assert.Equal(2u, ServerBagNum(player, 309));
 			Assert.True(Wait(() => player.strNewbieInfo == GUIDE_DONE));
 			Assert.True(CNewbieGuideManager.singleton.IsNewbieGuideFlag(1));
+			Assert.False(CNewbieGuideManager.singleton.IsInNewbieGuide());
 
 			m_srv.Game.Dispose();
 			ToHall("kim");
