@@ -57,9 +57,8 @@ public class FightHUDMainPanelSubBroadcast : MonoBehaviour
     private void Update()
     {
         countdown -= Time.deltaTime;
-        // Only the BROADCAST instance polls the queue, and only after the previous message's time
-        // has run out.
-        if (CData.fight.HasBroadcastMsg() && countdown < 0 && type == BroadCastType.BROADCAST) {
+        // Each instance polls its own queue, and only after the previous message's time has run out.
+        if ((type == BroadCastType.BROADCAST ? CData.fight.HasBroadcastMsg() : CData.fight.HasTrumpetMsg()) && countdown < 0) {
             this.ShowMsg ();
 		}
     }

@@ -386,13 +386,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J62_ANotableFreeDrawPrizeRunsOnEveryonesTicker()
+        public void J62_ANotableFreeDrawPrizeAndAMessageBoardPostRunOnEveryonesTickers()
         {
             Room.Random = new System.Random(5);
             NewPlayer("reader");
             ToFight("reader");
-            // The ticker sits in the HUD's prefab, which the blank placeholder does not hold.
-            Hud("Broadcast").AddComponent<FightHUDMainPanelSubBroadcast>();
             TablePeer guest = NewPeer("guest");
             Player player = m_srv.Server.accounts.Find("guest");
 
@@ -416,6 +414,16 @@ namespace Game.Tests
             Assert.True(ServerHarness.Run(() => labelText.text == "guest won 2000 Gold at the golden fish party", 10f));
             Assert.True(Hud("Broadcast/Msg").activeSelf);
             Room.Random = new System.Random();
+
+            // A message-board post of the other player runs on the trumpet's ticker.
+            player.unRedGem = 10;
+            CMsgPlayerMessageReq post = new CMsgPlayerMessageReq();
+            post.Create(0, "fish ahoy");
+            PeerSend(guest, post);
+            PeerNext(guest, (ushort)MSGFILTER.LOBBY_PLAYER_MESSAGE_REQ);
+            UILabel labelTrumpet = Hud("Trumpet/Msg/Panel/Sprite/Text").GetComponent<UILabel>();
+            Assert.True(ServerHarness.Run(() => labelTrumpet.text == "[ffff00]guest[-] : fish ahoy", 20f));
+            Assert.True(Hud("Trumpet/Msg").activeSelf);
         }
 
         [Fact]

@@ -129,9 +129,8 @@ namespace Game.Tests
         {
             NewPlayer("watcher");
             ToFight("watcher");
-            // The boss banner sits in the HUD's prefab, which the blank placeholder does not hold.
             GameObject goBoss = Hud("BossLaiXi");
-            goBoss.AddComponent<FightHUDMainPanelSubBossLaiXi>();
+            Assert.False(goBoss.activeSelf);
             List<object[]> lstCreated = Record("strFightDataCreateFish");
 
             // Swatch 1 of 200.bydr: its fish come in and move along their tracks.
