@@ -86,6 +86,13 @@ namespace Game.Tests
 			return null != t ? t.gameObject : null;
 		}
 
+		// What the host's `type` does: the text into the UIInput the object itself carries.
+		static void Type(string strPath, string strText)
+		{
+			GameObject go = Find(strPath);
+			Array.Find(go.GetComponentsInChildren<UIInput>(true), i => i.gameObject == go).value = strText;
+		}
+
 		static void Click(GameObject go)
 		{
 			ServerHarness.Click(go);
@@ -401,11 +408,9 @@ namespace Game.Tests
 			GameObject goCard = Find(RECHARGE + "PhoneCardCharge");
 			Assert.True(goCard.activeSelf);
 			Assert.False(Find(RECHARGE + "Scroll View").activeSelf);
-			// The prefab carries the card form's script; the blank stand-in prefab needs it put on.
-			goCard.AddComponent<RechargePanelSubCardCharge>();
 			m_srv.Game.Step(0.1f);
-			Find(RECHARGE + "PhoneCardCharge/SerialInput/bgInput/Label").GetComponent<UILabel>().text = "5551234";
-			Find(RECHARGE + "PhoneCardCharge/PinInput/bgInput/Label").GetComponent<UILabel>().text = "9876";
+			Type(RECHARGE + "PhoneCardCharge/SerialInput", "5551234");
+			Type(RECHARGE + "PhoneCardCharge/PinInput", "9876");
 			Click(RECHARGE + "PhoneCardCharge/SpList/mobifone");
 			Click(RECHARGE + "PhoneCardCharge/btnChooseCardCharge");
 			Assert.True(HttpAsked("/pay/cardCharging?account=jan&waresType=51&type=mobifone&pin=9876&serial=5551234&"));
@@ -511,8 +516,8 @@ namespace Game.Tests
 			CUIPanelContral.ShowChargePanel();
 			Assert.True(Shown(CUIIDDefine.UI_CHARGE_ID));
 			const string CARD = "UI Root/ChargePanel(Clone)/MainPanel/CardChargePanel/";
-			Find(CARD + "SerialInput/SerialInputLabel").GetComponent<UILabel>().text = "111";
-			Find(CARD + "PinInput/PinInputLabel").GetComponent<UILabel>().text = "222";
+			Type(CARD + "SerialInput", "111");
+			Type(CARD + "PinInput", "222");
 			Find(CARD + "SPSelector").GetComponent<UIPopupList>().value = "viettel";
 			Click(CARD + "BtnStartCardCharge");
 			Assert.True(HttpAsked("/pay/cardCharging?account=ned&waresType=11&type=viettel&pin=222&serial=111&"));
