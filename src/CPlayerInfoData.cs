@@ -996,30 +996,8 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     //------------------------------------------------------------- tasks, mail, rank, exchange, message board
 
     //------------------------------------------------------------- sign-in, daily rewards, VIP, settings, guide
-    const int AWARD_ID_MONEY = 0;
-    const int AWARD_ID_RED_GEM = 1;
-
     // stActivationCode.unResult 1..3; any other refusal reads as activation_code_none.
     static readonly string[] s_arrActivationCodeError = { "activation_code_not_exist", "activation_code_already_use", "activation_code_expired" };
-
-    /// <summary>
-    /// An award of the daily rewards: id 0 is coins, 1 red gems, any other id a bag item.
-    /// </summary>
-    public void AddAward(int nItemID, int nNum)
-    {
-        if (nItemID == AWARD_ID_MONEY)
-        {
-            ChangeMoney(nNum);
-        }
-        else if (nItemID == AWARD_ID_RED_GEM)
-        {
-            ChangeEMoney(nNum);
-        }
-        else
-        {
-            CData.item.UpdateItemNum(nItemID, nNum);
-        }
-    }
 
     /// <summary>
     /// The day's continuous-login reward was granted; ContinuosLoginRewardPanel adds it and moves
@@ -1036,7 +1014,8 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     }
 
     /// <summary>
-    /// The wheel's slot (daliylanddraw.xml id) and amount the server drew; the panel spins to it.
+    /// The wheel's slot (daliylanddraw.xml id) and amount the server drew; the panel spins to it,
+    /// and the award panel's Get adds the prize.
     /// </summary>
     public void SyncDailyLottery(stDailyLottery st)
     {
@@ -1045,13 +1024,12 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
             return;
         }
         m_bDailyLotteryDraw = true;
-        AddAward(CConfig.XMLEverydayLuckDraw.GetRewardInfp((int)st.unPropID).RewardId, (int)st.unPropNum);
         EventDispatcher.GameWorld.DispatchEvent("event_everyday_luckdraw", st);
     }
 
     /// <summary>
-    /// A VIP draw: its cost in coins is paid, one of the day's draws used and the slot's
-    /// (vipluckdraw.xml id) prize added.
+    /// A VIP draw: its cost in coins is paid and one of the day's draws used; the award panel's
+    /// Get adds the slot's (vipluckdraw.xml id) prize.
     /// </summary>
     public void SyncVipLottery(stVipLottery st)
     {
@@ -1061,7 +1039,6 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         }
         ChangeMoney(-(int)st.unSpendMoney);
         m_nVipLotteryNum++;
-        AddAward(CConfig.XMLVIPLuckDraw.GetReward((int)st.unPropCfgID).RewardId, (int)st.unPropNum);
         EventDispatcher.GameWorld.DispatchEvent("event_vipluckdraw", st);
     }
 
@@ -1072,10 +1049,6 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
             int nError = (int)st.unResult - 1;
             CUIPanelContral.ShowCommonConfirmPanelWithOkByKey(nError < s_arrActivationCodeError.Length ? s_arrActivationCodeError[nError] : "activation_code_none");
             return;
-        }
-        foreach (stActivationCode.Item item in st.itemList)
-        {
-            AddAward((int)item.itemID, (int)item.itemNum);
         }
         CData.item.UpdateActionCodeItemData(st);
     }

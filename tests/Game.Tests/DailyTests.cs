@@ -27,6 +27,7 @@ namespace Game.Tests
 		const string CONFIRM_TEXT = ROOT + "CommonConfirmPanel(Clone)/MainPanel/Texts/Content";
 		const int ID_CONFIRM = 1017;
 		const int ID_AWARD = 1042;
+		const string AWARD_GET = ROOT + "CommonAwardPanel(Clone)/MainPanel/BtnGet";
 		// new_reward.csv row 1: 2000 coins, 2 of item 309, 2 of item 310.
 		const string GUIDE_DONE = "1,1,1:99;";
 
@@ -209,6 +210,8 @@ namespace Game.Tests
 			Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_AWARD)));
 			Assert.False(CData.playerInfo.IsDailyLotteryDraw());
 			Assert.Equal(DateTime.Now.Date, player.dateDailyLottery.Date);
+			// The award panel's Get adds the prize, once.
+			Click(AWARD_GET);
 			AssertSameWallet(player, 309, 310, 350);
 			Assert.True(Wait(() => !CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_EVERYDAYLUCKDRAW_PANEL_ID)));
 
@@ -235,6 +238,8 @@ namespace Game.Tests
 			Click(PANEL + "btnLuckDraw");
 			Assert.True(Wait(() => Label(PANEL + "Sprite_Bg/Label") == "Draws left: 0"));
 			Assert.Equal(1u, player.unVipLotteryNum);
+			Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_AWARD)));
+			Click(AWARD_GET);
 			AssertSameWallet(player, 309, 310, 351, 368);
 			Assert.InRange(player.unMoney, 10000u, 60000u);
 
@@ -321,6 +326,7 @@ namespace Game.Tests
 			Find(SYSTEM + "exchange/UIInput").GetComponent<UIInput>().value = "WELCOME";
 			Click(SYSTEM + "exchange/btn3");
 			Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_AWARD)));
+			Click(AWARD_GET);
 			Assert.Equal(unMoney + 5000, CData.playerInfo.unMoney);
 			Assert.Equal(2, BagNum(309));
 			AssertSameWallet(player, 309);
