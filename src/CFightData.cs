@@ -3194,17 +3194,13 @@ public class CFightData : Singleton<CFightData>
         ///赋予物品
         if (st.unItemCfgID == 0)//金币
         {
-            // Gold goes to player money, gems to the second currency, and any other ID into the
-            // bag.
+            // Gold goes to player money and gems to the second currency; a bag item is added by
+            // the draw panel's AwardItem, with the seat's gold and gems.
             CData.playerInfo.ChangeMoney((int)st.unNum);
         }
         else if (st.unItemCfgID == 1)//钻石
         {
             CData.playerInfo.ChangeEMoney((int)st.unNum);
-        }
-        else
-        {
-            CData.item.UpdateItemNum((int)st.unItemCfgID, (int)st.unNum);
         }
 
     }

@@ -317,9 +317,20 @@ namespace Game.Tests
             Assert.True(ServerHarness.Run(() => !CData.fight.IsInGunStatueLockKuangBaoShot1(), 25f));
         }
 
+        /// <summary>
+        /// The server's random picks the last of each choice and shuffles nothing: the last card
+        /// dealt (level 2's third prize, the nuclear bomb) is won.
+        /// </summary>
+        sealed class LastOfEach : System.Random
+        {
+            public override int Next() { return 0; }
+            public override int Next(int nMax) { return nMax - 1; }
+        }
+
         [Fact]
         public void J57_TheGoldenFishPartyDealsSixCardsOfTheLevelTheFlippedCardIsWonAndThePoolStartsAgain()
         {
+            Room.Random = new LastOfEach();
             Player player = NewPlayer("party");
             player.unPhoneAwardPool = 30;                          // freedraw.xml: level 2 needs 30
             player.unPhoneAwardCatched = 1;                        // the first draw needs 1 golden fish
@@ -350,18 +361,10 @@ namespace Game.Tests
             Assert.Equal(10, player.nPhoneAwardNeedCatch);                 // needfish_num
             Assert.Equal(0u, CData.fight.GetSelfFightMy().unPhoneAwardPool);
             Assert.Equal(10, CData.fight.GetSelfFightMy().ucPhoneAwardStepNeedCatch);
-            switch (won.unItemCfgID)
-            {
-                case 0:
-                    Assert.Equal(1000u + won.unNum, player.unMoney);
-                    break;
-                case 1:
-                    Assert.Equal(won.unNum, player.unRedGem);
-                    break;
-                default:
-                    Assert.Equal(won.unNum, player.dictItem[(int)won.unItemCfgID]);
-                    break;
-            }
+            Assert.Equal(368u, won.unItemCfgID);
+            Assert.Equal(1u, player.dictItem[368]);
+            Assert.Equal(1, CData.item.GetBagItemNum(368));
+            Room.Random = new System.Random();
         }
 
         [Fact]
