@@ -124,7 +124,8 @@ public class CItemData : Singleton<CItemData>
 
     /// <summary>
     /// A shop purchase the server made: the gems left and the item's new count replace the local
-    /// ones. A refused purchase changes nothing.
+    /// ones; a cannon's unique id comes with the bag, asked for again. A refused purchase changes
+    /// nothing.
     /// </summary>
     public void SyncBuyItem(stBuyItem st)
     {
@@ -135,6 +136,10 @@ public class CItemData : Singleton<CItemData>
 
         CData.playerInfo.ChangeEMoney((int)st.unLeftMoney - (int)CData.playerInfo.unRedGem);
         UpdateItemNum((int)st.unItemID, (int)st.unItemNum - GetBagItemNum((int)st.unItemID));
+        if (CConfig.XMLConfig.GetGunInfoByID((int)st.unItemID) != null)
+        {
+            QueryBagItem();
+        }
         EventDispatcher.GameWorld.DispatchEvent("bagBuyItem", st);
     }
 

@@ -44,8 +44,8 @@ namespace Network
     }
 
     /// <summary>
-    /// stUpdateEquipment: a seat's cannon changed; a refused change (ucErrorType not 0) changes
-    /// nothing.
+    /// stUpdateEquipment: a seat's cannon changed; a refused change (ucErrorType not 0), sent to the
+    /// asker alone, changes nothing and says so as the bag does.
     /// </summary>
     public class CRecvUpdateEquipment : NetMsgBase
     {
@@ -68,6 +68,7 @@ namespace Network
         {
             if (m_st.ucErrorType != 0)
             {
+                CUIPanelContral.ShowCommonConfirmPanelWithOkByKey("strBagEquipGunFail");
                 return true;
             }
             CData.fight.SyncUpdateQuip(m_st);

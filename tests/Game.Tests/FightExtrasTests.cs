@@ -55,10 +55,14 @@ namespace Game.Tests
             return player;
         }
 
-        void ToFight(string strAccount)
+        void ToFight(string strAccount, Action inHall = null)
         {
             m_srv.StartGame();
             m_srv.LoginDirect(strAccount, 20);
+            if (inHall != null)
+            {
+                inHall();
+            }
             CData.playerInfo.QueryLoginRoomServer(ROOM);
             Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_FIGHT_HUD) && CData.fight.GetSelfFightRole() != null
                 && CData.fight.GetSelfFightRole().unBetValue != 0, 30f));
@@ -206,16 +210,30 @@ namespace Game.Tests
         [Fact]
         public void J53_ChangeGunPutsAnOwnedCannonOnTheSeat()
         {
-            Player player = NewPlayer("skinner");
-            player.lstEquip.Add(new Equip { unUUID = 50, unPropID = 1001 });
-            ToFight("skinner");
+            Player player = NewPlayer("skinner", 300);
+            player.lstEquip.Add(new Equip { unUUID = 50, unPropID = 1002, unEndTime = (uint)DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeSeconds() });
+            // The Bronze cannon is bought in the hall's shop (recharge.xml 501: 300 gems).
+            ToFight("skinner", () =>
+            {
+                ServerHarness.Click(GameObject.Find("UI Root/MainHUDMainPanel(Clone)/BottomContainer/BtnShop"));
+                Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_SHOP_PANEL_ID), 5f));
+                ServerHarness.Click(Panel(CUIIDDefine.UI_SHOP_PANEL_ID, "MainPanel/Buttons/BtnGun"));
+                ShopPanelSubItemCell[] arrCell = Panel(CUIIDDefine.UI_SHOP_PANEL_ID, "MainPanel/GunContainer").GetComponentsInChildren<ShopPanelSubItemCell>(false);
+                ServerHarness.Click(arrCell[0].transform.Find("BtnBuy").gameObject);
+                Assert.True(ServerHarness.Run(() => player.lstEquip.Exists(e => e.unPropID == 1001) && CData.item.GetBagItemNum(1001) == 1, 5f));
+            });
 
             ServerHarness.Click(Hud(OWN_SEAT + "btnOpera"));
             ServerHarness.Click(Hud(OWN_SEAT + "opera/btnChange"));
             Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_CHANGE_GUN_PANEL_ID), 5f));
             GameObject goPanel = CUIManager.singleton.GetUIPanelByID(CUIIDDefine.UI_CHANGE_GUN_PANEL_ID);
-            ChangeGunPanelSubGunCell cell = Array.Find(goPanel.GetComponentsInChildren<ChangeGunPanelSubGunCell>(), c => c.nGunID == 1001);
-            Assert.NotNull(cell);
+            // The run-out Dragon cannon is refused, and the player is told.
+            ChangeGunPanelSubGunCell cell = Array.Find(goPanel.GetComponentsInChildren<ChangeGunPanelSubGunCell>(), c => c.nGunID == 1002);
+            ServerHarness.Click(cell.transform.Find("Button").gameObject);
+            Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM), 5f));
+            Assert.Equal(CConfig.CString.FormatStr("strBagEquipGunFail"), Panel(ID_CONFIRM, "MainPanel/Texts/Content").GetComponent<UILabel>().text);
+
+            cell = Array.Find(goPanel.GetComponentsInChildren<ChangeGunPanelSubGunCell>(), c => c.nGunID == 1001);
             ServerHarness.Click(cell.transform.Find("Button").gameObject);
 
             Assert.True(ServerHarness.Run(() => CData.fight.GetSelfFightRole().usPropID == 1001, 5f));
