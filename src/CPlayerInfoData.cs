@@ -377,6 +377,7 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         m_nDailyPaymentNextTime = 0;
         m_eDailyPaymentRefused = DailyPaymentStatus.Normal;
         CNewbieGuideManager.singleton.Init(st.strNewbieInfo, (int)st.newbieRewardInfo);
+        Singleton<CLocalDataManager>.singleton.ExtractLocalData();
 
         EventDispatcher.GameWorld.DispatchEvent("LoadManagerOccupiedEvent", "loginLobbyServerSuccessQueryDataSuccess");
         EventDispatcher.GameWorld.DispatchEvent("loginLobbyServerSuccessQueryDataSuccess");

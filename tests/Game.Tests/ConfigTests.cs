@@ -135,39 +135,46 @@ public class ConfigTests : IDisposable
 }
 
 /// <summary>
-/// J14: what the game writes to Setting.ltr and PlayerPrefs in the persistent folder is there at the next start.
+/// J14: what the game writes to Setting.ltr and PlayerPrefs in the persistent folder is there at the next start,
+/// and the player's saved settings are applied once the player has logged in.
 /// </summary>
 [Collection("Engine")]
 public class LocalSettingsTests
 {
+	const string HUD = "UI Root/MainHUDMainPanel(Clone)/";
+
 	[Fact]
 	public void J14_SettingsAndPlayerPrefsSurviveARestart()
 	{
 		string strPersistent = Path.Combine(Path.GetTempPath(), "game-tests-settings-" + Guid.NewGuid().ToString("N"));
-		try
+		using (Game.Tests.ServerHarness srv = new Game.Tests.ServerHarness("settings", false))
 		{
-			using (Game.Tests.GameHarness game = new Game.Tests.GameHarness(false, strPersistent))
+			try
 			{
-				game.ToLoginScene();
-				game.Step(1f);
-				Singleton<CLocalDataManager>.singleton.SaveServerIDChange(7);
-				Singleton<CLocalDataManager>.singleton.ChangeLoginServerID(7);
+				srv.Role("sue", "Sue");
+				srv.StartGame(strPersistent);
+				// The login accepts the agreement and remembers server 1.
+				srv.LoginDirect("sue");
+				Assert.True(UICamera.Click(GameObject.Find(HUD + "TopRightContainer/BtnSet")));
+				Assert.True(srv.Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_SYSTEM_SET_PANEL_ID)));
+				GameObject.Find("UI Root/SystemSetPanel(Clone)/system/music/Scroll Bar").GetComponent<UIScrollBar>().value = 0.25f;
+				// What the game's two-minute write does.
 				Singleton<CLocalDataManager>.singleton.SaveSettingRightNow();
-				UserAgreement.SetUserAgreementAccepted(true);
-			}
+				srv.Game.Dispose();
 
-			using (Game.Tests.GameHarness game = new Game.Tests.GameHarness(false, strPersistent))
-			{
-				game.ToLoginScene();
-				game.Step(1f);
-				Assert.Equal(7, Singleton<CLocalDataManager>.singleton.GetServerID());
-				Assert.Contains(7, Singleton<CLocalDataManager>.singleton.GetLoginServerIDList());
+				srv.StartGame(strPersistent);
+				srv.Game.ToLoginScene();
+				srv.Game.Step(1f);
+				Assert.Equal(1, Singleton<CLocalDataManager>.singleton.GetServerID());
+				Assert.Contains(1, Singleton<CLocalDataManager>.singleton.GetLoginServerIDList());
 				Assert.True(UserAgreement.IsUserAgreementAccepted());
+				srv.LoginDirect("sue");
+				Assert.Equal(0.25f, CSoundManager.singleton.musicVolume);
 			}
-		}
-		finally
-		{
-			Directory.Delete(strPersistent, true);
+			finally
+			{
+				Directory.Delete(strPersistent, true);
+			}
 		}
 	}
 }

@@ -12,8 +12,8 @@ using UnityEngine;
 /// <summary>
 /// Shared set-up for tests that talk to the game server: the engine stand-in, a CSDKInterface
 /// whose selected server is the server stand-in on a free loopback port, fresh network, scene and
-/// player singletons, the newbie-guide manager the player's data goes through, and a recorder of
-/// the game's events.
+/// player singletons, the newbie-guide and sound managers the player's data goes through, and a
+/// recorder of the game's events.
 /// </summary>
 public sealed class ServerFixture : IDisposable
 {
@@ -44,6 +44,9 @@ public sealed class ServerFixture : IDisposable
 
 		new GameObject("CSDKInterface").AddComponent<CSDKInterface>();
 		new GameObject("CNewbieGuideManager").AddComponent<CNewbieGuideManager>();
+		GameObject goSound = new GameObject("CSoundManager");
+		goSound.AddComponent<AudioSource>();
+		goSound.AddComponent<CSoundManager>();
 		if (bStartServer)
 		{
 			StartServer(0, true);

@@ -89,11 +89,12 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The host's start; the caller may reset the game's statics before logging in.
+        /// The host's start, on a persistent folder that outlives it when one is given; the caller
+        /// may reset the game's statics before logging in.
         /// </summary>
-        public GameHarness StartGame()
+        public GameHarness StartGame(string strPersistent = null)
         {
-            Game = new GameHarness();
+            Game = new GameHarness(false, strPersistent);
             return Game;
         }
 
