@@ -393,12 +393,13 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     }
 
     /// <summary>
-    /// A refused name leaves the create-role panel open.
+    /// A refused name leaves the create-role panel open and says the name is taken.
     /// </summary>
     public void SyncCreateRole(stCreateRole st)
     {
         if (st.nResult != 0)
         {
+            CUIPanelContral.ShowCommonConfirmPanelWithOkByKey("strSetNameExisted");
             return;
         }
 
@@ -1055,12 +1056,13 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     }
 
     /// <summary>
-    /// A refused name leaves the rename panel open.
+    /// A refused name leaves the rename panel open and says the name is taken.
     /// </summary>
     public void SyncChangeName(stChangeName st)
     {
         if (st.ucResult != 0)
         {
+            CUIPanelContral.ShowCommonConfirmPanelWithOkByKey("strSetNameExisted");
             return;
         }
         m_strUserName = st.strPlayerName;

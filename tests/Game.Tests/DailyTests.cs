@@ -286,7 +286,9 @@ namespace Game.Tests
 			Assert.True(Wait(() => null != GameObject.Find(PANEL + "BtnSure")));
 			Find(PANEL + "Input").GetComponent<UIInput>().value = other.strName;
 			Click(PANEL + "BtnSure");
-			Assert.False(Wait(() => null == GameObject.Find(PANEL + "BtnSure"), 1));
+			Assert.True(Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM)));
+			Assert.Equal("That name is already taken", Label(CONFIRM_TEXT));
+			Assert.NotNull(GameObject.Find(PANEL + "BtnSure"));
 			Assert.Equal("Capfay", CData.playerInfo.GetUserName());
 
 			Find(PANEL + "Input").GetComponent<UIInput>().value = "Marlin";

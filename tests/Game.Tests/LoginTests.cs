@@ -331,6 +331,16 @@ namespace Game.Tests
                 Assert.Equal(1, CLocalDataManager.singleton.GetServerID());
                 Assert.Contains(1, CLocalDataManager.singleton.GetLoginServerIDList());
                 Assert.Contains("ServerID,1", File.ReadAllText(Path.Combine(game.PersistentPath, "Setting.ltr")));
+
+                // J10: a name another role has is refused; the panel says so and stays.
+                m_srv.Role("amy", "Dory");
+                Transform create = CUIManager.singleton.GetUIPanelByID(ID_CREATE_ROLE).transform;
+                create.Find("MainPanel/Input/Background").GetComponent<UIInput>().value = "Dory";
+                Assert.True(UICamera.Click(create.Find("MainPanel/BtnSure").gameObject));
+                Assert.True(Wait(game, () => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID)));
+                Assert.Equal("That name is already taken", GameObject.Find("UI Root/CommonConfirmPanel(Clone)/MainPanel/Texts/Content").GetComponent<UILabel>().text);
+                Assert.True(CUIManager.singleton.IsUIPanelVisiableByID(ID_CREATE_ROLE));
+                Assert.True(Singleton<CPlayerInfoData>.singleton.IsNewRole());
             }
         }
 

@@ -50,27 +50,6 @@ public class NetworkTests
 	}
 
 	[Fact]
-	public void CreateRoleWithANameAnotherRoleHasIsRefused()
-	{
-		using (ServerFixture env = new ServerFixture())
-		{
-			env.Record("createRoleSuccess", "loginLobbyServerSuccessQueryDataSuccess");
-			env.Login("first");
-			Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccessQueryDataSuccess") == 1));
-			CData.playerInfo.QueryCreateRole("Dory", (uint)Protocol.SEX.SEX_MALE);
-			Assert.True(ServerFixture.Pump(() => env.Count("createRoleSuccess") == 1));
-
-			CData.playerInfo.ClearDataByLogoutServer();
-			env.Login("second");
-			Assert.True(ServerFixture.Pump(() => env.Count("loginLobbyServerSuccessQueryDataSuccess") == 2));
-			CData.playerInfo.QueryCreateRole("Dory", (uint)Protocol.SEX.SEX_MALE);
-
-			Assert.False(ServerFixture.Pump(() => env.Count("createRoleSuccess") == 2, 1));
-			Assert.True(CData.playerInfo.IsNewRole());
-		}
-	}
-
-	[Fact]
 	public void J9_LostServerIsNoticedAndTheRestartedServerTakesTheReconnect()
 	{
 		using (ServerFixture env = new ServerFixture())
