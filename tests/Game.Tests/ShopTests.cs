@@ -229,19 +229,23 @@ namespace Game.Tests
 		public void DecomposingAChestSpendsItAndAddsTheCrystalsOfDecomposeXml()
 		{
 			SPlayer player = Role("eli");
-			player.dictItem[350] = 2;
+			player.dictItem[350] = 25;
+			player.dictItem[201] = 15;
 			ToHall("eli");
 			OpenBag();
 
+			// decompose.xml: ten at a time, one crystal for each ten, as the bag counts them.
 			SelectInBag(350);
 			Click(BAG + "TipPanel/BtnFenjie");
+			Click(BAG + "SendPanel/SendPanel/GameObject/ItemNum/BtnAdd");
 			Click(BAG + "SendPanel/BtnSure");
-			Assert.True(Wait(() => ConfirmText() == "Break down 1 Bronze chest?"));
+			Assert.True(Wait(() => ConfirmText() == "Break down 20 Bronze chest?"));
 			ConfirmOk();
 			Assert.True(Wait(() => ConfirmText() == "Item broken down"));
-			Assert.Equal(1u, player.dictItem[350]);
-			Assert.Equal(5u, player.dictItem[201]);
-			Assert.Equal(1, CData.item.GetBagItemNum(350));
+			Assert.Equal(5u, player.dictItem[350]);
+			Assert.Equal(17u, player.dictItem[201]);
+			Assert.Equal(5, CData.item.GetBagItemNum(350));
+			Assert.Equal(17, CData.item.GetBagItemNum(201));
 		}
 
 		[Fact]
