@@ -152,16 +152,21 @@ public class LocalSettingsTests
 			try
 			{
 				srv.Role("sue", "Sue");
+				// A new program's fight data, with its effects on.
+				Singleton<CFightData>.ReleaseInstance();
 				srv.StartGame(strPersistent);
 				// The login accepts the agreement and remembers server 1.
 				srv.LoginDirect("sue");
 				Assert.True(UICamera.Click(GameObject.Find(HUD + "TopRightContainer/BtnSet")));
 				Assert.True(srv.Wait(() => CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_SYSTEM_SET_PANEL_ID)));
 				GameObject.Find("UI Root/SystemSetPanel(Clone)/system/music/Scroll Bar").GetComponent<UIScrollBar>().value = 0.25f;
+				Assert.True(UICamera.Click(GameObject.Find("UI Root/SystemSetPanel(Clone)/system/Effects/BtnEffects")));
+				Assert.False(CData.fight.IsOnGameEffect());
 				// What the game's two-minute write does.
 				Singleton<CLocalDataManager>.singleton.SaveSettingRightNow();
 				srv.Game.Dispose();
 
+				Singleton<CFightData>.ReleaseInstance();
 				srv.StartGame(strPersistent);
 				srv.Game.ToLoginScene();
 				srv.Game.Step(1f);
@@ -170,6 +175,7 @@ public class LocalSettingsTests
 				Assert.True(UserAgreement.IsUserAgreementAccepted());
 				srv.LoginDirect("sue");
 				Assert.Equal(0.25f, CSoundManager.singleton.musicVolume);
+				Assert.False(CData.fight.IsOnGameEffect());
 			}
 			finally
 			{
