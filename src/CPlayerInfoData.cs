@@ -377,6 +377,7 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         m_nDailyPaymentNextTime = 0;
         m_eDailyPaymentRefused = DailyPaymentStatus.Normal;
         CNewbieGuideManager.singleton.Init(st.strNewbieInfo, (int)st.newbieRewardInfo);
+        Singleton<CLocalDataManager>.singleton.ExtractLocalData();
 
         EventDispatcher.GameWorld.DispatchEvent("LoadManagerOccupiedEvent", "loginLobbyServerSuccessQueryDataSuccess");
         EventDispatcher.GameWorld.DispatchEvent("loginLobbyServerSuccessQueryDataSuccess");
@@ -392,12 +393,13 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     }
 
     /// <summary>
-    /// A refused name leaves the create-role panel open.
+    /// A refused name leaves the create-role panel open and says the name is taken.
     /// </summary>
     public void SyncCreateRole(stCreateRole st)
     {
         if (st.nResult != 0)
         {
+            CUIPanelContral.ShowCommonConfirmPanelWithOkByKey("strSetNameExisted");
             return;
         }
 
@@ -998,30 +1000,8 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     //------------------------------------------------------------- tasks, mail, rank, exchange, message board
 
     //------------------------------------------------------------- sign-in, daily rewards, VIP, settings, guide
-    const int AWARD_ID_MONEY = 0;
-    const int AWARD_ID_RED_GEM = 1;
-
     // stActivationCode.unResult 1..3; any other refusal reads as activation_code_none.
     static readonly string[] s_arrActivationCodeError = { "activation_code_not_exist", "activation_code_already_use", "activation_code_expired" };
-
-    /// <summary>
-    /// An award of the daily rewards: id 0 is coins, 1 red gems, any other id a bag item.
-    /// </summary>
-    public void AddAward(int nItemID, int nNum)
-    {
-        if (nItemID == AWARD_ID_MONEY)
-        {
-            ChangeMoney(nNum);
-        }
-        else if (nItemID == AWARD_ID_RED_GEM)
-        {
-            ChangeEMoney(nNum);
-        }
-        else
-        {
-            CData.item.UpdateItemNum(nItemID, nNum);
-        }
-    }
 
     /// <summary>
     /// The day's continuous-login reward was granted; ContinuosLoginRewardPanel adds it and moves
@@ -1038,7 +1018,8 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
     }
 
     /// <summary>
-    /// The wheel's slot (daliylanddraw.xml id) and amount the server drew; the panel spins to it.
+    /// The wheel's slot (daliylanddraw.xml id) and amount the server drew; the panel spins to it,
+    /// and the award panel's Get adds the prize.
     /// </summary>
     public void SyncDailyLottery(stDailyLottery st)
     {
@@ -1047,13 +1028,12 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
             return;
         }
         m_bDailyLotteryDraw = true;
-        AddAward(CConfig.XMLEverydayLuckDraw.GetRewardInfp((int)st.unPropID).RewardId, (int)st.unPropNum);
         EventDispatcher.GameWorld.DispatchEvent("event_everyday_luckdraw", st);
     }
 
     /// <summary>
-    /// A VIP draw: its cost in coins is paid, one of the day's draws used and the slot's
-    /// (vipluckdraw.xml id) prize added.
+    /// A VIP draw: its cost in coins is paid and one of the day's draws used; the award panel's
+    /// Get adds the slot's (vipluckdraw.xml id) prize.
     /// </summary>
     public void SyncVipLottery(stVipLottery st)
     {
@@ -1063,7 +1043,6 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
         }
         ChangeMoney(-(int)st.unSpendMoney);
         m_nVipLotteryNum++;
-        AddAward(CConfig.XMLVIPLuckDraw.GetReward((int)st.unPropCfgID).RewardId, (int)st.unPropNum);
         EventDispatcher.GameWorld.DispatchEvent("event_vipluckdraw", st);
     }
 
@@ -1075,20 +1054,17 @@ public class CPlayerInfoData : Singleton<CPlayerInfoData>
             CUIPanelContral.ShowCommonConfirmPanelWithOkByKey(nError < s_arrActivationCodeError.Length ? s_arrActivationCodeError[nError] : "activation_code_none");
             return;
         }
-        foreach (stActivationCode.Item item in st.itemList)
-        {
-            AddAward((int)item.itemID, (int)item.itemNum);
-        }
         CData.item.UpdateActionCodeItemData(st);
     }
 
     /// <summary>
-    /// A refused name leaves the rename panel open.
+    /// A refused name leaves the rename panel open and says the name is taken.
     /// </summary>
     public void SyncChangeName(stChangeName st)
     {
         if (st.ucResult != 0)
         {
+            CUIPanelContral.ShowCommonConfirmPanelWithOkByKey("strSetNameExisted");
             return;
         }
         m_strUserName = st.strPlayerName;
