@@ -222,7 +222,15 @@ namespace Game.Tests
 			Assert.True(Wait(() => !Visible(ID_ALL_PEOPLE)));
 			Assert.Equal(300, CData.fight.nMatchShoot);
 
-			FireMatchBullets(300, 2);
+			// Taps on the sea as the host gives them, a third of a second apart (each a shot).
+			for (int i = 0; i < 3; ++i)
+			{
+				Host.Program.Run("touch 640 500");
+				m_srv.Game.Step(10 * Host.Program.FRAME_TIME);
+			}
+			Assert.True(Wait(() => CData.fight.nMatchShoot == 297));
+
+			FireMatchBullets(297, 2);
 			Assert.True(Wait(() => Visible(ID_ALL_PEOPLE_RESULT) && Label(ALL_PEOPLE_RESULT + "LabelRank").Length > 0));
 			uint unPoint = CData.fight.allPeopleMatchEndData.unMatchPoint;
 			Assert.True(unPoint > 0);

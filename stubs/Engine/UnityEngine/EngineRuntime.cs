@@ -191,7 +191,8 @@ namespace UnityEngine
 			Input.Queue(0, () => Input.SetMouseButton(button, false));
 		}
 
-		// A tap at a screen point: button 0 goes down in the next frame and up in the one after.
+		// A tap at a screen point: button 0 goes down in the next frame and up two frames later, held as a finger
+		// is, over at least one of the fight's fixed steps (50 ms), in which alone the cannon reads the press.
 		public static void Touch(float x, float y)
 		{
 			Input.Queue(0, () =>
@@ -199,7 +200,7 @@ namespace UnityEngine
 				Input.SetMousePosition(x, y);
 				Input.SetMouseButton(0, true);
 			});
-			Input.Queue(1, () => Input.SetMouseButton(0, false));
+			Input.Queue(2, () => Input.SetMouseButton(0, false));
 		}
 
 		public static void Pause(bool bPause)
