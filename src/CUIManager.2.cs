@@ -3418,7 +3418,14 @@ public class CUIManager : MonoBehaviour {
     /// </summary>
     private object OnCloseUIAnimation(params object[] objs)
     {
-        TweenScale tweenScale = GetUIAnimation(EventDispatcher.GetParamValue<int>(0, objs));
+        int nUIID = EventDispatcher.GetParamValue<int>(0, objs);
+        // Closed before Update shows it to the screen: it is not shown, so its opening does not
+        // undo the close.
+        if (nCompleteLoadUIPanelID == nUIID)
+        {
+            nCompleteLoadUIPanelID = 0;
+        }
+        TweenScale tweenScale = GetUIAnimation(nUIID);
         if (null != tweenScale)
         {
             GameObject objUIPanel = tweenScale.gameObject;

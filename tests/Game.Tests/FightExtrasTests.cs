@@ -254,6 +254,9 @@ namespace Game.Tests
             ServerHarness.Click(cell.transform.Find("Button").gameObject);
             Assert.True(ServerHarness.Run(() => CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM), 5f));
             Assert.Equal(CConfig.CString.FormatStr("strBagEquipGunFail"), Panel(ID_CONFIRM, "MainPanel/Texts/Content").GetComponent<UILabel>().text);
+            // OK in the frame it comes, before it is shown to the screen, closes it.
+            ServerHarness.Click(Panel(ID_CONFIRM, "MainPanel/Btns/btn_confirm"));
+            Assert.True(ServerHarness.Run(() => !CUIManager.singleton.IsUIPanelVisiableByID(ID_CONFIRM), 5f));
 
             cell = Array.Find(goPanel.GetComponentsInChildren<ChangeGunPanelSubGunCell>(), c => c.nGunID == 1001);
             ServerHarness.Click(cell.transform.Find("Button").gameObject);
