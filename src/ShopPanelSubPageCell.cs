@@ -57,7 +57,8 @@ public class ShopPanelSubPageCell : MonoBehaviour
 		int num2 = 0;
 		for (int i = num * nPageIndex; i < num * nPageIndex + num; i++)
 		{
-			// Slots past the end of the list stay hidden, which leaves the last page partly empty.
+			// Slots past the end of the list are hidden (also those an earlier, longer list filled),
+			// which leaves the last page partly empty.
 			if (i < this.m_lstItem.Count)
 			{
 				if (nShopID == CXMLRechargerConfig.SHOP_TYPE_GUN)
@@ -71,6 +72,10 @@ public class ShopPanelSubPageCell : MonoBehaviour
 					this.m_lstPropItemCell[num2].SetData(nShopID, this.m_lstItem[i]);
 				}
 				num2++;
+			}
+			else
+			{
+				Utils.SetActiveSafety(((nShopID == CXMLRechargerConfig.SHOP_TYPE_GUN) ? this.m_lstGunItemCell : this.m_lstPropItemCell)[num2++].gameObject, false);
 			}
 		}
 	}

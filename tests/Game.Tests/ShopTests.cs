@@ -129,14 +129,19 @@ namespace Game.Tests
 		public void J28_TheShopSellsAPropForGemsAndRefusesOneThePlayerCannotPay()
 		{
 			SPlayer player = Role("amy");
-			player.unRedGem = 120;
+			player.unRedGem = 920;
 			ToHall("amy");
 
 			Click(HUD + "BottomContainer/BtnShop");
 			Assert.True(Shown(CUIIDDefine.UI_SHOP_PANEL_ID));
-			// Asked for again while open: the hidden prop tab is filled anew, its page dots awake.
+			// The Dragon cannon, 800 gems.
+			Click(Cells<ShopPanelSubItemCell>("UI Root/ShopPanel(Clone)/MainPanel/GunContainer")[1].transform.FindChild("BtnBuy").gameObject);
+			Assert.True(Wait(() => CData.item.GetBagItemByID(1002) != null));
+			// Asked for again while open: both tabs are filled anew, the cannon bought is no longer
+			// offered, the hidden prop tab's page dots awake.
 			Click(HUD + "BottomContainer/BtnShop");
 			m_srv.Game.Step(0.1f);
+			Assert.Equal(new[] { "300" }, Array.ConvertAll(Cells<ShopPanelSubItemCell>("UI Root/ShopPanel(Clone)/MainPanel/GunContainer"), c => c.transform.FindChild("Label").GetComponent<UILabel>().text));
 			Click("UI Root/ShopPanel(Clone)/MainPanel/Buttons/BtnProp");
 			ShopPanelSubItemCell[] arrCell = Cells<ShopPanelSubItemCell>("UI Root/ShopPanel(Clone)/MainPanel/PropContainer");
 			Assert.Equal(new[] { "50", "50", "200" }, Array.ConvertAll(arrCell, c => c.transform.FindChild("Label").GetComponent<UILabel>().text));
