@@ -7,6 +7,7 @@
 //                       code is a vendor SDK's platform, whose payments go through SDKPay and answer unpaid)
 // Frames run in real time, 30 a second. Commands are read on standard input, one a line:
 //   show [path]         the active objects under path (all roots without one), with label texts, sprite names, values
+//                       and an audio source's clip, whether it plays and its volume
 //   click <path>        a click on the object, as NGUI's UICamera delivers it
 //   type <path> <text>  the text into the UIInput at path, or a slider at path moved to the value (0 to 1) as a drag would
 //   key <KeyCode>       a key pressed and released (e.g. key Escape)
@@ -326,6 +327,10 @@ namespace Host
             UIInput input = Own<UIInput>(go);
             if (null != input)
                 sb.Append(" input=\"").Append(input.value).Append('"');
+            AudioSource audio = Own<AudioSource>(go);
+            if (null != audio)
+                sb.Append(" clip=").Append(null == audio.clip ? "none" : audio.clip.name).Append(audio.isPlaying ? " playing" : " stopped")
+                    .Append(" volume=").Append(audio.volume.ToString("0.##", CultureInfo.InvariantCulture));
             sb.AppendLine();
 
             for (int i = 0; i < go.transform.childCount; i++)

@@ -84,7 +84,8 @@ namespace Host
             Keep(new GameObject("CLoadingManager")).AddComponent<CLoadingManager>();
 
             GameObject goSound = Keep(new GameObject("CSoundManager"));
-            goSound.AddComponent<AudioSource>();
+            // The scene's music source loops its track.
+            goSound.AddComponent<AudioSource>().loop = true;
             goSound.AddComponent<CSoundManager>();
 
             Keep(new GameObject("CResManager")).AddComponent<CResManager>();

@@ -381,6 +381,7 @@ public class CSceneManager : Singleton<CSceneManager>
         if (IsInLoginScene())
         {
             CUIManager.singleton.CreateLoginPanel();
+            PlayCurSceneMusic();
         }
         else if (IsInLoadingScene())
         {

@@ -318,6 +318,9 @@ namespace Game.Tests
 			Host.Program.Run("type " + SYSTEM + "music/Scroll Bar 0.25");
 			Host.Program.Run("type " + SYSTEM + "Sound/Scroll Bar 0.5");
 			Assert.Equal(0.25f, CSoundManager.singleton.musicVolume);
+			AudioSource music = CSoundManager.singleton.GetComponent<AudioSource>();
+			Assert.True(Wait(() => music.isPlaying && "bgm_4" == music.clip.name));
+			Assert.Equal(0.25f, music.volume);
 			Assert.Equal(0.25f, Find(SYSTEM + "music/Scroll Bar/Sprite").GetComponent<UISprite>().fillAmount);
 			Assert.Equal(0.5f, CSoundManager.singleton.soundVolume);
 			bool bEffect = CData.fight.IsOnGameEffect();

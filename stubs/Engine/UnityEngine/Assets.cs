@@ -21,7 +21,8 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length { get { return 0f; } }
+		// A blank clip is a second of silence, so an effect's source lasts as long as it plays.
+		public float length { get { return 1f; } }
 	}
 
 	public class Material : Object

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.AudioSource and AudioRolloffMode (Unity engine): no sound; a source plays its clip for
-// the clip's length (blank clips have none), or until stopped when looping.
+// the clip's length (a blank clip's is one second), or until stopped when looping.
 namespace UnityEngine
 {
 	public class AudioSource : Behaviour
