@@ -33,6 +33,7 @@ public class BagPanelSubSend : MonoBehaviour
     private int m_nOwnNum;							//玩家拥有的数量
 
     private UIInput m_inputID;
+    private string m_strPendingID;                  //请求昵称时的对方ID
     private CItemUnitData m_itemConfig;
 
     private bool bFenjie = false;
@@ -110,6 +111,7 @@ public class BagPanelSubSend : MonoBehaviour
             // TryParse has already succeeded here, so this second parse cannot throw and gives the
             // same value as nValue.
             int nPartnerUin = int.Parse(this.m_inputID.value);
+            this.m_strPendingID = this.m_inputID.value;
             //发送消息，请求对方昵称
             CData.item.SendToRequestCharacterNameMsg(nPartnerUin);
         }
@@ -121,16 +123,16 @@ public class BagPanelSubSend : MonoBehaviour
     }
 
     /// <summary>
-    /// The id field is parsed again when the player confirms. If the text was changed while the
-    /// name request was pending, the gift goes to the new id.
+    /// The id sent with the name request is parsed when the player confirms, so edits to the
+    /// field while the request was pending do not change the receiver.
     /// </summary>
     void ConfirmSend()
     {
         int nValue = 0;
-        bool bSuc = int.TryParse(this.m_inputID.value, out nValue);
+        bool bSuc = int.TryParse(this.m_strPendingID, out nValue);
         if (bSuc)
         {
-            int nPartnerUin = int.Parse(this.m_inputID.value);
+            int nPartnerUin = int.Parse(this.m_strPendingID);
             string ExtraInfo = string.Empty;
             //发送消息，发送道具
             CData.item.SendPresentMsg(nPartnerUin, m_itemConfig.nItemID, this.m_nItemNum, ExtraInfo);
