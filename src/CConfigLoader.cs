@@ -119,8 +119,8 @@ public class CConfigLoader
                         // 2 GB.
                         byte[] buffer = new byte[fsIn.Length];
                         fsIn.Read(buffer, 0, (int)fsIn.Length);
-                        // The entry name is the text after the last '/', so the archive is flat.
-                        string zipName = strFileName.Substring(strFileName.LastIndexOf("/") + 1);
+                        // The entry name is the plain file name, so the archive is flat.
+                        string zipName = Path.GetFileName(strFileName);
                         ZipEntry entry = new ZipEntry(zipName);
                         entry.DateTime = DateTime.Now;
                         entry.Size = fsIn.Length;
