@@ -71,7 +71,7 @@ public class CFightCannon : CStageAnimator
             {
                 m_animator.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
                 // If the model has no "shoot1" child, this is null. The flash setup below then
-                // throws when it parents to it, and GetShootPosition falls back to the turret
+                // parents to the model root, and GetShootPosition falls back to the turret
                 // root.
                 m_shootTransform = m_animator.gameObject.transform.FindChild("shoot1");
                 m_initComplete = true;
@@ -85,7 +85,7 @@ public class CFightCannon : CStageAnimator
                 m_effectFireHideTime = (float)CConfig.EffectTime.GetEffectTimeByID(m_fireID) * 0.001f;
                 m_effectFire = new GameObject();
                 m_effectFire.name = "effectFire";
-                m_effectFire.transform.parent = m_shootTransform.transform;
+                m_effectFire.transform.parent = m_shootTransform != null ? m_shootTransform : animator.transform;
                 // The flash is created hidden. It appears only when Shoot moves it to m_vPosFire.
                 m_effectFire.transform.localPosition = CFightStage.DISAPPEAR_POS;
                 m_effectFire.transform.localEulerAngles = Vector3.zero;
@@ -132,6 +132,7 @@ public class CFightCannon : CStageAnimator
         }
 
         m_goCannonAnimator = null;
+        m_initComplete = false;
         m_animator = null;
         m_shootTransform = null;
         m_effectFire = null;
@@ -272,12 +273,12 @@ public class CFightCannon : CStageAnimator
     }
 
     /// <summary>
-    /// This assumes UpdateAnimator has already created m_effectFire when m_fireID is not zero. If
-    /// Shoot is called before the model loads, m_effectFire is null.
+    /// UpdateAnimator creates m_effectFire when m_fireID is not zero. If Shoot is called before
+    /// the model loads, m_effectFire is null and only the animation plays.
     /// </summary>
     public void Shoot(float fAngles)
     {
-        if (m_fireID != 0)
+        if (m_fireID != 0 && m_effectFire != null)
         {
             // Restarting the timer on every shot keeps the flash visible for its full length after
             // the latest shot.
@@ -386,6 +387,7 @@ public class CFightCannon : CStageAnimator
         {
             Destroy(m_animator.gameObject);
             m_animator = null;
+            m_effectFire = null;
         }
     }
 
