@@ -252,9 +252,8 @@ public class CFightMyUnitData
 		{
 			return;
 		}
-		// Both increments must be nonzero. If either is zero, nothing is added and no change event
-		// fires, even when the other increment is positive.
-		if(st.ucPhoneAwardFishNumAdd == 0 || st.unPhoneAwardPoolAdd == 0)
+		// If both increments are zero, nothing is added and no change event fires.
+		if(st.ucPhoneAwardFishNumAdd == 0 && st.unPhoneAwardPoolAdd == 0)
 		{
 			return;
 		}
