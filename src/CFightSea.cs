@@ -980,6 +980,7 @@ public class CFightSea
                         VectorTrackInfo lstCreateScene = CConfig.FishPath.GetTrackInfoByID(scriptFrame.m_usTrackID);
                         if (lstCreateScene == null)
                         {
+                            nSubID += 1;
                             continue;
                         }
 
@@ -990,6 +991,7 @@ public class CFightSea
                         int nFrameNext = CData.fight.GetGameFrame() - (int)nStartFrame;
                         if(nFrameNext > lstCreateScene.vTrackPoint.Count)
                         {
+                            nSubID += 1;
                             continue;
                         }
                         if(nFrameNext < CStageDefine.FIGHT_FISH_CREATE_FRAME_MIN)
@@ -1074,12 +1076,14 @@ public class CFightSea
                     VectorTrackInfo lstCreateScene = CConfig.FishPath.GetTrackInfoByID(scriptFrame.m_usTrackID);
                     if (lstCreateScene == null)
                     {
+                        nSubID += 1;
                         continue;
                     }
 
                     int nFrameNext = CData.fight.GetGameFrame() - (int)nStartFrame;
                     if (nFrameNext > lstCreateScene.vTrackPoint.Count)
                     {
+                        nSubID += 1;
                         continue;
                     }
                     if (nFrameNext < CStageDefine.FIGHT_FISH_CREATE_FRAME_MIN)
@@ -1130,11 +1134,13 @@ public class CFightSea
                         VectorTrackInfo lstCreateScene = CConfig.FishPath.GetTrackInfoByID(scriptFrame.m_usTrackID);
                         if (lstCreateScene == null)
                         {
+                            nSubID += 1;
                             continue;
                         }
                         int nFrameNext = CData.fight.GetGameFrame() - (int)nStartFrame;
                         if (nFrameNext > lstCreateScene.vTrackPoint.Count)
                         {
+                            nSubID += 1;
                             continue;
                         }
                         if (nFrameNext < CStageDefine.FIGHT_FISH_CREATE_FRAME_MIN)
