@@ -100,12 +100,12 @@ public class CLocalDataManager : Singleton<CLocalDataManager> {
                                 definition = System.Convert.ToInt32(strP_Value);
                             }
                             else if(strP_Key.Equals(STR_SETTING_PRE_MUSICVOLUME)) {
-                                // The value is parsed with the current culture, the same way it
+                                // The value is parsed with the invariant culture, the same way it
                                 // was formatted when written.
-                                musicVolume = (float)System.Convert.ToDouble(strP_Value);
+                                musicVolume = (float)System.Convert.ToDouble(strP_Value, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             else if(strP_Key.Equals(STR_SETTING_PRE_SOUNDCVOLUME)) {
-                                soundVolume = (float)System.Convert.ToDouble(strP_Value);
+                                soundVolume = (float)System.Convert.ToDouble(strP_Value, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             else if(strP_Key.Equals(STR_SETTING_PRE_PLAYEFFECTS)) {
                                 int effect = System.Convert.ToInt32(strP_Value);
@@ -248,8 +248,8 @@ public class CLocalDataManager : Singleton<CLocalDataManager> {
                 string strTemp = string.Empty;
                 strTemp += string.Format("{0}:{1};", STR_SETTING_PRE_ID, pair.Key.ToString());
                 strTemp += string.Format("{0}:{1};", STR_SETTING_PRE_DEFINITION, pair.Value.nDefinition.ToString());
-                strTemp += string.Format("{0}:{1};", STR_SETTING_PRE_MUSICVOLUME, pair.Value.nMusicVolume);
-                strTemp += string.Format("{0}:{1};", STR_SETTING_PRE_SOUNDCVOLUME, pair.Value.nSoundVolume);
+                strTemp += string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}:{1};", STR_SETTING_PRE_MUSICVOLUME, pair.Value.nMusicVolume);
+                strTemp += string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}:{1};", STR_SETTING_PRE_SOUNDCVOLUME, pair.Value.nSoundVolume);
                 strTemp += string.Format("{0}:{1};", STR_SETTING_PRE_PLAYEFFECTS, pair.Value.bPlayEffects? "1" : "0");
                 strTemp += string.Format("{0}:{1};", STR_SETTING_PRE_LANGUAGETYPE, pair.Value.nLanguageType);
                 strSubXml += string.Format("{0}&", strTemp);
