@@ -736,7 +736,7 @@ public class CNewbieGuideManager : MonoBehaviour
                         goClickCur = m_HitInfo.collider.gameObject;
                         // goBase may be null if the configured widget name is not found in the
                         // scene.
-                        if (goClickCur.GetInstanceID() == goBase.GetInstanceID())
+                        if (goBase != null && goClickCur.GetInstanceID() == goBase.GetInstanceID())
                         {
                             DoNewbieGuideStepDone(curNewbieGuide);
                             return true;
