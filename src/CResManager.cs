@@ -232,13 +232,19 @@ public class CResManager : MonoBehaviour
 
         // Returning right after Remove means the modified list is never enumerated again. A widget
         // that already has a pending request gets that request reset and requeued with the new
-        // picture, so one widget never holds two entries.
+        // picture (or replaced by a new request if its load is running), so one widget never holds
+        // two entries.
         foreach (CUIResLoad resLoad in this.lstUIResLoad)
         {
             if (resLoad != null && resLoad.texture != null &&
                 resLoad.texture.gameObject.GetInstanceID() == texture.gameObject.GetInstanceID())
             {
                 this.lstUIResLoad.Remove(resLoad);
+                if (resLoad.bRun == true)
+                {
+                    resLoad.texture = null;
+                    break;
+                }
                 resLoad.nQueueWeight = 0;
                 resLoad.bRun = false;
                 resLoad.fTimeNow = Time.time;
@@ -316,7 +322,8 @@ public class CResManager : MonoBehaviour
             resLoad.bDone = true;
             yield break;
         }
-        if (null == www.texture)
+        Texture wwwTexture = www.texture;
+        if (null == wwwTexture)
         {
             resLoad.bDone = true;
             yield break;
@@ -324,7 +331,7 @@ public class CResManager : MonoBehaviour
 
         if (null != resLoad.texture)
         {
-            resLoad.texture.mainTexture = www.texture;
+            resLoad.texture.mainTexture = wwwTexture;
             if (resLoad.bAdjustPixel == true)
             {
                 // 调整大小，否则拉伸图片会很不正常
@@ -344,7 +351,7 @@ public class CResManager : MonoBehaviour
         // and fetched again next time.
         if (resLoad.bSave == true || resLoad.bPreSave == true)
         {
-            CheckAndSaveResTexture(resLoad.strName, www.texture, resLoad.bPreSave);
+            CheckAndSaveResTexture(resLoad.strName, wwwTexture, resLoad.bPreSave);
         }
         www.Dispose();
         www = null;
