@@ -95,6 +95,8 @@ public class CSVFileHelper
             // breaks keep theirs.
             if (dataLine.Length > 0 && dataLine[dataLine.Length - 1] == '\r')
                 dataLine = dataLine.TrimEnd(new char[] { '\r' });
+            if (dataLine.Length == 0)
+                continue;
 
             int nBeginIdx = 0;
             int nLen = dataLine.Length;
