@@ -105,9 +105,9 @@ public class CStageLightingEffectLoader : MonoBehaviour
                 NGUITools.SetLayer(m_lightingEffect, m_layer);
             }
 
-            // Particle size, speed, rotation and transform scaling only happen when the play speed
-            // differs from 1, so a scale alone leaves particle values unchanged.
-            if(m_playSpeed != 1.0f)
+            // Particle size, speed, rotation and transform scaling happen when the play speed
+            // or the scale differs from 1.
+            if(m_playSpeed != 1.0f || m_scale != 1.0f)
             {
                 Animator[] sas = m_lightingEffect.transform.GetComponentsInChildren<Animator>();
                 ParticleSystem[] ptcs = m_lightingEffect.transform.GetComponentsInChildren<ParticleSystem>();
