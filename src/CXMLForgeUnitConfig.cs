@@ -105,6 +105,11 @@ public class CXMLForgeUnitConfig
 		m_nReturnMax = !string.IsNullOrEmpty(element.Attribute("returnMax")) ? System.Convert.ToInt32(element.Attribute("returnMax")) : 0;
 		m_nAddIntegral = !string.IsNullOrEmpty(element.Attribute("add_integral")) ? System.Convert.ToInt32(element.Attribute("add_integral")) : 0;
 		
+		if (element.Children == null)
+		{
+			return;
+		}
+		
 		foreach (SecurityElement child in element.Children)
 		{
 			if (child == null)
