@@ -129,7 +129,7 @@ public class CXMLRechargerConfig : SingletonConfig<CXMLRechargerConfig>,IConfigL
         {
             // Play fills the main lists and VISA fills the VISA lists; Card sets only the
             // monthly-card IDs, and any other tag is skipped.
-            foreach (SecurityElement platformChild in element.Children)
+            foreach (SecurityElement platformChild in element.Children ?? new System.Collections.ArrayList())
             {
                 List<CXMLRechargeUnitCorfig> dataLst = null;
                 List<CXMLRechargeUnitCorfig> diamondLst = null;
@@ -146,7 +146,7 @@ public class CXMLRechargerConfig : SingletonConfig<CXMLRechargerConfig>,IConfigL
                 // Card leaves both lists null, so the check below skips the pack loop for it.
                 if (platformChild.Tag.Equals("Card"))
                 {
-                    foreach (SecurityElement platformChildChild in platformChild.Children)
+                    foreach (SecurityElement platformChildChild in platformChild.Children ?? new System.Collections.ArrayList())
                     {
                         if (platformChildChild.Tag.Equals("gold") && platformChildChild.Attribute("item_id") != null)
                         {
@@ -165,12 +165,12 @@ public class CXMLRechargerConfig : SingletonConfig<CXMLRechargerConfig>,IConfigL
                 }
                 // Each child of gold or gem becomes one pack, kept in file order; tags of those
                 // children are not checked.
-                foreach (SecurityElement childCell in platformChild.Children)
+                foreach (SecurityElement childCell in platformChild.Children ?? new System.Collections.ArrayList())
                 {
                     //购买金币
                     if (childCell.Tag.Equals("gold"))
                     {
-                        foreach (SecurityElement childChildCell in childCell.Children)
+                        foreach (SecurityElement childChildCell in childCell.Children ?? new System.Collections.ArrayList())
                         {
                             CXMLRechargeUnitCorfig tmpFreeDrawConfig = new CXMLRechargeUnitCorfig();
                             tmpFreeDrawConfig.SetGoldData(childChildCell);
@@ -181,7 +181,7 @@ public class CXMLRechargerConfig : SingletonConfig<CXMLRechargerConfig>,IConfigL
                     // 购买钻石
                     if (childCell.Tag.Equals("gem"))
                     {
-                        foreach (SecurityElement childChildCell in childCell.Children)
+                        foreach (SecurityElement childChildCell in childCell.Children ?? new System.Collections.ArrayList())
                         {
                             CXMLRechargeUnitCorfig tmpFreeDrawConfig = new CXMLRechargeUnitCorfig();
                             tmpFreeDrawConfig.SetDiamondData(childChildCell);
@@ -197,7 +197,7 @@ public class CXMLRechargerConfig : SingletonConfig<CXMLRechargerConfig>,IConfigL
         if (element.Tag.Equals("battery"))
         {
             // Each child becomes one shop cannon entry, with no tag filter.
-            foreach (SecurityElement childCell in element.Children)
+            foreach (SecurityElement childCell in element.Children ?? new System.Collections.ArrayList())
             {
                 CXMLRechargeUnitCorfig tmpFreeDrawConfig = new CXMLRechargeUnitCorfig();
                 tmpFreeDrawConfig.SetShopGunData(childCell);
@@ -208,7 +208,7 @@ public class CXMLRechargerConfig : SingletonConfig<CXMLRechargerConfig>,IConfigL
         //购买道具
         if (element.Tag.Equals("prop"))
         {
-            foreach (SecurityElement childCell in element.Children)
+            foreach (SecurityElement childCell in element.Children ?? new System.Collections.ArrayList())
             {
                 CXMLRechargeUnitCorfig tmpFreeDrawConfig = new CXMLRechargeUnitCorfig();
                 tmpFreeDrawConfig.SetShopPropData(childCell);
