@@ -115,6 +115,10 @@ public class CXMLRoomUnitConfig
         m_nMaxFishNum = Convert.ToInt32(element.Attribute("fishnum"));
         m_nCostGold = Convert.ToInt32(element.Attribute("costgold"));
         m_nCostTicket = Convert.ToInt32(element.Attribute("ticket"));
+        if (element.Children == null)
+        {
+            return;
+        }
         // Children other than time and fish_pic are ignored; null children and children without a
         // tag are skipped.
         foreach (SecurityElement task in element.Children)
