@@ -7,6 +7,7 @@ public class ChatPanelSubEmoticonCell : MonoBehaviour
     private ExButton m_btnIcon;
 
     private CXMLChatUnitConfig m_chatData;
+    private bool m_iconClickAdded;
 
     private void Awake()
     {
@@ -18,7 +19,11 @@ public class ChatPanelSubEmoticonCell : MonoBehaviour
         Utils.AttachComponentByPath<UITexture>(ref m_icon, transform, "Icon");
         Utils.AttachComponentByPath<ExButton>(ref m_btnIcon, transform, "Icon");
 
-        m_btnIcon.onClick.Add(new EventDelegate(OnBtnIconClick));
+        if (!m_iconClickAdded)
+        {
+            m_btnIcon.onClick.Add(new EventDelegate(OnBtnIconClick));
+            m_iconClickAdded = true;
+        }
     } 
 
     /// <summary>
