@@ -98,6 +98,7 @@ public class EventDispatcher
         List<MyEventHandler> listenerList = null;
         if (listeners.TryGetValue(evt, out listenerList))
         {
+            listenerList = new List<MyEventHandler>(listenerList);
             MyEventHandler newHandler = null;
             // Count is captured once, so handlers appended during this dispatch are not called
             // until the next one.
@@ -108,9 +109,9 @@ public class EventDispatcher
                 newHandler = listenerList[i];
                 if (newHandler != null)
                 {
-                    // Return values are keyed by the runtime type of the handler's Target. Read
-                    // them with EventRet.GetReturn<T>.
-                    System.Type type = newHandler.Target.GetType();
+                    // Return values are keyed by the runtime type of the handler's Target, or by
+                    // the declaring type of a static handler. Read them with EventRet.GetReturn<T>.
+                    System.Type type = newHandler.Target != null ? newHandler.Target.GetType() : newHandler.Method.DeclaringType;
                     // All handlers receive the same objs array. A call with no extra arguments
                     // passes an empty array.
                     retObj = newHandler(objs);
