@@ -20,10 +20,9 @@ public class FightHUDMainPanelSubBroadcast : MonoBehaviour
     private float scrolltime = 10f;
     private float statictime = 4f;
     /// <summary>
-    /// This is static, so every instance shares it. Each active instance subtracts deltaTime from
-    /// it every frame.
+    /// Each instance keeps its own countdown and subtracts deltaTime from it every frame.
     /// </summary>
-    private static float countdown;
+    private float countdown;
     private System.Action showMsgAction;
 
     private void FindObject(Transform tr)

@@ -503,15 +503,16 @@ namespace Game.Tests
             Assert.True(Hud("Broadcast/Msg").activeSelf);
             Room.Random = new System.Random();
 
-            // A message-board post of the other player runs on the trumpet's ticker.
+            // A message-board post of the other player runs on the trumpet's ticker, beside the prize's.
             player.unRedGem = 10;
             CMsgPlayerMessageReq post = new CMsgPlayerMessageReq();
             post.Create(0, "fish ahoy");
             PeerSend(guest, post);
             PeerNext(guest, (ushort)MSGFILTER.LOBBY_PLAYER_MESSAGE_REQ);
             UILabel labelTrumpet = Hud("Trumpet/Msg/Panel/Sprite/Text").GetComponent<UILabel>();
-            Assert.True(ServerHarness.Run(() => labelTrumpet.text == "[ffff00]guest[-] : fish ahoy", 20f));
+            Assert.True(ServerHarness.Run(() => labelTrumpet.text == "[ffff00]guest[-] : fish ahoy", 2f));
             Assert.True(Hud("Trumpet/Msg").activeSelf);
+            Assert.True(Hud("Broadcast/Msg").activeSelf);
         }
 
         [Fact]
