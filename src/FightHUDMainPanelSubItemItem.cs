@@ -58,8 +58,8 @@ public class FightHUDMainPanelSubItemItem : MonoBehaviour
         // the item never goes back to the queue.
         if (UICamera.mainCamera != null)
         {
-            vPosStart=transform.InverseTransformPoint(vPosStart)+vPosDiff;
-            vPosEnd=transform.InverseTransformPoint(vPosEnd);
+            vPosStart=transform.parent.InverseTransformPoint(vPosStart)+vPosDiff;
+            vPosEnd=transform.parent.InverseTransformPoint(vPosEnd);
             vPosStart.z = 0f; vPosEnd.z = 0f;
             StartCoroutine(GetAwardAnimation(vPosStart, vPosEnd));
         }
