@@ -193,8 +193,6 @@ public class FightHUDMainPanelSubRoleItem : MonoBehaviour
         // server value, discarding any unsent value.
         roleInfo.unBetValueUI = roleInfo.unBetValue;
 		UpdateBetValue();
-        UpdateMatchScore();
-        UpdateMatchBullet();
         CommonDefine.ROOM_TYPE eRoomType = CData.fight.GetRoomType();
         // Room type decides which counters show. Fast match rooms show score and shots instead of
         // coins. The all-people match shows both score labels. The match room keeps coins and adds
@@ -241,6 +239,8 @@ public class FightHUDMainPanelSubRoleItem : MonoBehaviour
                 Utils.SetActiveSafety(m_labelScore, false);
                 break;
         }
+        UpdateMatchScore();
+        UpdateMatchBullet();
         //查询当前炮座是否为被动扑蛋状态，如果是则需要显示扑蛋按钮
         uint unRealGoldNum = CData.fight.GetFightRoleRealMoneyByPos(m_ucPos);
         // A seat that enters with zero real coins shows the panel at once, without waiting for the
@@ -337,6 +337,11 @@ public class FightHUDMainPanelSubRoleItem : MonoBehaviour
         uint unGoldNum = CData.fight.GetFightRoleMoneyByPos(m_ucPos);
         uint unRealGoldNum = CData.fight.GetFightRoleRealMoneyByPos(m_ucPos);
         CFightRoleData roleInfo = CData.fight.GetFightRoleByPos(m_ucPos);
+        if (roleInfo == null)
+        {
+            m_timerPoChan.Clear();
+            return;
+        }
         Debug.Log("RunPochan goldNum " + unGoldNum + " unRealGoldNum " + unRealGoldNum + " active " + goPoChan.activeSelf + " strName " + roleInfo.strName + " userID" + roleInfo.unUserID);
         //如果此时炮座上还没有领取到炮弹则继续等待的炮弹的领取
         if (unGoldNum > 0 || goPoChan.activeSelf == true)
