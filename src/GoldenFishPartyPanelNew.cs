@@ -655,6 +655,10 @@ public class FreeLuckDrawPanelSubBeginDraw : MonoBehaviour
     {
         bBtnFinish = false;
         CData.fight.bFreeDrawShuffleing = false;
+        nReturnIndex = 0;
+        m_nTime = 10;
+        m_txtCountTime.text = m_nTime.ToString();
+        Utils.SetActiveSafety(m_txtCountTime.gameObject, false);
         SetBtnStartBg();
         m_lstItem = rList;
         m_nowIndex = 0;
