@@ -46,8 +46,15 @@ public class GunUnlockPanel : MonoBehaviour
 
     private void InitScreen()
     {
-        // A null config list leaves the panel empty. Calling InitScreen again adds a second set of
-        // items, because m_lstItems is never cleared.
+        // A null config list leaves the panel empty. Items from an earlier call are removed first.
+        for (int i = 0; i < m_lstItems.Count; ++i)
+        {
+            if (m_lstItems[i] != null)
+            {
+                NGUITools.Destroy(m_lstItems[i].gameObject);
+            }
+        }
+        m_lstItems.Clear();
         List<CXMLBatteryUpUnitConfig> lstConfig = CConfig.XMLBatteryUp.GetAllItems();
         if (lstConfig == null)
         {
