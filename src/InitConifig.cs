@@ -26,6 +26,10 @@ public class CXMLTaskNoviceLstUnitConfig
         m_nIcon = Convert.ToInt32(element.Attribute("icon"));
         // Every child is treated as a task element; there is no tag check here, unlike the VIP
         // parser.
+        if(null == element.Children)
+        {
+            return;
+        }
         foreach(SecurityElement child  in  element.Children)
         {
             CXMLTaskInfoUnitConfig cUnit  =  new CXMLTaskInfoUnitConfig();
@@ -212,6 +216,7 @@ public class CXMLVIPUnitConfig
 
         // Calling this twice on the same object appends to the lists again, because they are never
         // cleared.
+        if (null == element.Children) return;
         foreach (SecurityElement child in element.Children)
         {
             if (null == child) continue;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -120,17 +121,16 @@ public class ConfigTests : IDisposable
 	}
 
 	[Fact]
-	public void ChildlessElementEndsTheLoadButKeepsEarlierRows()
+	public void ChildlessElementIsLoadedWithTheRowsAfterIt()
 	{
-		// Every <vip> must have a child: the second one stops the load.
+		// The second <vip> has no child.
 		WriteUpdate("vip.xml", Encoding.UTF8.GetBytes(
 			"<root><vip lv=\"1\" dec=\"a\" special_dec=\"b\"><vipGive id=\"1\" itemId=\"0\" num=\"5\" bind=\"1\"/></vip>"
 			+ "<vip lv=\"2\" dec=\"a\" special_dec=\"b\"/><vip lv=\"3\" dec=\"a\" special_dec=\"b\"><vipGive id=\"1\"/></vip></root>"));
 		CXMLVIPConfig.ReleaseInstance();
 
 		List<CXMLVIPUnitConfig> lstVip = CXMLVIPConfig.singleton.GetAllVipData();
-		Assert.Single(lstVip);
-		Assert.Equal(1, lstVip[0].VipLevel);
+		Assert.Equal(new[] { 1, 2, 3 }, lstVip.Select(v => v.VipLevel));
 	}
 }
 
