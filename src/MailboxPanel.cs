@@ -140,8 +140,10 @@ public class MailboxPanel : MonoBehaviour
     private object OnMailboxMessageNumUpdate(object[] objs)
     {
         Network.stRequestMailsNum data = EventDispatcher.GetParamValue<Network.stRequestMailsNum>(0, objs);
-        // A null count, a count for the other tab, or zero mail all end in hiding every cell,
+        // A count for the other tab is ignored; a null count or zero mail ends in hiding every cell,
         // leaving an empty tab.
+        if (data != null && data.nMailType != CData.mailbox.currType)
+            return null;
         if (data != null && data.nMailType == CData.mailbox.currType && data.nNum > 0)
         {
             List<Network.stRequestMailsSubInfo> msgList = CData.mailbox.GetMsgList(-1);
