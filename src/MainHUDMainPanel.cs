@@ -387,7 +387,7 @@ public class MainHUDMainPanel : MonoBehaviour {
         {
             //vip礼包
             bShowOther = true;
-            CGlobalData.m_bCheckAndShowAutoShowPanelMonthCardGetReward = true;
+            CGlobalData.m_bCheckAndShowAutoShowPanelVIPGetReward = true;
             List<CItemUnitData> lstItem = new List<CItemUnitData>();
 
             CXMLVIPUnitConfig VIPConfig = CData.playerInfo.GetVipData(CData.playerInfo.PlayerVipLevel);
