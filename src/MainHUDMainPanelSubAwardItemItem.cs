@@ -48,10 +48,10 @@ public class MainHUDMainPanelSubAwardItemItem : MonoBehaviour {
                 Vector3 vPosStart = UICamera.mainCamera.ViewportToWorldPoint(vPosViewportStart);
                 Vector3 vPosEnd = UICamera.mainCamera.ViewportToWorldPoint(vPosViewportEnd);
 
-                // Converts the points into the item's own local space because the tweens below run
+                // Converts the points into the item's parent space because the tweens below run
                 // with local positions.
-                vPosStart = uiItem.transform.InverseTransformPoint(vPosStart);
-                vPosEnd = uiItem.transform.InverseTransformPoint(vPosEnd);
+                vPosStart = uiItem.transform.parent.InverseTransformPoint(vPosStart);
+                vPosEnd = uiItem.transform.parent.InverseTransformPoint(vPosEnd);
                 // Zeroing depth keeps the icon on the UI plane so it does not drift in front of or
                 // behind other widgets.
                 vPosStart.z = 0;
