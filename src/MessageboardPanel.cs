@@ -61,8 +61,7 @@ public class MessageboardPanel : MonoBehaviour
     void Start()
     {
         // Needs at least two config entries. Entry 0's item is shown as the cost only when the bag
-        // holds more than one of it; otherwise entry 1 is shown, but costItem keeps its current
-        // value.
+        // holds more than one of it; otherwise entry 1 is shown and costItem selects it.
         if (CData.item.GetBagItemNum(listData[0].Itemid) > 1)
         {
             costItem = 0;
@@ -71,6 +70,7 @@ public class MessageboardPanel : MonoBehaviour
         }
         else
         {
+            costItem = 1;
             CResManager.singleton.LoadItemUIRes(goodsIcon, listData[1].Itemid);
             goodsNum.text = listData[1].Num.ToString();
         }
