@@ -123,9 +123,17 @@ namespace Network
                 m_nStatus == (int)NET_STATUS.CONNTED)
             {
                 // GetStream throws if the socket is no longer connected.
-                if (m_client != null && m_client.GetStream() != null && m_client.GetStream().CanRead)
+                TcpClient client = m_client;
+                try
                 {
-                    return true;
+                    if (client != null && client.GetStream() != null && client.GetStream().CanRead)
+                    {
+                        return true;
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    return false;
                 }
             }
 
@@ -224,8 +232,8 @@ namespace Network
                 // running.
                 m_thdStop = false;
 
-                // Loop threads are created only once per client; after Close they exit on
-                // m_thdStop and their old references stay non-null.
+                // The loops of an earlier connection were joined and cleared above, so both
+                // start anew here.
                 if (m_thdMsgThreadRecv == null)
                 {
                     m_thdMsgThreadRecv = new Thread(RunMsgThreadRecv);
