@@ -681,7 +681,7 @@ namespace Network
             int nSize = bStrBuf.Length;
             // The check includes the length byte so the prefix is never written without its
             // string.
-            if (m_usSize + nSize + 1 > NetDefine.MAX_MSG_SIZE)
+            if (nSize > byte.MaxValue || m_usSize + nSize + 1 > NetDefine.MAX_MSG_SIZE)
             {
                 return false;
             }
