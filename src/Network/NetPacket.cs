@@ -54,9 +54,9 @@ namespace Network
             {
                 return msg;
             }
-            // Result is size bytes long but only size - 6 payload bytes are copied, so the last 6
-            // stay zero; e.g. size 20 copies 14 bytes. size must be at least the header size.
-            byte[] packet = new byte[size];
+            // Result holds only the size - 6 payload bytes that follow the header;
+            // e.g. size 20 copies 14 bytes. size must be at least the header size.
+            byte[] packet = new byte[size - NetDefine.DEFAULT_HEAD_SIZE];
             Array.Copy(msg, NetDefine.DEFAULT_HEAD_SIZE, packet, 0, size - NetDefine.DEFAULT_HEAD_SIZE);
             return packet;
         }
