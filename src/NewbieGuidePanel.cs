@@ -942,8 +942,15 @@ public class NewbieGuidePanel : MonoBehaviour
 
         uiSpriteTopSceneOBJ.topAnchor.absolute = 0;
 
-        // The strips stay active unless nMaskShow is 0. This path never reactivates strips that an
-        // earlier step hid.
+        uiSpriteLeftSceneOBJ.gameObject.SetActive(true);
+
+        uiSpriteRightSceneOBJ.gameObject.SetActive(true);
+
+        uiSpriteBottomSceneOBJ.gameObject.SetActive(true);
+
+        uiSpriteTopSceneOBJ.gameObject.SetActive(true);
+
+        // The strips stay active unless nMaskShow is 0.
         if (0 == newbieGuideCur.nMaskShow)
         {
             uiSpriteLeftSceneOBJ.gameObject.SetActive(false);
