@@ -315,9 +315,9 @@ public class QuickGamePanel : MonoBehaviour
             CUIPanelContral.ShowCommonConfirmPanelWithOkByKey("str_Function_No_Open");
             return;
         }
-        // Stored before UpdateInfo, which reads m_nBtnIndex to pick the configs shown.
+        // Stored before UpdateUI, which reads m_nBtnIndex to pick the configs shown.
         m_nBtnIndex = nBtnIndex;
-        UpdateInfo();
+        UpdateUI();
     }
 
     void UpdateBtnStatus()
