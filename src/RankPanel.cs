@@ -363,8 +363,9 @@ public class RankPanel : MonoBehaviour
                             {
                                 // 当最先条目减去自己当前条目等是0的时候就查询后面5条
                                 int headIndex = showDataList.Count - subItem.RamkData.rank;
-                                // Compares against levelRankMax on every tab.
-                                if (headIndex == 0 && CData.ranking.levelRankMax > subItem.RamkData.rank)
+                                // Compares against the current tab's board size.
+                                int[] arrRankMax = { CData.ranking.levelRankMax, CData.ranking.goldRankMax, CData.ranking.daJiangSaiRankMax, CData.ranking.championRankMax };
+                                if (headIndex == 0 && arrRankMax[btnType] > subItem.RamkData.rank)
                                 {
                                     CData.ranking.QueryRankList(subItem.RamkData.rank, subItem.RamkData.rank + 5, btnType);
                                 }
