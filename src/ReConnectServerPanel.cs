@@ -90,7 +90,8 @@ public class ReConnectServerPanel : MonoBehaviour
         if (!Mathf.Approximately(m_fTimeReConnectTime, 0f) &&
             RealTime.time - m_fTimeReConnectTime > fReConnectServerTime)
         {
-            ReConnectServer();
+            m_fTimeReConnectTime = 0f;
+            ReConnectServerFail();
         }
 
         //延时容错
