@@ -218,7 +218,7 @@ public class RechargePanel : MonoBehaviour {
         if (CGlobalData.n_RechargeType == 0)
         {
             // 金币充值
-            var goldData = CConfig.XMLRecharger.GetGoldData();
+            var goldData = paymentMethod == PaymentMethod.PAYMENT_VISA ? CConfig.XMLRecharger.GetGoldDataVISA() : CConfig.XMLRecharger.GetGoldData();
             if (goldData == null) return null;
             for (var i = 0; i < rechargShowData.Count && i < goldData.Count; ++i)
             {
@@ -228,7 +228,7 @@ public class RechargePanel : MonoBehaviour {
         else
         {
             // 钻石充值
-            var diamondData = CConfig.XMLRecharger.GetDiamondData();
+            var diamondData = paymentMethod == PaymentMethod.PAYMENT_VISA ? CConfig.XMLRecharger.GetDiamondDataVISA() : CConfig.XMLRecharger.GetDiamondData();
             if (diamondData == null) return null;
             for (var i = 0; i < rechargShowData.Count && i < diamondData.Count; ++i)
             {
