@@ -118,8 +118,8 @@ public class RechargePanelSubCardCharge : MonoBehaviour {
 	    // A new GUID is made for each request, so two submissions of the same card carry different
 	    // request IDs.
 	    System.Guid newGUID      = System.Guid.NewGuid();
-		String      serialNum    = m_serialNo.text;
-		String      pinNum       = m_pinNo.text;
+		String      serialNum    = Uri.EscapeDataString(m_serialNo.text);
+		String      pinNum       = Uri.EscapeDataString(m_pinNo.text);
 		String      spName       = m_strSPName;
 		String      account      = CData.playerInfo.GetAccountName();
 		String      waresType    = m_buyItemID.ToString();
