@@ -75,7 +75,7 @@ public class RechargePanelSubItem : MonoBehaviour
 
         // Prices ending in "000" are shortened to a K form. For example, 20000 becomes "20K" and
         // 15500 stays "15500".
-        if (data.CostEmoney.ToString().Substring(data.CostEmoney.ToString().Length - 3) == "000")
+        if (data.CostEmoney.ToString().EndsWith("000", StringComparison.Ordinal))
         {
             labelNeedMoney.text = data.CostEmoney.ToString().Remove(data.CostEmoney.ToString().Length - 3) + "K";
         }
