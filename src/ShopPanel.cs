@@ -79,6 +79,7 @@ public class ShopPanel : MonoBehaviour
         SetButtonStatus();
         m_goGunContainer.SetData();
         m_goPropContainer.SetData();
+        Utils.SetActiveSafety(m_goGunContainer.gameObject, true);
         Utils.SetActiveSafety(m_goPropContainer.gameObject, false);
         return null;
     }

@@ -145,6 +145,12 @@ namespace Game.Tests
 			Click("UI Root/ShopPanel(Clone)/MainPanel/Buttons/BtnProp");
 			ShopPanelSubItemCell[] arrCell = Cells<ShopPanelSubItemCell>("UI Root/ShopPanel(Clone)/MainPanel/PropContainer");
 			Assert.Equal(new[] { "50", "50", "200" }, Array.ConvertAll(arrCell, c => c.transform.FindChild("Label").GetComponent<UILabel>().text));
+			// Asked for again on the prop tab, it shows the gun tab's cannons.
+			Click(HUD + "BottomContainer/BtnShop");
+			m_srv.Game.Step(0.1f);
+			Assert.True(Find("UI Root/ShopPanel(Clone)/MainPanel/GunContainer").activeInHierarchy);
+			Click("UI Root/ShopPanel(Clone)/MainPanel/Buttons/BtnProp");
+			arrCell = Cells<ShopPanelSubItemCell>("UI Root/ShopPanel(Clone)/MainPanel/PropContainer");
 
 			// Lock: five for 50 gems.
 			Click(arrCell[1].transform.FindChild("BtnBuy").gameObject);
