@@ -148,6 +148,7 @@ public class ShopPanelSubGun : MonoBehaviour
         int xPos = (int)vecClonPos.x;
         int yPos = (int)vecClonPos.y;
         m_scView.ResetPosition();
+        m_posPageTurnBefore = m_scView.transform.localPosition;
         // Every pooled cell is hidden and moved back to the template position. Pages left over
         // from a longer earlier list then stay hidden.
         for (int i = 0; i < m_lstCell.Count; i++)

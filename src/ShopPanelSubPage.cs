@@ -33,6 +33,15 @@ public class ShopPanelSubPage : MonoBehaviour
 	{
 		this.m_nShopID = nShopID;
 		this.m_nPageCount = nPageCount;
+		this.nPageIndex = 0;
+		for (int j = 0; j < this.m_lstDot.Count; j++)
+		{
+			if (this.m_lstDot[j] != null)
+			{
+				UnityEngine.Object.Destroy(this.m_lstDot[j].gameObject);
+			}
+		}
+		this.m_lstDot.Clear();
 		// Centres the row on zero: with 3 pages and 40 spacing the first dot sits at -40, then 0
 		// and 40.
 		int num = (this.m_nPageCount - 1) * -ShopPanelSubPage.SPACEING_X / 2;

@@ -66,6 +66,7 @@ public class ShopPanelSubProp : MonoBehaviour
 		// Pooled page cells are hidden and moved back to the template position before being
 		// reused.
 		this.m_scView.ResetPosition();
+		this.m_posPageTurnBefore = this.m_scView.transform.localPosition;
 		for (int i = 0; i < this.m_lstCell.Count; i++)
 		{
 			this.m_lstCell[i].gameObject.SetActive(false);
