@@ -263,10 +263,9 @@ public class SignInPanel : MonoBehaviour
 		{
 			return null;
 		}
-		// Index of the day just claimed; with SignNum 0 it is -1, and the reward popup would then
-		// read at -1.
+		// Index of the day just claimed; with SignNum 0 it is -1, and no reward popup is sent.
 		int num = CData.signin.SignNum - 1;
-		if (num < this.items.Length && num < listSinginData.Count && UICamera.mainCamera != null)
+		if (num >= 0 && num < this.items.Length && num < listSinginData.Count && UICamera.mainCamera != null)
 		{
 			CXMLSinginUnitConfig cXMLSinginUnitConfig = listSinginData[CData.signin.SignNum - 1];
 			Vector3 position = UICamera.mainCamera.WorldToViewportPoint(this.items[num].transform.position);
