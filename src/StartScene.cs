@@ -31,7 +31,7 @@ public class StartScene : MonoBehaviour {
 			int layerBackground = m_background.layer;
 			for (int i=0; i<splashList.Count; i++)
 			{
-				if (splashList[i].gameObject == null)
+				if (splashList[i] == null)
 				{
 					continue;
 				}
