@@ -107,7 +107,8 @@ public class TaskPanelSubTaskCell : MonoBehaviour {
 			m_txtName.text = strTaskDesc;
 			if (taskInfo.nValue != 0)
 				fProgressBarValue = ((float)nTaskCurValue / taskInfo.nValue);
-			fProgressBarValue = 1f;
+			else
+				fProgressBarValue = 1f;
 		}
 
 		// The value is clamped to 1 because counters can pass the target.

@@ -183,7 +183,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ADailyTaskNotReachedIsRefusedThoughItsButtonIsOn()
+        public void ADailyTaskNotReachedHasItsButtonOff()
         {
             SPlayer p = Player("early");
             EnterHall("early");
@@ -197,7 +197,7 @@ namespace Game.Tests
             TaskPanelSubTaskCell catchRow = null;
             Assert.True(Wait(() => (catchRow = Shown<TaskPanelSubTaskCell>().FirstOrDefault(c => Label(c, "Name").Contains("Catch 100 fish"))) != null));
 
-            Click(Child(catchRow, "BtnGetAward"));
+            Assert.False(UICamera.Click(Child(catchRow, "BtnGetAward")));
             m_srv.Game.Step(0.5f);
             Assert.Equal(unMoney, CData.playerInfo.unMoney);
             Assert.Equal(ServerFixture.StartMoney, p.unMoney);
