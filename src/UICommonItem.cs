@@ -43,9 +43,12 @@ public class UICommonItem : MonoBehaviour
     {
         set
         {
-            // Gray is drawn as black tint; needs the background sprite and the icon to exist,
-            // since neither is null-checked here.
-            this.m_sprBg.color = !value ? Color.white : Color.black;
+            // Gray is drawn as black tint; the background sprite is optional, and the icon
+            // is expected to exist since it is not null-checked here.
+            if (this.m_sprBg != null)
+            {
+                this.m_sprBg.color = !value ? Color.white : Color.black;
+            }
             this.m_textureItemIcon.color = !value ? Color.white : Color.black;
         }
     }
