@@ -107,7 +107,8 @@ public class UserLoginPanelSubDecompressFile : MonoBehaviour
     {
         if (fPercentStep >= 1f && fPercentCur >= 1f)
         {
-            // Fires on every frame once the bar is complete, not just once.
+            // Fires once when the bar is complete.
+            fPercentStep = 0f;
             EventDispatcher.GameWorld.DispatchEvent("strLoginPanelDecompressFileSuccess");
         }
     }
