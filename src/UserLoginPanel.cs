@@ -445,12 +445,12 @@ public class UserLoginPanel : MonoBehaviour
      *        e.g. http://127.0.0.1:7601/notice.xml
      *
      *    <Notices>
-     *      <Notice><Tab>News</Tab><Title>Welcome</Title><Time>2025-01-01</Time><Content>One\nTwo</Content></Notice>
+     *      <Notice><Title>Welcome</Title><Tab>News</Tab><Time>2025-01-01</Time><Content>One\nTwo</Content></Notice>
      *    </Notices>
      *
      *    Only Notice elements under the root (a notice's page is picked by its position among all the
-     *    root's children). A Notice's children are read by position, tags free: the tab's label, the
-     *    heading, the time, the text (the two characters \n make a line break). One tab per Notice.
+     *    root's children). A Notice's children are read by position, tags free: the heading, the
+     *    tab's label, the time, the text (the two characters \n make a line break). One tab per Notice.
      */
     IEnumerator LoadServerList()
     {

@@ -173,7 +173,7 @@ public class UserLoginPanelSubNotice : MonoBehaviour
                             // The XML stores line breaks as the two characters backslash and n,
                             // and these are turned into real newlines.
                             var txt = testValue.Text.Replace("\\n", "\n");
-                            m_noticeList.Add(new Notice(title, pageTile, time, txt, i));
+                            m_noticeList.Add(new Notice(pageTile, title, time, txt, i));
                         }
                     }
                 }

@@ -113,16 +113,16 @@ namespace GameServer
 
         /// <summary>
         /// The login notice board (UserLoginPanelSubNotice): one page per Notice, its children read
-        /// by position as tab, title, time and text ("\n" in the text breaks the line): the server,
+        /// by position as title, tab, time and text ("\n" in the text breaks the line): the server,
         /// the versions it offers, its payments.
         /// </summary>
         string Notice(HttpListenerRequest request)
         {
             return string.Format(
                 "<Notices>\n" +
-                "  <Notice><Tab>News</Tab><Title>Local server</Title><Time>{0:yyyy-MM-dd}</Time><Content>The game server runs on this computer.\\nIts accounts are kept in its accounts file.</Content></Notice>\n" +
-                "  <Notice><Tab>Update</Tab><Title>Newest versions</Title><Time>{0:yyyy-MM-dd}</Time><Content>Program {1}\\nResources {2}</Content></Notice>\n" +
-                "  <Notice><Tab>Shop</Tab><Title>Payments</Title><Time>{0:yyyy-MM-dd}</Time><Content>No payment service stands behind this server: every payment answers unpaid.</Content></Notice>\n" +
+                "  <Notice><Title>Local server</Title><Tab>News</Tab><Time>{0:yyyy-MM-dd}</Time><Content>The game server runs on this computer.\\nIts accounts are kept in its accounts file.</Content></Notice>\n" +
+                "  <Notice><Title>Newest versions</Title><Tab>Update</Tab><Time>{0:yyyy-MM-dd}</Time><Content>Program {1}\\nResources {2}</Content></Notice>\n" +
+                "  <Notice><Title>Payments</Title><Tab>Shop</Tab><Time>{0:yyyy-MM-dd}</Time><Content>No payment service stands behind this server: every payment answers unpaid.</Content></Notice>\n" +
                 "</Notices>\n", DateTime.Now, ProgramVersion, ResVersion);
         }
 
