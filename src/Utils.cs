@@ -452,11 +452,11 @@ public static class Utils
         int nReplaceIndex = nMax - 1;
         for (int i = 0; i < nCount; i++)
         {
-            // The int overload of Range excludes its upper bound, so the slot picked always lies
+            // The int overload of Range excludes its upper bound, so the slot picked lies at or
             // below nReplaceIndex. The picked value is moved to the tail and the tail shrinks, so
             // no value repeats. nCount must not exceed nMax, or nReplaceIndex goes negative and
             // the list index throws.
-            int index1 = UnityEngine.Random.Range(0, nReplaceIndex);
+            int index1 = UnityEngine.Random.Range(0, nReplaceIndex + 1);
             int nTemp = lstInt[nReplaceIndex];
             lstInt[nReplaceIndex] = lstInt[index1];
             lstInt[index1] = nTemp;
