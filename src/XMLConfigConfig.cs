@@ -71,8 +71,8 @@ public class CXMLUnitFishConfig
     }
 
     /// <summary>
-    /// Convert.ToSingle turns an absent "scale" into 0, not the 1.0 default, and parses with the
-    /// current culture's decimal separator. A missing integer attribute gives 0; an empty one
+    /// An absent "scale" keeps the 1.0 default, and a present one is parsed with the invariant
+    /// culture's decimal separator. A missing integer attribute gives 0; an empty one
     /// throws.
     /// </summary>
     public void Init(SecurityElement element)
@@ -86,7 +86,7 @@ public class CXMLUnitFishConfig
         m_strName = CConfigUtilities.LocalizeConfigStr(element.Attribute("name"));
         // The model path is kept as written, without LocalizeConfigStr.
         m_strModelPath = element.Attribute("modelUrl");
-        m_fScale = System.Convert.ToSingle(element.Attribute("scale"));
+        if (null != element.Attribute("scale")) m_fScale = System.Convert.ToSingle(element.Attribute("scale"), System.Globalization.CultureInfo.InvariantCulture);
         m_nLayer = System.Convert.ToInt32(element.Attribute("layer"));
     }
 }
@@ -256,8 +256,8 @@ public class CXMLUnitGunConfig
     }
 
     /// <summary>
-    /// Same rules as the fish entry: absent numeric attributes become 0, including the three scales
-    /// whose field defaults are 1.0.
+    /// Same rules as the fish entry: absent integer attributes become 0, while the three scales
+    /// keep their 1.0 field defaults.
     /// </summary>
     public void Init(SecurityElement element)
     {
@@ -269,13 +269,13 @@ public class CXMLUnitGunConfig
         m_nID = System.Convert.ToInt32(element.Attribute("id"));
         m_strName = CConfigUtilities.LocalizeConfigStr(element.Attribute("name"));
         m_strModelPath = element.Attribute("modelUrl");
-        m_fScale = System.Convert.ToSingle(element.Attribute("scale"));
+        if (null != element.Attribute("scale")) m_fScale = System.Convert.ToSingle(element.Attribute("scale"), System.Globalization.CultureInfo.InvariantCulture);
         m_nBullet = System.Convert.ToInt32(element.Attribute("bullet"));
         m_nBullet2 = System.Convert.ToInt32(element.Attribute("bullet2"));
         m_nHit = System.Convert.ToInt32(element.Attribute("hit"));
-        m_fHitScale = System.Convert.ToSingle(element.Attribute("hitScale"));
+        if (null != element.Attribute("hitScale")) m_fHitScale = System.Convert.ToSingle(element.Attribute("hitScale"), System.Globalization.CultureInfo.InvariantCulture);
         m_nFire = System.Convert.ToInt32(element.Attribute("fire"));
-        m_fFireScale = System.Convert.ToSingle(element.Attribute("fireScale"));
+        if (null != element.Attribute("fireScale")) m_fFireScale = System.Convert.ToSingle(element.Attribute("fireScale"), System.Globalization.CultureInfo.InvariantCulture);
         m_nLen = System.Convert.ToInt32(element.Attribute("len"));
         m_nBulletPos = System.Convert.ToInt32(element.Attribute("bulletPos"));
         m_strDesc = CConfigUtilities.LocalizeConfigStr(element.Attribute("desc"));
