@@ -17,7 +17,7 @@ public class iTweenKey
     public const string Position = "position";
     public const string Scale = "scale";
     public const string Space = "space";
-    public const string ValueColor = "namevaluecolor";
+    public const string ValueColor = "namedcolorvalue";
     public const string OnUpdate = "onupdate";
     public const string OnUpdateTarget = "onupdatetarget";
     public const string OnUpdateParams = "onupdateparams";
