@@ -751,7 +751,7 @@ public class CFightData : Singleton<CFightData>
 	/// <param name="nBetRate"></param>
 	public	void QueryShot(UInt16 usAngleValue, UInt16 usShotID, UInt32 unBetValue, byte ucVirtualPos, uint nBetRate)
 	{
-		byte ucBulletNeedReb = (byte)1;
+		byte ucBulletNeedReb = 1;
 		Network.CMsgShot msg = new Network.CMsgShot();
 		// The bet is narrowed to UInt16, so values above 65535 keep only their low 16 bits. The
 		// bullet-rebound flag is always sent as 1.

@@ -1279,7 +1279,7 @@ public class CFightStage: MonoBehaviour
         {
             // The guide kill happens only on the client, so the local gold is credited here, then
             // the normal death event is dispatched with no prop awards.
-            roleData.unGoldNum += (uint)nGoldMoney;
+            roleData.unGoldNum += nGoldMoney;
         }
 
         // 鱼死亡

@@ -224,7 +224,7 @@ public class CFishPathConfig : SingletonConfig<CFishPathConfig>, IConfigLoaderIn
 
                 short x = BitConverter.ToInt16(arrx, 0);
                 short y = BitConverter.ToInt16(arry, 0);
-                short angle = (short)BitConverter.ToInt16(arrangle, 0);   // 不需要顺时针，后面会统一反转
+                short angle = BitConverter.ToInt16(arrangle, 0);   // 不需要顺时针，后面会统一反转
 
                 TrackPoint trackpoint = new TrackPoint();
                 // Scaling casts back to short, which truncates toward zero: raw x 1234 becomes 123

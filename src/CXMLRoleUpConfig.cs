@@ -52,7 +52,7 @@ public class CXMLRoleUpConfig : SingletonConfig<CXMLRoleUpConfig>, IConfigLoader
             SecurityElement childElement;
             foreach (SecurityElement childCell in doc.Children)
             {
-                childElement = childCell as SecurityElement;
+                childElement = childCell;
 
                 // 子节点为空
                 if (childElement == null)

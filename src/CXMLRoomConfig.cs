@@ -48,7 +48,7 @@ public class CXMLRoomConfig : SingletonConfig<CXMLRoomConfig>, IConfigLoaderInTi
             SecurityElement childElement;
             foreach (SecurityElement childCell in doc.Children)
             {
-                childElement = childCell as SecurityElement;
+                childElement = childCell;
 
                 // 子节点为空
                 if (childElement == null)

@@ -58,7 +58,7 @@ public class CXMLSigninConfig : SingletonConfig<CXMLSigninConfig>, IConfigLoader
             SecurityElement childElement;
             foreach (SecurityElement childCell in doc.Children)
             {
-                childElement = childCell as SecurityElement;
+                childElement = childCell;
 
                 // 子节点为空
                 if (childElement == null)

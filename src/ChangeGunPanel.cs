@@ -55,7 +55,7 @@ public class ChangeGunPanel : MonoBehaviour {
 		
 		m_lstCell = m_scWrap.InitChilds<ChangeGunPanelSubGunCell>(m_gunCell, 8, 1, m_perPageWidth, 0, false);
 		
-		m_scWrap.InitWrapInfo((int)m_perPageWidth, string.Empty);
+		m_scWrap.InitWrapInfo(m_perPageWidth, string.Empty);
 
 		m_btnLeft = transform.FindChild ("MainPanel/BtnLeft").GetComponent<ExButton> ();
 

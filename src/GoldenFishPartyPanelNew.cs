@@ -348,7 +348,7 @@ public class FreeLuckDarwPanel : MonoBehaviour
                 if (rewardConfig != null)
                 {
                     // Only the first item and amount of the guide reward are used.
-                    CData.fight.UpdataLstItemByNewbieGuide(rewardConfig.arrItemID[0], (int)rewardConfig.arrItemAmount[0]);
+                    CData.fight.UpdataLstItemByNewbieGuide(rewardConfig.arrItemID[0], rewardConfig.arrItemAmount[0]);
                 }
             }
 

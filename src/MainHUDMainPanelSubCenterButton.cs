@@ -108,7 +108,7 @@ public class MainHUDMainPanelSubCenterButton : MonoBehaviour {
             {
                 // A positive result is the amount of coins the player is still short to enter this
                 // room type.
-                int nNeedMoney = CData.playerInfo.GetEnterNeedMoney((int)nRoomType);
+                int nNeedMoney = CData.playerInfo.GetEnterNeedMoney(nRoomType);
                 if (nNeedMoney > 0)
                 {
                     string strTxt = CConfig.CString.FormatStr("strHudMoneyNotSatisfied", nNeedMoney);
@@ -299,7 +299,7 @@ public class MainHUDMainPanelSubCenterButton : MonoBehaviour {
                 {
                     if (CData.playerInfo.unGunBetValue < configUnitConfig.nData1)
                     {
-                        nLockNum = (int)configUnitConfig.nData1;
+                        nLockNum = configUnitConfig.nData1;
                     }
                 }
             }

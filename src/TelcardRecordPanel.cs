@@ -10,9 +10,9 @@ public class TelcardRecordPanel : MonoBehaviour {
 	UIGrid pfbParent;
 	void Awake() {
 		scrollView = transform.FindChild ("MainPanel/Scroll View").gameObject.GetComponent<UIScrollView> ();
-		recordItem = ((UIScrollView)scrollView).transform.FindChild ("recordItem").gameObject;
+		recordItem = scrollView.transform.FindChild ("recordItem").gameObject;
 		recordItem.SetActive (false);
-		pfbParent = ((UIScrollView)scrollView).transform.FindChild ("GameObject").GetComponent<UIGrid> ();
+		pfbParent = scrollView.transform.FindChild ("GameObject").GetComponent<UIGrid> ();
 
 		ExButton btnClose = transform.FindChild ("MainPanel/btnClose").GetComponent<ExButton> ();
 		btnClose.onClick.Add (new EventDelegate (OnBtnCloseClick));

@@ -308,7 +308,7 @@ public class VIPPanel : MonoBehaviour
                     {
                         sItem.gameObject.SetActive(true);
 
-                        if (showDataList != null && index < (int)showDataList.Count && index >= 0)
+                        if (showDataList != null && index < showDataList.Count && index >= 0)
                         {
                             sItem.ShowData(showDataList[index]);
                             sItem.OnClickView = OnView;
