@@ -342,7 +342,7 @@ public class AllPeoplePanel : MonoBehaviour {
 	private object OnShowUIToScreen(params object[] objs)
 	{
 		int nUIID = EventDispatcher.GetParamValue<int>(0, objs);
-		if (nUIID == 2007)
+		if (nUIID == CUIIDDefine.UI_ALL_PEOPLE_PANEL_ID)
 		{
 			UpdateUI();
 		}

@@ -86,7 +86,7 @@ public class AthleticsCenterPanel : MonoBehaviour
     {
         int nPanelId = EventDispatcher.GetParamValue<int>(0, objs);
         // 1013 is this panel's ID. Any other panel's show event is ignored.
-        if (nPanelId != 1013)
+        if (nPanelId != CUIIDDefine.UI_ATHLETICSCENTER_PANEL_ID)
         {
             return null;
         }

@@ -139,7 +139,7 @@ public class BagPanel : MonoBehaviour
     {
         int nPanelId = EventDispatcher.GetParamValue<int>(0, objs);
         // 1009 is this panel's ID.
-        if (nPanelId != 1009) //不是背包的UI则直接返回.
+        if (nPanelId != CUIIDDefine.UI_BAG_PANEL_ID) //不是背包的UI则直接返回.
         {
             return null;
         }

@@ -57,7 +57,7 @@ public class ContinuosLoginRewardPanel : MonoBehaviour
         int uiId = EventDispatcher.GetParamValue<int>(0, objs);
         
         // The event is broadcast for every UI, so only id 1035 initializes this panel.
-        if (uiId != 1035)
+        if (uiId != CUIIDDefine.UI_CONTINOSLOGINREWARD_PANEL_ID)
         {
             return null;
         }
@@ -184,7 +184,7 @@ public class ContinuosLoginRewardPanel : MonoBehaviour
 
     void OnClickBtnClose(GameObject go)
     {
-        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", new object[] { 1035 });
+        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", new object[] { CUIIDDefine.UI_CONTINOSLOGINREWARD_PANEL_ID });
     }
 
     #endregion
@@ -228,9 +228,9 @@ public class ContinuosLoginRewardPanel : MonoBehaviour
     {
         int uiId = EventDispatcher.GetParamValue<int>(0, objs);
         
-        if (uiId == 1035)
+        if (uiId == CUIIDDefine.UI_CONTINOSLOGINREWARD_PANEL_ID)
         {
-            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", new object[] { 1035 });
+            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", new object[] { CUIIDDefine.UI_CONTINOSLOGINREWARD_PANEL_ID });
         }
         return null;
     }

@@ -262,9 +262,9 @@ public class ConversionPanel : MonoBehaviour
     private object OnEventShowUIToScreen(params object[] objs)
     {
         int uiId = EventDispatcher.GetParamValue<int>(0, objs);
-        if (uiId == 1027)
+        if (uiId == CUIIDDefine.UI_CONVERSION_PANEL_ID)
         {
-            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", new object[] { 1027 });
+            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", new object[] { CUIIDDefine.UI_CONVERSION_PANEL_ID });
         }
         return null;
     }
@@ -274,7 +274,7 @@ public class ConversionPanel : MonoBehaviour
     /// </summary>
     void OnBtnCloseClick()
     {
-        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", new object[] { 1027 });
+        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", new object[] { CUIIDDefine.UI_CONVERSION_PANEL_ID });
     }
     /// <summary>
     /// 兑换

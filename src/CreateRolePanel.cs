@@ -53,7 +53,7 @@ public class CreateRolePanel : MonoBehaviour
     private object OnLoadUIComplete(params object[] objs)
     {
         int uiId = EventDispatcher.GetParamValue<int>(0, objs);
-        if (uiId != 1016)
+        if (uiId != CUIIDDefine.UI_CREATE_ROLE_PANEL_ID)
         {
             return null;
         }

@@ -546,7 +546,7 @@ public class FightHUDMainPanel : MonoBehaviour
         int nUIFormId = EventDispatcher.GetParamValue<int>(0, objs);
         // Layout, music and the side panels are rebuilt only when form 1003 is shown; every other
         // form id is ignored.
-        if (1003 == nUIFormId)
+        if (CUIIDDefine.UI_FIGHT_HUD_MAIN_PANEL_ID == nUIFormId)
         {
             bool bShowMask = false;
             bool bShowJiNeng = true;

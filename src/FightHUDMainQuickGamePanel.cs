@@ -68,7 +68,7 @@ public class FightHUDMainQuickGamePanel : MonoBehaviour
     {
         int nScreen = EventDispatcher.GetParamValue<int>(0, objs);
         // Refreshes only when screen 2002 is announced; other screen ids are ignored.
-        if (nScreen == 2002)
+        if (nScreen == CUIIDDefine.UI_FIGHT_HUD_QUICK_GAME_PANEL_ID)
         {
             UpdateUI();
         }

@@ -26,7 +26,7 @@ public class FightResultDaJiangMatchPanel : MonoBehaviour
     private object OnShowUIToScreen(params object[] objs)
     {
         int nScreen = EventDispatcher.GetParamValue<int>(0, objs);
-        if(nScreen != 2003)
+        if(nScreen != CUIIDDefine.UI_FIGHT_RESULT_DAJIANG_MATCH_PANEL_ID)
             return null;
 
         CommonDefine.ROOM_TYPE type = CData.fight.GetRoomType();

@@ -40,7 +40,7 @@ public class FightResultQuickGameMatchPanel : MonoBehaviour
     {
         int nScreen = EventDispatcher.GetParamValue<int>(0, objs);
 
-        if (nScreen != 2004)
+        if (nScreen != CUIIDDefine.UI_FIGHT_RESULT_QUICKGAME_MATCH_PANEL_ID)
             return null;
 
         if(CData.fight.m_arrQuickGamePlayer.Length <= 0)

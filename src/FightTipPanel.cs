@@ -53,7 +53,7 @@ public class FightTipPanel : MonoBehaviour {
     {
         int nUIID = EventDispatcher.GetParamValue<int>(0, objs);
         // Only the load event for UI 2001 refreshes this banner.
-        if (nUIID != 2001)
+        if (nUIID != CUIIDDefine.UI_FIGHT_TIP_PANEL_ID)
         {
             return null;
         }

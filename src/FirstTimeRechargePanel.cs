@@ -60,7 +60,7 @@ public class FirstTimeRechargePanel : MonoBehaviour
     {
         int nUIID = EventDispatcher.GetParamValue<int>(0, objs);
         // Only the load event for UI 1019 fills this panel.
-        if (nUIID != 1019) return null;//首冲界面
+        if (nUIID != CUIIDDefine.UI_FIRSTTIMERESHARGR_PANEL_ID) return null;//首冲界面
 
         ShowUI();
         return null;

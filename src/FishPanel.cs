@@ -62,7 +62,7 @@ public class FishPanel : MonoBehaviour
     {
         int nUIID = EventDispatcher.GetParamValue<int>(0, objs);
         // Only the load event for UI 1041 fills the guide.
-        if (nUIID != 1041) return null;
+        if (nUIID != CUIIDDefine.UI_FISH_PANEL_ID) return null;
         SetBottomScViewData();
         SetCenterScViewData();
         // The config rate is a fraction shown as a whole percentage; for example 0.15 becomes 15.

@@ -92,7 +92,7 @@ public class MailboxPanel : MonoBehaviour
     private object OnLoadUIComplete(params object[] objs)
     {
         int uiID = EventDispatcher.GetParamValue<int>(0, objs);
-        if (uiID == 1040)
+        if (uiID == CUIIDDefine.UI_MAILBOX_PANEL_ID)
         {
             // The event tab is opened once the UI has finished loading, which also fills its list.
             m_toggle.InitState((int idx) => { OnBtnActiveMsgClick(m_btnActiveMsg); });
@@ -103,9 +103,9 @@ public class MailboxPanel : MonoBehaviour
     private object OnEventShowUIToScreen(params object[] objs)
     {
         int nUIID = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nUIID == 1040)
+        if (nUIID == CUIIDDefine.UI_MAILBOX_PANEL_ID)
         {
-            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", 1040);
+            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", CUIIDDefine.UI_MAILBOX_PANEL_ID);
         }
         return null;
     }
@@ -200,7 +200,7 @@ public class MailboxPanel : MonoBehaviour
 
     private void OnBtnCloseClick()
     {
-        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", 1040);
+        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", CUIIDDefine.UI_MAILBOX_PANEL_ID);
     }
 
     #endregion

@@ -712,7 +712,7 @@ public class MainHUDMainPanel : MonoBehaviour {
 
     object OnQueryDataSuccess(params object[] objs)
     {
-        if (!CUIManager.singleton.IsUIPanelVisiableByID(1000)) { return null; }
+        if (!CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID)) { return null; }
         CNewbieGuideManager.singleton.CheckAndShowNewbieGuideWidget();
         SetData();
         CheckAndShowAutoShowPanel();

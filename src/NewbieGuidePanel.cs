@@ -244,7 +244,7 @@ public class NewbieGuidePanel : MonoBehaviour
     {
         int ID = EventDispatcher.GetParamValue<int>(0, objs);
 
-        if (ID == 1004)
+        if (ID == CUIIDDefine.UI_NEWBIE_GUIDE_PANEL_ID)
         {
             CNewbieGuideManager.singleton.CheckAndShowNewbieGuideWidget();
         }

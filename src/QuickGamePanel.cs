@@ -128,7 +128,7 @@ public class QuickGamePanel : MonoBehaviour
     {
         int iID = EventDispatcher.GetParamValue<int>(0, objs);
         // Other UI loads fire the same event; only ID 1014 refreshes this panel.
-        if (iID != 1014)
+        if (iID != CUIIDDefine.UI_QUECK_GAME_PANEL_ID)
             return null;
 
         // The team type is read on each open and the tier resets to the first, so a reopened panel

@@ -54,7 +54,7 @@ public class SetNamePanel : MonoBehaviour
     object OnLoadUIComplete(params object[] objs)
     {
         int nUIID = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nUIID != 1046)
+        if (nUIID != CUIIDDefine.UI_SET_NAME_PANEL_ID)
         {
             return null;
         }

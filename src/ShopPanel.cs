@@ -69,7 +69,7 @@ public class ShopPanel : MonoBehaviour
     object OnLoadUIComplete(params object[] objs)
     {
         int nUIID = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nUIID != 1023)
+        if (nUIID != CUIIDDefine.UI_SHOP_PANEL_ID)
         {
             return null;
         }
@@ -87,16 +87,16 @@ public class ShopPanel : MonoBehaviour
     object OnEventShowUIToScreen(params object[] objs)//显示界面事件回调
     {
         int nUIID = EventDispatcher.GetParamValue<int>(0, objs);
-        if (nUIID == 1023)
+        if (nUIID == CUIIDDefine.UI_SHOP_PANEL_ID)
         {
-            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", 1023);
+            EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", CUIIDDefine.UI_SHOP_PANEL_ID);
         }
         return null;
     }
 
     void OnBtnCloseClick(GameObject go)
     {
-        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", 1023);
+        EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", CUIIDDefine.UI_SHOP_PANEL_ID);
     }
 
     object OnShopGun(params object[] objs)

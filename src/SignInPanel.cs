@@ -87,7 +87,7 @@ public class SignInPanel : MonoBehaviour
 	{
 		int paramValue = EventDispatcher.GetParamValue<int>(0, objs);
 		// 1015 is the ID this panel reacts to; other panels' load events are ignored.
-		if (paramValue != 1015)
+		if (paramValue != CUIIDDefine.UI_SIGNIN_PANEL_ID)
 		{
 			return null;
 		}
@@ -100,11 +100,11 @@ public class SignInPanel : MonoBehaviour
 	private object OnShowUIToScreen(params object[] objs)
 	{
 		int paramValue = EventDispatcher.GetParamValue<int>(0, objs);
-		if (paramValue == 1015)
+		if (paramValue == CUIIDDefine.UI_SIGNIN_PANEL_ID)
 		{
 			EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", new object[]
 			{
-				1015
+				CUIIDDefine.UI_SIGNIN_PANEL_ID
 			});
 		}
 		return null;
@@ -190,7 +190,7 @@ public class SignInPanel : MonoBehaviour
 	{
 		EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", new object[]
 		{
-			1015
+			CUIIDDefine.UI_SIGNIN_PANEL_ID
 		});
 	}
 

@@ -157,7 +157,7 @@ public class SystemSetPanel : MonoBehaviour
 	{
 		int sceneType = EventDispatcher.GetParamValue<int>(CEvent.EventParamIndex.EVENT_PARAM_INDEX_0, objs);
 		
-		if (sceneType != 1044)
+		if (sceneType != CUIIDDefine.UI_SYSTEM_SET_PANEL_ID)
 			return null;
 
 		//语言

@@ -112,7 +112,7 @@ public class TaskPanel : MonoBehaviour
 		int sceneType = EventDispatcher.GetParamValue<int>(CEvent.EventParamIndex.EVENT_PARAM_INDEX_0, objs);
 		
 		// The initial novice-status, novice and daily requests go out only for scene type 1031.
-		if (sceneType != 1031)
+		if (sceneType != CUIIDDefine.UI_TASK_PANEL_ID)
 			return null;
 
 		//初始化第一次
@@ -126,9 +126,9 @@ public class TaskPanel : MonoBehaviour
 	object OnEventShowUIToScreen(params object[] objs)
 	{
 		int nSceneType = EventDispatcher.GetParamValue<int>(CEvent.EventParamIndex.EVENT_PARAM_INDEX_0, objs);
-		if(nSceneType == 1031)
+		if(nSceneType == CUIIDDefine.UI_TASK_PANEL_ID)
 		{
-			EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", 1031);
+			EventDispatcher.GameWorld.DispatchEvent("str_open_ui_animation", CUIIDDefine.UI_TASK_PANEL_ID);
 		}
 		return null;
 	}
@@ -227,7 +227,7 @@ public class TaskPanel : MonoBehaviour
 	//关闭按钮
 	private void OnBtnCloseClick()
 	{
-		EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", 1031);
+		EventDispatcher.GameWorld.DispatchEvent("str_close_ui_animation", CUIIDDefine.UI_TASK_PANEL_ID);
 	}
 	//新手任务按钮
 	private void OnBtnNoviceClick()
