@@ -275,9 +275,9 @@ public class CGameApp : MonoBehaviour
             {
                 // Panel 1006 opens only if it is not already visible, so repeated Escape presses
                 // do not stack it.
-                if (!CUIManager.singleton.IsUIPanelVisiableByID(1006))
+                if (!CUIManager.singleton.IsUIPanelVisiableByID(CUIIDDefine.UI_EXIT_GAME_PANEL_ID))
                 {
-                    CUIManager.singleton.LoadUIPanelToScene(1006);
+                    CUIManager.singleton.LoadUIPanelToScene(CUIIDDefine.UI_EXIT_GAME_PANEL_ID);
                 }
             }
             else

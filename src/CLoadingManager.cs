@@ -439,8 +439,8 @@ public class CLoadingModelLoadManager : Singleton<CLoadingModelLoadManager>
         }
         else
         {
-            nLoadID = 1004;
-            CUIManager.singleton.PreLoadUIPanelToScene(1004);
+            nLoadID = CUIIDDefine.UI_NEWBIE_GUIDE_PANEL_ID;
+            CUIManager.singleton.PreLoadUIPanelToScene(CUIIDDefine.UI_NEWBIE_GUIDE_PANEL_ID);
         }
     }
 
@@ -481,7 +481,7 @@ public class CLoadingModelLoadManager : Singleton<CLoadingModelLoadManager>
         int nLoadId = EventDispatcher.GetParamValue<int>(0, objs);
         // Only a completion for panel 1004 that this manager asked for releases the guide slot.
         // nLoadID is reset so a second event is ignored.
-        if (nLoadId == 1004 && nLoadID == nLoadId)
+        if (nLoadId == CUIIDDefine.UI_NEWBIE_GUIDE_PANEL_ID && nLoadID == nLoadId)
         {
             EventDispatcher.GameWorld.DispatchEvent("LoadManagerOccupiedEvent", "preLoadNewbieGuidePanelLoaderSuccess");
             nLoadID = 0;

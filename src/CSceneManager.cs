@@ -190,12 +190,12 @@ public class CSceneManager : Singleton<CSceneManager>
                         if (CData.playerInfo.IsNewRole())
                         {
                             CLoadingManager.singleton.AddSyncLoadEvent(new CLoadEventHandler(CConfigLoader.Init), 1, string.Empty);
-                            CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), 1000, 1,
-                                                                                CUIManager.singleton.GetPreLoadUILoadEventString(1000), string.Empty);
-                            CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), 1004, 1,
-                                                                                CUIManager.singleton.GetPreLoadUILoadEventString(1004), string.Empty);
-                            CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), 1016, 1,
-                                                                                CUIManager.singleton.GetPreLoadUILoadEventString(1016), string.Empty);
+                            CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID, 1,
+                                                                                CUIManager.singleton.GetPreLoadUILoadEventString(CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID), string.Empty);
+                            CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), CUIIDDefine.UI_NEWBIE_GUIDE_PANEL_ID, 1,
+                                                                                CUIManager.singleton.GetPreLoadUILoadEventString(CUIIDDefine.UI_NEWBIE_GUIDE_PANEL_ID), string.Empty);
+                            CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), CUIIDDefine.UI_CREATE_ROLE_PANEL_ID, 1,
+                                                                                CUIManager.singleton.GetPreLoadUILoadEventString(CUIIDDefine.UI_CREATE_ROLE_PANEL_ID), string.Empty);
                         }
                         else
                         {
@@ -204,8 +204,8 @@ public class CSceneManager : Singleton<CSceneManager>
 
                             CLoadingManager.singleton.AddSyncLoadEvent(new CLoadEventHandler(CConfigLoader.Init), 1, string.Empty);
                             CLoadingManager.singleton.AddSyncLoadEvent(new CLoadEventHandler(CLoadingModelLoadManager.singleton.LoadNewbieGuidePanel), 1, string.Empty);
-                            CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), 1000, 1,
-                                                                                CUIManager.singleton.GetPreLoadUILoadEventString(1000), string.Empty);
+                            CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID, 1,
+                                                                                CUIManager.singleton.GetPreLoadUILoadEventString(CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID), string.Empty);
                         }
                     }
                     else if (bFromFightScene)
@@ -214,15 +214,15 @@ public class CSceneManager : Singleton<CSceneManager>
 
                         // Returning from a fight restores the panels saved on the way in instead
                         // of preloading panel 1000.
-                        CUIManager.singleton.CheckInRecoverScenePanel(1000, UI_RECOVER_SCENE_PANEL_TYPE.UI_RECOVER_SCENE_PANEL_TYPE_NONE);
+                        CUIManager.singleton.CheckInRecoverScenePanel(CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID, UI_RECOVER_SCENE_PANEL_TYPE.UI_RECOVER_SCENE_PANEL_TYPE_NONE);
                         CLoadingManager.singleton.AddAsyncLoadEvent(new CLoadEventHandler(CUIManager.singleton.PreRecoverScenePanel), 100, "RecoverAllUILoadEvent", string.Empty);
                     }
                     else
                     {
                         CLoadingManager.singleton.AddOccupiedLoadEvent("loginLobbyServerSuccessQueryDataSuccess");
 
-                        CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), 1000, 1,
-                                                                            CUIManager.singleton.GetPreLoadUILoadEventString(1000), string.Empty);
+                        CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID, 1,
+                                                                            CUIManager.singleton.GetPreLoadUILoadEventString(CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID), string.Empty);
                     }
 
                     CLoadingManager.singleton.StartLoadEvent(STR_SCENE_MAIN);
@@ -243,8 +243,8 @@ public class CSceneManager : Singleton<CSceneManager>
 
                     CLoadingManager.singleton.AddSyncLoadEvent(new CLoadEventHandler(CLoadingModelLoadManager.singleton.LoadMainTexture), 1, string.Empty);
                     CLoadingManager.singleton.AddSyncLoadEvent(new CLoadEventHandler(CLoadingModelLoadManager.singleton.LoadNewbieGuidePanel), 1, string.Empty);
-                    CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), 1003, 1,
-                                                                        CUIManager.singleton.GetPreLoadUILoadEventString(1003), string.Empty);
+                    CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), CUIIDDefine.UI_FIGHT_HUD_MAIN_PANEL_ID, 1,
+                                                                        CUIManager.singleton.GetPreLoadUILoadEventString(CUIIDDefine.UI_FIGHT_HUD_MAIN_PANEL_ID), string.Empty);
 
                     // Only the fast-begin and fast-match room types preload panel 2002; the two
                     // match types and any unlisted type add nothing.
@@ -262,8 +262,8 @@ public class CSceneManager : Singleton<CSceneManager>
                         case CommonDefine.ROOM_TYPE.ROOM_40_FAST_MATCH_ZHONGJI:
                         case CommonDefine.ROOM_TYPE.ROOM_40_FAST_MATCH_GAOJI:
                         case CommonDefine.ROOM_TYPE.ROOM_40_FAST_MATCH_JINGYING:
-                            CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), 2002, 1,
-                                                                                CUIManager.singleton.GetPreLoadUILoadEventString(2002), string.Empty);
+                            CLoadingManager.singleton.AddAsyncLoadEventParamInt(new CLoadEventHandlerParamInt(CUIManager.singleton.PreLoadUIPanelToScene), CUIIDDefine.UI_FIGHT_HUD_QUICK_GAME_PANEL_ID, 1,
+                                                                                CUIManager.singleton.GetPreLoadUILoadEventString(CUIIDDefine.UI_FIGHT_HUD_QUICK_GAME_PANEL_ID), string.Empty);
                             break;
                     }
 
@@ -398,17 +398,17 @@ public class CSceneManager : Singleton<CSceneManager>
         }
         else if (IsInFightScene())
         {
-            CUIManager.singleton.LoadUIPanelToScene(1003);
+            CUIManager.singleton.LoadUIPanelToScene(CUIIDDefine.UI_FIGHT_HUD_MAIN_PANEL_ID);
         }
         else if (IsInMainScene())
         {
             if (IsLoginScene(strRealLastScene)) // 如果是登陆场景的话
             {
-                CUIManager.singleton.LoadUIPanelToScene(1000);
+                CUIManager.singleton.LoadUIPanelToScene(CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID);
 
                 if (CData.playerInfo.IsNewRole())
                 {
-                    CUIManager.singleton.LoadUIPanelToScene(1016);
+                    CUIManager.singleton.LoadUIPanelToScene(CUIIDDefine.UI_CREATE_ROLE_PANEL_ID);
                 }
             }
             else if (IsFightScene(strRealLastScene))
@@ -417,7 +417,7 @@ public class CSceneManager : Singleton<CSceneManager>
             }
             else
             {
-                CUIManager.singleton.LoadUIPanelToScene(1000);
+                CUIManager.singleton.LoadUIPanelToScene(CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID);
             }
         }
 
@@ -438,7 +438,7 @@ public class CSceneManager : Singleton<CSceneManager>
 
         if (!IsInLoadingScene())
         {
-            CUIManager.singleton.HideUIByID(1008);
+            CUIManager.singleton.HideUIByID(CUIIDDefine.UI_COMMON_PANEL_LOADING_PANEL_ID);
         }
 
         // 加载界面的根节点是实例化的  1.在登录场景中检查  2.在其他场景中检查
@@ -453,7 +453,7 @@ public class CSceneManager : Singleton<CSceneManager>
             if (CSceneManager.singleton.IsInActiveScene())
             {
                 // Lobby 和 Fight
-                CUIPanelContral.ShowPanelByID(2008);
+                CUIPanelContral.ShowPanelByID(CUIIDDefine.UI_RECONNECTSERVER_PANEL_ID);
             }
 
             bForceLoadCompleteByDisconnect = false;

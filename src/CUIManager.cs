@@ -774,7 +774,7 @@ public class CUIManager : MonoBehaviour {
         {
             switch (nUIID)
             {
-                case 1017:
+                case CUIIDDefine.UI_COMMONCONFIRM_PANEL_ID:
                     return false;
                 default:
                     break;
@@ -1547,7 +1547,7 @@ public class CUIManager : MonoBehaviour {
 
     public void ResetHudRecoverScenePanel()
     {
-        CUIManager.singleton.CheckInRecoverScenePanel(1000, UI_RECOVER_SCENE_PANEL_TYPE.UI_RECOVER_SCENE_PANEL_TYPE_FORCE_SHOW);
+        CUIManager.singleton.CheckInRecoverScenePanel(CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID, UI_RECOVER_SCENE_PANEL_TYPE.UI_RECOVER_SCENE_PANEL_TYPE_FORCE_SHOW);
     }
 
     public void PreRecoverScenePanel()
@@ -2425,9 +2425,9 @@ public class CUIManager : MonoBehaviour {
 
         switch (nUIID)
         {
-            case 1004:
+            case CUIIDDefine.UI_NEWBIE_GUIDE_PANEL_ID:
                 break;
-            case 1008:
+            case CUIIDDefine.UI_COMMON_PANEL_LOADING_PANEL_ID:
                 break;
             default:
                 CNewbieGuideManager.singleton.CheckAndShowNewbieGuideWidget();
@@ -3614,7 +3614,7 @@ public class CUIManager : MonoBehaviour {
     public void EnsureHUDPanelShow()
     {
         if (Singleton<CSceneManager>.singleton.IsInMainScene()
-            && !IsUIPanelVisiableByID(1000))
+            && !IsUIPanelVisiableByID(CUIIDDefine.UI_MAIN_HUD_MAIN_PANEL_ID))
         {
             EventDispatcher.GameWorld.DispatchEvent("strShowMainHUDMainPanel");
         }
