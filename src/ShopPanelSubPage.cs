@@ -44,22 +44,22 @@ public class ShopPanelSubPage : MonoBehaviour
 		this.m_lstDot.Clear();
 		// Centres the row on zero: with 3 pages and 40 spacing the first dot sits at -40, then 0
 		// and 40.
-		int num = (this.m_nPageCount - 1) * -ShopPanelSubPage.SPACEING_X / 2;
+		int nFirstDotX = (this.m_nPageCount - 1) * -ShopPanelSubPage.SPACEING_X / 2;
 		for (int i = 0; i < this.m_nPageCount; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.m_goDot) as GameObject;
-			if (gameObject != null)
+			GameObject goDot = UnityEngine.Object.Instantiate(this.m_goDot) as GameObject;
+			if (goDot != null)
 			{
-				Utils.SetActiveSafety(gameObject, true);
-				gameObject.transform.parent = base.transform;
-				gameObject.transform.localPosition = new Vector3((float)(num + ShopPanelSubPage.SPACEING_X * i), -5f, 0f);
-				gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-				ShopPanelSubPageDot component = gameObject.GetComponent<ShopPanelSubPageDot>();
-				if (component != null)
+				Utils.SetActiveSafety(goDot, true);
+				goDot.transform.parent = base.transform;
+				goDot.transform.localPosition = new Vector3((float)(nFirstDotX + ShopPanelSubPage.SPACEING_X * i), -5f, 0f);
+				goDot.transform.localScale = new Vector3(1f, 1f, 1f);
+				ShopPanelSubPageDot dot = goDot.GetComponent<ShopPanelSubPageDot>();
+				if (dot != null)
 				{
 					// The first page starts selected.
-					component.bSelect = (0 == i);
-					this.m_lstDot.Add(component);
+					dot.bSelect = (0 == i);
+					this.m_lstDot.Add(dot);
 				}
 			}
 		}
@@ -71,21 +71,21 @@ public class ShopPanelSubPage : MonoBehaviour
 	/// </summary>
 	public bool IsUpdateDot(int xMove)
 	{
-		int num = ShopPanelSubPage.PAGE_WIDTH_GUN;
+		int nPageWidth = ShopPanelSubPage.PAGE_WIDTH_GUN;
 		if (this.m_nShopID == CXMLRechargerConfig.SHOP_TYPE_PROP)
 		{
-			num = ShopPanelSubPage.PAGE_WIDTH_PROP;
+			nPageWidth = ShopPanelSubPage.PAGE_WIDTH_PROP;
 		}
 		// Integer division truncates, so 900 pixels on a 450-wide gun page is 2 pages and 449 is
 		// none.
-		int num2 = Math.Abs(xMove / num);
-		if (num2 <= 0)
+		int nPagesMoved = Math.Abs(xMove / nPageWidth);
+		if (nPagesMoved <= 0)
 		{
 			return false;
 		}
 		// Positive moves advance the page, negative ones go back; the index is not clamped, so no
 		// dot is lit when it leaves the range.
-		this.nPageIndex += xMove / num;
+		this.nPageIndex += xMove / nPageWidth;
 		for (int i = 0; i < this.m_lstDot.Count; i++)
 		{
 			this.m_lstDot[i].bSelect = (i == this.nPageIndex);

@@ -45,17 +45,17 @@ public class ShopPanelSubPageCell : MonoBehaviour
 	public void SetData(int nShopID, int nPageIndex, List<CXMLRechargeUnitCorfig> lstItem)
 	{
 		this.m_lstItem = lstItem;
-		int num;
+		int nPageSize;
 		if (nShopID == CXMLRechargerConfig.SHOP_TYPE_GUN)
 		{
-			num = 4;
+			nPageSize = 4;
 		}
 		else
 		{
-			num = 6;
+			nPageSize = 6;
 		}
-		int num2 = 0;
-		for (int i = num * nPageIndex; i < num * nPageIndex + num; i++)
+		int nCellIndex = 0;
+		for (int i = nPageSize * nPageIndex; i < nPageSize * nPageIndex + nPageSize; i++)
 		{
 			// Slots past the end of the list are hidden (also those an earlier, longer list filled),
 			// which leaves the last page partly empty.
@@ -63,19 +63,19 @@ public class ShopPanelSubPageCell : MonoBehaviour
 			{
 				if (nShopID == CXMLRechargerConfig.SHOP_TYPE_GUN)
 				{
-					Utils.SetActiveSafety(this.m_lstGunItemCell[num2].gameObject, true);
-					this.m_lstGunItemCell[num2].SetData(nShopID, this.m_lstItem[i]);
+					Utils.SetActiveSafety(this.m_lstGunItemCell[nCellIndex].gameObject, true);
+					this.m_lstGunItemCell[nCellIndex].SetData(nShopID, this.m_lstItem[i]);
 				}
 				else
 				{
-					Utils.SetActiveSafety(this.m_lstPropItemCell[num2].gameObject, true);
-					this.m_lstPropItemCell[num2].SetData(nShopID, this.m_lstItem[i]);
+					Utils.SetActiveSafety(this.m_lstPropItemCell[nCellIndex].gameObject, true);
+					this.m_lstPropItemCell[nCellIndex].SetData(nShopID, this.m_lstItem[i]);
 				}
-				num2++;
+				nCellIndex++;
 			}
 			else
 			{
-				Utils.SetActiveSafety(((nShopID == CXMLRechargerConfig.SHOP_TYPE_GUN) ? this.m_lstGunItemCell : this.m_lstPropItemCell)[num2++].gameObject, false);
+				Utils.SetActiveSafety(((nShopID == CXMLRechargerConfig.SHOP_TYPE_GUN) ? this.m_lstGunItemCell : this.m_lstPropItemCell)[nCellIndex++].gameObject, false);
 			}
 		}
 	}

@@ -47,8 +47,8 @@ public class ShopPanelSubProp : MonoBehaviour
 	/// </summary>
 	private void MoveFinishedEvent()
 	{
-		float num = this.m_posPageTurnBefore.x - this.m_scView.transform.localPosition.x;
-		bool flag = this.m_page.IsUpdateDot((int)num);
+		float fMoveX = this.m_posPageTurnBefore.x - this.m_scView.transform.localPosition.x;
+		bool flag = this.m_page.IsUpdateDot((int)fMoveX);
 		if (flag)
 		{
 			// The reference point only moves once a page turn is counted, so smaller drags add up.
@@ -74,8 +74,8 @@ public class ShopPanelSubProp : MonoBehaviour
 		}
 		// Always adds one page: 13 items give 3 pages, and exactly 12 also give 3, the last one
 		// empty.
-		int num = this.m_lstItem.Count / ShopPanelSubProp.EACH_PAGE_ITEM_COUNT + 1;
-		for (int j = 0; j < num; j++)
+		int nCellCount = this.m_lstItem.Count / ShopPanelSubProp.EACH_PAGE_ITEM_COUNT + 1;
+		for (int j = 0; j < nCellCount; j++)
 		{
 			ShopPanelSubPageCell cell = this.GetCell();
 			if (cell != null)
