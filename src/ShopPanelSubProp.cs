@@ -48,8 +48,7 @@ public class ShopPanelSubProp : MonoBehaviour
 	private void MoveFinishedEvent()
 	{
 		float fMoveX = this.m_posPageTurnBefore.x - this.m_scView.transform.localPosition.x;
-		bool flag = this.m_page.IsUpdateDot((int)fMoveX);
-		if (flag)
+		if (this.m_page.IsUpdateDot((int)fMoveX))
 		{
 			// The reference point only moves once a page turn is counted, so smaller drags add up.
 			this.m_posPageTurnBefore = this.m_scView.transform.localPosition;
