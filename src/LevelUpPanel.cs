@@ -103,7 +103,7 @@ public class LevelUpPanel : MonoBehaviour
     {
         // This centers the row around x = 0. Integer division comes first, so with 3 items
         // -100/2*2 gives -100, and the items sit at -100, 0 and 100.
-        Vector3 v = new Vector3((float)(-SPACING_X / 2 * (m_lstItem.Count - 1)), 0.0f, 0.0f);
+        Vector3 v = new Vector3(-SPACING_X / 2 * (m_lstItem.Count - 1), 0.0f, 0.0f);
 		this.m_lstItemIcon.Clear ();
 		for (int i = 0; i < this.m_lstItem.Count; i++) 
 		{

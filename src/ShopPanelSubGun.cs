@@ -176,7 +176,7 @@ public class ShopPanelSubGun : MonoBehaviour
             {
                 // Page i is placed at the template x plus i times 470. For example, page 2 is 940
                 // to the right.
-                _cell.transform.localPosition = new Vector3(xPos + i * SPACEING_X, (float)yPos, 0f);
+                _cell.transform.localPosition = new Vector3(xPos + i * SPACEING_X, yPos, 0f);
                 _cell.SetData(CXMLRechargerConfig.SHOP_TYPE_GUN, i, m_lstItem);
             }
         }

@@ -52,7 +52,7 @@ public class ShopPanelSubPage : MonoBehaviour
 			{
 				Utils.SetActiveSafety(goDot, true);
 				goDot.transform.parent = base.transform;
-				goDot.transform.localPosition = new Vector3((float)(nFirstDotX + ShopPanelSubPage.SPACEING_X * i), -5f, 0f);
+				goDot.transform.localPosition = new Vector3(nFirstDotX + ShopPanelSubPage.SPACEING_X * i, -5f, 0f);
 				goDot.transform.localScale = new Vector3(1f, 1f, 1f);
 				ShopPanelSubPageDot dot = goDot.GetComponent<ShopPanelSubPageDot>();
 				if (dot != null)

@@ -9,7 +9,7 @@ public class ShopPanelSubPageDot : MonoBehaviour
 		// Shows or hides the highlight through alpha rather than by deactivating it.
 		set
 		{
-			this.sprPageSelect.alpha = (float)((!value) ? 0 : 1);
+			this.sprPageSelect.alpha = (!value) ? 0 : 1;
 		}
 	}
 

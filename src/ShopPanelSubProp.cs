@@ -81,7 +81,7 @@ public class ShopPanelSubProp : MonoBehaviour
 			{
 				// Pages are placed 710 apart, the same width the page dots use to count a prop
 				// page turn.
-				cell.transform.localPosition = new Vector3((float)(x + j * ShopPanelSubProp.SPACEING_X), (float)y, 0f);
+				cell.transform.localPosition = new Vector3(x + j * ShopPanelSubProp.SPACEING_X, y, 0f);
 				cell.SetData(CXMLRechargerConfig.SHOP_TYPE_PROP, j, this.m_lstItem);
 			}
 		}

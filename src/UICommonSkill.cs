@@ -91,6 +91,6 @@ public class UICommonSkill : MonoBehaviour
         this.m_txtValue.text = num.ToString();
         int length = num.ToString().Length;
         // The coin shifts left 10 units per extra digit: cost 7 gives x=5, cost 150 gives x=-15.
-        this.m_sprCoin.transform.localPosition = new Vector3((float)(5 - 10 * (length - 1)), 0f, 0f);
+        this.m_sprCoin.transform.localPosition = new Vector3(5 - 10 * (length - 1), 0f, 0f);
     }
 }
