@@ -120,8 +120,8 @@ public class SignInPanel : MonoBehaviour
 		}
 		if (CData.signin.IsTodaySign)
 		{
-			UISprite component = this.btn_SignIn.GetComponent<UISprite>();
-			component.spriteName = "jryqd";
+			UISprite sprSignIn = this.btn_SignIn.GetComponent<UISprite>();
+			sprSignIn.spriteName = "jryqd";
 			this.btn_SignIn.isEnabled = false;
 		}
 		// The number of days comes from server time, not the device clock, so the grid matches the
@@ -131,39 +131,39 @@ public class SignInPanel : MonoBehaviour
 		// month.
 		for (int i = 0; i < this.maxDay; i++)
 		{
-			SignInPanelSubItem component2 = this.items[i].GetComponent<SignInPanelSubItem>();
-			component2.gameObject.SetActive(true);
+			SignInPanelSubItem subItem = this.items[i].GetComponent<SignInPanelSubItem>();
+			subItem.gameObject.SetActive(true);
 			if (i < CData.signin.SignNum)
 			{
-				component2.ShowData(listSinginData[i], true);
+				subItem.ShowData(listSinginData[i], true);
 			}
 			else
 			{
-				component2.ShowData(listSinginData[i], false);
+				subItem.ShowData(listSinginData[i], false);
 			}
 			// The effect marks the next day to claim, only while today has not been checked in.
 			if (i == CData.signin.SignNum && !CData.signin.IsTodaySign)
 			{
-				component2.CreateEffict(this.effectPfb);
+				subItem.CreateEffict(this.effectPfb);
 			}
 		}
-		int num = this.GetSignMaxDay();
+		int nMaxDay = this.GetSignMaxDay();
 		string strText = string.Concat(new object[]
 		{
 			CData.signin.SignNum,
 			"/",
-			num
+			nMaxDay
 		});
 		this.labelSingnInNum.text = Utils.GetBoldFontText(strText);
 		// Make-up check-in is turned off when no days are left to make up or one has already been
 		// used today.
 		if (CData.signin.RetroactiveDayNum == 0 || CData.signin.IsTodayTroactive)
 		{
-			UISprite component3 = this.btn_SupplementSignIn.GetComponent<UISprite>();
-			component3.spriteName = "jryqd1";
+			UISprite sprSupplementSignIn = this.btn_SupplementSignIn.GetComponent<UISprite>();
+			sprSupplementSignIn.spriteName = "jryqd1";
 			this.btn_SupplementSignIn.isEnabled = false;
-			GameObject gameObject = this.btn_SupplementSignIn.transform.FindChild("Sprite").gameObject;
-			Utils.SetActiveSafety(gameObject, false);
+			GameObject goSprite = this.btn_SupplementSignIn.transform.FindChild("Sprite").gameObject;
+			Utils.SetActiveSafety(goSprite, false);
 			Utils.SetActiveSafety<UILabel>(this.labelSupplementSignINeedDiamond, false);
 		}
 		this.labelSupplementSignInNum.text = Utils.GetBoldFontText(CData.signin.RetroactiveDayNum.ToString());
@@ -245,17 +245,17 @@ public class SignInPanel : MonoBehaviour
 		CommonDefine.SIGNIN_TYPE paramValue = EventDispatcher.GetParamValue<CommonDefine.SIGNIN_TYPE>(0, objs);
 		if (paramValue == CommonDefine.SIGNIN_TYPE.BTN_SIGNIN)
 		{
-			UISprite component = this.btn_SignIn.GetComponent<UISprite>();
-			component.spriteName = "jryqd";
+			UISprite sprSignIn = this.btn_SignIn.GetComponent<UISprite>();
+			sprSignIn.spriteName = "jryqd";
 			this.btn_SignIn.isEnabled = false;
 		}
 		else if (paramValue == CommonDefine.SIGNIN_TYPE.BTN_BUSIGNIN)
 		{
-			UISprite component2 = this.btn_SupplementSignIn.GetComponent<UISprite>();
-			component2.spriteName = "jryqd1";
+			UISprite sprSupplementSignIn = this.btn_SupplementSignIn.GetComponent<UISprite>();
+			sprSupplementSignIn.spriteName = "jryqd1";
 			this.btn_SupplementSignIn.isEnabled = false;
-			GameObject gameObject = this.btn_SupplementSignIn.transform.FindChild("Sprite").gameObject;
-			Utils.SetActiveSafety(gameObject, false);
+			GameObject goSprite = this.btn_SupplementSignIn.transform.FindChild("Sprite").gameObject;
+			Utils.SetActiveSafety(goSprite, false);
 			Utils.SetActiveSafety<UILabel>(this.labelSupplementSignINeedDiamond, false);
 		}
 		List<CXMLSinginUnitConfig> listSinginData = CConfig.XMLSignin.listSinginData;
@@ -264,11 +264,11 @@ public class SignInPanel : MonoBehaviour
 			return null;
 		}
 		// Index of the day just claimed; with SignNum 0 it is -1, and no reward popup is sent.
-		int num = CData.signin.SignNum - 1;
-		if (num >= 0 && num < this.items.Length && num < listSinginData.Count && UICamera.mainCamera != null)
+		int nClaimedIndex = CData.signin.SignNum - 1;
+		if (nClaimedIndex >= 0 && nClaimedIndex < this.items.Length && nClaimedIndex < listSinginData.Count && UICamera.mainCamera != null)
 		{
 			CXMLSinginUnitConfig cXMLSinginUnitConfig = listSinginData[CData.signin.SignNum - 1];
-			Vector3 position = UICamera.mainCamera.WorldToViewportPoint(this.items[num].transform.position);
+			Vector3 position = UICamera.mainCamera.WorldToViewportPoint(this.items[nClaimedIndex].transform.position);
 			// Sends the claimed reward and its on-screen viewport position, so the reward display
 			// can start from that day's slot.
 			EventDispatcher.GameWorld.DispatchEvent("strMaintDataGetItem", new object[]
@@ -280,26 +280,26 @@ public class SignInPanel : MonoBehaviour
 		}
 		for (int i = 0; i < this.maxDay; i++)
 		{
-			SignInPanelSubItem component3 = this.items[i].GetComponent<SignInPanelSubItem>();
-			component3.gameObject.SetActive(true);
-			component3.ShowData(listSinginData[i], false);
+			SignInPanelSubItem subItem = this.items[i].GetComponent<SignInPanelSubItem>();
+			subItem.gameObject.SetActive(true);
+			subItem.ShowData(listSinginData[i], false);
 			if (i < CData.signin.SignNum)
 			{
-				component3.ShowData(listSinginData[i], true);
+				subItem.ShowData(listSinginData[i], true);
 			}
 			else
 			{
-				component3.ShowData(listSinginData[i], false);
+				subItem.ShowData(listSinginData[i], false);
 			}
 		}
-		int num2 = this.GetSignMaxDay();
-		string text = string.Concat(new object[]
+		int nMaxDay = this.GetSignMaxDay();
+		string strText = string.Concat(new object[]
 		{
 			CData.signin.SignNum,
 			"/",
-			num2
+			nMaxDay
 		});
-		this.labelSingnInNum.text = text;
+		this.labelSingnInNum.text = strText;
 		this.labelSupplementSignInNum.text = Utils.GetBoldFontText(CData.signin.RetroactiveDayNum.ToString());
 		return null;
 	}
