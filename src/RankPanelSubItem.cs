@@ -116,7 +116,7 @@ public class RankPanelSubItem : MonoBehaviour
         }
         labelName.text = data.name;
         ShowVip(data.vipLevel);
-        expName.text = expName.text = CConfig.CString.FormatStr("levelRank");
+        expName.text = CConfig.CString.FormatStr("levelRank");
         CreateNumSpr(data.playerLevel, sprLevel.gameObject, levelParent, listSprLevel);
         CreateNumSpr(data.fishingExp, sprExp.gameObject, expParent, listSprExp);
     }
@@ -152,7 +152,7 @@ public class RankPanelSubItem : MonoBehaviour
 
         labelName.text = data.name;
         ShowVip(data.vipLevel);
-        expName.text = expName.text = CConfig.CString.FormatStr("goldRank");
+        expName.text = CConfig.CString.FormatStr("goldRank");
         CreateNumSpr(data.playerLevel, sprLevel.gameObject, levelParent, listSprLevel);
         CreateNumSpr(data.money, sprExp.gameObject, expParent, listSprExp);
     }
@@ -186,7 +186,7 @@ public class RankPanelSubItem : MonoBehaviour
         }
         labelName.text = data.name;
         ShowVip(data.vipLevel);
-        expName.text = expName.text = CConfig.CString.FormatStr("championRank");
+        expName.text = CConfig.CString.FormatStr("championRank");
         CreateNumSpr(data.playerLevel, sprLevel.gameObject, levelParent, listSprLevel);
         CreateNumSpr(data.point, sprExp.gameObject, expParent, listSprExp);
     }
