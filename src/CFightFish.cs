@@ -673,13 +673,11 @@ public class CFightFish : CStageActivityUnit
 		{
 			if (m_isFastMove)
 			{
-				m_animator.speed = 1f;
+				m_animator.speed = 1f * moveSpeed;
 			}
 			else
 			{
-				// The animator runs at the lineup speed when fast move is off and at normal speed
-				// when it is on, the reverse of the frame step below.
-				m_animator.speed = 1f * moveSpeed;
+				m_animator.speed = 1f;
 			}
 		}
 

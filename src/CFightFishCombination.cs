@@ -323,13 +323,11 @@ public class CFightFishCombination : CStageActivityUnit
         {
             if (m_isFastMove)
             {
-                m_animator.speed = 1;
+                m_animator.speed = 1 * nSpeed;
             }
             else
             {
-                // Here the animator speed is multiplied by nSpeed when flag is false; when flag is
-                // true it is set to 1.
-                m_animator.speed = 1 * nSpeed;
+                m_animator.speed = 1;
             }
         }
     }

@@ -162,7 +162,7 @@ public class CSVFileHelper
     /// <summary>
     /// Returns false for an unknown row or an out-of-range column.
     /// </summary>
-    public bool getDataByRowIndexAndColIndex(int nRowIndex, int nColIndex, string refData)
+    public bool getDataByRowIndexAndColIndex(int nRowIndex, int nColIndex, ref string refData)
     {
         stTrunkData stData;
         bool bRet = mapData.TryGetValue(nRowIndex, out stData);

@@ -44,6 +44,11 @@ public class ChargePanel : MonoBehaviour
 		EventDispatcher.GameWorld.Regist("ShowUIToScreen", OnEventShowUIToScreen);
 	}
 
+	void OnDestroy()
+	{
+		EventDispatcher.GameWorld.UnRegist("ShowUIToScreen", OnEventShowUIToScreen);
+	}
+
 	void Start()
 	{
 	}

@@ -64,7 +64,7 @@ public class MainHUDMainPanelSubCenterButton : MonoBehaviour {
         sprLoginFlag = base.transform.FindChild("Panel/SprLoginFlag").GetComponent<UISprite>();
         sprLock = base.transform.FindChild("Panel/Lock").GetComponent<UISprite>();
 
-        Utils.AttachComponentByPath<UITexture>(ref stopTexture, transform, "Texture", false, true);
+        Utils.AttachComponentByPath<UITexture>(ref stopTexture, transform, "StopTexture", false, true);
         Utils.AttachGameObjectByPath(ref goEffect, transform, "GoEffect", false, true);
 	}
 

@@ -437,7 +437,7 @@ public class CXMLConfigConfig : SingletonConfig<CXMLConfigConfig>, IConfigLoader
         }
         catch (Exception e)
         {
-            
+            Debug.LogError(strFileName + " exception: " + e.Message);
         }
     }
 

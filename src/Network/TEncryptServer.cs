@@ -41,6 +41,10 @@ namespace Network
                 m_bufEncrypt2[i + 1] ^= (byte)((dwEx & 0x0000ff00) >> 8);
                 m_bufEncrypt2[i + 2] ^= (byte)((dwEx & 0x00ff0000) >> 16);
                 m_bufEncrypt2[i + 3] ^= (byte)((dwEx & 0xff000000) >> 24);
+                m_bufEncrypt3[i + 0] = (byte)(m_bufEncrypt2[i + 0] ^ m_bufEncrypt1[i + 0]);
+                m_bufEncrypt3[i + 1] = (byte)(m_bufEncrypt2[i + 1] ^ m_bufEncrypt1[i + 1]);
+                m_bufEncrypt3[i + 2] = (byte)(m_bufEncrypt2[i + 2] ^ m_bufEncrypt1[i + 2]);
+                m_bufEncrypt3[i + 3] = (byte)(m_bufEncrypt2[i + 3] ^ m_bufEncrypt1[i + 3]);
             }
         }
 

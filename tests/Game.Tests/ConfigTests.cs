@@ -32,6 +32,7 @@ public class ConfigTests : IDisposable
 	{
 		CNameConfig.ReleaseInstance();
 		CXMLVIPConfig.ReleaseInstance();
+		CXMLConfigConfig.ReleaseInstance();
 		Directory.Delete(m_strPersistent, true);
 	}
 
@@ -131,6 +132,26 @@ public class ConfigTests : IDisposable
 
 		List<CXMLVIPUnitConfig> lstVip = CXMLVIPConfig.singleton.GetAllVipData();
 		Assert.Equal(new[] { 1, 2, 3 }, lstVip.Select(v => v.VipLevel));
+	}
+
+	[Fact]
+	public void AConfigXmlThatStopsLoadingSaysWhy()
+	{
+		// A fractional camera coordinate ends the load of config.xml.
+		WriteUpdate("config.xml", Encoding.UTF8.GetBytes("<root><camera pos=\"0,1.5,0\"/></root>"));
+		CXMLConfigConfig.ReleaseInstance();
+		List<string> lstLog = new List<string>();
+		Action<string> oldLog = EngineRuntime.LogHandler;
+		EngineRuntime.LogHandler = s => lstLog.Add(s);
+		try
+		{
+			Assert.NotNull(CXMLConfigConfig.singleton);
+		}
+		finally
+		{
+			EngineRuntime.LogHandler = oldLog;
+		}
+		Assert.Contains(lstLog, s => s.Contains("config.xml exception"));
 	}
 }
 

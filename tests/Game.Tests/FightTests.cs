@@ -152,6 +152,10 @@ namespace Game.Tests
             // The swatch over, the tide warning comes and no fish are made while it lasts.
             GameObject goTide = Hud("Container/YuChao");
             Assert.True(ServerHarness.Run(() => goTide.activeSelf, 30f));
+            // The fish still swimming hurry off, their animation sped up as much as their move.
+            Animator[] arrAnimator = GameObject.Find("fishContainer").GetComponentsInChildren<Animator>();
+            Assert.NotEmpty(arrAnimator);
+            Assert.All(arrAnimator, a => Assert.True(a.speed > 1f));
             int nCreated = Count(lstCreated);
             ServerHarness.Run(() => false, 3f);
             Assert.Equal(nCreated, Count(lstCreated));

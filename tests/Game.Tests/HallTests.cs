@@ -83,6 +83,11 @@ namespace Game.Tests
 			Assert.Equal("[b]1234[/b]", Label(HUD + "TopLeftContainer/Money/Value"));
 			Assert.Equal("[b]7[/b]", Label(HUD + "TopLeftContainer/EMoney/Value"));
 			Assert.Equal(3u, CData.playerInfo.GetLev());
+			// Each room card keeps its background, the centre one too.
+			foreach (MainHUDMainPanelSubCenterButton card in GameObject.Find(HUD + "CenterContainer").GetComponentsInChildren<MainHUDMainPanelSubCenterButton>())
+			{
+				Assert.True(card.transform.FindChild("Texture").gameObject.activeSelf, card.name);
+			}
 		}
 
 		[Fact]

@@ -550,6 +550,15 @@ namespace Game.Tests
 			Click(CARD + "BtnStartCardCharge");
 			Assert.True(HttpAsked("/pay/cardCharging?account=ned&waresType=11&type=viettel&pin=222&serial=111&"));
 			Assert.True(Wait(() => { lock (lstLog) { return lstLog.Exists(s => s.Contains("Charge result: ") && s.Contains("Not charged: this server takes no phone cards")); } }));
+
+			// Destroyed and opened anew, only the new panel answers its showing.
+			int nOpen = 0;
+			EventDispatcher.GameWorld.Regist("str_open_ui_animation", objs => { if (EventDispatcher.GetParamValue<int>(0, objs) == CUIIDDefine.UI_CHARGE_ID) { nOpen++; } return null; });
+			CUIManager.singleton.DestroyUIByID(CUIIDDefine.UI_CHARGE_ID);
+			m_srv.Game.Step(0.1f);
+			CUIPanelContral.ShowChargePanel();
+			Assert.True(Shown(CUIIDDefine.UI_CHARGE_ID));
+			Assert.Equal(1, nOpen);
 		}
 	}
 }
